@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+
+namespace ELROTIA.Interfaces
+{
+    public enum CMessageBoxOutput
+    {
+        /// <summary>
+        /// Values are distinct single bits, so they can be combined as flags.
+        /// </summary>
+        YES    = 0x02,
+        YESALL = 0x04,
+        NO     = 0x08,
+        NOALL  = 0x10
+    }
+
+    //Enums necessary to return values from Matrix import/export/creation functions
+    public enum ErrorType
+	{
+		Success,
+        OutOfMemory,
+        Fail
+    }; // end of ErrorType
+
+    public enum AuthenticationStatus
+    {
+        None,
+        Success,
+        NoMoreUser,
+        InvalidUser,
+        InvalidPassword,
+        Expired,
+        Failed
+
+    };
+
+    /// <summary>
+    /// X and Y select the axis and R, C and P select the header kind; the T forms are the
+    /// transformed counterparts.
+    /// </summary>
+    public enum HeaderCopyType
+    {
+        None,
+        XRH,//xAxis, RowHeader,
+        XCH,//xAxis, ColumnHeader,
+        XPH,//xAxis, Pattern Header,
+        YRH,//yAxis, RowHeader,
+        YCH,//yAxis, ColumnHeader,
+        YPH,//yAxis, PatternHeader
+        XTRH,//xAxis, Transformed RowHeader,
+        XTCH,//xAxis, Transformed ColumnHeader,
+        XTPH,//xAxis, Pattern Header,
+        YTRH,//yAxis, Transformed RowHeader,
+        YTCH,//yAxis, Transformed ColumnHeader,
+        YTPH//yAxis, PatternHeader        
+    }
+
+    public enum CustomLayoutType
+    {
+        TwoHorizontal,
+        TwoVertical,
+        Four
+    }
+
+	//Enums necessary to return values from Matrix import/export/creation functions
+	public enum DataType
+	{
+		Double,
+		String,
+        DateTime,
+        None,
+        Category
+	};
+
+    /// <summary>
+    /// Mirrors the Win32 copy-data layout with every field as a 32-bit int, so pointer fields only
+    /// fit a 32-bit process.
+    /// </summary>
+    public struct COPYDATASTRUCT
+    {
+        public int dwData;
+        public int cpData;
+        public int lpData;
+    }
+
+    /// <summary>
+    /// isEnable carries the new enabled state of the apply action.
+    /// </summary>
+    public delegate void ApplyChangedHandler (object sender, bool isEnable);
+
+    public interface IAnalysis
+    {
+        IResult Analyze(Dictionary<string, string> parameter);
+    } //End of IAnalysis
+}//End of namespace
