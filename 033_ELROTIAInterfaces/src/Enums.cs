@@ -18,7 +18,10 @@ namespace ELROTIA.Interfaces
     /// </summary>
     public enum LogLevel
     {
-        debug, warning, error
+        debug, warning, error,
+        Information = debug, Normal = debug, CORE_LOG_LEVEL = debug,
+        Warning = warning, OFFICIAL_LOG_LEVEL = warning,
+        Error = error, Exception = error, CRITICAL_LOG_LEVEL = error
     }
 
     /// <summary>
@@ -26,6 +29,7 @@ namespace ELROTIA.Interfaces
     /// </summary>
     public enum LicenseType
     {
-        Trial, Absolute, Full, Client, None
+        Trial, Absolute, Full, Client, None, OTHER, ViewerLicense,
+        TRIAL = Trial, Evaluation = Trial, ABSOLUTE = Absolute, FULL = Full, Commercial = Full
     };
 }

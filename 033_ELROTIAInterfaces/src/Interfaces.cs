@@ -52,7 +52,8 @@ namespace ELROTIA.Interfaces
         XTPH,//xAxis, Pattern Header,
         YTRH,//yAxis, Transformed RowHeader,
         YTCH,//yAxis, Transformed ColumnHeader,
-        YTPH//yAxis, PatternHeader        
+        YTPH,//yAxis, PatternHeader
+        Copy = None//headers without a mapping are copied inline
     }
 
     public enum CustomLayoutType
@@ -69,7 +70,9 @@ namespace ELROTIA.Interfaces
 		String,
         DateTime,
         None,
-        Category
+        Category,
+        Float = Double,
+        TString = String
 	};
 
     /// <summary>

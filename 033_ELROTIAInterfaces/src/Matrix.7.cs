@@ -4,7 +4,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Linq;
-using ELROTIA.Common;
 
 namespace ELROTIA.Interfaces
 {

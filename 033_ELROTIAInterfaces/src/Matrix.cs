@@ -118,6 +118,10 @@ namespace ELROTIA.Interfaces
         /// pointing to the matrix node and attributesx already read
         /// in the reader object.
         /// </summary>
+        public Matrix(XmlTextReader reader, IResult parent, ArrayList[] headers) : this(reader, parent, headers, null)
+        {
+        }
+
         public Matrix(XmlTextReader reader, IResult parent, ArrayList[] headers, string[] keepoutInfo)
         {
             isVirtual = false;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Text;
 using System.IO;
 using System.Xml;
-using ELROTIA.CaVisUtils;
 
 namespace ELROTIA.Interfaces
 {

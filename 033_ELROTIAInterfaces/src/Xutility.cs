@@ -66,7 +66,10 @@ namespace ELROTIA.Interfaces
         public enum FileType
         {
             XML,
-            BIN
+            BIN,
+            TXT = XML,
+            UXD = XML,
+            UXB = BIN
         }
 
         public static void AddAttribute(XmlWriter Xwriter, string key, object value)
