@@ -15,7 +15,11 @@ namespace ELROTIA.Interfaces
         Row,
         Column,
         Range,
-        None
+        None,
+        FilterSelection,
+        MULTIPLE,
+        RowSelection = Row,
+        GeneralSelection = Range
     }
 
     /// <summary>

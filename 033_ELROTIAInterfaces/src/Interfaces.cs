@@ -19,7 +19,9 @@ namespace ELROTIA.Interfaces
 	{
 		Success,
         OutOfMemory,
-        Fail
+        Fail,
+        INVALIDNODE,
+        OK = Success
     }; // end of ErrorType
 
     public enum AuthenticationStatus
@@ -72,7 +74,9 @@ namespace ELROTIA.Interfaces
         None,
         Category,
         Float = Double,
-        TString = String
+        TString = String,
+        REAL = Double,
+        DiscreteVariable = Category
 	};
 
     /// <summary>

@@ -87,7 +87,7 @@ namespace ELROTIA.Interfaces
                     {
                         // Date parts are not zero-padded, so 1 Nov and 11 Jan both give
                         // "Log2024111" and share one file.
-                        string logname = System.Windows.Forms.Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf(@"\")) + @"\Log" + DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+                        string logname = System.Windows.Forms.Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOfAny(@"\/".ToCharArray())) + @"\Log" + DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
                         try
                         {
                             // Each call appends and closes the file, and a write failure is

@@ -3645,7 +3645,7 @@ namespace ELROTIA.Components
                     }
                     catch (Exception ex)
                     {
-                        Logger.Log(ex.StackTrace);
+                        Logger.Log(ex.StackTrace, LogLevel.Error);
                     }
 
 

@@ -1389,7 +1389,7 @@ namespace ELROTIA.Components
             this.udsMatrix.IsExpertMode = true;
             this.udsMatrix.Location = new System.Drawing.Point(3, 3);
             this.udsMatrix.Name = "udsMatrix";
-            this.udsMatrix.RowSelectionType = ELROTIA.Interfaces.SelectionType.MULTIPLE;
+            this.udsMatrix.RowSelectionType = (int)ELROTIA.Interfaces.SelectionType.MULTIPLE;
             this.udsMatrix.SelectedColumnRange = null;
             this.udsMatrix.SelectedRowRange = null;
             this.udsMatrix.Size = new System.Drawing.Size(254, 78);
