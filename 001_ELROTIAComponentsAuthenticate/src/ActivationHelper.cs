@@ -560,5 +560,14 @@ namespace ELROTIA.Components.Authenticate
         {
             RegistryAccess.SetStringRegistryValue("Serial", serial);
         }
+
+        /// <summary>
+        /// Stores the licensee's company and name (ActivationMain, after a serial is accepted).
+        /// </summary>
+        public void SetUserInfo(string company, string name)
+        {
+            RegistryAccess.SetStringRegistryValue("company", company);
+            RegistryAccess.SetStringRegistryValue("name", name);
+        }
     }
 }

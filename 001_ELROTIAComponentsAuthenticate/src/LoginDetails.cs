@@ -193,6 +193,26 @@ namespace ELROTIA.Components.Authenticate
 			WriteXmlValue("IsPasswordRequired", "true");
 			CloseFile();
 		}
+		/// <summary>
+		/// Writes the current values back to Login.xml (frmStandaloneUserSetup).
+		/// </summary>
+		public void Save()
+		{
+			m_document = new XmlDocument();
+			m_document.AppendChild(m_document.CreateNode(XmlNodeType.XmlDeclaration, "", ""));
+			m_document.AppendChild(m_document.CreateElement("", "LoginInfo", ""));
+			WriteXmlValue("LoginID", userName);
+			WriteXmlValue("Password", password);
+			WriteXmlValue("FirstName", firstName);
+			WriteXmlValue("LastName", lastName);
+			WriteXmlValue("Initials", initials);
+			WriteXmlValue("Location", location);
+			WriteXmlValue("Question", question);
+			WriteXmlValue("Answer", answer);
+			WriteXmlValue("IsGuest", isguest);
+			WriteXmlValue("IsPasswordRequired", ispasswordreq);
+			CloseFile();
+		}
 		private void CloseFile()
 		{
 			try

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using Microsoft.Win32;
 using ELROTIA.Interfaces;
-using ELROTIA.Application;
 using System.Threading;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
@@ -398,11 +397,11 @@ namespace ELROTIA.Components.Authenticate
                 System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo();
                 string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 psi.UseShellExecute = true;
-                psi.WorkingDirectory = path;
                 path = System.IO.Path.GetDirectoryName(path);
+                psi.WorkingDirectory = path;
                 // The activation program is expected in the same folder as this assembly.
                 // UseShellExecute is true so Windows can show an elevation prompt.
-                psi.FileName = path + "\\ActivationMain.exe";
+                psi.FileName = System.IO.Path.Combine(path, "ActivationMain.exe");
 
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo = psi;

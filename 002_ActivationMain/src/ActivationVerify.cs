@@ -1,3 +1,5 @@
+using ELROTIA.Components.Authenticate;
+
 namespace ActivationMain
 {
     /// <summary>
@@ -41,7 +43,7 @@ namespace ActivationMain
         {
 
             //Get the serial key
-            string serialKey = helper.GetSerialFromRegistry();
+            string serialKey = ActivationHelper.GetSerialFromRegistry();
 
             /* 
              * if product is trial, check if trial period is valid

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using ELROTIA.Components.Authenticate;
 
 namespace ActivationMain
 {
@@ -109,7 +110,7 @@ namespace ActivationMain
         {
             // A stored key that makes isValidSerialKey throw is treated as absent. Its return
             // value is not used here.
-            string enteredKey = helper.GetSerialFromRegistry();
+            string enteredKey = ActivationHelper.GetSerialFromRegistry();
 
             if (enteredKey != null)
             {

@@ -41,7 +41,7 @@ namespace ELROTIA.Interfaces
         AllMissing = 0x10,
         Constant = 0x20,
         HasMissing = 0x40,
-
+        NONE = 0
     }
     #endregion
     /// <summary>

@@ -19,7 +19,8 @@ namespace ELROTIA.Interfaces
         FilterSelection,
         MULTIPLE,
         RowSelection = Row,
-        GeneralSelection = Range
+        GeneralSelection = Range,
+        SelectAll = All
     }
 
     /// <summary>

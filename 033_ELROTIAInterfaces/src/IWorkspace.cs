@@ -15,8 +15,8 @@ namespace ELROTIA.Interfaces
     /// </summary>
     public enum TabLayout
     {
-        None = 0, One = 1, Two = 2, Four = 4
-
+        None = 0, One = 1, Two = 2, Four = 4,
+        Single = One, Dual = Two, Quad = Four
     }
 
     /// <summary>

@@ -11,7 +11,8 @@ namespace ELROTIA.Interfaces
         YES    = 0x02,
         YESALL = 0x04,
         NO     = 0x08,
-        NOALL  = 0x10
+        NOALL  = 0x10,
+        OK = YES, All = YESALL, No = NO, NoToAll = NOALL
     }
 
     //Enums necessary to return values from Matrix import/export/creation functions
@@ -21,7 +22,8 @@ namespace ELROTIA.Interfaces
         OutOfMemory,
         Fail,
         INVALIDNODE,
-        OK = Success
+        OK = Success,
+        Ok = Success, IOException = 4, GenericSaveError = 5, InvalidPath = 6, GenericOpenError = 7, FileNotFound = 8, FileFormatInvalid = 9
     }; // end of ErrorType
 
     public enum AuthenticationStatus
@@ -62,7 +64,8 @@ namespace ELROTIA.Interfaces
     {
         TwoHorizontal,
         TwoVertical,
-        Four
+        Four,
+        TwoHor = TwoHorizontal, TwoVer = TwoVertical
     }
 
 	//Enums necessary to return values from Matrix import/export/creation functions
@@ -76,7 +79,8 @@ namespace ELROTIA.Interfaces
         Float = Double,
         TString = String,
         REAL = Double,
-        DiscreteVariable = Category
+        DiscreteVariable = Category,
+        FLOAT = Double, STRING = String, numceric = Double, DATE = DateTime, MIXED = None, BOOL = 5
 	};
 
     /// <summary>

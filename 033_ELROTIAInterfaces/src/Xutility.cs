@@ -69,7 +69,26 @@ namespace ELROTIA.Interfaces
             BIN,
             TXT = XML,
             UXD = XML,
-            UXB = BIN
+            UXB = BIN,
+            File = XML
+        }
+
+        /// <summary>Return values of MainApplication.DecompressFolder (2: password dialog cancelled, 3: unreadable file).</summary>
+        public enum DecompressFolderRet
+        {
+            noPassword = 0, hasPassword = 1, error = 2, others = 3
+        }
+
+        /// <summary>Return values of MainApplication.OpenProject.</summary>
+        public enum OpenFolderRet
+        {
+            success = 0, fileNotFound = 1, others = 2
+        }
+
+        /// <summary>Answers to a window message from another process.</summary>
+        public enum MSG_TYPE
+        {
+            ISCLIENT = 1
         }
 
         public static void AddAttribute(XmlWriter Xwriter, string key, object value)
