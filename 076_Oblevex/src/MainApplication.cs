@@ -39,7 +39,7 @@ namespace Oblevex
         private Panel panel;
         private IProject project;
         private CollapsibleSplitter collapsibleSplitter;
-        private ProjectNavigator projectNavigator;
+        private ELROTIA.Components.ProjectNavigator projectNavigator;
         private ToolStripStatusLabel toolStripStatusText;
         private Workspace tabWorkspace;
         private System.Collections.Generic.Dictionary<string, ToolStripMenuItem> pluginMenus;
@@ -1868,7 +1868,7 @@ namespace Oblevex
                 {
                     return true;                    
                 }
-                List<IPlugin> plugins = this.pluginManager.GetPluginByCategory("IInput");
+                IPlugin[] plugins = this.pluginManager.GetPluginByCategory("IInput");
                 foreach (IInput plugin in plugins)
                 {
                     Application.DoEvents();
@@ -1903,7 +1903,7 @@ namespace Oblevex
                 if (ret != 0)
                 {
 
-                    List<IPlugin> plugins = this.pluginManager.GetPluginByCategory("IInput");
+                    IPlugin[] plugins = this.pluginManager.GetPluginByCategory("IInput");
                     foreach (IInput plugin in plugins)
                     {
                         Application.DoEvents();
@@ -1937,7 +1937,7 @@ namespace Oblevex
         {          
             if (File.Exists(info))
             {
-                List<IPlugin> plugins = this.pluginManager.GetPluginByCategory("IInput");
+                IPlugin[] plugins = this.pluginManager.GetPluginByCategory("IInput");
                 foreach (IInput plugin in plugins)
                 {
                     Application.DoEvents();
@@ -2705,7 +2705,7 @@ namespace Oblevex
             {
                 IMatrixViewer matViewPlugin = (IMatrixViewer)plugin;
 
-                if (!matViewPlugin.Initialize(this))
+                if (!plugin.Initialize(this))
                 {
                     string errMsg = stringResources.GetString("PluginInitFail");
                     Log(matViewPlugin.GetName() + ":" + errMsg, LogLevel.CRITICAL_LOG_LEVEL);
@@ -3218,7 +3218,7 @@ namespace Oblevex
                 {
                     IResult result = (IResult)tn.Item;
                     project.RemoveResult(result.GetName());
-                    INode rNode = result.GetRootNode();
+                    Node rNode = result.GetRootNode();
                     // Even there is no remove event, adding it to Audit might be important.
                     Audit("Deleted model \"" + result.GetName() + "\"");
                 }

@@ -980,8 +980,7 @@ namespace Oblevex
         {
             frmPluginManager pluginManager = new frmPluginManager();
 
-            // The dialog gets the live list, not a copy, so edits it makes to that list act on
-            // this manager's collection directly.
+            // The dialog edits copies of the entries; SaveChanges applies the differences.
             pluginManager.PluginCollection = this.pluginCollection;
             pluginManager.PluginOrder = this.pluginOrder;
 

@@ -162,7 +162,7 @@ namespace Oblevex
 
         // This overwrites the temp path chosen above, so the log name in use is always
         // ActionLog.txt in the executable's folder.
-        this.logfilename = Path.Combine(  System.Windows.Forms.Application.ExecutablePath.Substring(0,System.Windows.Forms.Application.ExecutablePath.LastIndexOf ("\\")), "ActionLog.txt");
+        this.logfilename = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "ActionLog.txt");
         }
        
 

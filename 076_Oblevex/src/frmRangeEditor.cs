@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using GridControl;
 using ELROTIA.Interfaces;
 using System.Reflection;
-using Oblevex.Dialogs;
 
 namespace Oblevex
 {
