@@ -588,7 +588,7 @@ namespace ELROTIA.Plugins.MatrixViewer
          {
             for (int i = 0; i < highlightList.Count; i++)
             {
-               (highlightList[i] as CellRange).Clear(ClearFlags.Style);
+               ((CellRange)highlightList[i]).Clear(ClearFlags.Style);
             }
 
          }
