@@ -6,5 +6,6 @@ cmake -S . -B obj/native -DCMAKE_BUILD_TYPE=Release > /dev/null
 cmake --build obj/native -j 2
 dotnet build ELROTIA.slnx -c Release -nologo -v q
 if [ "$1" = "test" ]; then
-  MONO_IOMAP=all xvfb-run -a dotnet test tests/ELROTIA.Tests/ELROTIA.Tests.csproj -c Release --no-build
+  # the console runner runs from bin/, where the program finds its plugins and configuration
+  (cd bin && MONO_IOMAP=all xvfb-run -a mono xunit.console.exe ELROTIA.Tests.dll -noshadow)
 fi

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using ELROTIA.Interfaces;
+using Oblevex;
+
+namespace ELROTIA.Tests
+{
+    /// <summary>
+    /// Starts the main window as Program does once the licence check has granted the start, and drives its
+    /// menus and the modal dialogs they open.
+    /// </summary>
+    public static class App
+    {
+        public static MainApplication Start()
+        {
+            // Started from a folder of its own, as a user may: the runner's own arguments name no file there to open.
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "elrotia-tests");
+            System.IO.Directory.CreateDirectory(folder);
+            Environment.CurrentDirectory = folder;
+            MainApplication app = new MainApplication();
+            app.UserName = "tester";
+            // An exception in a window event is reported on the console instead of a blocking error dialog.
+            Application.ThreadException += (s, e) => Console.Error.WriteLine("UI exception: " + e.Exception);
+            app.Show();
+            Application.DoEvents();
+            return app;
+        }
+
+        public static ToolStripItem Menu(MainApplication app, string name)
+        {
+            return app.GetMenu().GetMenuItemFromName(name).FirstOrDefault();
+        }
+
+        /// <summary>Clicks the plugin's menu item as a user does: the item PluginManager made for the plugin.</summary>
+        public static void RunPlugin(MainApplication app, string fullName)
+        {
+            ToolStripItem item = FindByTag(((MenuStrip)app.GetMenu()).Items, fullName);
+            if (item == null) throw new InvalidOperationException("no menu item for " + fullName);
+            item.PerformClick();
+            Application.DoEvents();
+        }
+
+        private static ToolStripItem FindByTag(ToolStripItemCollection items, string fullName)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                if (item.Tag != null && (item.Tag as string == fullName || item.Tag.GetType().FullName == fullName))
+                    return item;
+                ToolStripMenuItem menu = item as ToolStripMenuItem;
+                ToolStripItem found = menu == null ? null : FindByTag(menu.DropDownItems, fullName);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Answers the next modal form whose type name is formName: act runs on it inside its message loop
+        /// (set its controls, then click its OK button).
+        /// </summary>
+        public static void OnDialog(string formName, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == formName && f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                timer.Dispose();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).First();
+        }
+    }
+}
