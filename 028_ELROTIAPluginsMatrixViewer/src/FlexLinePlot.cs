@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using C1.Win.C1Chart;
+using BorderStyleEnum = C1.Win.C1Chart.BorderStyleEnum;
 using ELROTIA.Interfaces;
 using C1.Win.C1FlexGrid;
 

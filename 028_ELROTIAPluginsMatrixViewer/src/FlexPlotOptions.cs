@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using C1.Win.C1Chart;
+using AnnotationMethodEnum = C1.Win.C1Chart.AnnotationMethodEnum;
 using C1.Win.C1Chart3D;
 using ELROTIA.Interfaces;
 using ELROTIA.Common;

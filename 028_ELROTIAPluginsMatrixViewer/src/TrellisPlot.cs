@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using ELROTIA.Interfaces;
 using C1.Win.C1Chart;
+using Label = System.Windows.Forms.Label;
 using System.Drawing.Imaging;
 
 namespace ELROTIA.Plugins.MatrixViewer

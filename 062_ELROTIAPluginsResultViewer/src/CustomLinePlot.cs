@@ -7,6 +7,7 @@ using C1.Win.C1Input;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 using C1.Win.C1Chart3D;
+using SymbolShapeEnum = C1.Win.C1Chart.SymbolShapeEnum;
 using ELROTIA.ServiceReferences.FlexImport;
 
 using ELROTIA.Interfaces;
