@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ELROTIA.Interfaces;
 using XPeriment.Resources;
+using Matrix = XPeriment.Analyzis.Matrix;
 
 namespace XPeriment 
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using XPeriment.Resources;
-using Interfaces;
-using C1.Win.C1Chart;
 
 namespace XPeriment
 {
@@ -307,6 +305,33 @@ namespace XPeriment
 #endregion
         
 
+
+		/// <summary>
+		/// Lets the user pick one of the stored alternative confounding patterns for the current
+		/// resolution. Row 0 is the default table (index 0); further alternatives are stored with
+		/// the index appended to the resource key, starting at 2.
+		/// </summary>
+		private void modifyConfounding(object sender, EventArgs e)
+		{
+			int count = this.design.confoundingAlternativesCount();
+			int current = this.design.fractional.index;
+			string[] patterns = new string[Math.Max(count, 1)];
+			for (int i = 0; i < patterns.Length; i++)
+			{
+				this.design.fractional.index = i == 0 ? 0 : i + 1;
+				this.design.loadAliasRelationships();
+				string[] a = this.design.getConfoundingDescription(this.showNamesChk.Checked);
+				patterns[i] = a == null ? "" : string.Join("\n", a);
+			}
+			ConfoundingSelector selector = new ConfoundingSelector(patterns);
+			int chosen = current;
+			if (selector.ShowDialog() == DialogResult.OK && selector.selectedIndex() >= 0)
+				chosen = selector.selectedIndex() == 0 ? 0 : selector.selectedIndex() + 1;
+			this.design.fractional.index = chosen;
+			this.design.loadAliasRelationships();
+			this.design.regenerate();
+			this.displayDesign();
+		}
 
 		/// <summary>
 		/// Redraws the confounding list with names or codes when the checkbox is toggled, leaving

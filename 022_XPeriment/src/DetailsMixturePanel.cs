@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Interfaces;
 
 namespace XPeriment
 {
@@ -23,6 +22,7 @@ namespace XPeriment
 		/// consistent without asking the design.
 		/// </summary>
 		private bool ignoreInconsistencies = false;
+		private bool isValid = false;
 
 		#region Windows Form Designer generated code
 		private System.Windows.Forms.Panel   mixtureTypePnl;

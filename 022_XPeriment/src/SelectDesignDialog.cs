@@ -5,10 +5,6 @@ namespace XPeriment
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using XPFile;
-	using XPFeedBack;
-	using XPConfig;
-	using Interfaces;
 
 	/// <summary> Dialog to select an experimental design.
 	/// </summary>

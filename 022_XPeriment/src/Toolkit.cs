@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using Interfaces;
+using XPeriment.Analyzis;
 namespace XPeriment {
 	public class Toolkit {
         public static ArrayList toArrayList(double[] v) {

@@ -8,7 +8,6 @@ using XPeriment;
 using XPeriment.Sandbox;
 
 using ELROTIA.Interfaces;
-using C1.Win.C1Chart;
 
 namespace XPeriment {
 	/// <summary>

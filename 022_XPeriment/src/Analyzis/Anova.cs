@@ -4,7 +4,6 @@ namespace XPeriment.Analyzis {
 	using System.Collections;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using Interfaces;
 
 	public partial class Anova {
 
@@ -528,7 +527,7 @@ namespace XPeriment.Analyzis {
 		/// Yfull.
 		/// </summary>
 		private void calcCategorySS() {
-			Xfull = this.design.generateCategoryX(this.effects, out this.effectIndex, out this.effectWidth);
+			Xfull = this.design.generateCategoryX(this.effects, ref this.effectIndex, ref this.effectWidth);
 			this.design.setXMatrix(this.Xfull);
 			this.makeFactorList();
 			Matrix tmpY = null;
@@ -2117,7 +2116,7 @@ namespace XPeriment.Analyzis {
 		/// Low matches the first category, high matches the last, and center matches centre runs.
 		/// Every letter of the effect must match for the run to count.
 		/// </summary>
-		public double getEffectAverages(string effect, AverageLevel[] levels) {
+		public double getEffectAverages(string effect, params AverageLevel[] levels) {
 			double rval = double.NaN;
 			if (levels.Length >= effect.Length) {
 				double sum = 0;
@@ -2542,6 +2541,35 @@ namespace XPeriment.Analyzis {
 
 		public string[] getCoeffFactors() {
 			return getCoeffFactors(true);
+		}
+
+		/// <summary>
+		/// Coefficient labels in the row order of beta: "B0" first in MLR mode, then one per
+		/// column. With names, a category model uses the level names made by makeFactorList and
+		/// other models give main effects as "name (id)"; without names every label is reduced to
+		/// its effect code.
+		/// </summary>
+		public string[] getCoeffFactors(bool useNames) {
+			string[] rval;
+			if (this.factors != null) {
+				rval = (string[])this.factors.Clone();
+			} else {
+				int offset = isMLR ? 1 : 0;
+				rval = new string[effects.Length + offset];
+				if (isMLR) {
+					rval[0] = "B0";
+				}
+				for (int i = 0; i < effects.Length; i++) {
+					Variable v = effects[i].Length == 1 ? design.getVariable(effects[i]) : null;
+					rval[i + offset] = v != null ? v.getName() + " (" + v.getId() + ")" : effects[i];
+				}
+			}
+			if (!useNames) {
+				for (int i = 0; i < rval.Length; i++) {
+					rval[i] = getEffectFromFactor(rval[i]);
+				}
+			}
+			return rval;
 		}
 	}
 }

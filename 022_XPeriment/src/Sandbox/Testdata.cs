@@ -1,7 +1,5 @@
 using System;
-using Interfaces.Math;
 using XPeriment.Analyzis;
-using XPeriment.UI;
 
 namespace XPeriment.Sandbox {
     /// <summary>
@@ -118,7 +116,7 @@ namespace XPeriment.Sandbox {
             String xml = Toolkit.fromFile(filename);
 
             design = new Design(xml,"From xml");
-            Matrix M = design.getFullMatrix();
+            object[] M = design.getFullMatrix();
 
             Wizard wiz = new Wizard("From xml",design);
             wiz.ShowDialog();

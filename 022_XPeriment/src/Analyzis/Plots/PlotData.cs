@@ -3,7 +3,6 @@ namespace XPeriment.Analyzis.Plots
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using XPeriment.Analyzis.Math;
 
     /// <summary>
     /// Builds the arrays behind the cube, mixture and response-surface charts, and evaluates the
