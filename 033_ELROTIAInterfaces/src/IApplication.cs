@@ -140,7 +140,7 @@ namespace ELROTIA.Interfaces
         /// </summary>
         /// <param name="text"></param>
         /// <param name="panel"></param>
-        void SetStatusBarText(string text, int panel);
+        void SetStatusBarText(string text, int panel = 0); // panel 0 when left out (several dialogs pass the text only)
 
         /// <summary>
         /// Same as SetStatusBarText, but the text blinks to draw attention. The panel index follows

@@ -41,6 +41,10 @@ namespace ELROTIA.Interfaces
         AllMissing = 0x10,
         Constant = 0x20,
         HasMissing = 0x40,
+        ZeroColumns = Constant,
+        // Rows that hold no data; columns marked bad or kept out by the user (the latter two have
+        // no automatic rule: user keep-outs are already dropped by GetMatrixWithoutKeepouts).
+        Invalid = AllMissing, BadVariable = 0x80, User = 0x100,
         NONE = 0
     }
     #endregion

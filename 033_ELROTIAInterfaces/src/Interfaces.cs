@@ -78,9 +78,11 @@ namespace ELROTIA.Interfaces
         Category,
         Float = Double,
         TString = String,
-        REAL = Double,
+        REAL = Double, Real = Double, Integer = Double,
         DiscreteVariable = Category,
-        FLOAT = Double, STRING = String, numceric = Double, DATE = DateTime, MIXED = None, BOOL = 5
+        FLOAT = Double, STRING = String, numceric = Double, DATE = DateTime, MIXED = None, BOOL = 5,
+        Numeric = Double, Mixed = None, Categorical = Category,
+        SINGLE = Double, Data = Double, Information = String
 	};
 
     /// <summary>

@@ -386,7 +386,7 @@ namespace ELROTIA.Plugins.Predict {
 					return;
 				}
 				
-				Interfaces.IList validRangeValues = RangeParserControl.GetList (xKeepOut);
+				System.Collections.IList validRangeValues = RangeParserControl.GetList (xKeepOut);
 				int keepOutCount = validRangeValues.Count;
 				// For example, X of 10 with a keepout list of 3 entries gives 7, so a selection of
 				// 10 or 7 columns is accepted.
@@ -406,7 +406,7 @@ namespace ELROTIA.Plugins.Predict {
 			this.unscModelSampKeepout = parameters["ROWKO"];
 			this.unscModelVarKeepout = parameters["XKO"];
 
-			Interfaces.IList validRangeValues = RangeParserControl.GetList (xRange);
+			System.Collections.IList validRangeValues = RangeParserControl.GetList (xRange);
 			// Here the count without keepouts is the number of entries in XRANGE, not X minus the
 			// keepouts.
 			xColCountWithoutKeepOut = validRangeValues.Count;

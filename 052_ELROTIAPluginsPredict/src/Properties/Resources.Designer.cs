@@ -51,8 +51,9 @@ namespace ELROTIA.Plugins.Predict.Properties {
 		/// </summary>
 		internal static System.Drawing.Bitmap pca_proj_16 {
 			get {
+				// The resx keeps the image as PNG bytes; the stream stays open for the Bitmap's life.
 				object obj = ResourceManager.GetObject("pca_proj_16", resourceCulture);
-				return ((System.Drawing.Bitmap)(obj));
+				return new System.Drawing.Bitmap(new System.IO.MemoryStream((byte[])obj));
 			}
 		}
     }
