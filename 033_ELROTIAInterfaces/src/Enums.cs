@@ -5,7 +5,8 @@ namespace ELROTIA.Interfaces
     /// </summary>
     public enum MatrixAttachType
     {
-        rows, columns
+        rows, columns,
+        rowWise = rows
     }
 
     public enum ViewerType

@@ -20,7 +20,9 @@ namespace ELROTIA.Interfaces
         MULTIPLE,
         RowSelection = Row,
         GeneralSelection = Range,
-        SelectAll = All
+        SelectAll = All,
+        // Names used by the matrix plots (part 028): samples are rows, variables are columns
+        Sample = Row, SampleSelection = Row, Rows = Row, ROW = Row, RowXcol = Row, Variable = Column, VARIABLE = Column, VariableSelection = Column, NONE = None
     }
 
     /// <summary>

@@ -82,7 +82,9 @@ namespace ELROTIA.Interfaces
         DiscreteVariable = Category,
         FLOAT = Double, STRING = String, numceric = Double, DATE = DateTime, MIXED = None, BOOL = 5,
         Numeric = Double, Mixed = None, Categorical = Category,
-        SINGLE = Double, Data = Double, Information = String
+        SINGLE = Double, Data = Double, Information = String,
+        // Names used by the matrix plots (part 028)
+        DOUBLE = Double, CATEGORY = Category, INT = Double, INTEGER = Double, INTVALUE = None, Boolean = BOOL, Text = String, SymbolicText = String, DATE_TIME = DateTime, OBJECT = None, RAWDATA = Double, Complex = 6, COMPLEX = Complex, DATASET = 7, APPLYRES = 8, FLAGS = 9
 	};
 
     /// <summary>

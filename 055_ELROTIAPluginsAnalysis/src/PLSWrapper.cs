@@ -441,14 +441,14 @@ namespace ELROTIA.Plugins.Analysis
                             // Each segment becomes one text row listing its sample numbers
                             // separated by commas; zero entries are padding and are dropped.
                             // Example: row {3, 7, 0} becomes "3,7".
-                            IMatrix segmentsmatrix = new Matrix("Cross Validation Segments", DataType.INTEGER, segments.GetSize(0), 1);
+                            IMatrix segmentsmatrix = new Matrix("Cross Validation Segments", DataType.STRING, segments.GetSize(0), 1);
                             segmentsmatrix.SetHeaderCount(0, 1);
                             string segrow;
                             for (int i = 0; i < segments.GetSize(0); i++)
                             {
                                 // The first column is taken without the zero check, so a leading 0
                                 // would still appear.
-                                segrow = segments.GetElement(i).ToString();
+                                segrow = segments.GetElement(i, 0).ToString();
                                 for (int j = 1; j < segments.GetSize(1); j++)
                                 {
                                     if (Convert.ToInt32(segments.GetElement(i, j)) != 0)
@@ -456,7 +456,7 @@ namespace ELROTIA.Plugins.Analysis
                                         segrow = segrow + "," + segments.GetElement(i, j);
                                     }
                                 }
-                                segmentsmatrix.SetElement(segrow, i);
+                                segmentsmatrix.SetElement(segrow, i, 0);
                                 segmentsmatrix.SetHeader(0, 0, i, "Segment#" + (i + 1));
                             }
                             segmentsmatrix.SetMetadata("type", "information");
