@@ -347,8 +347,8 @@ namespace ELROTIA.Plugins.Transform
         {
             outputMatrix.SetMetadata("source", inputMatrix.GetInternalName());
 
-            int nRow = inputMatrix.GetSize(0);
-            int nCol = inputMatrix.GetSize(1);
+            int nRow = (int)inputMatrix.GetSize(0);
+            int nCol = (int)inputMatrix.GetSize(1);
 
             string rowRangeStr = string.Empty;
             string colRangeStr = string.Empty;

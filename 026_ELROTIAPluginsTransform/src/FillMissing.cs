@@ -97,13 +97,13 @@ namespace ELROTIA.Plugins.Transform
                 string scaleValue = GetParameterValue("SCALE", paramArray);
                 int scale = 0;
 
-                if (scaleValue == "TRUE")
+                if (scaleValue == "TRUE" || scaleValue == "1")
                     scale = 1;
                 else
                     scale = 0;
 
-                // Only the exact upper-case text "TRUE" turns scaling on; any other present value
-                // means no scaling, so this check fails only when SCALE is absent.
+                // "TRUE", or the "1" that frmFillMissing records, turns scaling on; any other present
+                // value means no scaling, so this check fails only when SCALE is absent.
                 if (scaleValue != null && (scale == 0 || scale == 1))
                 {
                     string rowRange = GetParameterValue("ROWRANGE", paramArray);

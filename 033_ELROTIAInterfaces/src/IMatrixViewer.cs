@@ -22,7 +22,9 @@ namespace ELROTIA.Interfaces
         GeneralSelection = Range,
         SelectAll = All,
         // Names used by the matrix plots (part 028): samples are rows, variables are columns
-        Sample = Row, SampleSelection = Row, Rows = Row, ROW = Row, RowXcol = Row, Variable = Column, VARIABLE = Column, VariableSelection = Column, NONE = None
+        Sample = Row, SampleSelection = Row, Rows = Row, ROW = Row, RowXcol = Row, Variable = Column, VARIABLE = Column, VariableSelection = Column, NONE = None,
+        // Names used by the grid editor (part 027): one cell, or a block of cells
+        Element = Range, Multiple = MULTIPLE
     }
 
     /// <summary>
