@@ -6,7 +6,7 @@ using ELROTIA.Plugins.Transform.Properties;
 
 namespace ELROTIA.Plugins.Transform
 {
-    public class Noise : ITransform
+    public class Noise : ITransform, IPlugin
     {
         private IApplication app;
         

@@ -65,7 +65,7 @@ namespace ELROTIA.Plugins.Transform
             if (outputMatrix != null)
             {
                 result = new Result(outputMatrix.GetName());
-                INode newNode = new Node(outputMatrix);
+                Node newNode = new Node(outputMatrix);
                 result.AddRootNode(newNode);
             }
             return result;

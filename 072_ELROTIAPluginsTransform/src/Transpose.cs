@@ -7,7 +7,7 @@ using ELROTIA.Plugins.Transform.Properties;
 
 namespace ELROTIA.Plugins.Transform
 {
-    public class Transpose : ITransform
+    public class Transpose : ITransform, IPlugin
     {
         private IApplication app;
         public IResult ApplyTransform(IMatrix matrix, Dictionary<String, String> parameter)

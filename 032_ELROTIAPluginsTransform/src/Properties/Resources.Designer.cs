@@ -50,7 +50,7 @@ namespace ELROTIA.Plugins.Transform.Properties {
         internal static System.Drawing.Bitmap interactions__and_squares_16 {
             get {
                 object obj = ResourceManager.GetObject("interactions__and_squares_16", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return new System.Drawing.Bitmap(new System.IO.MemoryStream((byte[])obj)); // the resx keeps the image as PNG bytes
             }
         }
     }
