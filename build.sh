@@ -7,5 +7,5 @@ cmake --build obj/native -j 2
 dotnet build ELROTIA.slnx -c Release -nologo -v q
 if [ "$1" = "test" ]; then
   # the console runner runs from bin/, where the program finds its plugins and configuration
-  (cd bin && MONO_IOMAP=all xvfb-run -a mono xunit.console.exe ELROTIA.Tests.dll -noshadow)
+  (cd bin && MONO_IOMAP=all timeout 2400 xvfb-run -a mono xunit.console.exe ELROTIA.Tests.dll -noshadow)
 fi

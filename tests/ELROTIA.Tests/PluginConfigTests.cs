@@ -1,0 +1,31 @@
+using System.IO;
+using System.Xml;
+using Xunit;
+
+namespace ELROTIA.Tests
+{
+    public class PluginConfigTests
+    {
+        [Fact]
+        public void EveryPluginListedInPluginConfigLoadsAtStart()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                XmlDocument config = new XmlDocument();
+                config.Load(Path.Combine(app.GetPath(), "pluginconfig.xml"));
+                XmlNodeList plugins = config.SelectNodes("/plugins/plugin");
+                Assert.NotEmpty(plugins);
+                foreach (XmlElement plugin in plugins)
+                {
+                    string name = plugin.GetAttribute("name");
+                    Assert.True(app.GetPluginManager().GetPluginByName(name) != null, name + " did not load");
+                }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+    }
+}
