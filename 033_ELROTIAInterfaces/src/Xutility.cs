@@ -594,11 +594,11 @@ namespace ELROTIA.Interfaces
 
         public static bool IsValidPath(string path)
         {
-            // Accepts a drive letter or a leading backslash followed by either one backslash or
-            // segments that each start with a backslash and a non-backslash character. "C:\" and
-            // "C:\data\a.txt" match; "C:" alone and relative paths such as "data\a.txt" do not. A
-            // null path throws.
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"^(([a-zA-Z]\:)|(\\))(\\{1}|((\\{1})[^\\]([^/:*?<>""|]*))+)$");
+            // Accepts a drive letter, a leading backslash or a leading slash followed by either one
+            // separator or segments that each start with a separator (\ or /) and a non-separator
+            // character. "C:\", "C:\data\a.txt" and "/tmp/a.txt" match; "C:" alone and relative
+            // paths such as "data\a.txt" do not. A null path throws.
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"^(([a-zA-Z]\:)|(\\)|(?=/))([\\/]{1}|(([\\/]{1})[^\\/]([^:*?<>""|]*))+)$");
             return r.IsMatch(path);
         }     
     }

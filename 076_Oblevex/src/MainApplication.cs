@@ -397,6 +397,11 @@ namespace Oblevex
         private List<MatrixRangeAbstract> ShowRangeEditor(IMatrix matrix, List<int>[] selection, MatrixRangeAbstract[] ranges, int selectionType, bool canSave, bool canAdd, bool keepoutVisible, string headerName, ref int selectedRowIndex, ref int selectedColIndex)
         {
             IMatrixViewer editor = (IMatrixViewer)pluginManager.GetPluginByNickName("grideditor");
+            if (editor == null)
+            {
+                SetStatusBarTextBlink("Matrix viewer plugin not found : grideditor", 0);
+                return null;
+            }
             System.Windows.Forms.Control ctrl = (System.Windows.Forms.Control)editor;
             System.Reflection.PropertyInfo pInfo = ctrl.GetType().GetProperty("Mode");
             pInfo.SetValue(ctrl, 1, null);
@@ -1480,7 +1485,7 @@ namespace Oblevex
                                     //Open the matrix xml file and move on
                                     if (xProjectReader.Name == "target")
                                     {
-                                        string filePath = Path.Combine(newPath, xProjectReader.Value);
+                                        string filePath = Path.Combine(newPath, xProjectReader.Value.Replace('\\', Path.DirectorySeparatorChar));
                                         XmlTextReader xReader;
 
                                         try
@@ -2362,6 +2367,15 @@ namespace Oblevex
                     unxFile.MouseLeave += new EventHandler(unxImport_MouseLeave);
                     iMenuItem.DropDownItems.Insert(0, unxFile);
                 }
+            }
+            ToolStripItem[] exportMenu = this.dynaMenuStrip.GetMenuItemFromName("mnuExport");
+            if (exportMenu.Length > 0)
+            {
+                ToolStripMenuItem unsExport = new ToolStripMenuItem("Unscrambler X...", Oblevex.Properties.Resources.UnscramblerX_16, new EventHandler(this.unsExportMenu_Click), "mnuUnsExport");
+                unsExport.Tag = "Exports the selected data to an Unscrambler X file";
+                unsExport.MouseEnter += new EventHandler(unsExportMenu_MouseEnter);
+                unsExport.MouseLeave += new EventHandler(unsExportMenu_MouseLeave);
+                ((ToolStripMenuItem)exportMenu[0]).DropDownItems.Insert(0, unsExport);
             }
             ELROTIA.Interfaces.ActionLogger.SetUserName(GetUserName());
             //Add custom layout menu items manually
@@ -3414,13 +3428,11 @@ namespace Oblevex
         private void ShowMatrixRange(TabNodeAssociation tnItem)
         {
             IPlugin plugin = pluginManager.GetPluginByNickName("grideditor");
-            System.Windows.Forms.Control ctrl = (System.Windows.Forms.Control)plugin;
-            System.Reflection.PropertyInfo pInfo = ctrl.GetType().GetProperty("Mode");
-            pInfo.SetValue(ctrl, 0, null);
             IMatrixViewer matViewPlugin = null;
             if (plugin != null)
             {
                 matViewPlugin = (IMatrixViewer)plugin;
+                plugin.GetType().GetProperty("Mode").SetValue(plugin, 0, null);
             }
             else
             {

@@ -58,7 +58,7 @@ namespace ELROTIA.Tests
         /// Answers the next modal form whose type name is formName: act runs on it inside its message loop
         /// (set its controls, then click its OK button).
         /// </summary>
-        public static void OnDialog(string formName, Action<Form> act)
+        public static Timer OnDialog(string formName, Action<Form> act)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
@@ -70,6 +70,34 @@ namespace ELROTIA.Tests
                 act(form);
             };
             timer.Start();
+            return timer;
+        }
+
+        /// <summary>Answers the next message box by clicking the button with this text; Dispose the timer to stop waiting.</summary>
+        public static Timer Answer(string button)
+        {
+            return OnDialog("MessageBoxForm", f => f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick());
+        }
+
+        /// <summary>Answers the next Open or Save file dialog with this path.</summary>
+        public static Timer ChooseFile(string path)
+        {
+            return OnDialog("DialogForm", f =>
+            {
+                Control[] all = All(f).ToArray();
+                all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+            });
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grand in All(child))
+                    yield return grand;
+            }
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
