@@ -6,6 +6,7 @@ using System.Collections;
 using System.Windows.Forms;
 
 using ELROTIA.Interfaces;
+using Matrix = ELROTIA.Interfaces.Matrix;
 
 namespace ELROTIA.Plugins.Analysis
 {

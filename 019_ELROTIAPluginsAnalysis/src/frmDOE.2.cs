@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using XPeriment;
-using PLS;
 using ELROTIA.Components;
 using ELROTIA.Interfaces;
 using System.Drawing;
@@ -901,7 +900,7 @@ namespace ELROTIA.Plugins.Analysis
 
             if (selectedY == null)
             {
-                app.SetStatusBarTextBlink("There is no response variable in design matrix", BlinkType.NORMAL);
+                app.SetStatusBarTextBlink("There is no response variable in design matrix", 0);
             }
             return res;
         }

@@ -146,7 +146,7 @@ namespace ELROTIA.Interfaces
         /// Same as SetStatusBarText, but the text blinks to draw attention. The panel index follows
         /// the same numbering as in SetStatusBarText.
         /// </summary>
-        void SetStatusBarTextBlink(string text, int panel);
+        void SetStatusBarTextBlink(string text, int panel = 0); // panel 0 when left out, as for SetStatusBarText
 
         /// <summary>
         /// Set a progress bar at the status bar as progress for e.g. training

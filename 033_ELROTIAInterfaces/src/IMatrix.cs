@@ -45,6 +45,12 @@ namespace ELROTIA.Interfaces
         // Rows that hold no data; columns marked bad or kept out by the user (the latter two have
         // no automatic rule: user keep-outs are already dropped by GetMatrixWithoutKeepouts).
         Invalid = AllMissing, BadVariable = 0x80, User = 0x100,
+        // Names used by the regression dialogs (parts 037, 038)
+        AllMissingValuesForElement = AllMissing, Missing = AllMissing, Zeros = Constant,
+        AutomaticallyRemovedConstant = Constant, Bad = BadVariable, Excluded = User,
+        // Names used by MCR (041): rows or columns with no data; and by SVM classification (070),
+        // which passes Column as the column dimension of AddKeepOut
+        Empty = AllMissing, Column = 1,
         NONE = 0
     }
     #endregion

@@ -2038,7 +2038,7 @@ namespace XPeriment.Analyzis {
 		/// </summary>
 		/// <param name="effect">The effect representation, f.ex. "ABD"</param>
 		/// <param name="levels">An array of object, representing the levels, in order of the effect variables</param>
-		public double getEffectAverages(string effect, object[] levels) {
+		public double getEffectAverages(string effect, params object[] levels) {
 			double rval = double.NaN;
 			if (levels.Length >= effect.Length) {
 				double sum = 0;

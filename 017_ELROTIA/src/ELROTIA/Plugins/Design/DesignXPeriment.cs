@@ -445,7 +445,7 @@ namespace ELROTIA.Plugins.Design
             // RANDOM-mode array 'test' still provides the display value at the same position.
             object[] arrValues = des.getFullMatrix();
 
-            object[,] data = des.getMatrix();
+            object[][] data = des.getMatrix();
 
             index = 0;
             #region Fill and set levels and categories for the XT matrix, i.e. the design
