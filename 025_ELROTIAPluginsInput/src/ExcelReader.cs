@@ -150,7 +150,7 @@ namespace ELROTIA.Plugins.Input
 		public ExcelReader(IApplication app, string filePath, string sheetName, int sheetNumber, int rowHeader, int colHeader, string rowSelecionRange, string colSelectionRange, Dictionary<string, string> parameters)
 		{
 			this.app = app;
-			fileName = Path.GetFileName(filePath);
+			fileName = Path.GetFileNameWithoutExtension(filePath);
 			this.rowHeader = rowHeader;
 			this.colHeader = colHeader;
 
@@ -201,10 +201,10 @@ namespace ELROTIA.Plugins.Input
 						this.collist.Add(cindex);
 
 					object[,] columnHeader = this.getColumnHeader(xlSheet, this.collist);
-					object[,] rowHeader = this.getRowHeader(xlSheet, this.rowlist);
+					object[,] rowHeaderCells = this.getRowHeader(xlSheet, this.rowlist);
 					object[,] datas = this.getSelectedData(xlSheet, this.collist, this.rowlist);
 
-					IMatrix matrix = CreateMatrix(columnHeader, rowHeader, datas);
+					IMatrix matrix = CreateMatrix(columnHeader, rowHeaderCells, datas);
 					if (parameters.ContainsKey("nameas"))
 						matrix.SetName(parameters["nameas"]);
 					this.result = CreateResult(matrix);

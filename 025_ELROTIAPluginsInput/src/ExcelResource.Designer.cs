@@ -63,7 +63,7 @@ namespace ELROTIA.Plugins.Input {
         internal static System.Drawing.Bitmap excel_logo {
             get {
                 object obj = ResourceManager.GetObject("excel_logo", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return new System.Drawing.Bitmap(new System.IO.MemoryStream((byte[])obj)); // the resx keeps the image as PNG bytes
             }
         }
     }

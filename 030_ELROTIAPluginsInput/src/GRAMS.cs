@@ -20,7 +20,7 @@ namespace ELROTIA.Plugins.Input
         IApplication app;
         IResult result;
         // The UDI wrapper is kept in the application's executable path
-        string UDIPath = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf("\\")) + "\\Plugins\\Input\\GramUDI.dll";
+        string UDIPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "GramUDI.dll");
 
         /// <summary>
         /// Returns null for a null matrix, so a failed import gives a null result, not an empty

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Interfaces;
+using ELROTIA.Interfaces;
 
 namespace ELROTIA.Plugins.Input  
 {

@@ -17,7 +17,7 @@ namespace ELROTIA.Plugins.Input
     private ELROTIA.Interfaces.IResult result;
     private NetCDFWrapper wrapper;
     frmNetCDF frmMat;
-    string dllPath = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf("\\")) + "\\Plugins\\Input\\NetCDFUDI.dll";
+    string dllPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "NetCDFUDI.dll");
     private string fileName = string.Empty;
     private long errCode = -1;
 

@@ -999,7 +999,7 @@ namespace ELROTIA.Plugins.Predict
                 TMatrix HotT = Matrix.AllocateTMatrix(X.GetSize(0), numpc);
                 HotT.id = 3;
                 IMatrix iModx = model.GetMatrix("x");
-                int k = iModx.GetSize(0);
+                int k = (int)iModx.GetSize(0);
                 if (inlier || mahadist)
                 {
                     PRED_GetHotellingT2(HotT);

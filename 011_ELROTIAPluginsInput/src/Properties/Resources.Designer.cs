@@ -53,7 +53,7 @@ namespace ELROTIA.Plugins.Input.Properties {
         internal static System.Drawing.Bitmap ascii_16 {
             get {
                 object obj = ResourceManager.GetObject("ascii_16", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return new System.Drawing.Bitmap(new System.IO.MemoryStream((byte[])obj)); // the resx keeps the image as PNG bytes
             }
         }
     }

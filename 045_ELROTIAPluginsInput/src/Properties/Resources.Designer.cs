@@ -53,7 +53,7 @@ namespace ELROTIA.Plugins.Input.Properties {
         internal static Bitmap netcdf_16 {
             get {
                 object obj = ResourceManager.GetObject("netcdf_16", resourceCulture);
-                return ((Bitmap)(obj));
+                return new Bitmap(new System.IO.MemoryStream((byte[])obj)); // the resx keeps the image as PNG bytes
             }
         }
     }

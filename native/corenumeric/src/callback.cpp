@@ -38,7 +38,8 @@ void report(float progress, const char* fmt, ...) {
     va_start(args, fmt);
     std::vsnprintf(g_text, kTextSize, fmt, args);
     va_end(args);
-    MessageInfo info{progress, g_text};
+    // Callers give a percentage; the listener takes a fraction (076 SetStatusProgress shows value x 100).
+    MessageInfo info{progress > 0 ? progress / 100 : progress, g_text};
     g_callback(info);
 }
 

@@ -162,6 +162,9 @@ void finish_validation(Session& s) {
 
 }  // namespace
 
+void prediction_diagnostics(const Vec& r, const Vec& p, double* out) { diagnostics(r, p, out); }
+double correlation(const Vec& a, const Vec& b) { return corr(a, b); }
+
 void Session::reset() {
     store.release();
     wx.resize(0);

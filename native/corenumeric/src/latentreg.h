@@ -95,6 +95,12 @@ int multiple_correlation(Session& s, TMatrix* cal, TMatrix* val);
 int jackknife(Session& s, TMatrix* out, int what, int kind);
 int get_warnings(Session& s, TMatrix* out);
 
+// Shared with the MLR_ and PRED_ families: the nine prediction diagnostics of the "extraval"
+// layout (RMSEP, SEP, Bias, Slope, Offset, Correlation, SEPCorr, ICM_Slope, ICM_Offset) of
+// predictions p against references r, and the correlation of a and b over the values present.
+void prediction_diagnostics(const Vec& r, const Vec& p, double* out);
+double correlation(const Vec& a, const Vec& b);
+
 }  // namespace lr
 }  // namespace cn
 

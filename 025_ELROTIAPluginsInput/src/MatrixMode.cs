@@ -1,0 +1,13 @@
+namespace ELROTIA.MatrixViewer
+{
+    /// <summary>
+    /// Modes of the "grideditor" viewer that frmExcelPreview sets through the viewer's Mode property by reflection,
+    /// so that this part builds without the grid editor's assembly. The value is the viewer's mode number: reflection
+    /// turns a plain number into the viewer's own mode type (part 011's preview passes 1 the same way).
+    /// </summary>
+    internal static class MatrixMode
+    {
+        /// <summary>Preview: cells can be selected, not edited.</summary>
+        public const int EditSelect = 1;
+    }
+}

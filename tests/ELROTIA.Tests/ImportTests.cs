@@ -1,0 +1,232 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using ELROTIA.Interfaces;
+using Xunit;
+
+namespace ELROTIA.Tests
+{
+    /// <summary>
+    /// The import plugins, reached as the program does for a file given on its command line or dropped on it
+    /// (MainApplication.LoadFile: every input plugin's IsValid, then ReadData of the one that takes the file).
+    /// </summary>
+    public class ImportTests
+    {
+        private static string Write(string name, string text)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "elrotia-tests", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>A data file shipped in data/ (copied beside the tests), copied to the lower-case temp folder.</summary>
+        private static string Data(string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "elrotia-tests", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name), path, true);
+            return path;
+        }
+
+        /// <summary>Loads the file as the program does; returns the matrix it added to the project (null when none was).</summary>
+        private static IMatrix LoadMatrix(Oblevex.MainApplication app, string path)
+        {
+            int before = app.GetProject().GetMatrixCount();
+            app.LoadFile(path);
+            Application.DoEvents();
+            IProject project = app.GetProject();
+            return project.GetMatrixCount() > before ? project.GetMatrix(project.GetMatrixCount() - 1) : null;
+        }
+
+        /// <summary>Loads the file as the program does; returns the result (model) it added to the project, or null.</summary>
+        private static IResult LoadResult(Oblevex.MainApplication app, string path)
+        {
+            int before = app.GetProject().GetResultCount();
+            app.LoadFile(path);
+            Application.DoEvents();
+            IProject project = app.GetProject();
+            return project.GetResultCount() > before ? project.GetResult(project.GetResultCount() - 1) : null;
+        }
+
+        private static double At(IMatrix m, long i, long j) { return Convert.ToDouble(m.GetElement(i, j)); }
+
+        [Fact]
+        public void CsvWithNamesAndAMissingValue()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                string path = Write("names.csv", ",v1,v2,v3\ns1,1,2,3\ns2,4,,6\ns3,7,8,9.5\n");
+                App.OnDialog("frmCSVPreview", f => App.Find<Button>(f, "cmdOK").PerformClick());
+                IMatrix m = LoadMatrix(app, path);
+                Assert.Equal(3, m.GetSize(0));
+                Assert.Equal(3, m.GetSize(1));
+                Assert.Equal("s2", m.GetHeader(0, 0, 1).ToString());
+                Assert.Equal("v3", m.GetHeader(1, 0, 2).ToString());
+                Assert.Equal(9.5, At(m, 2, 2));
+                Assert.True(double.IsNaN(At(m, 1, 1)));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
+        public void TextWithSemicolonsAsDelimiter()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                string path = Write("semi.txt", "name;a;b\nr1;1;2\nr2;3;4\n");
+                App.OnDialog("frmCSVPreview", f =>
+                {
+                    App.Find<RadioButton>(f, "rbtnSemicolon").Checked = true;
+                    App.Find<Button>(f, "cmdOK").PerformClick();
+                });
+                IMatrix m = LoadMatrix(app, path);
+                Assert.Equal(2, m.GetSize(0));
+                Assert.Equal(2, m.GetSize(1));
+                Assert.Equal("b", m.GetHeader(1, 0, 1).ToString());
+                Assert.Equal(3.0, At(m, 1, 0));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
+        public void ExcelSheetChosenByName()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                // LoadFile with parameters (the scripted form of opening a file) reads without the preview dialog
+                int before = app.GetProject().GetMatrixCount();
+                Assert.True(app.LoadFile(Data("two-sheets.xlsx"), new System.Collections.Generic.Dictionary<string, string> { { "sheetname", "Second" } }));
+                IMatrix m = app.GetProject().GetMatrix(before);
+                Assert.Equal(3, m.GetSize(0));
+                Assert.Equal(3, m.GetSize(1));
+                Assert.Equal("Protein", m.GetHeader(1, 0, 2).ToString());
+                Assert.Equal("m3", m.GetHeader(0, 0, 2).ToString());
+                Assert.Equal(2.5, At(m, 1, 0));
+                Assert.Equal(58.0, At(m, 2, 1));
+            }
+            finally { app.Close(); }
+        }
+
+        /// <summary>
+        /// A GRAMS SPC file (new format, 0x4B) holding two spectra of 4 evenly spaced points as a multifile: the first
+        /// with float Y values, the second with 32-bit integers scaled by its exponent (y = n * 2^(16-32)).
+        /// </summary>
+        private static byte[] Spc()
+        {
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(stream);
+            byte[] header = new byte[512];
+            header[0] = 0x04;        // TMULTI
+            header[1] = 0x4B;        // new format, little-endian
+            header[3] = 0x80;        // float Y
+            BitConverter.GetBytes(4).CopyTo(header, 4);
+            BitConverter.GetBytes(1000.0).CopyTo(header, 8);
+            BitConverter.GetBytes(1300.0).CopyTo(header, 16);
+            BitConverter.GetBytes(2).CopyTo(header, 24);
+            w.Write(header);
+            w.Write(new byte[] { 0, 0x80 }); w.Write(new byte[30]);
+            foreach (float y in new[] { 0.5f, 1.5f, 2.5f, 3.5f }) w.Write(y);
+            w.Write(new byte[] { 0, 16, 1, 0 }); w.Write(new byte[28]);
+            foreach (int n in new[] { 1, 2, 3, 4 }) w.Write(n * 65536);
+            return stream.ToArray();
+        }
+
+        [Fact]
+        public void GramsSpcWithTwoSpectra()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                string path = Path.Combine(Path.GetTempPath(), "elrotia-tests", "two.spc");
+                File.WriteAllBytes(path, Spc());
+                IMatrix m = LoadMatrix(app, path);
+                Assert.Equal(2, m.GetSize(0));
+                Assert.Equal(4, m.GetSize(1));
+                Assert.Equal("two_2", m.GetHeader(0, 0, 1).ToString());
+                Assert.Equal("1100", m.GetHeader(1, 0, 1).ToString());
+                Assert.Equal(3.5, At(m, 0, 3));
+                Assert.Equal(3.0, At(m, 1, 2));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
+        public void NetCdfMatrixWithSampleNamesFromSecondVariable()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                string path = Data("two.nc");
+                App.OnDialog("frmNetCDF", f =>
+                {
+                    ComboBox data = App.Find<ComboBox>(f, "cboData");
+                    data.SelectedIndex = data.Items.Cast<object>().ToList().FindIndex(o => o.ToString().StartsWith("spectra"));
+                    ComboBox samples = App.Find<ComboBox>(f, "cboSample");
+                    samples.SelectedIndex = samples.Items.Cast<object>().ToList().FindIndex(o => o.ToString().StartsWith("names"));
+                    App.Find<Button>(f, "btnOk").PerformClick();
+                });
+                IMatrix m = LoadMatrix(app, path);
+                Assert.Equal(3, m.GetSize(0));
+                Assert.Equal(4, m.GetSize(1));
+                Assert.Equal("gamma", m.GetHeader(0, 0, 2).ToString());
+                Assert.Equal(12.5, At(m, 2, 3));
+                Assert.True(double.IsNaN(At(m, 1, 1)));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
+        public void LegacyDataAndModelFiles()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                // Layout described at the top of native/UnscReader/src/unscreader.c
+                string data = Write("fruit.00D", "UNSC\t1\t9\t0\nCREATOR\ttests\nMATRIX\t0\t3\t3\n" +
+                    "ROWNAMES\tapple\tpear\tplum\nCOLNAMES\tweight\tsugar\tcolour\nLEVELS\t2\tred\tgreen\n" +
+                    "120\t10.5\t0\n150\tm\t1\n90\t8\t0\nSAMPLESET\tsweet\t2\t1-2\n");
+                IMatrix raw = LoadMatrix(app, data);
+                Assert.Equal(3, raw.GetSize(0));
+                Assert.Equal("pear", raw.GetHeader(0, 0, 1).ToString());
+                Assert.Equal("sugar", raw.GetHeader(1, 0, 1).ToString());
+                Assert.Equal(150.0, At(raw, 1, 0));
+                Assert.True(double.IsNaN(At(raw, 1, 1)));
+                Assert.Equal(DataType.String, raw.GetColumnDataType(2));
+                Assert.Contains("sweet", raw.GetRowRanges().Select(r => r.Name));
+
+                string model = Write("fruit.10M", "UNSC\t1\t9\t1011\nPCS\t2\t1\n" +
+                    "MATRIX\t30\t2\t3\nROWNAMES\tPC1\tPC2\n1\t2\t3\n4\t5\t6\n" +
+                    "MATRIX\t1\t3\t2\nROWNAMES\ta\tb\tc\nCOLNAMES\tx1\tx2\n1\t2\n3\t4\n5\t6\n");
+                IResult result = LoadResult(app, model);
+                Assert.Equal("2", result.GetMetadata("totalpcs"));
+                IMatrix[] matrices = result.GetRootNode().Children.Select(n => (IMatrix)n.Item).ToArray();
+                Assert.Equal(new[] { "X", "Scores" }, matrices.Select(x => x.GetName()).ToArray());
+                IMatrix scores = matrices[1];
+                Assert.Equal(3, scores.GetSize(0));     // stored by PC, shown transposed: samples by PCs
+                Assert.Equal(6.0, At(scores, 2, 1));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
+        public void WrongKindFilesAreNotImported()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                foreach (string name in new[] { "text.spc", "text.nc", "text.00D", "text.10M", "data.unknown" })
+                {
+                    Assert.False(app.LoadFile(Write(name, "not the kind of file its name says\n")));
+                    Assert.Equal(0, app.GetProject().GetMatrixCount() + app.GetProject().GetResultCount());
+                }
+            }
+            finally { app.Close(); }
+        }
+    }
+}

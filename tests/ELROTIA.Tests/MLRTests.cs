@@ -1,0 +1,298 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using ELROTIA.Components;
+using ELROTIA.Interfaces;
+using Xunit;
+
+namespace ELROTIA.Tests
+{
+    /// <summary>
+    /// MLR (037), regression prediction (060) and L-PLS (038) run from the main window on made data.
+    /// </summary>
+    public class MLRTests
+    {
+        // y = 2 + 1.5 x1 - 0.7 x2 + 0.3 x3 + noise; sample i of the series (15 calibration, 5 new).
+        static readonly double[] Noise = { 0.31, -0.2, 0.05, 0.44, -0.37, 0.12, -0.08, 0.27, -0.41, 0.19, 0.02, -0.15, 0.33, -0.26, 0.09 };
+
+        static double[,] MakeX(int n, int first)
+        {
+            double[,] x = new double[n, 3];
+            for (int r = 0; r < n; r++)
+            {
+                int i = r + first;
+                x[r, 0] = (i * 7 % 11) / 3.0;
+                x[r, 1] = ((i * 5 + 3) % 13) / 4.0;
+                x[r, 2] = Math.Sin(i) * 2;
+            }
+            return x;
+        }
+
+        static double[,] MakeY(double[,] x, int first)
+        {
+            double[,] y = new double[x.GetLength(0), 1];
+            for (int r = 0; r < y.GetLength(0); r++)
+                y[r, 0] = 2 + 1.5 * x[r, 0] - 0.7 * x[r, 1] + 0.3 * x[r, 2] + Noise[(r + first) % Noise.Length];
+            return y;
+        }
+
+        /// <summary>Puts a matrix into the project as Insert > Matrix does: a result holding it as root.</summary>
+        static IMatrix AddMatrix(Oblevex.MainApplication app, string name, double[,] data)
+        {
+            IMatrix m = new Matrix(name, DataType.Double, data.GetLength(0), data.GetLength(1));
+            for (int i = 0; i < data.GetLength(0); i++)
+                for (int j = 0; j < data.GetLength(1); j++)
+                    m.SetElement((float)data[i, j], i, j);
+            m.SetMetadata("viewer", "grideditor");
+            IResult result = new Result(name);
+            result.AddRootNode(new Node(m));
+            app.AddResult(result);
+            return m;
+        }
+
+        static double Get(IResult r, string name, params long[] at)
+        {
+            IMatrix m = r.GetMatrix(name);
+            Assert.True(m != null, "no matrix " + name);
+            return Convert.ToDouble(m.GetElement(at));
+        }
+
+        static IResult LastResult(Oblevex.MainApplication app, string modeltype)
+        {
+            IProject p = app.GetProject();
+            for (int i = p.GetResultCount() - 1; i >= 0; i--)
+                if (p.GetResult(i).GetMetadata("modeltype") == modeltype) return p.GetResult(i);
+            return null;
+        }
+
+        static void Select(Form f, string selector, IMatrix m)
+        {
+            App.Find<UnscDataSelector>(f, selector).SetMatrix(m);
+        }
+
+        /// <summary>Runs an analysis or prediction plugin: fill answers its dialog, then "View Plots?" is answered No.</summary>
+        static void Run(Oblevex.MainApplication app, string plugin, string dialog, Action<Form> fill)
+        {
+            App.OnDialog(dialog, f =>
+            {
+                fill(f);
+                App.OnDialog("MessageBoxForm", mb => mb.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
+                Button ok = (Button)f.AcceptButton ?? f.Controls.Find("btnOk", true).Concat(f.Controls.Find("btnOK", true)).Cast<Button>().First();
+                Assert.True(ok.Enabled, dialog + " refuses the input");
+                ok.PerformClick();
+            });
+            App.RunPlugin(app, plugin);
+        }
+
+        static void Near(double expected, double actual, double relTol, string what)
+        {
+            Assert.True(Math.Abs(actual - expected) <= relTol * Math.Max(1e-12, Math.Abs(expected)),
+                what + ": expected " + expected + ", got " + actual);
+        }
+
+        static IResult RunMlr(Oblevex.MainApplication app)
+        {
+            double[,] x = MakeX(15, 0);
+            IMatrix mx = AddMatrix(app, "X", x), my = AddMatrix(app, "Y", MakeY(x, 0));
+            Run(app, "ELROTIA.Plugins.Analysis.MLR", "MLRDialog", f => { Select(f, "dataSelectorX", mx); Select(f, "dataSelectorY", my); });
+            IResult r = LastResult(app, "mlr");
+            Assert.NotNull(r);
+            return r;
+        }
+
+        // Expected values from an independent least-squares computation of the same data (normal
+        // equations, incomplete-beta p values, 15 explicit leave-one-out refits).
+        [Fact]
+        public void MlrWithInterceptMatchesLeastSquares()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IResult r = RunMlr(app);
+                double[] beta = { 1.925328, 1.580118, -0.7215363, 0.2791179 };
+                double[] se = { 0.1502689, 0.07847669, 0.0949498, 0.0534894 };
+                double[] p = { 5.91567e-08, 4.972487e-10, 1.061307e-05, 0.0002863057 };
+                for (int j = 0; j < 4; j++)
+                {
+                    Near(beta[j], Get(r, "beta", j, 0), 1e-4, "beta" + j);
+                    Near(se[j], Get(r, "bstderror", j, 0), 1e-4, "se" + j);
+                    Near(p[j], Get(r, "pvalues", j, 0), 1e-3, "p" + j);
+                    Near(Math.Pow(beta[j] / se[j], 2), Get(r, "anovatab", j, 3, 0), 1e-3, "partial F" + j);
+                }
+                // ANOVA: model and error sums of squares, error df, F and p of the model.
+                Near(41.61332, Get(r, "anovasum", 0, 0, 0), 1e-4, "SS model");
+                Near(0.8713862, Get(r, "anovasum", 1, 0, 0), 1e-4, "SS error");
+                Near(11, Get(r, "anovasum", 1, 1, 0), 1e-9, "df error");
+                Near(175.1028, Get(r, "anovasum", 0, 3, 0), 1e-4, "F model");
+                Near(1.454272e-09, Get(r, "anovasum", 0, 4, 0), 1e-2, "p model");
+                Near(0.2410237, Get(r, "rmsecal", 0, 0), 1e-4, "RMSEC");
+                Near(0.3318591, Get(r, "rmseval", 0, 0), 1e-4, "cross-validated RMSE");
+                Console.WriteLine("MLR beta " + string.Join(" ", Enumerable.Range(0, 4).Select(j => Get(r, "beta", j, 0))) +
+                    " RMSECV " + Get(r, "rmseval", 0, 0) + " viewer " + r.GetMetadata("viewer"));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
+        public void PredictFromMlrAndPlsEqualsXB()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IResult mlr = RunMlr(app);
+                IMatrix calX = app.GetProject().GetMatrix("X"), calY = app.GetProject().GetMatrix("Y");
+                Run(app, "ELROTIA.Plugins.Analysis.PLS", "PLSDialog", f => { Select(f, "dataSelectorX", calX); Select(f, "dataSelectorY", calY); });
+                IResult pls = LastResult(app, "pls");
+                Assert.NotNull(pls);
+                double[,] xn = MakeX(5, 15), yn = MakeY(xn, 15);
+                IMatrix mxn = AddMatrix(app, "Xnew", xn), myn = AddMatrix(app, "Ynew", yn);
+
+                foreach (IResult model in new[] { mlr, pls })
+                {
+                    Run(app, "ELROTIA.Plugins.Predict.RegPredict", "frmPredict", f =>
+                    {
+                        ComboBox models = App.Find<ComboBox>(f, "cmbModels");
+                        models.SelectedIndex = models.Items.IndexOf(model.GetName());
+                        if (model == pls)
+                        {
+                            App.Find<RadioButton>(f, "rbtnFullPrediction").Checked = true;
+                            App.Find<NumericUpDown>(f, "nupdnComponents").Value = 2;
+                        }
+                        Select(f, "dataSelector", mxn);
+                        App.Find<CheckBox>(f, "chkIncludeY").Checked = true;
+                        Select(f, "dataSelectorY", myn);
+                    });
+                    IResult pred = LastResult(app, "prediction");
+                    Assert.NotNull(pred);
+                    Assert.Equal(model.GetInternalName(), pred.GetMetadata("usedmodel"));
+                    // The coefficients of the model size used: MLR has one set, PLS one plane per factor count.
+                    int a = model == pls ? int.Parse(pred.GetMetadata("components")) : 1;
+                    IMatrix yp = pred.GetMatrix("ypredicted");
+                    double sse = 0;
+                    for (int i = 0; i < 5; i++)
+                    {
+                        double expected = model == pls ? Get(model, "beta", 0, 0, a - 1) : Get(model, "beta", 0, 0);
+                        for (int j = 0; j < 3; j++)
+                            expected += (float)xn[i, j] * (model == pls ? Get(model, "beta", j + 1, 0, a - 1) : Get(model, "beta", j + 1, 0));
+                        double got = Convert.ToDouble(yp.GetElement(i, 0, a - 1));
+                        Near(expected, got, 1e-4, model.GetName() + " prediction " + i);
+                        sse += Math.Pow(got - (float)yn[i, 0], 2);
+                    }
+                    // Diagnostics against the reference y: RMSEP of the size used.
+                    Near(Math.Sqrt(sse / 5), Get(pred, "extraval", a - 1, 0, 0), 1e-4, model.GetName() + " RMSEP");
+                    Console.WriteLine(model.GetMetadata("modeltype") + " prediction with " + a + " component(s): y0 " +
+                        yp.GetElement(0, 0, a - 1) + ", RMSEP " + Get(pred, "extraval", a - 1, 0, 0) + ", viewer " + pred.GetMetadata("viewer"));
+                }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
+        public void LplsExplainedVarianceAndCorrelationLoadings()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                // Y (8 x 5) = X (8 x 4) · C · Z (Z: 6 x 5, traits of the Y columns) plus a little noise.
+                double[,] x = new double[8, 4], z = new double[6, 5], y = new double[8, 5];
+                Random rnd = new Random(7);
+                for (int i = 0; i < 8; i++) for (int k = 0; k < 4; k++) x[i, k] = rnd.NextDouble();
+                for (int l = 0; l < 6; l++) for (int j = 0; j < 5; j++) z[l, j] = rnd.NextDouble();
+                for (int i = 0; i < 8; i++)
+                    for (int j = 0; j < 5; j++)
+                    {
+                        double s = 0.05 * Math.Sin(7 * i + 3 * j);
+                        for (int k = 0; k < 4; k++) for (int l = 0; l < 6; l++) s += x[i, k] * z[l, j] * ((k + l) % 3 - 1);
+                        y[i, j] = s;
+                    }
+                IMatrix mx = AddMatrix(app, "LX", x), my = AddMatrix(app, "LY", y), mz = AddMatrix(app, "LZ", z);
+                Run(app, "ELROTIA.Plugins.Analysis.LPLS", "LPLSDialog", f =>
+                {
+                    Select(f, "dataSelectorX", mx);
+                    Select(f, "dataSelectorY", my);
+                    Select(f, "dataSelectorZ", mz);
+                    App.Find<NumericUpDown>(f, "numMaxPC").Value = 4;
+                });
+                IResult r = LastResult(app, "lpls");
+                Assert.NotNull(r);
+                IMatrix ex = r.GetMatrix("expxcaltot"), ey = r.GetMatrix("expycaltot"), t = r.GetMatrix("xscores"),
+                    p = r.GetMatrix("xloadings"), xc = r.GetMatrix("xcorrelation");
+                // Explained X variance with a factors = 1 - |X0 - T P'|² / |X0|², X0 the centred X.
+                double[] mean = Enumerable.Range(0, 4).Select(k => Enumerable.Range(0, 8).Average(i => (double)(float)x[i, k])).ToArray();
+                double ss0 = 0;
+                double[] ssA = new double[5];
+                for (int i = 0; i < 8; i++)
+                    for (int k = 0; k < 4; k++)
+                    {
+                        double e = (float)x[i, k] - mean[k];
+                        ss0 += e * e;
+                        for (int a = 1; a <= 4; a++)
+                        {
+                            e -= Convert.ToDouble(t.GetElement(i, a - 1)) * Convert.ToDouble(p.GetElement(k, a - 1));
+                            ssA[a] += e * e;
+                        }
+                    }
+                for (int a = 1; a <= 4; a++)
+                {
+                    Near(100 * (1 - ssA[a] / ss0), Convert.ToDouble(ex.GetElement(0, a)), 1e-3, "explained X " + a);
+                    Assert.True(Convert.ToDouble(ey.GetElement(0, a)) >= Convert.ToDouble(ey.GetElement(0, a - 1)) - 1e-4, "explained Y grows");
+                }
+                Assert.True(Convert.ToDouble(ey.GetElement(0, 4)) > 90, "Y is explained by X and Z");
+                // X correlation loading = correlation of the X column with the score column.
+                for (int k = 0; k < 4; k++)
+                    for (int a = 0; a < 4; a++)
+                    {
+                        double[] xs = Enumerable.Range(0, 8).Select(i => (double)(float)x[i, k]).ToArray();
+                        double[] ts = Enumerable.Range(0, 8).Select(i => Convert.ToDouble(t.GetElement(i, a))).ToArray();
+                        Near(Corr(xs, ts), Convert.ToDouble(xc.GetElement(k, a)), 1e-3, "correlation loading " + k + "," + a);
+                    }
+                Console.WriteLine("L-PLS explained X " + string.Join(" ", Enumerable.Range(0, 5).Select(a => ex.GetElement(0, a))) +
+                    " Y " + string.Join(" ", Enumerable.Range(0, 5).Select(a => ey.GetElement(0, a))) + " viewer " + r.GetMetadata("viewer"));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        static double Corr(double[] a, double[] b)
+        {
+            double ma = a.Average(), mb = b.Average(), sab = 0, saa = 0, sbb = 0;
+            for (int i = 0; i < a.Length; i++) { sab += (a[i] - ma) * (b[i] - mb); saa += (a[i] - ma) * (a[i] - ma); sbb += (b[i] - mb) * (b[i] - mb); }
+            return sab / Math.Sqrt(saa * sbb);
+        }
+
+        [Fact]
+        public void MlrRefusesMoreCoefficientsThanSamples()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                double[,] x = MakeX(4, 0);
+                IMatrix mx = AddMatrix(app, "X", x), my = AddMatrix(app, "Y", MakeY(x, 0));
+                bool okEnabled = true;
+                App.OnDialog("MLRDialog", f =>
+                {
+                    Select(f, "dataSelectorX", mx);
+                    Select(f, "dataSelectorY", my);
+                    okEnabled = App.Find<Button>(f, "btnOk").Enabled;
+                    App.Find<Button>(f, "btnCancel").PerformClick();
+                });
+                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.MLR");
+                // 4 samples cannot fit an intercept and 3 coefficients with error degrees of freedom left.
+                Assert.False(okEnabled);
+                Assert.Null(LastResult(app, "mlr"));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+    }
+}
