@@ -852,6 +852,7 @@ namespace ELROTIA.Components
                     IMatrix m = project.GetMatrix(i);
                     Graphics g = cmbMatrices.CreateGraphics();
                     int stringWidth = (int)(g.MeasureString(m.ToString(), this.cmbMatrices.Font).Width);
+                    g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                     if (stringWidth > width)
                     {
                         width = stringWidth;
@@ -915,6 +916,7 @@ namespace ELROTIA.Components
                                         selectedMatrix.SetMetadata("resultmatrix", "y");
                                         Graphics g = cmbMatrices.CreateGraphics();
                                         int stringWidth = (int)(g.MeasureString(selectedMatrix.ToString(), this.cmbMatrices.Font).Width);
+                                        g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                                         if (stringWidth > width)
                                         {
                                             width = stringWidth;
@@ -950,6 +952,7 @@ namespace ELROTIA.Components
                                         selectedMatrix.SetMetadata("resultmatrix", "y");
                                         Graphics g = cmbMatrices.CreateGraphics();
                                         int stringWidth = (int)(g.MeasureString(selectedMatrix.ToString(), this.cmbMatrices.Font).Width);
+                                        g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                                         if (stringWidth > width)
                                         {
                                             width = stringWidth;
@@ -964,6 +967,7 @@ namespace ELROTIA.Components
                                     selectedMatrix.SetMetadata("resultmatrix", "y");
                                     Graphics g = cmbMatrices.CreateGraphics();
                                     int stringWidth = (int)(g.MeasureString(selectedMatrix.ToString(), this.cmbMatrices.Font).Width);
+                                    g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                                     if (stringWidth > width)
                                     {
                                         width = stringWidth;
@@ -1011,6 +1015,7 @@ namespace ELROTIA.Components
                         {
                             Graphics g = cmbMatrices.CreateGraphics();
                             int stringWidth = (int)(g.MeasureString(range.Matrix.ToString(), this.cmbMatrices.Font).Width);
+                            g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                             if (stringWidth > width)
                             {
                                 width = stringWidth;
@@ -1058,6 +1063,7 @@ namespace ELROTIA.Components
                                 m.SetMetadata("resultmatrix", "y");
                                 Graphics g = cmbMatrices.CreateGraphics();
                                 int stringWidth = (int)(g.MeasureString(m.ToString(), this.cmbMatrices.Font).Width);
+                                g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                                 if (stringWidth > width)                                
                                     width = stringWidth; 
                                 this.cmbMatrices.Items.Add(m);
@@ -1325,6 +1331,7 @@ namespace ELROTIA.Components
                     {
                         Graphics g = cmbRows.CreateGraphics();
                         int stringWidth = (int)(g.MeasureString(rowRange.ToString(), this.cmbRows.Font).Width);
+                        g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                         if (stringWidth > rowwidth)
                         {
                             rowwidth = stringWidth;
@@ -1340,6 +1347,7 @@ namespace ELROTIA.Components
                     {
                         Graphics g = cmbCols.CreateGraphics();
                         int stringWidth = (int)(g.MeasureString(colRange.ToString(), this.cmbCols.Font).Width);
+                        g.Dispose(); // a Graphics left to the finalizer thread deadlocks Mono's X11 drawing
                         if (stringWidth > colWidth)
                         {
                             colWidth = stringWidth;

@@ -21,6 +21,8 @@ namespace ELROTIA.Plugins.MatrixViewer
     public abstract class ChartBase : UserControl, IMatrixViewer, IPlugin
     {
         public enum LabelLayout { None, Full, First, Range, Last }
+        // showXAxisLabelOption and showPointValueOption: 0 hidden, 1 numbers, 2 names
+        public enum ValueLabelOption { None, Default, All }
 
         public event AxisChangeHandler AxisChanged;
         public event CreateRangeHandler CreateRangeEvent;
@@ -253,6 +255,16 @@ namespace ELROTIA.Plugins.MatrixViewer
         #endregion
 
         #region Plot
+        /// <summary>
+        /// Measures text with a Graphics of the control that is freed at once: one left to the
+        /// finalizer thread deadlocks Mono's X11 drawing.
+        /// </summary>
+        protected static SizeF MeasureString(Control c, string text, Font font)
+        {
+            using (Graphics g = c.CreateGraphics())
+                return g.MeasureString(text, font);
+        }
+
         public ChartBase()
         {
             this.BackColor = SystemColors.Window;

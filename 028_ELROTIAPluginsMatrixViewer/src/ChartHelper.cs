@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.C1Chart;
 using C1.Win.C1Chart3D;
-using ClipboardHelper;
+using static ELROTIA.Plugins.MatrixViewer.ClipboardHelper;
 using System.IO;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
@@ -40,13 +40,13 @@ namespace ELROTIA.Plugins.MatrixViewer
         #region IShapeHelper Members
 
         
-        public void AddTextShape(Shapes shp, string text, Font fnt, Color clr, Point ptOriginal, Point ptLast)
+        public ShapeBase AddTextShape(Shapes shp, string text, Font fnt, Color clr, Point ptOriginal, Point ptLast)
         {
             // Both corners of the text box are turned into data coordinates.
             PointF pntFirst = CoordToDataCoord(new Point(ptOriginal.X, ptOriginal.Y));
             PointF pntLast = CoordToDataCoord(new Point(ptLast.X, ptLast.Y));
 
-            shp.AddText(text, fnt, pntFirst.X, pntFirst.Y, pntLast.X, pntLast.Y,
+            return shp.AddText(text, fnt, pntFirst.X, pntFirst.Y, pntLast.X, pntLast.Y,
                 new SolidBrush(clr), false);
 
         }

@@ -10,9 +10,11 @@ using ELROTIA.Interfaces;
 
 namespace ELROTIA.Plugins.MatrixViewer
 {    
-    public class Flex3dScatterPlot : ChartBase
+    public partial class Flex3dScatterPlot : ChartBase
     {
         #region fields
+        // drawType codes (ChartBase): 1 line, 2 arrow, 3 rectangle, 4 ellipse, 5 text
+        private const int drawNormal = 0, drawLine = 1, drawCircle = 2, drawRect = 3, drawEllipse = 4, iTransBox = 5;
         private float x = 0;
         private float y = 0;
         private float z = 0;
@@ -626,7 +628,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     return;
                 }
 
-                SizeF size = flexChart.CreateGraphics().MeasureString(txtTransBox.Text, plotProperties.fntAnnotation);
+                SizeF size = MeasureString(flexChart, txtTransBox.Text, plotProperties.fntAnnotation);
                 flexShapeHelper.AddTextShape(shp, txtTransBox.Text, plotProperties.fntAnnotation, 
                                                   this.flexShapeProperties.textFillColor, txtTransBox.Location, this.ptLast);
                 flexChart.Controls.Remove(txtTransBox);
@@ -1077,7 +1079,6 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // series show. UndoSampleGroup hides the group series again and rebuilds
                     // series 0 through ChangePlotColumns.
                     dataSetPoint.SeriesCollection[0].Visible = false;
-                    Graphics g = this.flexChart.CreateGraphics(); 
                     int lineCount = 1;
                     int marknameCount = 1;
                     foreach (SampleRangeInfo sampRange in sampRanges)

@@ -317,7 +317,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             y = y / 2;           
             x = x + this.flexChart.ChartArea.PlotArea.Location.X;
             
-            szScale = flexChart.CreateGraphics().MeasureString(this.flexChart.ChartArea.AxisX.Text, flexChart.ChartArea.AxisX.Font);                        
+            szScale = MeasureString(flexChart, this.flexChart.ChartArea.AxisX.Text, flexChart.ChartArea.AxisX.Font);                        
             pnt = new Point(x, y);
             sz = szScale;
         }
@@ -334,7 +334,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             y = (this.flexChart.ChartArea.Size.Height - flexChart.ChartArea.PlotArea.Size.Height) / 2;            
             y = y / 2;            
             x = x + this.flexChart.ChartArea.PlotArea.Location.Y;                       
-            szScale = flexChart.CreateGraphics().MeasureString(this.flexChart.ChartArea.AxisY.Text, flexChart.ChartArea.AxisY.Font);                        
+            szScale = MeasureString(flexChart, this.flexChart.ChartArea.AxisY.Text, flexChart.ChartArea.AxisY.Font);                        
             pnt = new Point(x, y);
             sz = szScale;
                       
@@ -410,7 +410,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 if (this.txtTransBox.Text.Length != 0)
                 {
-                    SizeF sz = this.flexChart.CreateGraphics().MeasureString(this.txtTransBox.Text, this.plotProperties.fntAnnotation);
+                    SizeF sz = MeasureString(flexChart, this.txtTransBox.Text, this.plotProperties.fntAnnotation);
                     // The shape is anchored at the text box's location. The measured size is not
                     // passed on.
                     ShapeBase sp = flexShapeHelper.AddTextShape(shp, this.txtTransBox.Text, this.plotProperties.fntAnnotation, this.flexShapeProperties.textFillColor, this.txtTransBox.Location, ptLast);
@@ -2116,14 +2116,15 @@ namespace ELROTIA.Plugins.MatrixViewer
         }
 
         /// <summary>
-        /// Accepts only two-dimensional matrices with at least one row that are neither Integer nor
-        /// Boolean. Anything else clears the plot and returns false.
+        /// Accepts only two-dimensional matrices with at least one row that are not Boolean
+        /// (DataType.Integer is the numeric type Double here, so it is not refused). Anything else
+        /// clears the plot and returns false.
         /// </summary>
         public override bool SetMatrix(IMatrix matrix)
         {
             if (matrix == null || matrix.GetDimensionCount() != 2 ||
                 (matrix.GetSize(0) <= 0) ||
-                matrix.GetDataType() == DataType.Integer || matrix.GetDataType() == DataType.Boolean)
+                matrix.GetDataType() == DataType.Boolean)
             {
                 this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
                 this.flexChart.Header.Text = String.Empty;
@@ -2679,7 +2680,6 @@ namespace ELROTIA.Plugins.MatrixViewer
                     this.sampGroupRanges = sampRanges;
                     this.sampleGroupMode = true;
                     this.flexChart.ChartGroups[0].ChartData.PointStylesList.Clear();
-                    Graphics g = flexChart.CreateGraphics();
                     foreach (SampleRangeInfo sr in sampRanges)
                     {
                         // Range strings are resolved against rows 1..row count.
@@ -2747,7 +2747,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 yMax = (this.flexChart.ChartArea.Size.Height - flexChart.ChartArea.PlotArea.Size.Height) / 2;                
                 yMax /= 2;                
                 xMax += this.flexChart.ChartArea.PlotArea.Location.X;                
-                szYaxis = flexChart.CreateGraphics().MeasureString(this.flexChart.ChartArea.AxisX.Text, flexChart.ChartArea.AxisX.Font);
+                szYaxis = MeasureString(flexChart, this.flexChart.ChartArea.AxisX.Text, flexChart.ChartArea.AxisX.Font);
                 // When no click set the position, the title centre is used, so keyboard-invoked
                 // properties still pass the width check.
                 if (!mousePosChanged)
@@ -2766,7 +2766,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 yMax = (flexChart.ChartArea.Size.Height - flexChart.ChartArea.PlotArea.Size.Height) / 2;
                 yMax /= 2;
                 xMax += this.flexChart.ChartArea.PlotArea.Location.Y;
-                SizeF szXaxis = flexChart.CreateGraphics().MeasureString(this.flexChart.ChartArea.AxisY.Text, flexChart.ChartArea.AxisY.Font);
+                SizeF szXaxis = MeasureString(flexChart, this.flexChart.ChartArea.AxisY.Text, flexChart.ChartArea.AxisY.Font);
                 if (yMousePosition < xMax + szXaxis.Width / 2 && yMousePosition > xMax - szXaxis.Width / 2)
                 {
                     this.GetFlexOptions().ShowDialog();

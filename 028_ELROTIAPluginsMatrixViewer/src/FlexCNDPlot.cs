@@ -522,7 +522,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         m.SetHeader(0, 0, i + missingValuesIndex.Count, matrixData.GetHeader(0, 0, sortedArray[i]));
                     }
                 }
-                grid.SetMatrix(m);
+                ((IMatrixViewer)grid).SetMatrix(m);
             }
         }
 
@@ -533,7 +533,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public override List<int>[] GetSelection()
         {
             if (mnuNumerical.Checked)
-                return grid.GetSelection();
+                return ((IMatrixViewer)grid).GetSelection();
             else
                 return selectedPoints;
         }

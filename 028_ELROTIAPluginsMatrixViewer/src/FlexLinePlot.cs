@@ -749,7 +749,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 if (txtTransBox.Text.Length != 0)
                 {                   
-                    SizeF size = flexChart.CreateGraphics().MeasureString(txtTransBox.Text, plotProperties.fntAnnotation);
+                    SizeF size = MeasureString(flexChart, txtTransBox.Text, plotProperties.fntAnnotation);
                     flexShapeHelper.AddTextShape(shp, txtTransBox.Text, plotProperties.fntAnnotation, flexShapeProperties.textFillColor, txtTransBox.Location, ptLast);
                     flexChart.Controls.Remove(txtTransBox);                    
                     txtTransBox = null;
@@ -2162,7 +2162,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 int yCoord = (flexChart.ChartArea.Size.Height - flexChart.ChartArea.PlotArea.Size.Height) / 2;
                 yCoord = yCoord / 2;
                 xCoord += flexChart.ChartArea.PlotArea.Location.X;
-                SizeF axisXSz = flexChart.CreateGraphics().MeasureString(flexChart.ChartArea.AxisX.Text, flexChart.ChartArea.AxisX.Font);
+                SizeF axisXSz = MeasureString(flexChart, flexChart.ChartArea.AxisX.Text, flexChart.ChartArea.AxisX.Font);
                 if (!mousePosChanged)
                 {
                     xMousePosition = xCoord;
@@ -2180,7 +2180,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 int yCoord = (flexChart.ChartArea.Size.Height - flexChart.ChartArea.PlotArea.Size.Height) / 2;
                 yCoord = yCoord / 2;
                 xCoord += flexChart.ChartArea.PlotArea.Location.Y;
-                SizeF axisySz = flexChart.CreateGraphics().MeasureString(flexChart.ChartArea.AxisY.Text, flexChart.ChartArea.AxisY.Font);
+                SizeF axisySz = MeasureString(flexChart, flexChart.ChartArea.AxisY.Text, flexChart.ChartArea.AxisY.Font);
 
                 if (!mousePosChanged)
                 {

@@ -3,10 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using C1.Win.C1Chart;
-using ELROTIA.Infrastructure;
-using ELROTIA.Infrastructure.Utility;
-using ELROTIA.UI.Dialogs;
-using ELROTIA.Messaging;
 
 namespace ELROTIA.Plugins.MatrixViewer
 {

@@ -2713,7 +2713,8 @@ namespace ELROTIA.Plugins.MatrixViewer
             // 
             // imgList
             // 
-            this.imgList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgList.ImageStream")));
+            // The tree images (11 blank placeholders) are made here: no ImageListStreamer is stored in the .resx.
+            for (int i = 0; i < 11; i++) this.imgList.Images.Add(new System.Drawing.Bitmap(16, 16));
             this.imgList.TransparentColor = System.Drawing.Color.Transparent;
             this.imgList.Images.SetKeyName(0, "PlotArea.PNG");
             this.imgList.Images.SetKeyName(1, "Appearance.PNG");

@@ -10,7 +10,6 @@ using C1.Win.C1Chart;
 using AnnotationMethodEnum = C1.Win.C1Chart.AnnotationMethodEnum;
 using C1.Win.C1Chart3D;
 using ELROTIA.Interfaces;
-using ELROTIA.Common;
 
 namespace ELROTIA.Plugins.MatrixViewer
 {

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using C1.Win.C1Chart3D;
 
 using ELROTIA.Interfaces;
-using ClipboardHelper;
+using static ELROTIA.Plugins.MatrixViewer.ClipboardHelper;
 using TooltipControl;
 
 namespace ELROTIA.Plugins.MatrixViewer

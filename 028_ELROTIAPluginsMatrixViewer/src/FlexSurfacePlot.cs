@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using C1.Win.C1Chart3D;
 
 using ELROTIA.Interfaces;
+using ColorMap = ELROTIA.Interfaces.ColorMap;
 
 namespace ELROTIA.Plugins.MatrixViewer
 {
@@ -512,9 +513,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                 SetXAxisLabel(g);
                 SetYAxisLabel(g);
             }
-            // The control's own OnPaint calls flexChart.Invalidate, so every chart paint asks for
-            // another one.
-            OnPaint(e);
+            // The control's own OnPaint is not called from here: it invalidates the chart, which
+            // would ask for another chart paint after every one.
         }
         #endregion
 

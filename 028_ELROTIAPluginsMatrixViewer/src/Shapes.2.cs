@@ -9,12 +9,13 @@ namespace ELROTIA.Plugins.MatrixViewer
 {
 	public class Shapes
 	{
+		// drawType codes of the 2-D plots
+		public enum Shapes2D { None, Line, Arrow, Rectangle, Ellipse, Text }
 		Control chartControl;
 		IShapeHelper shapeHelper;
 		FlexShapeProperties properties;
 		public ArrayList shapes = new ArrayList();
 		public ShapeBase SelectedShape;
-		Graphics g;
 		public bool moving = false;
 
 		[NonSerialized]
@@ -31,8 +32,6 @@ namespace ELROTIA.Plugins.MatrixViewer
 			chartControl = chart;
 			shapeHelper = helper;
 			properties = prop;
-            // One Graphics is made here for the control and reused by Draw().
-            g = chart.CreateGraphics();
 			// Undo history holds 10 entries until BuffSize is changed.
 			undoB = new UndoBuffer(10);
 		}
@@ -59,7 +58,10 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 		public void Draw() 
 		{
-			Draw(g);
+			// A Graphics of the control for this draw only: one kept for the life of the shapes is
+			// freed by the finalizer thread, where (under Mono) it deadlocks with the UI thread.
+			using (Graphics g = chartControl.CreateGraphics())
+				Draw(g);
 		}
 
 		public void Draw(Graphics g) 

@@ -95,8 +95,10 @@ namespace C1.Win.C1Command
         public void EndInit() { }
     }
 
-    public class C1CommandHolder : Component
+    public class C1CommandHolder : Component, ISupportInitialize
     {
         public Form Owner { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 }

@@ -24,6 +24,7 @@ namespace ELROTIA.Tests
             Application.ThreadException += (s, e) => Console.Error.WriteLine("UI exception: " + e.Exception);
             app.Show();
             Application.DoEvents();
+            DeclineSaveOnClose();
             return app;
         }
 
@@ -61,6 +62,8 @@ namespace ELROTIA.Tests
         public static Timer OnDialog(string formName, Action<Form> act)
         {
             Timer timer = new Timer { Interval = 50 };
+            pending++;
+            timer.Disposed += delegate { pending--; };
             timer.Tick += delegate
             {
                 Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == formName && f.Visible);
@@ -71,6 +74,30 @@ namespace ELROTIA.Tests
             };
             timer.Start();
             return timer;
+        }
+
+        private static int pending;
+        private static Timer decliner;
+
+        /// <summary>
+        /// A test that ends without saving answers No to the "Save changes to ...?" question the main window asks
+        /// when it closes, unless the test itself waits for a dialog.
+        /// </summary>
+        private static void DeclineSaveOnClose()
+        {
+            if (decliner != null) return;
+            decliner = new Timer { Interval = 100 };
+            decliner.Tick += delegate
+            {
+                if (pending > 0) return;
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                {
+                    System.Reflection.FieldInfo text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    if (text != null && Convert.ToString(text.GetValue(form)).StartsWith("Save changes to"))
+                        form.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick();
+                }
+            };
+            decliner.Start();
         }
 
         /// <summary>Answers the next message box by clicking the button with this text; Dispose the timer to stop waiting.</summary>
