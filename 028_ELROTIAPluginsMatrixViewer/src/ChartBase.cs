@@ -20,7 +20,9 @@ namespace ELROTIA.Plugins.MatrixViewer
 
     public abstract class ChartBase : UserControl, IMatrixViewer, IPlugin
     {
-        public enum LabelLayout { None, Full, First, Range, Last }
+        public enum LabelLayout { None, Full, First, Range, Last,
+            // Names used by the result plots (part 062)
+            FromTop = First, FirstNChar = First, Truncated = First, FromEnd = Last, LastNChar = Last, TruncatedEnd = Last, FixedChar = Range }
         // showXAxisLabelOption and showPointValueOption: 0 hidden, 1 numbers, 2 names
         public enum ValueLabelOption { None, Default, All }
 
@@ -2279,6 +2281,18 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
         }
     
+        /// <summary>
+        /// Fills a combo with one item per component of a prediction matrix (its planes, or its
+        /// columns when it has only two dimensions), named by the prefix and the 1-based number.
+        /// Used by the result plots (part 062) to choose the number of components.
+        /// </summary>
+        protected void FillComboPredVsMeasured(IMatrix mat, ToolStripComboBox cmb, string prefix = "PC-")
+        {
+            long count = mat.GetDimensionCount() > 2 ? mat.GetSize(2) : mat.GetSize(1);
+            for (int i = 0; i < count; i++)
+                cmb.Items.Add(prefix + (i + 1));
+        }
+
         public virtual void ShowContextMenu(Point location)
         {
         }

@@ -6,7 +6,9 @@ namespace ELROTIA.Interfaces
     public enum MatrixAttachType
     {
         rows, columns,
-        rowWise = rows
+        rowWise = rows,
+        // Names used by the result plots (part 062): rows stacks matrices below each other, columns side by side
+        Row = rows, Vertical = rows, OnRow = rows, Column = columns, Columns = columns, OnColumn = columns, Y_Axis_Vertical = columns, Combine = columns
     }
 
     public enum ViewerType

@@ -51,6 +51,9 @@ namespace ELROTIA.Interfaces
         // Names used by MCR (041): rows or columns with no data; and by SVM classification (070),
         // which passes Column as the column dimension of AddKeepOut
         Empty = AllMissing, Column = 1,
+        // Names used by descriptive statistics (073): raw data keeps rows with some missing values
+        // (they are counted) and drops only empty rows, and variables that are empty or not numbers
+        Raw = AllMissing, RawVariables = AllMissing | Category | String | DateTime,
         NONE = 0
     }
     #endregion

@@ -24,7 +24,9 @@ namespace ELROTIA.Interfaces
         // Names used by the matrix plots (part 028): samples are rows, variables are columns
         Sample = Row, SampleSelection = Row, Rows = Row, ROW = Row, RowXcol = Row, Variable = Column, VARIABLE = Column, VariableSelection = Column, NONE = None,
         // Names used by the grid editor (part 027): one cell, or a block of cells
-        Element = Range, Multiple = MULTIPLE
+        Element = Range, Multiple = MULTIPLE,
+        // Name used by the DOE grid (part 062)
+        DisabledSelection = None
     }
 
     /// <summary>

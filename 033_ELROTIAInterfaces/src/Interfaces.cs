@@ -96,6 +96,10 @@ namespace ELROTIA.Interfaces
         // Names used by the import plugins (parts 011, 025, 030, 045): numbers, text, spectra and their X/Y columns
         numeric = Double, text = String, Single = Double, General = Double, Class = String, Spectra = Double, SpectralX = Double, SpectralY = Double,
         Matrix = Double,
+        // Name used by the statistical tests (part 074): their result tables
+        DataTypeDouble = Double,
+        // Names used by the result plots (part 062)
+        MPREAL = Double, Byte = Double, Bit = BOOL, BIT = BOOL, BOOLEAN = BOOL, Char = String, HYBRID = None,
         // Names used by the LDA classification (part 036): a matrix of class scores with a class column
         Classification = None, Regular = Double, Nominal = Category,
         // Names used by the design plugin (part 017): the design table (columns of their own types), its level categories, run numbers and responses

@@ -108,6 +108,11 @@ namespace ELROTIA.Interfaces
 			}
 		}
 
+		// transposed wrapper of the selected rows (used by the result plots, part 062)
+		public MatrixTransWrapper(IMatrix mat, string rowSel) : this(mat, rowSel, null, true)
+		{
+		}
+
 		// selection and transpose wrapper on top of existing matrix
 		public MatrixTransWrapper(IMatrix mat, string rowSel, string colSel, bool transpose)
 		{

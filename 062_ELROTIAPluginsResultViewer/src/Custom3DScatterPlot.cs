@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using C1.Win.C1Chart3D;
+using ELROTIA.Interfaces;
 
 
 namespace ELROTIA.Plugins.ResultViewer
@@ -1428,7 +1429,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     // grid rows take the sample names.
                     influenceData.SetHeaders(0, 0, this.hiMatrix.GetHeaders(0, 0));
 
-                    this.grid.SetMatrix(influenceData);
+                    ((IMatrixViewer)grid).SetMatrix(influenceData);
 
                 }
             }
@@ -1477,7 +1478,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     }
                     tempMat.SetName(this.plotProperties.header);
 
-                    this.grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
                 }
             }
         }

@@ -10,6 +10,8 @@ using System.Windows.Forms;
 
 namespace ELROTIA.Plugins.ResultViewer
 {
+    using Matrix = ELROTIA.Interfaces.Matrix;
+
     public class CustomCNDPlot : FlexCNDPlot
     {
         private ToolStrip addToolbar;
@@ -458,7 +460,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 // replotting.
                 if (this.grid != null)
                 {
-                    this.SetSelection(grid.GetSelection());
+                    this.SetSelection(((IMatrixViewer)grid).GetSelection());
                 }
  
                
@@ -609,7 +611,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 mat.SetHeaders(0, 0, matrixData.GetHeaders(0, 0));
                 mat.SetHeader(1, 0, 0, cmbColumnY.SelectedItem.ToString());
             
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
            }
         }
 

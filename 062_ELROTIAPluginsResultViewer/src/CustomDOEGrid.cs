@@ -10,7 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using ELROTIA.Interfaces;
-using ELROTIA.Plugins.MatrixViewer.ClipboardHelper;
+using static ELROTIA.Plugins.MatrixViewer.ClipboardHelper;
 using ELROTIA.Plugins.MatrixViewer;
 using XPeriment;
 using XPeriment.Analyzis;
@@ -252,7 +252,7 @@ namespace ELROTIA.Plugins.ResultViewer
             {
                 this.CreateNavigationToolbar();
 
-                object[] respHeads = matrixData.GetHeaders(2);
+                object[] respHeads = matrixData.GetHeaders(2, 0);
                 for (int i = 0; i < respHeads.Length; i++)
                 {
                     this.cmbNavigate.Items.Add(respHeads[i]);
@@ -289,7 +289,7 @@ namespace ELROTIA.Plugins.ResultViewer
             this.plotTypeAnnova = true;
             this.CreateNavigationToolbar();
 
-            object[] respHeads = mat.GetHeaders(2);
+            object[] respHeads = mat.GetHeaders(2, 0);
             for (int i = 0; i < respHeads.Length; i++)
             {
                 this.cmbNavigate.Items.Add(respHeads[i]);
@@ -312,7 +312,7 @@ namespace ELROTIA.Plugins.ResultViewer
             this.plotTypeMLRVariance = true;            
             CreateNavigationToolbar();
 
-            object[] headers = matList[0].GetHeaders(2);
+            object[] headers = matList[0].GetHeaders(2, 0);
             if (headers != null)
             {
                 for (int i = 0; i < headers.Length; i++)
@@ -352,7 +352,7 @@ namespace ELROTIA.Plugins.ResultViewer
             this.matrixData = diagnostics;
             this.CreateNavigationToolbar();
 
-            object[] respHeads = diagnostics.GetHeaders(2);
+            object[] respHeads = diagnostics.GetHeaders(2, 0);
             for (int i = 0; i < respHeads.Length; i++)
             {
                 this.cmbNavigate.Items.Add(respHeads[i]);
@@ -2252,7 +2252,7 @@ namespace ELROTIA.Plugins.ResultViewer
         /// </summary>
         private void FillComboWithHeaders(IMatrix mat, ToolStripComboBox cmb, int dim, string prefix)
         {
-            object[] headers = mat.GetHeaders(dim);
+            object[] headers = mat.GetHeaders(dim, 0);
             long count = mat.GetSize(dim);
 
             if (headers == null || headers.GetLength(0) == 0)

@@ -9,11 +9,7 @@ using C1.Win.C1Chart;
 
 using ELROTIA.Plugins.MatrixViewer;
 using ELROTIA.Interfaces;
-using ELROTIA.Interfaces.ProductSpecific;
-using ELROTIA.Tools;
-using ELROTIA.FlexPlots;
 
-using ELROTIA.Plugins.InstrumentViewers;
 
 namespace ELROTIA.Plugins.ResultViewer
 {

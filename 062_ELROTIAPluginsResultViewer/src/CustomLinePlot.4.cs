@@ -4,15 +4,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using ELROTIA.Interfaces;
-using ELROTIA.PluginManager;
 
 using ELROTIA.Plugins.MatrixViewer;
-using ELROTIA.Plugins.RegressionViewer;
 
 using C1.Win.C1Chart;
 using XPeriment;
 
-using ELROTIA.Commands;
 
 namespace ELROTIA.Plugins.ResultViewer {
     public partial class CustomLinePlot : FlexLinePlot {

@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using ELROTIA.Apps;
 using ELROTIA.Interfaces;
 using C1.Win.C1Chart;
-using ELROTIA.Commands;
-using ELROTIA.LookupTables;
 using ELROTIA.Plugins.MatrixViewer;
-using CSharpAddins;
 using C1.Win.C1FlexGrid;
 
 namespace ELROTIA.Plugins.ResultViewer

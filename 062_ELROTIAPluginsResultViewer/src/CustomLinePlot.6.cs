@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using C1.Win.C1Chart;
 using ELROTIA.Interfaces;
-using ELROTIA.Commands;
-using ELROTIA.GUI;
 using C1.Win.C1FlexGrid;
 using System.Collections;
 using XPeriment;
 using System.Drawing;
-using Properties = ELROTIA.Properties;
 
 
 namespace ELROTIA.Plugins.ResultViewer
@@ -330,12 +327,12 @@ namespace ELROTIA.Plugins.ResultViewer
                 // The wrapper takes a 1-based component number as text, hence the +1 on the
                 // zero-based combo index. SampResXY passes the raw index instead.
                 IMatrix mat = new MatrixTransWrapper(matrixData, (cmbExtra.SelectedIndex + 1).ToString(), null, ((ToolStripComboBox)cmbNavigate).SelectedIndex);
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
             }
             else if (plotType == PlotType.SampResXY)
             {
                 MatrixTransWrapper mat = new MatrixTransWrapper(matrixData, (cmbExtra.SelectedIndex).ToString(), null, ((ToolStripComboBox)cmbNavigate).SelectedIndex);
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
             }
             else if (plotType == PlotType.MLRBCoeffs)
             {
@@ -359,12 +356,12 @@ namespace ELROTIA.Plugins.ResultViewer
                     newMat.SetHeader(0, 0, 0, ((ToolStripComboBox)cmbNavigate).SelectedItem.ToString());
                 }
                 newMat.SetHeaders(1, 0, hdr1);
-                grid.SetMatrix(newMat);
+                ((IMatrixViewer)grid).SetMatrix(newMat);
             }
             else if (plotType == PlotType.VarResXY)
             {
                 MatrixTransWrapper mat = new MatrixTransWrapper(matrixData, null, cmbExtra.SelectedIndex.ToString(), ((ToolStripComboBox)cmbNavigate).SelectedIndex);
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
             }
             else if (plotType == PlotType.MCRResiduals)
             {
@@ -380,17 +377,17 @@ namespace ELROTIA.Plugins.ResultViewer
                 newMat.SetHeaderCount(1, 1);
                 newMat.SetHeader(0, 0, 0, matrixData.GetHeader(0, 0, ((ToolStripComboBox)cmbNavigate).SelectedIndex));
                 newMat.SetHeaders(1, 0, (object[])matrixData.GetHeaders(1,0));
-                grid.SetMatrix(newMat);
+                ((IMatrixViewer)grid).SetMatrix(newMat);
             }
             else if (plotType == PlotType.MLRSampleResiduals)
             {
                 MatrixTransWrapper mat = new MatrixTransWrapper(matrixData, (((ToolStripComboBox)cmbNavigate).SelectedIndex + 1).ToString(), null);
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
             }
             else if (plotType == PlotType.MLRVarResiduals)
             {
                 MatrixTransWrapper mat = new MatrixTransWrapper(matrixData, null, (((ToolStripComboBox)cmbNavigate).SelectedIndex + 1).ToString(), true);
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
             }
             else if (plotType == PlotType.ModDiscrimination)
             {
@@ -405,7 +402,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 newMat.SetHeaderCount(1, 1);
                 newMat.SetHeader(0, 0, 0, cmbVector2.SelectedItem.ToString());
                 newMat.SetHeaders(1, 0, hdr1);
-                grid.SetMatrix(newMat);
+                ((IMatrixViewer)grid).SetMatrix(newMat);
             }
             else if (plotType == PlotType.DOEAnalysis)
             {
@@ -527,7 +524,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         newMat.SetHeader(0, 0, i, select);
                     }
                 }
-                grid.SetMatrix(newMat);
+                ((IMatrixViewer)grid).SetMatrix(newMat);
             }
             else if (plotType == PlotType.DOEyresVsExp)
             {
@@ -558,12 +555,12 @@ namespace ELROTIA.Plugins.ResultViewer
                 yres.SetHeaders(0, 0, (object[])matrixData.GetHeaders(0, 0));
                 yres.SetHeader(1, 0, 0, "Experimental order");
                 yres.SetHeader(1, 0, 1, "Y-residual");
-                grid.SetMatrix(yres);
+                ((IMatrixViewer)grid).SetMatrix(yres);
             }
             else if (plotType == PlotType.VarRes)
             {
                 IMatrix mat = new MatrixTransWrapper(matrixData, null, (cmbExtra.SelectedIndex + 1).ToString(), ((ToolStripComboBox)cmbNavigate).SelectedIndex);
-                grid.SetMatrix(mat);
+                ((IMatrixViewer)grid).SetMatrix(mat);
             }
             else if (plotType == PlotType.MLRPredAndMeasured)
             {
@@ -576,7 +573,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 if (valStrip.Checked)
                     vMat.AddMatrix(new MatrixTransWrapper(yPredVal, null, (cmbExtra.SelectedIndex + 1).ToString(), true));
                 vMat.AddMatrix(new MatrixTransWrapper(yRaw, null, (cmbExtra.SelectedIndex + 1).ToString(), true));
-                grid.SetMatrix(vMat);
+                ((IMatrixViewer)grid).SetMatrix(vMat);
             }
             else if (plotType == PlotType.PredAndMeasured)
             {
@@ -586,7 +583,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 if (valStrip.Checked)
                     vMat.AddMatrix(new MatrixTransWrapper(new MatrixTransWrapper(yPredVal, null, (cmbExtra.SelectedIndex + 1).ToString(), ((ToolStripComboBox)cmbNavigate).SelectedIndex)));
                 vMat.AddMatrix(new MatrixTransWrapper(yRaw, null, (cmbExtra.SelectedIndex + 1).ToString(), true));
-                grid.SetMatrix(vMat);
+                ((IMatrixViewer)grid).SetMatrix(vMat);
             }
             else if (plotType == PlotType.PredWithDev)
             {
@@ -599,7 +596,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 MatrixWrapperHelper m2 = new MatrixWrapperHelper(seriesHdr2, yDevMatrix, null, (cmbExtra.SelectedIndex + 1).ToString(), ((ToolStripComboBox)cmbNavigate).SelectedIndex);
                 vMat.AddMatrix(m1);
                 vMat.AddMatrix(m2);
-                grid.SetMatrix(vMat);
+                ((IMatrixViewer)grid).SetMatrix(vMat);
             }
             else
             {
@@ -608,7 +605,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 if (cmbNavigate != null)
                 {
                     if (((ToolStripComboBox)cmbNavigate).Items.Count > 0 && grid!= null)
-                        grid.SetMatrix(matrixData);
+                        ((IMatrixViewer)grid).SetMatrix(matrixData);
                 }
                 else
                 {

@@ -8,20 +8,12 @@ using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 using C1.Win.C1Chart3D;
 using SymbolShapeEnum = C1.Win.C1Chart.SymbolShapeEnum;
-using ELROTIA.ServiceReferences.FlexImport;
 
 using ELROTIA.Interfaces;
-using ELROTIA.Interfaces.IMatrixAttributes;
 using ELROTIA.Plugins.MatrixViewer;
-using ELROTIA.Interfaces.IPlotProperties;
 
 using System.Xml.Serialization;
-using ELROTIA.Interfaces.IPlotPropertiesDerived;
 using XPeriment;
-using XPeriment.ExperimentalDesigns;
-using XPeriment.FrontEnd;
-using ELROTIA.FileServices;
-using XPeriment.Visualization.AnalysisSpecific;
 
 
 namespace ELROTIA.Plugins.ResultViewer

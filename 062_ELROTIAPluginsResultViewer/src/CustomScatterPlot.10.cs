@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ELROTIA.Plugins.MatrixViewer;
 using ELROTIA.Interfaces;
 using C1.Win.C1Chart;
-using FlexPlots;
 using Microsoft.Win32;
 
 namespace ELROTIA.Plugins.ResultViewer

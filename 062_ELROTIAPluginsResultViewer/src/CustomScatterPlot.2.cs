@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using C1.Win.C1FlexGrid;
 using ELROTIA.Plugins.MatrixViewer;
-using ELROTIA.Utilities;
-using ELROTIA.ApplicationFramework.ServerTypeSpecification;
 using ELROTIA.Interfaces;
 using C1.Win.C1Chart;
 

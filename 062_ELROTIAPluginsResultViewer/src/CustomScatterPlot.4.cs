@@ -9,7 +9,7 @@ namespace ELROTIA.Plugins.ResultViewer
     /// Subclassed FlexScatterPlot so we can customize the imatrix that we attach to the grid
     /// (instead of attaching the raw x and y matrices).
     /// </summary>
-    public class CustomScatterPlot : ELROTIA.Plugins.MatrixViewer.FlexScatterPlot
+    public partial class CustomScatterPlot : ELROTIA.Plugins.MatrixViewer.FlexScatterPlot
     {
         #region Methods
         /// <summary>
@@ -38,7 +38,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     MatrixTransWrapper yw = new MatrixTransWrapper(yMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString());
                     vMat.AddMatrix(xw);
                     vMat.AddMatrix(yw);
-                    grid.SetMatrix(vMat);
+                    ((IMatrixViewer)grid).SetMatrix(vMat);
                     return;
                 }
             }
@@ -53,7 +53,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     MatrixTransWrapper yw = new MatrixTransWrapper(yMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString());
                     vMat.AddMatrix(xw);
                     vMat.AddMatrix(yw);
-                    grid.SetMatrix(vMat);
+                    ((IMatrixViewer)grid).SetMatrix(vMat);
                     return;
                 }
             }
@@ -92,7 +92,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     vMat.AddMatrix(xMatrix);
                     vMat.AddMatrix(new MatrixTransWrapper(yMatrix, null, (j + 1).ToString()));
                 }
-                grid.SetMatrix(vMat);
+                ((IMatrixViewer)grid).SetMatrix(vMat);
                 return;
             }
             else if (plotTypeLPLS)
@@ -140,7 +140,7 @@ namespace ELROTIA.Plugins.ResultViewer
 
                     vMat.SetName("Correlation loadings from L-PLS regression");
 
-                    grid.SetMatrix(vMat);
+                    ((IMatrixViewer)grid).SetMatrix(vMat);
                     return;
                 }
             }
@@ -191,7 +191,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 tempMat.SetHeader(1, 0, 4, cmbVector1.SelectedItem.ToString() + " (Samples)");
                 tempMat.SetHeader(1, 0, 5, cmbVector2.SelectedItem.ToString() + " (Samples)");
 
-                grid.SetMatrix(tempMat);
+                ((IMatrixViewer)grid).SetMatrix(tempMat);
 
                 return;
             }
@@ -215,7 +215,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     tempMat.SetHeaders(0, 0, activeHeaders);
                     tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString() + " (Samples)");
                     tempMat.SetHeader(1, 0, 1, cmbVector1.SelectedItem.ToString() + " (Samples)");
-                    grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
                     return;
                 }
             }
@@ -244,7 +244,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     tempMat.SetHeader(1, 0, 0, "Y-Residual");
                     tempMat.SetHeader(1, 0, 1, "Y-Predicted");
 
-                    grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
 
                     return;
                 }
@@ -270,7 +270,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     tempMat.SetHeaders(0, 0, activeHeaders);
                     tempMat.SetHeader(1, 0, 0, "Predicted Y");
                     tempMat.SetHeader(1, 0, 1, "Reference Y");
-                    grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
                     return;
                 }
             }
@@ -286,17 +286,17 @@ namespace ELROTIA.Plugins.ResultViewer
                         VirtualMatrix vMat = new VirtualMatrix(MatrixAttachType.Y_Axis_Vertical);
                         vMat.AddMatrix(new MatrixTransWrapper(xMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString() + "," + (cmbColumnY.SelectedIndex + 1).ToString()));
                         vMat.AddMatrix(new MatrixTransWrapper(yMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString() + "," + (cmbColumnY.SelectedIndex + 1).ToString()));
-                        grid.SetMatrix(vMat);
+                        ((IMatrixViewer)grid).SetMatrix(vMat);
                         return;
                     }
                     else if (xStrip.Checked && !yStrip.Checked)
                     {
-                        grid.SetMatrix(new MatrixTransWrapper(xMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString() + "," + (cmbColumnY.SelectedIndex + 1).ToString()));
+                        ((IMatrixViewer)grid).SetMatrix(new MatrixTransWrapper(xMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString() + "," + (cmbColumnY.SelectedIndex + 1).ToString()));
                         return;
                     }
                     else if (yStrip.Checked && !xStrip.Checked)
                     {
-                        grid.SetMatrix(new MatrixTransWrapper(yMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString() + "," + (cmbColumnY.SelectedIndex + 1).ToString()));
+                        ((IMatrixViewer)grid).SetMatrix(new MatrixTransWrapper(yMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString() + "," + (cmbColumnY.SelectedIndex + 1).ToString()));
                         return;
                     }
                 }
@@ -306,7 +306,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 if (cmbColumnX.Items.Count > 0 && cmbColumnY.Items.Count > 0 && grid != null)
                 {
                     // biPlotMatrix is attached as it is, with no column selection applied.
-                    grid.SetMatrix(biPlotMatrix);
+                    ((IMatrixViewer)grid).SetMatrix(biPlotMatrix);
                     return;
                 }
             }
@@ -360,7 +360,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         }
                     }
 
-                    grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
 
                     return;
                 }
@@ -465,7 +465,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     }
                     // If neither calibration nor validation is checked, tempMat stays null and is
                     // passed to the grid as null.
-                    grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
                     return;
                 }
             }
@@ -561,7 +561,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         }
                     }
 
-                    grid.SetMatrix(tempMat);
+                    ((IMatrixViewer)grid).SetMatrix(tempMat);
                     return;
                 }
             }
@@ -616,7 +616,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     }
                     // If neither set is checked, an empty VirtualMatrix is attached, which clears
                     // the table.
-                    grid.SetMatrix(vMat);
+                    ((IMatrixViewer)grid).SetMatrix(vMat);
                     return;
                 }
             }
@@ -645,7 +645,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         vMat.AddMatrix(new MatrixTransWrapper(y1Matrix, null, (cmbColumnY.SelectedIndex + 1).ToString()));
                     }
 
-                    grid.SetMatrix(vMat);
+                    ((IMatrixViewer)grid).SetMatrix(vMat);
                     return;
                 }
             }
@@ -665,7 +665,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     vMat.AddMatrix(tempXMat);
                     vMat.AddMatrix(tempYMat);
 
-                    grid.SetMatrix(vMat);
+                    ((IMatrixViewer)grid).SetMatrix(vMat);
 
                     return;
                 }
@@ -690,7 +690,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 object[] activeHeaders = xMatrix.GetHeaders(0, 0);
                 tempMat.SetHeaderCount(0, 1);
                 tempMat.SetHeaders(0, 0, activeHeaders);
-                grid.SetMatrix(tempMat);
+                ((IMatrixViewer)grid).SetMatrix(tempMat);
                 return;
             }
             else
@@ -723,7 +723,7 @@ namespace ELROTIA.Plugins.ResultViewer
                                 vMat.AddMatrix(wmat);
                             }
 
-                            grid.SetMatrix(vMat);
+                            ((IMatrixViewer)grid).SetMatrix(vMat);
                             return;
                         }
                         // Returns even when the grid could not be filled, so the base class never
@@ -744,7 +744,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         MatrixTransWrapper wmat1 = new MatrixTransWrapper(inlierMatrix, null, (cmbColumnX.SelectedIndex + 1).ToString());
                         vMat.AddMatrix(wmat);
                         vMat.AddMatrix(wmat1);
-                        grid.SetMatrix(vMat);
+                        ((IMatrixViewer)grid).SetMatrix(vMat);
                         return;
                     }
                 }

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using C1.Win.C1Chart;
 using ELROTIA.Interfaces;
 using System.Resources;
-using DXPeriment;
 using ELROTIA;
 using ELROTIA.Plugins.MatrixViewer;
 

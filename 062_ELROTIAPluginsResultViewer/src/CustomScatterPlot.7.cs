@@ -11,7 +11,7 @@ namespace ELROTIA.Plugins.ResultViewer
     /// table, a two-row validation-and-calibration table, or a single-set table for validation or
     /// for calibration. Anything else is left to the base class.
     /// </summary>
-    public class CustomScatterPlot : ELROTIA.Plugins.MatrixViewer.FlexScatterPlot
+    public partial class CustomScatterPlot : ELROTIA.Plugins.MatrixViewer.FlexScatterPlot
     {
         #region DrawStatTable(Graphics g)
         /// <summary>

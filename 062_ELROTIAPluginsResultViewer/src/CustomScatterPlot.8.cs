@@ -7,7 +7,7 @@ using ELROTIA.Plugins.MatrixViewer;
 
 namespace ELROTIA.Plugins.ResultViewer
 {
-	public class CustomScatterPlot : FlexScatterPlot
+	public partial class CustomScatterPlot : FlexScatterPlot
 	{
 		public override void ChangePlotColumns()
 		{

@@ -11,10 +11,8 @@ using System.Drawing;
 
 using ELROTIA.Plugins.MatrixViewer;
 using ELROTIA.Interfaces;
-using ELROTIA.Enums;
 using ELROTIA.Plugins;
 
-using ELROTIA.DataTypes;
 
 
 namespace ELROTIA.Plugins.ResultViewer

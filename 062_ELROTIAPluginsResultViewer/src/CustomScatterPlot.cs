@@ -7,10 +7,7 @@ using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 
 using ELROTIA.Interfaces;
-using ELROTIA.TransposeData;
 using ELROTIA.Plugins.MatrixViewer;
-using ELROTIA.Datastructures;
-using ELROTIA.Plugins.ResultViewer.ProjectPreprocessing;
 
 namespace ELROTIA.Plugins.ResultViewer
 {

@@ -112,7 +112,7 @@ namespace ELROTIA.Plugins.ResultViewer
             // The grid selection is applied again because clearing and rebuilding the series drops
             // any marking.
             if (grid != null)
-                SetSelection(grid.GetSelection());
+                SetSelection(((IMatrixViewer)grid).GetSelection());
 
             // Rescaling comes last so the axes fit the data that was just copied in.
             ResetToAutoScale();

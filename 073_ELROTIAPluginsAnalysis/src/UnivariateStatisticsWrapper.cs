@@ -96,7 +96,7 @@ namespace ELROTIA.Plugins.Analysis
                 StatData.SetName("Statistics", "Statistics");
                 Matrix.CopyColumnHeaders(X, StatData);
                 // Exactly 13 row names, one per row of the statistics matrix.
-                StatData.SetHeaders(0, 0, "# of Missing", "Mean", "Max", "Min", "Range", "Std Deviation", "Variance", "RMS", "Skewness", "Kurtosis", "Median", "Q1", "Q3");
+                StatData.SetHeaders(0, 0, new string[] { "# of Missing", "Mean", "Max", "Min", "Range", "Std Deviation", "Variance", "RMS", "Skewness", "Kurtosis", "Median", "Q1", "Q3" });
                 StatData.SetEditable(false);
                 Node StatNode = new Node(StatData);
                 result.AddChildNode(Results, StatNode);

@@ -10,7 +10,7 @@ using ELROTIA.Interfaces;
 namespace ELROTIA.Plugins.Analysis
 {  
 
-	public class UnivariateTests : IAnalysis
+	public class UnivariateTests : IAnalysis, IPlugin
 	{
 		[DllImport("corenumeric.dll")]
 		static extern float STAT_FTest(TMatrix X, TMatrix Y, float alpha, ref double tableF, ref double pval);

@@ -53,7 +53,7 @@ namespace ELROTIA.Plugins.Analysis.Properties {
         internal static System.Drawing.Bitmap descriptive_statistics_16 {
             get {
                 object obj = ResourceManager.GetObject("descriptive_statistics_16", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return new System.Drawing.Bitmap(new System.IO.MemoryStream((byte[])obj)); // the resx keeps the image as PNG bytes
             }
         }
     }
