@@ -16,12 +16,14 @@ namespace Oblevex
         #region Imports
         [DllImport("kernel32.dll")]
         internal static extern IntPtr LoadLibrary(string dllname);
+        // TMatrix arguments go as the default for a formatted class, a pointer to the struct (Mono
+        // marshals a class tagged UnmanagedType.Struct as a VARIANT, which the native side cannot read).
         [DllImport("corenumeric.dll", EntryPoint = "SVM_Init")]
         static extern int SVM_Init();
         [DllImport("corenumeric.dll", EntryPoint = "SVM_BuildModel")]
         static extern UInt32 SVM_BuildModel(
-            [MarshalAs(UnmanagedType.Struct)] TMatrix X,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix Y,
+            TMatrix X,
+            TMatrix Y,
             [MarshalAs(UnmanagedType.LPStr)] String args,
             ref UInt32 numSVs,
             ref UInt32 numCls);
@@ -29,23 +31,23 @@ namespace Oblevex
         static extern void SVM_Terminate();
         [DllImport("corenumeric.dll", EntryPoint = "SVM_GetModel")]
         static extern UInt32 SVM_GetModel(
-            [MarshalAs(UnmanagedType.Struct)] TMatrix X,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix model,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix meta,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix prob,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix Ypred,
+            TMatrix X,
+            TMatrix model,
+            TMatrix meta,
+            TMatrix prob,
+            TMatrix Ypred,
             ref float accuracy,
             ref float mse,
             ref float rsq,
             UInt32 nPred);
         [DllImport("corenumeric.dll", EntryPoint = "SVM_GetConfusion")]
         static extern int SVM_GetConfusion(
-            [MarshalAs(UnmanagedType.Struct)] TMatrix conf);
+            TMatrix conf);
         [DllImport("corenumeric.dll", EntryPoint = "SVM_PredictCompare")]
         static extern int SVM_PredictCompare(
-            [MarshalAs(UnmanagedType.Struct)] TMatrix X,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix actualY,
-            [MarshalAs(UnmanagedType.Struct)] TMatrix predY);
+            TMatrix X,
+            TMatrix actualY,
+            TMatrix predY);
         #endregion
 
         /// <summary>

@@ -9,7 +9,7 @@ using Oblevex;
 
 namespace ELROTIA.Plugins.Analysis
 {
-    public class SVM : IAnalysis
+    public class SVM : IAnalysis, IPlugin
     {
         IApplication app = null;
         IResult resAn;

@@ -218,7 +218,7 @@ namespace ELROTIA.Plugins.Analysis
             // 
             this.unscDataSelectorY.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.unscDataSelectorY.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.unscDataSelectorY.ColumnSelectionType = ELROTIA.Components.UnscDataSelector.SelectionType.SingleColumn;
+            this.unscDataSelectorY.ColumnSelectionType = ELROTIA.Interfaces.ReadOnlyOrInclusive.ReadOnlyColumn; // a single category column, as in the LDA dialog
             this.unscDataSelectorY.EnableColumnRange = true;
             this.unscDataSelectorY.EnableMatrix = true;
             this.unscDataSelectorY.EnableRowRange = true;

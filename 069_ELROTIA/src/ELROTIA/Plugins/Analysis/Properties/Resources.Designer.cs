@@ -53,7 +53,8 @@ namespace ELROTIA.Plugins.Analysis.Properties {
         internal static System.Drawing.Bitmap SVM_16 {
             get {
                 object obj = ResourceManager.GetObject("SVM_16", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                // The resx keeps the image as PNG bytes; the stream stays open for the Bitmap's life.
+                return new System.Drawing.Bitmap(new System.IO.MemoryStream((byte[])obj));
             }
         }
     }
