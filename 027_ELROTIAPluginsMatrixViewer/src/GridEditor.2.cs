@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using C1.Win.C1FlexGrid;
 using System.ComponentModel.Design;
 using System.ComponentModel;
-using ELROTIA.Utilities;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ELROTIA.Interfaces;

@@ -9,10 +9,8 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.Linq;
 using System.Windows.Forms;
-using ELROTIA.Application.Factory;
 using ELROTIA.Interfaces;
 using C1.Win.C1FlexGrid;
-using ELROTIA.Utility;
 
 
 namespace ELROTIA.Plugins.MatrixViewer
@@ -128,6 +126,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			/// </summary>
 			public void SetDateTimeFromat(string format)
 			{
+			    datetimeFormat = format;
 			    if (matrix != null)
 			    {
 			        if (matrix.GetDataType() == ELROTIA.Interfaces.DataType.DateTime)
@@ -155,6 +154,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			/// </summary>
 			public void SetDoubleFormat(string format)
 			{
+			    numericFormat = format;
 			    if (matrix != null)
 			    {
 			        if (matrix.GetDataType() == ELROTIA.Interfaces.DataType.Real)

@@ -199,7 +199,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     }
                     // The old and new type and format are the same, so the handler records the
                     // column's starting type without describing any change.
-                    DataTypeHandler handler = new DataTypeHandler(SelectionType.Cells, Cols.Count - 1, 
+                    DataTypeHandler handler = new DataTypeHandler(1, Cols.Count - 1, 
                         MappedSystemTypeToCustomType(Cols[Cols.Count - 1].DataType,
                         Cols[Cols.Count - 1].ComboList), 
                         MappedSystemTypeToCustomType(Cols[Cols.Count - 1].DataType,
@@ -349,7 +349,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
                 // The handler and GridColumn use column.Index, which is read after the insert.
                 // This records where the column sits at that moment.
-                DataTypeHandler handler = new DataTypeHandler(SelectionType.Cells, column.Index, MappedSystemTypeToCustomType(column.DataType, column.ComboList), MappedSystemTypeToCustomType(column.DataType, column.ComboList), column.Format, column.Format);
+                DataTypeHandler handler = new DataTypeHandler(1, column.Index, MappedSystemTypeToCustomType(column.DataType, column.ComboList), MappedSystemTypeToCustomType(column.DataType, column.ComboList), column.Format, column.Format);
                 GridColumn ncolumn = new GridColumn(emptyData, column.Index);
                 ncolumn.TypeHandler = handler;
                 range.Add(ncolumn);

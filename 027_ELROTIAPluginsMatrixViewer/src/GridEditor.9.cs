@@ -10,7 +10,6 @@ using ELROTIA.Interfaces;
 using DataSelector;
 using System.ComponentModel;
 using TooltipControl;
-using System.Drawing.Drawing2D;
 
 namespace ELROTIA.Plugins.MatrixViewer
 {

@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections.Generic;
 using System.ComponentModel;
-using ELROTIA.Commands;
 using ELROTIA.Interfaces;
 using DataSelector;
 using TooltipControl;
-using ELROTIA.Utilities;
 using System.Globalization;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
@@ -20,16 +18,17 @@ namespace ELROTIA.Plugins.MatrixViewer
 {
     public partial class GridEditor : C1.Win.C1FlexGrid.C1FlexGrid
     {
-        public delegate void UndoHandler(string Cmd, int row, int col, object oldValue);
-        public delegate void RedoHandler(string Cmd, int row, int col, object oldValue);
-        public delegate void DropFiles(string[] files, int row, int col);
-        public delegate void ChangeHeaderSizeHandler(int frozenRows, int frozenCols);
-        public delegate void DropEnterFiles(DragEventArgs e,out bool allowFileTypes);
-        public delegate void SelectionTypeHandler(out SelectionType SelectionType);
-        public delegate void ActualValueRetriveHandler();
-        public delegate void RowColumnDeleteHandler(RowColumnDeleteArgs args);
+        public delegate void UndoHandler(int count);
+        public delegate void RedoHandler(int count);
+        public delegate void DropFiles();
+        public delegate void ChangeHeaderSizeHandler();
+        public delegate void DropEnterFiles(List<string> files, ref bool allowFileTypes);
+        public delegate void SelectionTypeHandler(SelectionType SelectionType);
+        public delegate void ActualValueRetriveHandler(object value, int pos);
+        public delegate void RowColumnDeleteHandler(int type, int maxNumber);
+        public delegate void HelpHandler(string text);
         public delegate void SelectionChangeHandler();
-        public delegate void UpdateStatusHandler(string selectioninfo);
+        public delegate void UpdateStatusHandler(int rowCount, int columnCount);
         public delegate void EnableLevelHandler(bool isLevel);
         public delegate void CheckedLevelHandler(bool isChecked);
         public delegate void ShowContextMenuHandler(System.Drawing.Point position);
@@ -529,6 +528,10 @@ namespace ELROTIA.Plugins.MatrixViewer
         }
         void cmbCategory_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // Mono validates every control when the window closes, this one too when it never
+            // opened: with no category list bound there is nothing to commit.
+            if ((sender as System.Windows.Forms.ComboBox).DataSource == null)
+                return;
             string oldText;
             Category c;
             if (isShowLevel)

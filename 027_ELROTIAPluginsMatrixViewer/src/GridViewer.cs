@@ -18,7 +18,10 @@ namespace ELROTIA.Plugins.MatrixViewer
    {
       Editor = 0,
       Preview = 1,
-      Viewer = 2
+      Viewer = 2,
+      // Other names the editor's parts use for the same modes
+      Editable = Editor, Spreadsheet = Editor, View = Editor, All = Editor, Original = Editor,
+      Normal = Editor, children = Editor, EditorImport = Editor, PreviewMode = Preview
    };
 #endregion
 

@@ -13,6 +13,7 @@ namespace ELROTIA.Plugins.MatrixViewer
     public enum ActionType
     {
         Delete = 0,
+        Remove = Delete,
         Add,
         Modified,
         None

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using ELROTIA.Interfaces;
 using System.Drawing;
-using ELROTIA.Methods.FlexGrid;
 using System.Runtime.InteropServices;
 
 namespace ELROTIA.Plugins.MatrixViewer

@@ -52,10 +52,31 @@ namespace ELROTIA.Plugins.MatrixViewer
                 }
                 else if (rbtnNumSamples.Checked == true)
                 {
-                    return GetStandardSelectSamples(mat, (int)nupdnNumSamples.Value);
+                    // Columns are picked as the samples of the transposed matrix.
+                    return GetStandardSelectSamples(columns ? new MatrixTransWrapper(mat, null, null, true) : mat, (int)nupdnNumSamples.Value);
                 }
 
                 return null;
+            }
+        }
+
+        private bool columns;
+
+        /// <summary>
+        /// 0 picks rows (samples), 1 columns (variables): the range limits and the range editor
+        /// follow.
+        /// </summary>
+        public int SelectionType
+        {
+            set
+            {
+                columns = value == 1;
+                selectionType = columns ? 3 : 2;
+                if (mat != null)
+                {
+                    rngParser.MaxValue = (int)mat.GetSize(value);
+                    nupdnNumSamples.Maximum = (int)mat.GetSize(value);
+                }
             }
         }
 

@@ -426,7 +426,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         #region IMatrixViewer Members
 
 
-        public void SetSelectionType(SelectionType selType)
+        public void SetSelectionType(ELROTIA.Interfaces.SelectionType selType)
         {
             throw new Exception("The method or operation is not implemented.");
         }

@@ -9,7 +9,6 @@ using C1.Win.C1FlexGrid;
 using ELROTIA.Interfaces;
 using ELROTIA.Plugins;
 
-using ELROTIA.PluginServices;
 
 namespace ELROTIA.Plugins.MatrixViewer
 {

@@ -173,7 +173,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
             // Outside import mode only the selection callback is wired and the edit menu, toolbar
             // and search grid setup is skipped.
-            if (gridEditor.Mode != ModeEnum.EditorImport)
+            if (gridEditor.Mode != GridMode.EditorImport)
             {
                 // The non-import path returns early, so base.OnLoad is called here as well;
                 // otherwise Load subscribers would never run.

@@ -551,7 +551,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 if (gridEditor.SelectedColumnList.Count == 1)
                 {
-                    gridEditor.MultiColumnSorting(sorting, gridEditor.SelectedColumnList[0]);
+                    gridEditor.MultiColumnSorting(sorting, new int[] { gridEditor.SelectedColumnList[0] });
                 }
                 else
                 {
@@ -574,7 +574,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 if (gridEditor.SelectedRowList.Count == 1)
                 {
-                    gridEditor.MultiRowSoting(sorting, gridEditor.SelectedRowList[0]);
+                    gridEditor.MultiRowSoting(sorting, new int[] { gridEditor.SelectedRowList[0] });
                 }
                 else
                 {
@@ -603,13 +603,14 @@ namespace ELROTIA.Plugins.MatrixViewer
                 return;
             }
             // The edit menu is rebuilt on every focus entry. Only items that have no owner are
-            // added, so submenu children stay under their parents.
+            // added, so submenu children stay under their parents. Under Mono an item cleared from
+            // this menu keeps it as its owner, so those count as free too.
             items.DropDownItems.Clear();
             ToolStripItem[] arr = new ToolStripItem[editMenu.Count];
             editMenu.Values.CopyTo(arr, 0);
             for (int i = 0; i < arr.Length; i++)
             {
-                if (arr[i].OwnerItem == null)
+                if (arr[i].OwnerItem == null || arr[i].OwnerItem == items)
                 {
                     items.DropDownItems.Add(arr[i]);
                 }

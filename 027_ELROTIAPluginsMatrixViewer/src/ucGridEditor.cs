@@ -6,9 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using ELROTIA.Interfaces;
 using C1.Win.C1FlexGrid;
-using ELROTIA.Plugins.MatrixViewer.Editor;
-using ELROTIA.Plugins.MatrixViewer.Editor.Utilities;
-using ELROTIA.Plugins.MatrixViewer.Editor.SimulationComponents;
 using System.Drawing.Printing;
 
 namespace ELROTIA.Plugins.MatrixViewer
@@ -68,22 +65,22 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // Each raise is guarded because SelectionChanged is null while nobody
                     // subscribes.
                     if (SelectionChanged != null)
-                        SelectionChanged(SelectionType.Cell);
+                        SelectionChanged(2);
                 }
                 else if (gridEditor.SelectedType == SelectionType.Row)
                 {
                     if (SelectionChanged != null)
-                        SelectionChanged(SelectionType.Row);
+                        SelectionChanged(0);
                 }
                 else if (gridEditor.SelectedType == SelectionType.Column)
                 {
                     if (SelectionChanged != null)
-                        SelectionChanged(SelectionType.Column);
+                        SelectionChanged(1);
                 }
                 else
                 {
                     if (SelectionChanged != null)
-                        SelectionChanged(SelectionType.None);
+                        SelectionChanged(-1);
                 }
             }
         }
@@ -434,9 +431,9 @@ namespace ELROTIA.Plugins.MatrixViewer
             this.gridEditor.Mode = ELROTIA.Plugins.MatrixViewer.GridMode.Editor;
             this.gridEditor.Name = "gridEditor";
             this.gridEditor.Rows.DefaultSize = 17;
-            this.gridEditor.SelectedColumnList = ((System.Collections.Generic.List<int>)(resources.GetObject("gridEditor.SelectedColumnList")));
+            this.gridEditor.SelectedColumnList = new System.Collections.Generic.List<int>();
             this.gridEditor.SelectedLayerIndex = -1;
-            this.gridEditor.SelectedRowList = ((System.Collections.Generic.List<int>)(resources.GetObject("gridEditor.SelectedRowList")));
+            this.gridEditor.SelectedRowList = new System.Collections.Generic.List<int>();
             this.gridEditor.SelectedType = ELROTIA.Plugins.MatrixViewer.SelectionType.Cell;
             this.gridEditor.EditorSelectionMode = 4;
             this.gridEditor.ShowButtons = C1.Win.C1FlexGrid.ShowButtonsEnum.WhenEditing;
@@ -609,9 +606,9 @@ namespace ELROTIA.Plugins.MatrixViewer
         private ToolStripMenuItem items;
         private IApplication mainApplication;
         /// <summary>
-        /// The cell of the last match, or null before any search.
+        /// The cell of the last match, or CellInfo.Empty before any search.
         /// </summary>
-        private CellInfo currentinfo = null;
+        private CellInfo currentinfo = CellInfo.Empty;
         /// <summary>
         /// The matches collected by Find All.
         /// </summary>

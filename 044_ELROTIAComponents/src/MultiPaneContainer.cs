@@ -261,12 +261,26 @@ namespace ELROTIA.Components
         /// </summary>
         void MultiPaneContainer_Enter(object sender, EventArgs e)
         {
+            // Under Mono, selecting the view raises Enter here again before the focus has moved,
+            // which would recurse without end; the nested call has nothing left to do.
+            if (selectingView)
+                return;
             Control control = paneContainer.GetActiveControl();
             if (control != null)
             {
-                control.Select();
+                selectingView = true;
+                try
+                {
+                    control.Select();
+                }
+                finally
+                {
+                    selectingView = false;
+                }
             }
         }
+
+        private bool selectingView;
 
         /// <summary>
         /// Unlike the other accessors, this has no guard. It needs a pane container in Controls[0]

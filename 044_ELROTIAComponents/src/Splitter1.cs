@@ -31,11 +31,23 @@ namespace ELROTIA.Components
         /// </summary>
         private void Splitter1_Enter(object sender, EventArgs e)
         {
-            if (activeControl != null)
+            // Under Mono, selecting the view raises Enter here again before the focus has moved,
+            // which would recurse without end; the nested call has nothing left to do.
+            if (activeControl != null && !selectingView)
             {
-                activeControl.Select();
+                selectingView = true;
+                try
+                {
+                    activeControl.Select();
+                }
+                finally
+                {
+                    selectingView = false;
+                }
             }
         }
+
+        private bool selectingView;
         /// <summary>
         /// panelIndex is ignored. Adding the control already hosted keeps it in place and only
         /// reselects it; a null control is a no-op.

@@ -54,6 +54,46 @@ namespace ELROTIA.Tests
         private static double At(IMatrix m, long i, long j) { return Convert.ToDouble(m.GetElement(i, j)); }
 
         [Fact]
+        public void CsvWithNamesAndAMissingValue()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                string path = Write("names.csv", ",v1,v2,v3\ns1,1,2,3\ns2,4,,6\ns3,7,8,9.5\n");
+                App.OnDialog("frmCSVPreview", f => App.Find<Button>(f, "cmdOK").PerformClick());
+                IMatrix m = LoadMatrix(app, path);
+                Assert.Equal(3, m.GetSize(0));
+                Assert.Equal(3, m.GetSize(1));
+                Assert.Equal("s2", m.GetHeader(0, 0, 1).ToString());
+                Assert.Equal("v3", m.GetHeader(1, 0, 2).ToString());
+                Assert.Equal(9.5, At(m, 2, 2));
+                Assert.True(double.IsNaN(At(m, 1, 1)));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
+        public void TextWithSemicolonsAsDelimiter()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                string path = Write("semi.txt", "name;a;b\nr1;1;2\nr2;3;4\n");
+                App.OnDialog("frmCSVPreview", f =>
+                {
+                    App.Find<RadioButton>(f, "rbtnSemicolon").Checked = true;
+                    App.Find<Button>(f, "cmdOK").PerformClick();
+                });
+                IMatrix m = LoadMatrix(app, path);
+                Assert.Equal(2, m.GetSize(0));
+                Assert.Equal(2, m.GetSize(1));
+                Assert.Equal("b", m.GetHeader(1, 0, 1).ToString());
+                Assert.Equal(3.0, At(m, 1, 0));
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
         public void ExcelSheetChosenByName()
         {
             Oblevex.MainApplication app = App.Start();
