@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
@@ -6,6 +7,7 @@ namespace ELROTIA.Plugins.ResultViewer
 {
     using ELROTIA.Interfaces;
     using ELROTIA.Plugins.MatrixViewer;
+    using C1.Win.C1Chart;
 
     public class DendroPlot : FlexLinePlot
     {
@@ -87,6 +89,34 @@ namespace ELROTIA.Plugins.ResultViewer
         }
 
         #region Dendrogram
+        /// <summary>
+        /// Reads the leaf order from the Seriation column and the joint rows [a, b, height] from the
+        /// Tree matrix; a joint's Y is the middle of its children's Y. Each joint is drawn as one
+        /// series: from child a's X to the joint's height at a's Y, down to b's Y, and back to b's X.
+        /// </summary>
+        public void PreInit()
+        {
+            CreateMenuAndToolbars();
+            flexChart.ChartArea.AxisX.AnnoMethod = AnnotationMethodEnum.Values;
+            order = new int[iorder.GetSize(0)];
+            for (int i = 0; i < order.Length; i++)
+                order[i] = Convert.ToInt32(iorder.GetElement(new long[] { i, 0 }));
+            joint = new float[dendrogram.GetSize(0), 4];
+            flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
+            for (long i = 0; i < joint.GetLength(0); i++)
+            {
+                for (int j = 0; j < 3; j++)
+                    joint[i, j] = Convert.ToSingle(dendrogram.GetElement(new long[] { i, j }));
+                long a = (long)joint[i, 0], b = (long)joint[i, 1];
+                joint[i, 3] = (GetY(a) + GetY(b)) / 2;
+                ChartDataSeries serie = flexChart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                serie.SymbolStyle.Shape = SymbolShapeEnum.None;
+                serie.LineStyle.Color = Color.Black;
+                serie.X.CopyDataIn(new float[] { GetX(a), joint[i, 2], joint[i, 2], GetX(b) });
+                serie.Y.CopyDataIn(new float[] { GetY(a), GetY(a), GetY(b), GetY(b) });
+            }
+        }
+
         /// <summary>
         /// A negative index -k names joint row k-1, whose X is in column 2; for example, -1 reads
         /// joint[0,2] and -3 reads joint[2,2]. Leaves (index &gt;= 0) sit at X 0, and an index

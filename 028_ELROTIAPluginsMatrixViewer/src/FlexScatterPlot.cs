@@ -173,13 +173,13 @@ namespace ELROTIA.Plugins.MatrixViewer
         }
 
         /// <summary>
-        /// One item per column, named by its header or "C" and the 1-based column number, so the
-        /// combo index is the column index.
+        /// One item per entry of dimension dim (the columns unless told), named by its header or "C"
+        /// and the 1-based number, so the combo index is the index along dim.
         /// </summary>
-        protected void FillCombo(IMatrix mat, ToolStripComboBox cmb)
+        protected void FillCombo(IMatrix mat, ToolStripComboBox cmb, int dim = 1)
         {
-            object[] headers = mat.GetHeaderCount(1) > 0 ? mat.GetHeaders(1, 0) : null;
-            for (int i = 0; i < mat.GetSize(1); i++)
+            object[] headers = mat.GetHeaderCount(dim) > 0 ? mat.GetHeaders(dim, 0) : null;
+            for (int i = 0; i < mat.GetSize(dim); i++)
             {
                 if (headers != null && i < headers.Length && headers[i] != null && headers[i].ToString() != string.Empty)
                     cmb.Items.Add(headers[i].ToString());

@@ -265,6 +265,11 @@ namespace ELROTIA.Interfaces
         Object GetElement(params long[] indexes);
 
         /// <summary>
+        /// The element at row and column of a two-dimensional matrix (GetElement)
+        /// </summary>
+        Object this[long row, long column] { get; }
+
+        /// <summary>
         /// Set new data array using Java object reference
         /// </summary>
         /// <param name="values"></param>

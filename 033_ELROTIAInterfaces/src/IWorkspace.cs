@@ -16,7 +16,13 @@ namespace ELROTIA.Interfaces
     public enum TabLayout
     {
         None = 0, One = 1, Two = 2, Four = 4,
-        Single = One, Dual = Two, Quad = Four
+        Single = One, Dual = Two, Quad = Four,
+        // the names the result viewers use, by the number of panels they fill
+        SINGLE = One, ONE_PLOT = One, OneByOne = One, FULLSIZE = One,
+        TwoByOne = Two, TWO_BY_ONE = Two, TWO_COLUMNS = Two, TwoViewer = Two, Horizontal2 = Two, OneByTwoVertical = Two,
+        TableLayoutTwoVertical = Two, PLOT_AND_GRID = Two, SHOW_1_3 = Two, SingleFull = Two,
+        TwoByTwo = Four, SHOW_2_2 = Four, THREE_BY_ONE = Four, OneByFour = Four, OneByFourtVertical = Four, FourViewer = Four,
+        LAYOUT4 = Four, LayoutSquare = Four, PlotMatrix = Four, CustomRows2Cols2 = Four, TableLayoutFourGrid = Four
     }
 
     /// <summary>
@@ -24,7 +30,8 @@ namespace ELROTIA.Interfaces
     /// </summary>
     public enum TabOrientation
     {
-        None = 0, Horizontal = 1, Vertical = 2
+        None = 0, Horizontal = 1, Vertical = 2,
+        HORIZONTAL = Horizontal, Left = Horizontal, TWO_BY_ONE = Horizontal, VERTICAL = Vertical, VerticalOrientation = Vertical
     }
 
     /// <summary>

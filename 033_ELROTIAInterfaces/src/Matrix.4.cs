@@ -191,6 +191,8 @@ namespace ELROTIA.Interfaces
         /// The result is a DateTime or null, a Category, a string, or a float, depending on the
         /// column type.
         /// </summary>
+        public object this[long row, long column] { get { return GetElement(row, column); } }
+
         public unsafe object GetElement(params long[] indices)
         {
             if (dimension == indices.Length)

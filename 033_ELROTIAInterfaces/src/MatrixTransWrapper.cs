@@ -927,6 +927,8 @@ namespace ELROTIA.Interfaces
 		/// Presented indices are turned into underlying ones, then swapped for transposed states.
 		/// Any failure, such as an index past a selection list, is logged and returns null.
 		/// </summary>
+		public object this[long row, long column] { get { return GetElement(row, column); } }
+
 		public object GetElement(params long[] indexes)
 		{
 			try

@@ -479,6 +479,8 @@ namespace ELROTIA.Interfaces {
     /// </summary>
     /// <param name="indexes">the index of the element to get</param>
     /// <returns>the element at the specified index</returns>
+    public object this[long row, long column] { get { return GetElement(row, column); } }
+
     public object GetElement(params long[] indexes) {
       if (indexes.Length == 2) {
         long nrow = indexes[0];

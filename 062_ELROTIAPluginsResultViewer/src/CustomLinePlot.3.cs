@@ -236,6 +236,104 @@ namespace ELROTIA.Plugins.ResultViewer
                 CombineAndSetMatrix();
             }
         }
+
+        /// <summary>
+        /// Same rule as explStrip_Click: checking residual unchecks explained.
+        /// </summary>
+        private void residualStrip_Click(object sender, EventArgs e)
+        {
+            if (!residualStrip.Checked)
+            {
+                residualStrip.Checked = true;
+                explStrip.Checked = false;
+                CombineAndSetMatrix();
+            }
+        }
+
+        /// <summary>
+        /// Builds the Source toolbar: total, calibration, validation, X/Y, explained/residual and
+        /// the extra combo. The default view is calibration and validation, X, residuals, no
+        /// total; X and Y start disabled, and callers show, hide or enable what their plot uses.
+        /// </summary>
+        private void CreateTotCalValXYExpResToolbar()
+        {
+            addToolbar = new ToolStrip();
+            addToolbar.GripStyle = ToolStripGripStyle.Hidden;
+
+            totStrip = new ToolStripButton("Total");
+            totStrip.ToolTipText = "Total";
+            totStrip.Name = "strpTot";
+            totStrip.Click += new EventHandler(totStrip_Click);
+            totStrip.Checked = false;
+            addToolbar.Items.Add(totStrip);
+
+            calStrip = new ToolStripButton();
+            calStrip.Image = FlexPlotResources.cal.ToBitmap();
+            calStrip.ToolTipText = "Calibration";
+            calStrip.Name = "strpCal";
+            calStrip.Click += new EventHandler(calStrip_Click);
+            calStrip.Checked = true;
+            addToolbar.Items.Add(calStrip);
+
+            valStrip = new ToolStripButton();
+            valStrip.Image = FlexPlotResources.val.ToBitmap();
+            valStrip.ToolTipText = "Validation";
+            valStrip.Name = "strpVal";
+            valStrip.Click += new EventHandler(valStrip_Click);
+            valStrip.Checked = true;
+            addToolbar.Items.Add(valStrip);
+
+            addToolbar.Items.Add(new ToolStripSeparator());
+
+            xStrip = new ToolStripButton();
+            xStrip.Image = FlexPlotResources.X_16.ToBitmap();
+            xStrip.ToolTipText = "X-Variables";
+            xStrip.Name = "strpX";
+            xStrip.Click += new EventHandler(xStrip_Click);
+            xStrip.Checked = true;
+            xStrip.Enabled = false;
+            addToolbar.Items.Add(xStrip);
+
+            yStrip = new ToolStripButton();
+            yStrip.Image = FlexPlotResources.Y_16.ToBitmap();
+            yStrip.ToolTipText = "Y-Variables";
+            yStrip.Name = "strpY";
+            yStrip.Click += new EventHandler(yStrip_Click);
+            yStrip.Checked = false;
+            yStrip.Enabled = false;
+            addToolbar.Items.Add(yStrip);
+
+            addToolbar.Items.Add(new ToolStripSeparator());
+
+            explStrip = new ToolStripButton();
+            explStrip.Image = FlexPlotResources.E_16.ToBitmap();
+            explStrip.ToolTipText = "Explained Variance";
+            explStrip.Name = "strpEx";
+            explStrip.Click += new EventHandler(explStrip_Click);
+            explStrip.Checked = false;
+            addToolbar.Items.Add(explStrip);
+
+            residualStrip = new ToolStripButton();
+            residualStrip.Image = FlexPlotResources.R_16.ToBitmap();
+            residualStrip.ToolTipText = "Residual Variance";
+            residualStrip.Name = "strpRv";
+            residualStrip.Click += new EventHandler(residualStrip_Click);
+            residualStrip.Checked = true;
+            addToolbar.Items.Add(residualStrip);
+
+            cmbExtra = new ToolStripComboBox();
+            cmbExtra.Size = new System.Drawing.Size(20, 20);
+            cmbExtra.ComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            cmbExtra.MouseEnter += new EventHandler(cmbExtra_MouseEnter);
+            cmbExtra.MouseLeave += new EventHandler(cmbExtra_MouseLeave);
+            cmbExtra.SelectedIndexChanged += new EventHandler(cmbExtra_SelectedIndexChanged);
+            cmbExtra.TextChanged += new EventHandler(cmbExtra_TextChanged);
+            cmbExtra.DropDown += new EventHandler(cmbExtra_DropDown);
+            cmbExtra.DropDownClosed += new EventHandler(cmbExtra_DropDownClosed);
+            cmbExtra.Enter += new EventHandler(cmbExtra_Enter);
+            cmbExtra.Leave += new EventHandler(cmbExtra_Leave);
+            addToolbar.Items.Add(cmbExtra);
+        }
         #endregion
 
         #region Methodos
@@ -288,6 +386,87 @@ namespace ELROTIA.Plugins.ResultViewer
             }
             // Labels are drawn after every limit line so they end up on top.
             this.DrawLabel(g);
+        }
+
+        /// <summary>
+        /// Draws a red horizontal line at data Y = val across the current X axis range, the way
+        /// FlexCNDPlot draws its lines.
+        /// </summary>
+        private void DrawLimitLine(Graphics g, double val)
+        {
+            int x1 = 0, y1 = 0, x2 = 0, y2 = 0;
+            flexChart.ChartGroups[0].DataCoordToCoord(flexChart.ChartArea.AxisX.Min, val, ref x1, ref y1);
+            flexChart.ChartGroups[0].DataCoordToCoord(flexChart.ChartArea.AxisX.Max, val, ref x2, ref y2);
+            try
+            {
+                g.DrawLine(Pens.Red, x1, y1, x2, y2);
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// The Hotelling T2 limit for the level in cmbExtra (row) and the component in cmbNavigate
+        /// (column), read as ResetToAutoScale reads it.
+        /// </summary>
+        private void DrawHotellingT2LimitLine(Graphics g)
+        {
+            if (hotLimMatrix != null && cmbExtra != null && cmbExtra.SelectedIndex >= 0 && cmbNavigate != null && cmbNavigate.SelectedIndex >= 0)
+            {
+                DrawLimitLine(g, Convert.ToDouble(hotLimMatrix.GetElement(new long[] { cmbExtra.SelectedIndex, cmbNavigate.SelectedIndex })));
+            }
+        }
+
+        /// <summary>
+        /// The inlier limit (PredInlier, row = component) or the Q-residual limit (other plot
+        /// types, column = component) for the component in cmbNavigate, as ResetToAutoScale reads
+        /// them.
+        /// </summary>
+        private void DrawInlierLimitLine(Graphics g)
+        {
+            if (cmbNavigate == null || cmbNavigate.SelectedIndex < 0)
+            {
+                return;
+            }
+            if (plotType == PlotType.PredInlier)
+            {
+                if (inlierLimitMatrix != null)
+                {
+                    DrawLimitLine(g, Convert.ToDouble(inlierLimitMatrix.GetElement(new long[] { cmbNavigate.SelectedIndex, 0 })));
+                }
+            }
+            else if (qResidualLimit != null)
+            {
+                DrawLimitLine(g, Convert.ToDouble(qResidualLimit.GetElement(new long[] { 0, cmbNavigate.SelectedIndex })));
+            }
+        }
+
+        /// <summary>
+        /// Modeling power line at 0.3, the usual rule of thumb below which a variable counts as
+        /// of little importance to the model.
+        /// </summary>
+        private void DrawModelPowerLine(Graphics g)
+        {
+            DrawLimitLine(g, 0.3);
+        }
+
+        /// <summary>
+        /// p-value lines at the 5% and 1% significance levels.
+        /// </summary>
+        private void DrawPValueLines(Graphics g)
+        {
+            DrawLimitLine(g, 0.05);
+            DrawLimitLine(g, 0.01);
+        }
+
+        /// <summary>
+        /// Turns the p-value lines on or off and repaints.
+        /// </summary>
+        public void ShowPValueLines(bool show)
+        {
+            showPValueLines = show;
+            InvalidateChart();
         }
 
         #region createRangeEvent

@@ -364,6 +364,27 @@ namespace ELROTIA.Plugins.ResultViewer {
 
 
 
+        /// <summary>
+        /// Residuals-XY plots show the X-residuals, or in Y the Y-residuals (residual button) or
+        /// the studentized residuals (the other button), as SetMLRVarResiduals maps the buttons.
+        /// Sample plots draw the cmbExtra row across variables, variable plots the cmbExtra column
+        /// across samples.
+        /// </summary>
+        void SetResidualsXY() {
+            if (xStrip.Checked) {
+                matrixData = eixMatrix;
+            } else if (residualStrip.Checked) {
+                matrixData = fiyMatrix;
+            } else {
+                matrixData = studentResMatrix;
+            }
+            if (plotType == PlotType.SampResXY) {
+                SetSampleResiduals();
+            } else {
+                SetVariableResiduals();
+            }
+        }
+
         void SetMLRBCoeffs() {
             CreateMenuAndToolbars();
             AddLinePlotSpecifics();

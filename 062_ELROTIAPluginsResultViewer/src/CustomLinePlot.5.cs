@@ -72,6 +72,231 @@ namespace ELROTIA.Plugins.ResultViewer
         }
 
         /// <summary>
+        /// Builds the navigation toolbar: suggested component, back, the component combo and next.
+        /// The suggested-component button starts disabled until SetOptimalPCStatus decides.
+        /// </summary>
+        private void CreateNavigationToolbar()
+        {
+            navToolbar = new ToolStrip();
+            navToolbar.GripStyle = ToolStripGripStyle.Hidden;
+
+            strpOptPC = new ToolStripButton(null, FlexPlotResources.suggested_pc_24, new EventHandler(OptPC_OnClick));
+            strpOptPC.ToolTipText = optimalPCToolTip;
+            strpOptPC.MouseEnter += new EventHandler(strpOptPC_MouseEnter);
+            strpOptPC.Name = "strpOptPC";
+            strpOptPC.Enabled = false;
+            navToolbar.Items.Add(strpOptPC);
+
+            strpXback = new ToolStripButton(null, FlexPlotResources.ArrowLeft_24, new EventHandler(XBack_OnClick));
+            strpXback.ToolTipText = "Previous";
+            strpXback.Name = "sXBack";
+            strpXback.Enabled = true;
+            navToolbar.Items.Add(strpXback);
+
+            cmbNavigate = new RangeParserToolBox();
+            cmbNavigate.AutoCompleteMode = AutoCompleteMode.Suggest;
+            cmbNavigate.DropDownStyle = ComboBoxStyle.DropDownList;
+            cmbNavigate.AutoCompleteSource = AutoCompleteSource.ListItems;
+            cmbNavigate.Size = new System.Drawing.Size(20, 20);
+            cmbNavigate.MouseEnter += new EventHandler(cmbNavigate_MouseEnter);
+            cmbNavigate.MouseLeave += new EventHandler(cmbNavigate_MouseLeave);
+            cmbNavigate.SelectedIndexChanged += new EventHandler(cmbNavigate_SelectedIndexChanged);
+            cmbNavigate.DropDown += new EventHandler(cmbNavigate_DropDown);
+            cmbNavigate.DropDownClosed += new EventHandler(cmbNavigate_DropDownClosed);
+            cmbNavigate.Enter += new EventHandler(cmbNavigate_Enter);
+            cmbNavigate.Leave += new EventHandler(cmbNavigate_Leave);
+            navToolbar.Items.Add(cmbNavigate);
+
+            strpXnext = new ToolStripButton(null, FlexPlotResources.ArrowRight_24, new EventHandler(XNext_OnClick));
+            strpXnext.ToolTipText = "Next";
+            strpXnext.Name = "sXNext";
+            strpXnext.Enabled = true;
+            navToolbar.Items.Add(strpXnext);
+        }
+
+        private void strpOptPC_MouseEnter(object sender, EventArgs e)
+        {
+            strpOptPC.ToolTipText = optimalPCToolTip;
+        }
+
+        private void OptPC_OnClick(object sender, EventArgs e)
+        {
+            MoveToOptimalPC();
+        }
+
+        private void XBack_OnClick(object sender, EventArgs e)
+        {
+            XBack();
+        }
+
+        private void XNext_OnClick(object sender, EventArgs e)
+        {
+            XNext();
+        }
+
+        /// <summary>
+        /// Steps stop at the ends of the list. Changing SelectedIndex fires SelectedIndexChanged,
+        /// which redraws.
+        /// </summary>
+        public override void XNext()
+        {
+            if (cmbNavigate != null && cmbNavigate.Items.Count > cmbNavigate.SelectedIndex + 1)
+            {
+                cmbNavigate.SelectedIndex += 1;
+            }
+            base.XNext();
+        }
+
+        public override void XBack()
+        {
+            if (cmbNavigate != null && cmbNavigate.SelectedIndex > 0)
+            {
+                cmbNavigate.SelectedIndex -= 1;
+            }
+            base.XBack();
+        }
+
+        /// <summary>
+        /// Redraws for the current combo selections. The plot types CombineAndSetMatrix has no
+        /// branch for are drawn by their own routines.
+        /// </summary>
+        private void RedrawSelection()
+        {
+            if (plotType == PlotType.PredInlier)
+            {
+                SetPredInlier();
+            }
+            else if (plotType == PlotType.MLRRegCoeffs)
+            {
+                SetMLRRegCoeffs();
+            }
+            else if (plotType == PlotType.DOEAnalysis)
+            {
+                SetDOEAnalysisEffects();
+            }
+            else if (plotType == PlotType.DOEMulComp)
+            {
+                SetMultipleComparison();
+            }
+            else
+            {
+                CombineAndSetMatrix();
+            }
+        }
+
+        private void cmbNavigate_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Back is disabled on the first item and Next on the last. A single item disables
+            // both.
+            if (cmbNavigate.SelectedIndex == 0)
+            {
+                strpXback.Enabled = false;
+                strpXnext.Enabled = true;
+                if (cmbNavigate.SelectedIndex == cmbNavigate.Items.Count - 1)
+                {
+                    strpXnext.Enabled = false;
+                }
+            }
+            else if (cmbNavigate.SelectedIndex == cmbNavigate.Items.Count - 1)
+            {
+                strpXback.Enabled = true;
+                strpXnext.Enabled = false;
+            }
+            else
+            {
+                strpXback.Enabled = true;
+                strpXnext.Enabled = true;
+            }
+            // A picked item is plotted by its index, not as a typed range.
+            customRange = false;
+            RedrawSelection();
+            SetOptimalPCStatus();
+        }
+
+        private void cmbNavigate_DropDown(object sender, EventArgs e)
+        {
+            cmbFocused = true;
+        }
+
+        private void cmbNavigate_DropDownClosed(object sender, EventArgs e)
+        {
+            // Focus returns to the chart after the list closes, while cmbFocused stays set.
+            flexChart.Focus();
+            cmbFocused = true;
+        }
+
+        private void cmbNavigate_Leave(object sender, EventArgs e)
+        {
+            cmbFocused = false;
+        }
+
+        private void cmbNavigate_Enter(object sender, EventArgs e)
+        {
+            cmbFocused = true;
+        }
+
+        private void cmbNavigate_MouseLeave(object sender, EventArgs e)
+        {
+            cmbFocused = false;
+        }
+
+        private void cmbNavigate_MouseEnter(object sender, EventArgs e)
+        {
+            cmbFocused = true;
+        }
+
+        /// <summary>
+        /// The loading-weights cmbExtra only shows the column range that SetLoadingWeights refills
+        /// on every redraw, so it does not redraw again.
+        /// </summary>
+        private void cmbExtra_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (plotType != PlotType.LoadingWeights)
+            {
+                RedrawSelection();
+            }
+        }
+
+        /// <summary>
+        /// cmbExtra is a drop-down list, so every text change comes with a selection change, which
+        /// SelectedIndexChanged handles.
+        /// </summary>
+        private void cmbExtra_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void cmbExtra_DropDown(object sender, EventArgs e)
+        {
+            cmbFocused = true;
+        }
+
+        private void cmbExtra_DropDownClosed(object sender, EventArgs e)
+        {
+            flexChart.Focus();
+            cmbFocused = true;
+        }
+
+        private void cmbExtra_Leave(object sender, EventArgs e)
+        {
+            cmbFocused = false;
+        }
+
+        private void cmbExtra_Enter(object sender, EventArgs e)
+        {
+            cmbFocused = true;
+        }
+
+        private void cmbExtra_MouseLeave(object sender, EventArgs e)
+        {
+            cmbFocused = false;
+        }
+
+        private void cmbExtra_MouseEnter(object sender, EventArgs e)
+        {
+            cmbFocused = true;
+        }
+
+        /// <summary>
         /// Acts only for regression coefficients that have uncertainty limits, while a real
         /// component is selected. When the last navigation entry is selected, nothing happens.
         /// </summary>

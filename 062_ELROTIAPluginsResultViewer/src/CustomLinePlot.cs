@@ -113,6 +113,11 @@ namespace ELROTIA.Plugins.ResultViewer
         private ToolStrip classToolbar;
         private IMatrix ModDistance;
         private int modType;
+        private bool firstPaint = true;
+        private List<string> lstHdrs = new List<string>();
+        private string gridFormat;
+        private string b0Str;
+        private string xAxisB0Label;
 
         public void SetMatrixMLRResExpSamp(IMatrix resCal, IMatrix resVal)
         {

@@ -19,6 +19,15 @@ namespace ELROTIA.Plugins.ResultViewer
             Scores,
             InlierVsHotT2
         }
+
+        // showPointValueOption values: 1 labels points with their number, 2 with their row header
+        private enum ShowPointValueOption { None, RowNumber, RowHeader }
+
+        // Header dimension that holds the point (response) names of the DOE diagnostics matrices
+        private static class HeaderTypes
+        {
+            public const int ColumnPointLabel = 2;
+        }
         
         #region Methods
 
@@ -342,6 +351,26 @@ namespace ELROTIA.Plugins.ResultViewer
                     }                    
                 }
             }
+        }
+
+        /// <summary>
+        /// Marks point pointIndex of series 0.
+        /// </summary>
+        protected void MarkPoint(int pointIndex)
+        {
+            MarkPoint(0, pointIndex);
+        }
+
+        /// <summary>
+        /// Moves the centre of a centred label of the given size so the whole label stays inside
+        /// the chart.
+        /// </summary>
+        private Point AdjustPointPosition(Point position, SizeF labelSize)
+        {
+            int halfWidth = (int)Math.Ceiling(labelSize.Width / 2);
+            int halfHeight = (int)Math.Ceiling(labelSize.Height / 2);
+            return new Point(Math.Max(halfWidth, Math.Min(position.X, flexChart.Width - halfWidth)),
+                Math.Max(halfHeight, Math.Min(position.Y, flexChart.Height - halfHeight)));
         }
 
         protected override void MarkPoint(int seriesIndex, int pointIndex)

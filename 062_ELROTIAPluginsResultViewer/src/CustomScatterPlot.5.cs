@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Collections;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using C1.Win.C1Chart;
@@ -32,6 +33,9 @@ namespace ELROTIA.Plugins.ResultViewer
             point.SeriesIndex = series;
             point.PointIndex = pnt;
         }
+
+        [DllImport("corenumeric.dll", EntryPoint = "calculateHotellingT2Limits")]
+        private static extern int calculateHotellingT2Limits(uint numSams, uint numPCs, TMatrix limits);
 
         /// <summary>
         /// Returns the half-axis of the Hotelling T² ellipse along score column pc. The limit from
@@ -229,6 +233,22 @@ namespace ELROTIA.Plugins.ResultViewer
                     SetSIvsHIAxisText();
                 }
             }
+        }
+
+        /// <summary>
+        /// Draws the limit lines of the classification plots: a horizontal line at y = yLimit and
+        /// a vertical line at x = xLimit, each across the current axis range.
+        /// </summary>
+        private void DrawClassificationLines(Graphics g, double yLimit, double xLimit)
+        {
+            int x1 = 0, y1 = 0, x2 = 0, y2 = 0;
+            ChartGroup group = flexChart.ChartGroups[0];
+            group.DataCoordToCoord(flexChart.ChartArea.AxisX.Min, yLimit, ref x1, ref y1);
+            group.DataCoordToCoord(flexChart.ChartArea.AxisX.Max, yLimit, ref x2, ref y2);
+            g.DrawLine(Pens.Red, x1, y1, x2, y2);
+            group.DataCoordToCoord(xLimit, flexChart.ChartArea.AxisY.Min, ref x1, ref y1);
+            group.DataCoordToCoord(xLimit, flexChart.ChartArea.AxisY.Max, ref x2, ref y2);
+            g.DrawLine(Pens.Red, x1, y1, x2, y2);
         }
 
         private void SetMLRInfluencePlot()

@@ -13,6 +13,15 @@ namespace ELROTIA.Plugins.ResultViewer
     /// </summary>
     public partial class CustomScatterPlot : ELROTIA.Plugins.MatrixViewer.FlexScatterPlot
     {
+        /// <summary>
+        /// The X-Y relation outlier plot shows the statistics CalculateStatistics worked out for
+        /// the plotted pair, in the base table.
+        /// </summary>
+        private void DrawXYOutlierTable(Graphics g)
+        {
+            base.DrawStatTable(g);
+        }
+
         #region DrawStatTable(Graphics g)
         /// <summary>
         ///      Draws the statistic table on the plot.

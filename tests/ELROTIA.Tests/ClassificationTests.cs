@@ -319,6 +319,60 @@ namespace ELROTIA.Tests
             }
         }
 
+        [Fact]
+        public void DendrogramViewerDrawsTheClusterTree()
+        {
+            var app = App.Start();
+            try
+            {
+                // Four leaves: 0 and 1 join at height 1 (joint -1), 2 and 3 at 2 (joint -2), the two joints at 5;
+                // the leaves are drawn in the order 1, 0, 3, 2.
+                IResult r = new Result("Cluster");
+                foreach (IMatrix m in new[] { Data("Tree", new double[,] { { 0, 1, 1 }, { 2, 3, 2 }, { -1, -2, 5 } }),
+                    Data("Seriation", new double[,] { { 1 }, { 0 }, { 3 }, { 2 } }), Data("Class", new double[,] { { 1 }, { 1 }, { 2 }, { 2 } }) })
+                {
+                    m.SetName(m.GetName(), m.GetName());
+                    r.AddChildNode(r.GetRootNode(), new Node(m));
+                }
+                r.SetMetadata("modeltype", "clustan");
+                r.SetMetadata("viewer", "clusterviewer");
+                ViewPlots("Yes");
+                app.AddResult(r);
+                Application.DoEvents();
+                // The result's "Dendrogram" plot node selected, as a click on it does, shows the viewer's plot.
+                var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
+                TreeNode option = nav.tvwNavigator.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Cluster").Nodes["Plots"].Nodes[0];
+                Assert.Equal("Dendrogram", option.Text);
+                nav.tvwNavigator.SelectedNode = option;
+                Application.DoEvents();
+                var plot = Descendants(app).OfType<ELROTIA.Plugins.MatrixViewer.FlexLinePlot>().Single(p => p.GetType().Name == "DendroPlot");
+                var series = plot.flexChart.ChartGroups[0].ChartData.SeriesList;
+                // Each joint: from child a's X (leaf 0, or the joint's height) to the joint's height at a's Y
+                // (a leaf's place in the order, or the joint's middle), down to b's Y, and back to b's X.
+                double[][] x = { new double[] { 0, 1, 1, 0 }, new double[] { 0, 2, 2, 0 }, new double[] { 1, 5, 5, 2 } };
+                double[][] y = { new double[] { 1, 1, 0, 0 }, new double[] { 3, 3, 2, 2 }, new double[] { 0.5, 0.5, 2.5, 2.5 } };
+                Assert.Equal(3, series.Count);
+                for (int s = 0; s < 3; s++)
+                {
+                    Assert.Equal(x[s], Enumerable.Range(0, 4).Select(k => series[s].X[k]));
+                    Assert.Equal(y[s], Enumerable.Range(0, 4).Select(k => series[s].Y[k]));
+                }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        static IEnumerable<Control> Descendants(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control d in Descendants(child)) yield return d;
+            }
+        }
+
         /// <summary>Cosine between row (or column) a of m and row (column) b of the made array.</summary>
         static double Cosine(IMatrix m, int a, bool rows, double[,] made, int b)
         {

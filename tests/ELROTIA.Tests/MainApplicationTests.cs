@@ -282,6 +282,45 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void RangeEditorDefinesARowSetThatIsDuplicated()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IMatrix a = Made(app, "A", 4, 3, (i, j) => 10 * i + j);
+                App.OnDialog("frmDuplicateMatrix", f =>
+                {
+                    App.OnDialog("frmRangeEditor", r =>
+                    {
+                        TextBox rows = App.Find<TextBox>(r, "rngRowRange");
+                        rows.Text = "2-3";   // samples 2 and 3, 1-based
+                        typeof(Control).GetMethod("OnValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(rows, new object[] { EventArgs.Empty });   // leaving the field selects them in the grid
+                        App.Find<Button>(r, "btnOK").PerformClick();
+                    });
+                    App.Find<Button>(f, "btnDefineRange").PerformClick();   // Define Range of the data selector
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                App.Menu(app, "mnuDuplicate").PerformClick();
+
+                MatrixRowRange set = a.GetRowRanges().Single();
+                Assert.Equal("Rowset", set.Name);
+                Assert.Equal(new[] { 1, 2 }, set.GetList());
+                IMatrix copy = app.GetProject().GetMatrix(app.GetProject().GetMatrixCount() - 1);
+                Assert.NotSame(a, copy);
+                Assert.Equal(2, copy.GetSize(0));
+                Assert.Equal(3, copy.GetSize(1));
+                for (int i = 0; i < 2; i++)
+                    for (int j = 0; j < 3; j++)
+                        Assert.Equal(10.0 * (i + 1) + j, Convert.ToDouble(copy.GetElement(i, j)));
+            }
+            finally
+            {
+                Close(app);
+            }
+        }
+
+        [Fact]
         public void WorkspaceLayoutsOneTwoFour()
         {
             Oblevex.MainApplication app = App.Start();

@@ -162,6 +162,34 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void SamplesMarkedOnPlotAreMarkedInGrid()
+        {
+            Oblevex.MainApplication app = StartWithMatrix();
+            try
+            {
+                // the grid editor the main window opened on the matrix, and a scatter plot of its variables 1 and 2
+                ucGridEditor grid = All<ucGridEditor>(app).First();
+                FlexScatterPlot plot = (FlexScatterPlot)Plot(app, "FlexScatterPlot");
+                // joined by the main window's plot linker, as the result viewers (020, 042, 051...) join their viewers
+                IPlotLinker linker = app.GetPlotLinker();
+                linker.AddControl(plot);
+                linker.AddControl(grid);
+                // what the Mark With Rectangle tool calls on mouse up: a rectangle round samples 2 and 3 ((11, 12) and (21, 22))
+                int x2 = 0, y2 = 0, x3 = 0, y3 = 0;
+                Assert.True(plot.flexChart.ChartGroups[0].DataIndexToCoord(0, 1, ref x2, ref y2));
+                Assert.True(plot.flexChart.ChartGroups[0].DataIndexToCoord(0, 2, ref x3, ref y3));
+                typeof(FlexScatterPlot).GetMethod("CheckPointsinRectangle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(plot, new object[] { new System.Drawing.Point(x2 - 3, y2 + 3), new System.Drawing.Point(x3 + 3, y3 - 3) });
+                Assert.Equal(new[] { 1, 2 }, grid.GetSelection()[0]);
+                Assert.Equal(new[] { 0, 1, 2 }, grid.GetSelection()[1]);
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
         public void CopyPlotAndSaveItAsImage()
         {
             Oblevex.MainApplication app = StartWithMatrix();

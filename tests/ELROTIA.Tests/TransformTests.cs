@@ -444,6 +444,39 @@ namespace ELROTIA.Tests
             finally { app.Close(); }
         }
 
+        // A Gaussian peak at variable 17 (0-based; row 1, the reference) and the same peak moved 3 points
+        // right and 2 points left: warped onto row 1 (segments of 5, slack 2), each row's peak segment,
+        // variables 15-20, comes back equal to the reference's. The flanks, monotone within each
+        // segment, correlate almost fully under any stretch, so COW may warp them differently.
+        [Fact]
+        public void CowAlignsShiftedPeaksToTheReferenceRow()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                Func<int, double, double> peak = (j, at) => 10 * Math.Exp(-(j - at) * (j - at) / 8.0);
+                int[] shift = { 0, 3, -2 };
+                double[,] d = new double[3, 40];
+                for (int i = 0; i < 3; i++) for (int j = 0; j < 40; j++) d[i, j] = peak(j, 17 + shift[i]);
+                IMatrix x = AddMatrix(app, "Peaks", d);
+                IMatrix y = Run(app, "COW", "frmCOW", x, f =>
+                {
+                    Get<NumericControl>(f, "nupdnReferenceSample").Value = 1;
+                    Get<NumericControl>(f, "nupdnSegment").Value = 5;
+                    Get<NumericControl>(f, "nupdnSlack").Value = 2;
+                });
+                Assert.Equal(3, y.GetSize(0));
+                Assert.Equal(40, y.GetSize(1));
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.Equal(17, Enumerable.Range(0, 40).OrderByDescending(j => At(y, i, j)).First());
+                    for (int j = 15; j <= 20; j++)
+                        Near(peak(j, 17), At(y, i, j), 1e-4, "row " + (i + 1) + " at " + j);
+                }
+            }
+            finally { app.Close(); }
+        }
+
         [Fact]
         public void DeresolveTwoChannelTriangle()
         {

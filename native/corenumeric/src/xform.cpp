@@ -193,7 +193,7 @@ CN_EXPORT int cow(TMatrix* data, uint32_t refIndex, uint32_t segment, uint32_t s
             for (int prev = 0; prev < n; ++prev) {
                 if (F(k - 1, prev) == ninf) continue;
                 for (int t = 0; t <= 2 * sl; ++t) {
-                    const int u = (t % 2 ? 1 : -1) * ((t + 1) / 2);  // 0, -1, +1, -2, +2, ...
+                    const int u = (t % 2 ? 1 : -1) * ((t + 1) / 2);  // 0, +1, -1, +2, -2, ...
                     const int next = prev + len + u;
                     if (next <= prev || next >= n || (k == nseg && next != n - 1)) continue;
                     double v = F(k - 1, prev) + correlation(refseg, resample(sample, prev, next, len));
