@@ -83,7 +83,8 @@ namespace ELROTIA.Plugins.ResultViewer
         }
         
         /// <summary>
-        /// Accepts only a two-dimensional, non-empty, real-valued matrix. Row 1 holds the
+        /// Accepts only a two-dimensional, non-empty, real-valued matrix (DataType.INTEGER is the
+        /// numeric type Double here, so it is not refused). Row 1 holds the
         /// cumulative frequency, row 2 the normalized x values, which must be sorted ascending, and
         /// row 3 a per-point value. Columns are the sample points.
         /// </summary>
@@ -91,7 +92,7 @@ namespace ELROTIA.Plugins.ResultViewer
         {
             // On rejection the old series and header are cleared, so no previous chart stays on
             // screen.
-            if (matrix == null || matrix.GetDimensionCount() != 2 || matrix.GetSize(0) <= 0 || matrix.GetDataType() == DataType.COMPLEX || matrix.GetDataType() == DataType.INTEGER || matrix.GetDataType() == DataType.STRING)
+            if (matrix == null || matrix.GetDimensionCount() != 2 || matrix.GetSize(0) <= 0 || matrix.GetDataType() == DataType.COMPLEX || matrix.GetDataType() == DataType.STRING)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
                 flexChart.Header.Text = string.Empty;

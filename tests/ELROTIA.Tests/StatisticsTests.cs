@@ -65,13 +65,13 @@ namespace ELROTIA.Tests
                 what + ": expected " + expected + ", got " + actual);
         }
 
-        /// <summary>Runs the plugin: fill answers its dialog, OK is clicked, "View Plots?" is answered No.</summary>
-        static void Run(Oblevex.MainApplication app, string plugin, string dialog, Action<Form> fill)
+        /// <summary>Runs the plugin: fill answers its dialog, OK is clicked, "View Plots?" is answered (No by default).</summary>
+        static void Run(Oblevex.MainApplication app, string plugin, string dialog, Action<Form> fill, string viewPlots = "No")
         {
             App.OnDialog(dialog, f =>
             {
                 fill(f);
-                App.OnDialog("MessageBoxForm", mb => mb.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
+                App.OnDialog("MessageBoxForm", mb => mb.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == viewPlots).PerformClick());
                 Button ok = App.Find<Button>(f, "btnOK");
                 Assert.True(ok.Enabled, dialog + " refuses the input");
                 ok.PerformClick();
@@ -79,14 +79,14 @@ namespace ELROTIA.Tests
             App.RunPlugin(app, plugin);
         }
 
-        static void RunTest(Oblevex.MainApplication app, int test, IMatrix x, IMatrix y)
+        static void RunTest(Oblevex.MainApplication app, int test, IMatrix x, IMatrix y, string viewPlots = "No")
         {
             Run(app, "ELROTIA.Plugins.Analysis.UnivariateTests", "frmUnivariateTests", f =>
             {
                 App.Find<ComboBox>(f, "cmbTest").SelectedIndex = test;
                 App.Find<UnscDataSelector>(f, "unscDataSelectorX").SetMatrix(x);
                 App.Find<UnscDataSelector>(f, "unscDataSelectorY").SetMatrix(y);
-            });
+            }, viewPlots);
         }
 
         [Fact]
@@ -201,6 +201,67 @@ namespace ELROTIA.Tests
             finally
             {
                 app.Close();
+            }
+        }
+
+        /// <summary>
+        /// "View Plots?" answered Yes opens the result's "statviewer" (068) with the test's plot. Expected (numpy/scipy):
+        /// KS: the sorted z scores of G1 from -1.715048 to 1.656911 and the normal cdf there; t: per group the mean and
+        /// mean ± t(n-1, 2.5 %)·s/√n; F: per group s with bounds sqrt((n-1)s²/χ²(n-1)) at 2.5 % and 97.5 %.
+        /// </summary>
+        [Theory]
+        [InlineData(0, "StatLinePlot", -1.715048, 1.656911, 0.0431682, 0.9512312)]
+        [InlineData(1, "StatTtestPlot", 48.314241, 52.685759, 50.5, 41.275943, 51.624057, 46.45)]
+        [InlineData(6, "StatFtestPlot", 2.436977, 5.840934, 3.440138, 4.974998, 13.204335, 7.232834)]
+        public void ViewerShowsTheTestPlot(int test, string plotType, params double[] expected)
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IMatrix g1 = AddColumn(app, "G1", Group1), g2 = AddColumn(app, "G2", Group2);
+                RunTest(app, test, g1, g2, "Yes");
+                var plot = (ELROTIA.Plugins.MatrixViewer.FlexLinePlot)Descendants(app).FirstOrDefault(c => c.GetType().Name == plotType);
+                Assert.True(plot != null && plot.Visible, plotType + " is not shown");
+                var series = plot.flexChart.ChartGroups[0].ChartData.SeriesList;
+                double[] found;
+                if (test == 0)
+                {
+                    // the normal cdf curve over the z range, and the empirical steps up to 1 at the sorted z scores
+                    var steps = series[1];
+                    found = new[] { Convert.ToDouble(steps.X[0]), Convert.ToDouble(steps.X[steps.X.Length - 1]),
+                        Convert.ToDouble(series[0].Y[0]), Convert.ToDouble(series[0].Y[series[0].Y.Length - 1]) };
+                    Assert.Equal(2 * Group1.Length, steps.Y.Length);
+                    Near(1, Convert.ToDouble(steps.Y[steps.Y.Length - 1]), 1e-6, "last step");
+                }
+                else
+                {
+                    // per group (at x = 0 and 1): the interval's lower and upper end, and the short mark at the mean or s
+                    var lines = ((ELROTIA.Plugins.MatrixViewer.Shapes)typeof(ELROTIA.Plugins.MatrixViewer.ChartBase)
+                        .GetField("shp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .GetValue(plot)).shapes.Cast<ELROTIA.Plugins.MatrixViewer.ShapeBase>().ToList();
+                    found = new[] { 0, 1 }.SelectMany(x =>
+                    {
+                        var at = lines.Where(l => Math.Abs(l._X - x) < 0.1).ToList();
+                        return new double[] { at.Min(l => l._Y), at.Max(l => l._Y),
+                            at.Single(l => l._X1 - l._X > 0 && l._X1 - l._X < 0.06)._Y };
+                    }).ToArray();
+                }
+                for (int k = 0; k < expected.Length; k++)
+                    Near(expected[k], found[k], 1e-5, plotType + " value " + k);
+                Console.WriteLine(plotType + ": " + string.Join(" ", found));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                yield return c;
+                foreach (Control d in Descendants(c)) yield return d;
             }
         }
     }
