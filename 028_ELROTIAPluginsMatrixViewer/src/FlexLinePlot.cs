@@ -423,6 +423,14 @@ namespace ELROTIA.Plugins.MatrixViewer
             ChangePlotType();
         }
         /// <summary>
+        /// The types ChangePlotType(int) takes, by name; Levels draws bars.
+        /// </summary>
+        public enum PlotDisplayType { Line = 1, Levels, StackedBar, Symbol }
+        public void ChangePlotType(PlotDisplayType type)
+        {
+            ChangePlotType((int)type);
+        }
+        /// <summary>
         /// Applies the checked type button to group 0; the symbol type hides lines by setting the
         /// pattern to None, and the line type restores the pattern only on series that have None.
         /// </summary>

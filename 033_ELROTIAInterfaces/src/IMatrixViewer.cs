@@ -26,7 +26,11 @@ namespace ELROTIA.Interfaces
         // Names used by the grid editor (part 027): one cell, or a block of cells
         Element = Range, Multiple = MULTIPLE,
         // Name used by the DOE grid (part 062)
-        DisabledSelection = None
+        DisabledSelection = None,
+        // Names used by the PCR and PLS result viewers (parts 054, 056): lines and the sample axis pick samples
+        Line = Row, X_AXIS = Row, SelectOnlyY = Row, Both = Range,
+        // Name used by the DOE PLS result viewer (part 020) on its line plots
+        MultipleSelection = MULTIPLE
     }
 
     /// <summary>

@@ -97,11 +97,23 @@ namespace ELROTIA.Components
         {
             // When focus comes back into the container, it returns to the last active viewer
             // rather than to the first tab stop.
-            if (activeControl != null)
+            // Under Mono, selecting the view raises Enter here again before the focus has moved,
+            // which would recurse without end; the nested call has nothing left to do.
+            if (activeControl != null && !selectingView)
             {
-                activeControl.Select();
+                selectingView = true;
+                try
+                {
+                    activeControl.Select();
+                }
+                finally
+                {
+                    selectingView = false;
+                }
             }
         }
+
+        private bool selectingView;
 
         void Splitter2_Resize(object sender, EventArgs e)
         {

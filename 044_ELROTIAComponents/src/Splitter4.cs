@@ -105,10 +105,31 @@ namespace ELROTIA.Components
 		{
 			if(this.activeControl!=null)
 			{
-				this.activeControl.Select();
+				SelectView(this.activeControl);
 			}
 			RefreshPanels();
 		}
+
+		/// <summary>
+		/// Under Mono, selecting a view raises Enter on this container and its panel again before
+		/// the focus has moved, which would recurse without end; the nested calls have nothing left to do.
+		/// </summary>
+		private void SelectView(Control view)
+		{
+			if(selectingView)
+				return;
+			selectingView = true;
+			try
+			{
+				view.Select();
+			}
+			finally
+			{
+				selectingView = false;
+			}
+		}
+
+		private bool selectingView;
 
 		private void Splitter4_Resize(object sender, System.EventArgs e)
 		{
@@ -445,7 +466,7 @@ namespace ELROTIA.Components
 			{
 						
 				this.activeControl = this.panNE.Controls[0];
-				this.activeControl.Select();
+				SelectView(this.activeControl);
 			}
 			this.activePanel = this.panNE;
 			RefreshPanels();
@@ -457,7 +478,7 @@ namespace ELROTIA.Components
 			{
 						
 				this.activeControl = this.panNW.Controls[0];
-				this.activeControl.Select();
+				SelectView(this.activeControl);
 			}
 			this.activePanel = this.panNW;
 			RefreshPanels();
@@ -469,7 +490,7 @@ namespace ELROTIA.Components
 			{
 						
 				this.activeControl = this.panSE.Controls[0];
-				this.activeControl.Select();
+				SelectView(this.activeControl);
 			}
 			this.activePanel = this.panSE;
 			RefreshPanels();
@@ -481,7 +502,7 @@ namespace ELROTIA.Components
 			{
 						
 				this.activeControl = this.panSW.Controls[0];
-				this.activeControl.Select();
+				SelectView(this.activeControl);
 			}
 			this.activePanel = this.panSW;
 			RefreshPanels();

@@ -59,6 +59,10 @@ namespace ELROTIA.Plugins.ResultViewer
             ResExpSampQRes,
             QResLim,
             DOEMulComp,
+            // Names the PCR and PLS viewers set before SetMatrixResidualsXY, which sets the type from its last argument
+            ResidualsPerSample = VarResXY, SingleXResidual = VarResXY, XResVariables = SampResXY, SingleYResidual = SampResXY,
+            // and the DOE PLS viewer (part 020)
+            VariableResiduals = VarResXY, SampleResiduals = SampResXY,
         }
 
         private void SetMCRResiduals()

@@ -301,6 +301,58 @@ namespace ELROTIA.Plugins.ResultViewer
         }
 
 
+        /// <summary>
+        /// X-residuals, Y-residuals and studentized Y-residuals, each samples x variables x
+        /// components. type 1 draws one variable across the samples (VarResXY), 0 one sample
+        /// across the variables (SampResXY); the X/Y and residual/studentized buttons pick the matrix.
+        /// </summary>
+        public void SetMatrixResidualsXY(IMatrix eix, IMatrix fiy, IMatrix studentRes, int type)
+        {
+            if (eix == null || eix.GetDimensionCount() != 3 || fiy == null || studentRes == null)
+            {
+                flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
+                flexChart.Header.Text = string.Empty;
+                plotProperties.header = string.Empty;
+                return;
+            }
+            eixMatrix = eix;
+            fiyMatrix = fiy;
+            studentResMatrix = studentRes;
+            matrixData = eixMatrix;
+            plotType = type == 1 ? PlotType.VarResXY : PlotType.SampResXY;
+            CreateMenuAndToolbars();
+            AddLinePlotSpecifics();
+            CreateTotCalValXYExpResToolbar();
+            totStrip.Visible = false;
+            calStrip.Visible = false;
+            valStrip.Visible = false;
+            xStrip.Enabled = true;
+            yStrip.Enabled = true;
+            // Studentized or plain residuals are a choice for Y only; yStrip_Click shows them.
+            explStrip.Visible = false;
+            residualStrip.Visible = false;
+            explStrip.ToolTipText = "Studentized Residuals";
+            residualStrip.ToolTipText = "Y-Residuals";
+
+            CreateNavigationToolbar();
+            FillComboWithHeaders(eixMatrix, cmbNavigate, 2);
+            FillComboWithHeaders(eixMatrix, cmbExtra, type == 1 ? 1 : 0);
+            if (cmbNavigate.Items.Count > 0) cmbNavigate.SelectedIndex = 0;
+            if (cmbExtra.Items.Count > 0) cmbExtra.SelectedIndex = 0;
+
+            CombineAndSetMatrix();
+            SetXAxisLabel();
+        }
+
+        /// <summary>
+        /// Shows the Y side of a plot with X/Y buttons, as the scatter plots' SelectYVariable does.
+        /// </summary>
+        public void SelectYVariable()
+        {
+            if (yStrip != null)
+                yStrip.PerformClick();
+        }
+
         private void SetMLRVarResiduals()//the opposite is SetMLRResSamp()
         {
 

@@ -85,6 +85,129 @@ public partial class CustomScatterPlot : FlexScatterPlot
     ShowStatTable(true);
   }
 
+  /// <summary>
+  /// Predicted against reference Y, calibration in blue and validation in red. yCal and yVal are
+  /// the reference values (samples x Y-variables), yPredCal and yPredVal the predictions (samples x
+  /// Y-variables x components); extraVal and extraCal (components x 9 x Y-variables) and the
+  /// explained Y-variances feed the statistics table. X picks the component, Y the Y-variable.
+  /// </summary>
+  public void SetMatrixPredictedvsMeasured(IMatrix yCal, IMatrix yVal, IMatrix yPredCal, IMatrix yPredVal,
+                                           IMatrix extraVal, IMatrix extraCal, IMatrix expYCal, IMatrix expYVal)
+  {
+    plotTypePredvsMeasured = true;
+    xMatrix = yCal;
+    x1Matrix = yVal;
+    yMatrix = yPredCal;
+    y1Matrix = yPredVal;
+    extraValMatrix = extraVal;
+    extraCalMatrix = extraCal;
+    expYCalVar = expYCal;
+    expYValVar = expYVal;
+
+    if (xMatrix == null || x1Matrix == null || y1Matrix == null ||
+        yMatrix == null || yMatrix.GetDimensionCount() != 3)
+    {
+      flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
+      flexChart.Header.Text = string.Empty;
+      plotProperties.header = string.Empty;
+      return;
+    }
+
+    this.matrixData = xMatrix;
+    CreateMenuAndToolbars();
+
+    if (!navigationToolbarCreated)
+    {
+      CreateAdditionalToolbar();
+      AddScatterPlotSpecifics();
+      // Only calibration and validation apply here.
+      xStrip.Visible = false;
+      yStrip.Visible = false;
+      explStrip.Visible = false;
+      residualStrip.Visible = false;
+      navigationToolbarCreated = true;
+    }
+
+    cmbColumnX.Items.Clear();
+    cmbColumnY.Items.Clear();
+    FillCombo(yMatrix, cmbColumnX, 2);
+    FillCombo(yMatrix, cmbColumnY);
+    if (cmbColumnX.Items.Count > 0)
+      cmbColumnX.SelectedIndex = 0;
+    if (cmbColumnY.Items.Count > 0)
+      cmbColumnY.SelectedIndex = 0;
+
+    ResetToolbox();
+    strpNormal.Checked = true;
+    Mode_Normal();
+    ShowStatTable(true);
+  }
+
+  /// <summary>
+  /// MLR predicted against reference Y, calibration in blue and validation in red. yRef and yRef2
+  /// are the calibration and validation references, yPredCal and yPredVal the predictions (all
+  /// samples x Y-variables); extraVal and extraCal (1 x 9 x Y-variables) and rSqr (Y-variables x 2)
+  /// feed the statistics table. X picks the Y-variable and Y follows it.
+  /// </summary>
+  public void SetMatrixRegressionandPrediction(IMatrix yRef, IMatrix yRef2, IMatrix yPredCal, IMatrix yPredVal,
+                                               IMatrix extraVal, IMatrix extraCal, IMatrix rSqr)
+  {
+    plotTypeRegPrediction = true;
+    xMatrix = yRef;
+    x1Matrix = yRef2;
+    yMatrix = yPredCal;
+    y1Matrix = yPredVal;
+    extraValMatrix = extraVal;
+    extraCalMatrix = extraCal;
+    rSquareMatrix = rSqr;
+
+    if (xMatrix == null || x1Matrix == null || yMatrix == null || y1Matrix == null)
+    {
+      flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
+      flexChart.Header.Text = string.Empty;
+      plotProperties.header = string.Empty;
+      return;
+    }
+
+    this.matrixData = xMatrix;
+    CreateMenuAndToolbars();
+
+    if (!navigationToolbarCreated)
+    {
+      CreateAdditionalToolbar();
+      AddScatterPlotSpecifics();
+      // Only calibration and validation apply here.
+      xStrip.Visible = false;
+      yStrip.Visible = false;
+      explStrip.Visible = false;
+      residualStrip.Visible = false;
+      cmbColumnY.Enabled = false;
+      navigationToolbarCreated = true;
+    }
+
+    cmbColumnX.Items.Clear();
+    cmbColumnY.Items.Clear();
+    FillCombo(xMatrix, cmbColumnX);
+    FillCombo(xMatrix, cmbColumnY);
+    if (cmbColumnX.Items.Count > 0)
+    {
+      cmbColumnY.SelectedIndex = 0;
+      cmbColumnX.SelectedIndex = 0;
+    }
+
+    ResetToolbox();
+    strpNormal.Checked = true;
+    Mode_Normal();
+    ShowStatTable(true);
+  }
+
+  /// <summary>The same with one reference Y for calibration and validation (the DOE PLS viewer).</summary>
+  public void SetMatrixPredictedvsMeasured(IMatrix y, IMatrix yPredCal, IMatrix yPredVal,
+                                           IMatrix extraVal, IMatrix extraCal, IMatrix expYCal, IMatrix expYVal)
+  {
+    SetMatrixPredictedvsMeasured(y, y, yPredCal, yPredVal, extraVal, extraCal, expYCal, expYVal);
+  }
+
   public void SetMatrixyResvsyPred(IMatrix matrixX, IMatrix matrixY,
     IMatrix matrixY1, IMatrix matrixY2)
   {

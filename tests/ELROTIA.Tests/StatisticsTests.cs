@@ -97,7 +97,7 @@ namespace ELROTIA.Tests
             {
                 IMatrix x = AddMatrix(app, "Data", Columns);
                 Run(app, "ELROTIA.Plugins.Analysis.UnivariateStatistics", "frmDescriptiveStatistics",
-                    f => App.Find<UnscDataSelector>(f, "unscDataSelector").SetMatrix(x));
+                    f => App.Find<UnscDataSelector>(f, "unscDataSelector").SetMatrix(x), "Yes");
                 IResult r = LastResult(app, "statistics");
                 Assert.NotNull(r);
                 Assert.Equal("statisticsviewer", r.GetMetadata("viewer"));
@@ -132,6 +132,44 @@ namespace ELROTIA.Tests
                 Console.WriteLine("Statistics: means " + string.Join(" ", Enumerable.Range(0, 4).Select(j => Get(r, "Statistics", 1, j))) +
                     ", kurtosis " + string.Join(" ", Enumerable.Range(0, 4).Select(j => Get(r, "Statistics", 9, j))) +
                     ", r(0,3) " + Get(r, "correlation", 0, 3));
+
+                // "View Plots?" Yes opens "statisticsviewer" (067) at its Compressed view: the quantile plot's series
+                // are the rows Max, Min, Median, Q1, Q3, one point per column.
+                var plot = (ELROTIA.Plugins.MatrixViewer.FlexLinePlot)Descendants(app).FirstOrDefault(c => c.GetType().Name == "CustomLinePlot");
+                Assert.True(plot != null && plot.Visible, "the quantile plot is not shown");
+                var series = plot.flexChart.ChartGroups[0].ChartData.SeriesList;
+                double[][] boxes = { new[] { 12.3, 23, 3.4, 3.1 }, new[] { 7.6, 17.9, 0.4, -4.2 } };
+                for (int j = 0; j < 4; j++)
+                    for (int k = 0; k < 5; k++)
+                        Near(k < 2 ? boxes[k][j] : expected[j, k], Convert.ToDouble(series[k].Y[j]), 1e-5, "quantile plot " + k + " of column " + j);
+                // Sample grouping (rows 1-5 and 6-10) draws per column a box from Q1 to Q3 for all samples and each group.
+                App.OnDialog("frmSampleGrouping", f =>
+                {
+                    UnscDataSelector sel = f.Controls.OfType<UnscDataSelector>().First();
+                    sel.SetMatrix(x);
+                    foreach (string rows in new[] { "1-5", "6-10" })
+                    {
+                        sel.SelectedRowRange = new MatrixRowRange { Matrix = x, Range = rows, Name = "Rows " + rows };
+                        App.Find<Button>(f, "btnAdd").PerformClick();
+                    }
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                plot.GetContextMenu().Items.Find("mnuSampleGroup", true).First().PerformClick();
+                var rects = ((ELROTIA.Plugins.MatrixViewer.Shapes)typeof(ELROTIA.Plugins.MatrixViewer.ChartBase)
+                    .GetField("shp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(plot)).shapes.Cast<ELROTIA.Plugins.MatrixViewer.ShapeBase>().Where(b => b.GetType().Name == "Rect").ToList();
+                double[,] q1q3 =
+                {
+                    { 9.425, 10.725, 9.4, 10.2, 9.5, 10.8 }, { 19.4, 21.2, 19.225, 20.75, 19.8, 21.2 },
+                    { 1.025, 2.125, 1.1, 1.5, 1, 2.2 }, { -1.325, 0.9, -1.4, 0.2, -1.1, 1 },
+                };
+                Assert.Equal(12, rects.Count);
+                for (int j = 0; j < 4; j++)
+                    for (int g = 0; g < 3; g++)
+                    {
+                        Near(q1q3[j, 2 * g], rects[3 * j + g]._Y1, 1e-5, "Q1 of group " + g + ", column " + j);
+                        Near(q1q3[j, 2 * g + 1], rects[3 * j + g]._Y, 1e-5, "Q3 of group " + g + ", column " + j);
+                    }
             }
             finally
             {
