@@ -70,13 +70,13 @@ namespace ELROTIA.Tests
             App.Find<UnscDataSelector>(f, selector).SetMatrix(m);
         }
 
-        /// <summary>Runs an analysis or prediction plugin: fill answers its dialog, then "View Plots?" is answered No.</summary>
-        static void Run(Oblevex.MainApplication app, string plugin, string dialog, Action<Form> fill)
+        /// <summary>Runs an analysis or prediction plugin: fill answers its dialog, then "View Plots?" gets viewPlots.</summary>
+        static void Run(Oblevex.MainApplication app, string plugin, string dialog, Action<Form> fill, string viewPlots = "No")
         {
             App.OnDialog(dialog, f =>
             {
                 fill(f);
-                App.OnDialog("MessageBoxForm", mb => mb.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
+                App.OnDialog("MessageBoxForm", mb => mb.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == viewPlots).PerformClick());
                 Button ok = (Button)f.AcceptButton ?? f.Controls.Find("btnOk", true).Concat(f.Controls.Find("btnOK", true)).Cast<Button>().First();
                 Assert.True(ok.Enabled, dialog + " refuses the input");
                 ok.PerformClick();
@@ -90,14 +90,34 @@ namespace ELROTIA.Tests
                 what + ": expected " + expected + ", got " + actual);
         }
 
-        static IResult RunMlr(Oblevex.MainApplication app)
+        static IResult RunMlr(Oblevex.MainApplication app, string viewPlots = "No")
         {
             double[,] x = MakeX(15, 0);
             IMatrix mx = AddMatrix(app, "X", x), my = AddMatrix(app, "Y", MakeY(x, 0));
-            Run(app, "ELROTIA.Plugins.Analysis.MLR", "MLRDialog", f => { Select(f, "dataSelectorX", mx); Select(f, "dataSelectorY", my); });
+            Run(app, "ELROTIA.Plugins.Analysis.MLR", "MLRDialog", f => { Select(f, "dataSelectorX", mx); Select(f, "dataSelectorY", my); }, viewPlots);
             IResult r = LastResult(app, "mlr");
             Assert.NotNull(r);
             return r;
+        }
+
+        /// <summary>Selects the view of the result's Plots node in the navigator, as a click does, and returns the visible plots of type T.</summary>
+        static T[] ShowView<T>(Oblevex.MainApplication app, IResult r, string view) where T : Control
+        {
+            var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
+            TreeNode plots = nav.tvwNavigator.Nodes[0].Nodes.Cast<TreeNode>().Last(n => n.Text == r.GetName()).Nodes["Plots"];
+            Assert.True(plots != null, "no viewer for " + r.GetName());
+            nav.tvwNavigator.SelectedNode = plots.Nodes.Cast<TreeNode>().Single(n => n.Text == view);
+            Application.DoEvents();
+            return Descendants(app).OfType<T>().Where(c => c.Visible).ToArray();
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control d in Descendants(child)) yield return d;
+            }
         }
 
         // Expected values from an independent least-squares computation of the same data (normal
@@ -108,7 +128,7 @@ namespace ELROTIA.Tests
             Oblevex.MainApplication app = App.Start();
             try
             {
-                IResult r = RunMlr(app);
+                IResult r = RunMlr(app, "Yes");
                 double[] beta = { 1.925328, 1.580118, -0.7215363, 0.2791179 };
                 double[] se = { 0.1502689, 0.07847669, 0.0949498, 0.0534894 };
                 double[] p = { 5.91567e-08, 4.972487e-10, 1.061307e-05, 0.0002863057 };
@@ -129,6 +149,18 @@ namespace ELROTIA.Tests
                 Near(0.3318591, Get(r, "rmseval", 0, 0), 1e-4, "cross-validated RMSE");
                 Console.WriteLine("MLR beta " + string.Join(" ", Enumerable.Range(0, 4).Select(j => Get(r, "beta", j, 0))) +
                     " RMSECV " + Get(r, "rmseval", 0, 0) + " viewer " + r.GetMetadata("viewer"));
+                // The viewer's overview: its predicted vs. reference plot draws reference y against the fitted
+                // y (calibration) and against the cross-validated y (validation).
+                var pvr = ShowView<ELROTIA.Plugins.MatrixViewer.FlexScatterPlot>(app, r, "MLR Overview").Single(p => p.GetPlotTitle() == "Predicted vs. Reference");
+                var series = pvr.flexChart.ChartGroups[0].ChartData.SeriesList;
+                Assert.Equal(2, series.Count);
+                double[,] x = MakeX(15, 0), y = MakeY(x, 0);
+                for (int i = 0; i < 15; i++)
+                {
+                    Near((float)y[i, 0], series[0].X[i], 1e-6, "reference y " + i);
+                    Near(beta[0] + beta[1] * (float)x[i, 0] + beta[2] * (float)x[i, 1] + beta[3] * (float)x[i, 2], series[0].Y[i], 1e-4, "fitted y " + i);
+                    Near(Get(r, "ypredval", i, 0), series[1].Y[i], 1e-6, "cross-validated y " + i);
+                }
             }
             finally
             {
@@ -164,7 +196,7 @@ namespace ELROTIA.Tests
                         Select(f, "dataSelector", mxn);
                         App.Find<CheckBox>(f, "chkIncludeY").Checked = true;
                         Select(f, "dataSelectorY", myn);
-                    });
+                    }, "Yes");
                     IResult pred = LastResult(app, "prediction");
                     Assert.NotNull(pred);
                     Assert.Equal(model.GetInternalName(), pred.GetMetadata("usedmodel"));
@@ -185,6 +217,13 @@ namespace ELROTIA.Tests
                     Near(Math.Sqrt(sse / 5), Get(pred, "extraval", a - 1, 0, 0), 1e-4, model.GetName() + " RMSEP");
                     Console.WriteLine(model.GetMetadata("modeltype") + " prediction with " + a + " component(s): y0 " +
                         yp.GetElement(0, 0, a - 1) + ", RMSEP " + Get(pred, "extraval", a - 1, 0, 0) + ", viewer " + pred.GetMetadata("viewer"));
+                    // The viewer draws each sample's prediction of the first model size with its deviation box, on a
+                    // Y axis from 0.9 times the lowest to 1.1 times the highest box edge.
+                    var plot = ShowView<ELROTIA.Plugins.MatrixViewer.FlexLinePlot>(app, pred, "Predicted with Deviation").Single(p => p.GetMatrix() == pred.GetMatrix("ypredicted"));
+                    double[] lo = Enumerable.Range(0, 5).Select(i => Get(pred, "ypredicted", i, 0, 0) - Get(pred, "ydeviation", i, 0, 0)).ToArray();
+                    double[] hi = Enumerable.Range(0, 5).Select(i => Get(pred, "ypredicted", i, 0, 0) + Get(pred, "ydeviation", i, 0, 0)).ToArray();
+                    Near(0.9 * lo.Min(), plot.flexChart.ChartArea.AxisY.Min, 1e-6, "lowest box edge");
+                    Near(1.1 * hi.Max(), plot.flexChart.ChartArea.AxisY.Max, 1e-6, "highest box edge");
                 }
             }
             finally
@@ -218,7 +257,7 @@ namespace ELROTIA.Tests
                     Select(f, "dataSelectorY", my);
                     Select(f, "dataSelectorZ", mz);
                     App.Find<NumericUpDown>(f, "numMaxPC").Value = 4;
-                });
+                }, "Yes");
                 IResult r = LastResult(app, "lpls");
                 Assert.NotNull(r);
                 IMatrix ex = r.GetMatrix("expxcaltot"), ey = r.GetMatrix("expycaltot"), t = r.GetMatrix("xscores"),
@@ -254,6 +293,16 @@ namespace ELROTIA.Tests
                     }
                 Console.WriteLine("L-PLS explained X " + string.Join(" ", Enumerable.Range(0, 5).Select(a => ex.GetElement(0, a))) +
                     " Y " + string.Join(" ", Enumerable.Range(0, 5).Select(a => ey.GetElement(0, a))) + " viewer " + r.GetMetadata("viewer"));
+                // The viewer's X correlation loadings plot: one point per X variable at its correlations with
+                // scores 1 and 2.
+                var plot = ShowView<ELROTIA.Plugins.MatrixViewer.FlexScatterPlot>(app, r, "Correlation Loadings").Single(c => c.GetPlotTitle() == "X Correlation Loadings");
+                var series = plot.flexChart.ChartGroups[0].ChartData.SeriesList;
+                Assert.Equal(4, series[0].X.Length);
+                for (int k = 0; k < 4; k++)
+                {
+                    Near(Convert.ToDouble(xc.GetElement(k, 0)), series[0].X[k], 1e-6, "X correlation loading " + k + ",1");
+                    Near(Convert.ToDouble(xc.GetElement(k, 1)), series[0].Y[k], 1e-6, "X correlation loading " + k + ",2");
+                }
             }
             finally
             {
