@@ -223,6 +223,70 @@ namespace ELROTIA.Tests
                 for (int i = 0; i < 7; i++)
                     for (int k = 0; k < 3; k++)
                         Assert.Equal(i / 2 == k ? 1f : 0f, Convert.ToSingle(member.GetElement(i, k, 0)));
+
+                // Its viewer (007) opens: each view chosen from the result's Plots node, as a click does.
+                var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
+                TreeNode plots = nav.tvwNavigator.Nodes[0].Nodes.Cast<TreeNode>().Last().Nodes["Plots"];
+                Assert.Equal(new[] { "Classification Table", "Coomans", "Si vs. Hi", "Si/S0 vs. Hi", "Model Distance", "Discrimination Power", "Modeling Power" },
+                    plots.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Func<int, Control> show = v =>
+                {
+                    nav.tvwNavigator.SelectedNode = plots.Nodes[v];
+                    Application.DoEvents();
+                    return Descendants(app).Single(c => c.Visible && c.GetType().Assembly.GetName().Name == "ELROTIA.Plugins.ResultViewer");
+                };
+                // The membership table: a "*" where a sample belongs to a model, at the level picked in its toolbar (5% first).
+                var grid = (C1.Win.C1FlexGrid.C1FlexGrid)show(0);
+                Action<int> table = level =>
+                {
+                    Assert.Equal(new[] { "PCA", "PCA(1)", "PCA(2)" }, Enumerable.Range(1, 3).Select(k => grid[0, k]));
+                    for (int i = 0; i < 7; i++)
+                        for (int k = 0; k < 3; k++)
+                            Assert.Equal(Convert.ToSingle(member.GetElement(i, k, level)) == 1 ? "*" : null, grid[i + 1, k + 1]);
+                };
+                Assert.Equal("Sample - Class membership 5%", grid[0, 0]);
+                table(3);
+                Descendants(app).OfType<ToolStrip>().Single(t => t.Visible && t.Text == "Navigation").Items.OfType<ToolStripComboBox>().Single().SelectedIndex = 0;
+                Assert.Equal("Sample - Class membership 0.1%", grid[0, 0]);
+                table(0);
+                // Coomans: the training samples of the first two models, then the new ones, at their distances to both models.
+                IMatrix train = simca.GetMatrix("TrainDist"), dist = simca.GetMatrix("SampDist");
+                Func<int, C1.Win.C1Chart.ChartDataSeriesCollection> series = v => ((ELROTIA.Plugins.MatrixViewer.FlexScatterPlot)show(v)).flexChart.ChartGroups[0].ChartData.SeriesList;
+                var coomans = series(1);
+                Assert.Equal(3, coomans.Count);
+                for (int m = 0; m < 2; m++)
+                    for (int i = 0; i < 12; i++)
+                    {
+                        Assert.Equal(Convert.ToDouble(train.GetElement(12 * m + i, 0)), coomans[m].X[i]);
+                        Assert.Equal(Convert.ToDouble(train.GetElement(12 * m + i, 1)), coomans[m].Y[i]);
+                        // Each training sample lies nearer its own model.
+                        Assert.True(m == 0 ? coomans[m].X[i] < coomans[m].Y[i] : coomans[m].Y[i] < coomans[m].X[i]);
+                    }
+                for (int i = 0; i < 7; i++)
+                {
+                    Assert.Equal(Convert.ToDouble(dist.GetElement(i, 0, 0)), coomans[2].X[i]);
+                    Assert.Equal(Convert.ToDouble(dist.GetElement(i, 0, 1)), coomans[2].Y[i]);
+                }
+                // Si (then Si/S0) against the leverage Hi of the new samples, for the first model.
+                for (int v = 2; v < 4; v++)
+                {
+                    var si = series(v)[0];
+                    for (int i = 0; i < 7; i++)
+                    {
+                        Assert.Equal(Convert.ToDouble(dist.GetElement(i, 2, 0)), si.X[i]);
+                        Assert.Equal(Convert.ToDouble(dist.GetElement(i, v - 2, 0)), si.Y[i]);
+                    }
+                }
+                // Model distance, discrimination power (first vs second model) and modelling power of the first model.
+                Func<int, C1.Win.C1Chart.ChartDataSeries> line = v => ((ELROTIA.Plugins.MatrixViewer.FlexLinePlot)show(v)).flexChart.ChartGroups[0].ChartData.SeriesList.Cast<C1.Win.C1Chart.ChartDataSeries>().Single();
+                IMatrix modDist = simca.GetMatrix("modeldistance"), discr = simca.GetMatrix("discrpower"), power = simca.GetMatrix("modpower");
+                var d = line(4).Y;
+                Assert.Equal(Enumerable.Range(0, 3).Select(k => Convert.ToDouble(modDist.GetElement(k, 0))), Enumerable.Range(0, 3).Select(k => d[k]));
+                Assert.Equal(1.0, d[0], 3);
+                d = line(5).Y;
+                Assert.Equal(Enumerable.Range(0, 4).Select(j => Convert.ToDouble(discr.GetElement(0, j, 1))), Enumerable.Range(0, 4).Select(j => d[j]));
+                d = line(6).Y;
+                Assert.Equal(Enumerable.Range(0, 4).Select(j => Convert.ToDouble(power.GetElement(0, j))), Enumerable.Range(0, 4).Select(j => d[j]));
             }
             finally
             {
