@@ -773,12 +773,12 @@ public partial class CustomScatterPlot : FlexScatterPlot
 
   public bool SetMatrixPCALoadings(IMatrix loadings, IMatrix corrLoadings, IMatrix rotatedLoad)
   {
-    // The matrix is rejected when it is not 2-D, has no rows, or holds integer, boolean or string
-    // data. The false return lets the caller know nothing was plotted.
+    // The matrix is rejected when it is not 2-D, has no rows, or holds boolean or string data
+    // (DataType.INTEGER is the numeric type Double here, so it is not refused). The false return
+    // lets the caller know nothing was plotted.
     if (loadings == null ||
         loadings.GetDimensionCount() != 2 ||
         loadings.GetSize(0) <= 0 ||
-        loadings.GetDataType() == DataType.INTEGER ||
         loadings.GetDataType() == DataType.BOOLEAN ||
         loadings.GetDataType() == DataType.STRING)
     {
@@ -848,7 +848,6 @@ public partial class CustomScatterPlot : FlexScatterPlot
     if (scores == null ||
         scores.GetDimensionCount() != 2 ||
         scores.GetSize(0) <= 0 ||
-        scores.GetDataType() == DataType.INTEGER ||
         scores.GetDataType() == DataType.BOOLEAN ||
         scores.GetDataType() == DataType.STRING)
     {
