@@ -15,6 +15,6 @@ if [ "$1" = "test" ]; then
   runner=$!
   while kill -0 $runner 2>/dev/null && ! grep -qs '</assemblies>' results.xml; do sleep 5; done
   for i in $(seq 12); do kill -0 $runner 2>/dev/null && sleep 5; done
-  pkill -9 -f 'xunit.console.exe ELROTIA.Tests.dll' || true
+  pkill -9 -f '^mono xunit.console.exe ELROTIA.Tests.dll -noshadow -xml results.xml' || true
   grep -q '<assembly [^>]*total="[1-9][0-9]*"[^>]* failed="0"[^>]* errors="0"' results.xml
 fi

@@ -254,6 +254,34 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void EvenlyDistributedSamplesMarkTheExtremeScores()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IResult r = RunPca(app, AddMatrix(app, "X", Make(20, 1)), 4, "Yes");
+                double[,] scores = Get(r, "scores");
+                ShowPlots(app, r, "PCA Overview");
+                // The scores plot's Mark > Evenly Distributed Samples Only: by default 2 min/max samples of PC1.
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                ChartBase plot = Descendants(app).OfType<FlexScatterPlot>().First(p => typeof(ChartBase).GetField("scoresMatrix", flags).GetValue(p) != null);
+                var item = (ToolStripMenuItem)typeof(ChartBase).GetField("mnuContEvenlyDistributed", flags).GetValue(plot);
+                App.OnDialog("frmEvenlyDistributedSamples", f =>
+                {
+                    App.Find<RadioButton>(f, "rbtnMinMax").Checked = true;
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                item.PerformClick();
+                List<int> order = Enumerable.Range(0, 20).OrderBy(i => scores[i, 0]).ToList();
+                Assert.Equal(order.Take(2).Concat(order.Skip(18)).OrderBy(i => i), plot.GetSelection()[0].OrderBy(i => i));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
         public void CrossValidatedPcaEqualsSvdAndViewerShowsTheScores()
         {
             Oblevex.MainApplication app = App.Start();
