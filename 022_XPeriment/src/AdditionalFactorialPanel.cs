@@ -429,6 +429,9 @@ namespace XPeriment {
             design.allowZeroCenterpoints(count == 0);
             design.setCenterPointCount(count);
             design.getGenerator().generateCenterPoints();
+            // The new center runs have no place in the random order yet: the runs are rebuilt and
+            // randomized again when next shown or at Finish, as for a new replication count.
+            design.forceRegeneration(true);
             displayDesign();
 
             showWarnings();

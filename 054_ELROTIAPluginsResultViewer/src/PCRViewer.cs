@@ -2346,9 +2346,9 @@ namespace ELROTIA.Plugins.ResultViewer
                     IMatrix expysamples = result.GetMatrix("expycalsamp");
                     IMatrix ellipseLimQ = result.GetMatrix("hotellingt2lim");
                     IMatrix qreslim = result.GetMatrix("qreslim");
-                    // Calls GetSize on "qreslim" before any null check, so this sub-view requires
-                    // that matrix. The limit keeps columns 2 to the last column.
-                    IMatrix ellipseQ = new MatrixTransWrapper(qreslim, null, "2-" + qreslim.GetSize(1));
+                    // The limit keeps columns 2 to the last column. Only SVD models hold "qreslim";
+                    // without it the plots go without the Q-residual limit.
+                    IMatrix ellipseQ = qreslim == null ? null : new MatrixTransWrapper(qreslim, null, "2-" + qreslim.GetSize(1));
 
                     IMatrix expxvalsamples = result.GetMatrix("expxvalsamp");
                     IMatrix resxvalsamples = result.GetMatrix("resxvalsamp");

@@ -632,10 +632,10 @@ namespace ELROTIA.Plugins.ResultViewer {
 
                         if (v1 != null)
                         {
-                            // A qualitative main effect shows two points, or three when the design
-                            // has center points. The center count also drives how columns are
-                            // mapped below.
-                            if (v1.getLeveltype() == LevelType.Qualitative)
+                            // A continuous main effect shows its low and high averages (columns 0
+                            // and 2 of "Average by level"), with the center average between them
+                            // when the design has center points; a category one shows each level.
+                            if (v1.getLeveltype() == LevelType.Continuous)
                             {
                                 cenCount = centerPoints.Count;
                                 if (cenCount == 0)

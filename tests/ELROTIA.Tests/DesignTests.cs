@@ -20,22 +20,40 @@ namespace ELROTIA.Tests
             App.Find<Button>(panel, "okBtn").PerformClick();
         }
 
-        /// <summary>Insert | Create Design: a full factorial of three variables with one response, through the wizard.</summary>
-        static void CreateFullFactorial(Oblevex.MainApplication app)
+        /// <summary>Insert | Create Design through the wizard: the design variables (mixture components, 0-100, if asked),
+        /// one response, then the design type's button on the design page.</summary>
+        static void CreateDesign(Oblevex.MainApplication app, string name, string[] variables, bool mixture, string typeButton)
         {
             App.OnDialog("Wizard", f =>
             {
-                App.Find<TextBox>(f.Controls.Find("startPanel", true).First(), "nameTxb").Text = "Cake";
+                App.Find<TextBox>(f.Controls.Find("startPanel", true).First(), "nameTxb").Text = name;
                 TabControl tabs = App.Find<TabControl>(f, "wizardTabCtrl");
                 tabs.SelectedIndex = 1;
                 Control vars = f.Controls.Find("variablesPanel", true).First();
-                foreach (string v in new[] { "Flour", "Sugar", "Eggs" }) AddVariable(vars, v, false);
+                foreach (string v in variables)
+                {
+                    App.Find<Button>(vars, "addBtn").PerformClick();
+                    App.Find<TextBox>(vars, "nameTxb").Text = v;
+                    if (mixture)
+                    {
+                        App.Find<CheckBox>(vars, "constraintMixtureChk").Checked = true;
+                        App.Find<TextBox>(vars, "levelRangeFromTxb").Text = "0";
+                        App.Find<TextBox>(vars, "levelRangeToTxb").Text = "100";
+                    }
+                    App.Find<Button>(vars, "okBtn").PerformClick();
+                }
                 AddVariable(vars, "Taste", true);
                 tabs.SelectedIndex = 2;
-                App.Find<RadioButton>(f, "fullFactorialRbn").PerformClick();
+                App.Find<RadioButton>(f, typeButton).PerformClick();
                 App.Find<Button>(f, "finishBtn").PerformClick();
             });
             App.RunPlugin(app, "ELROTIA.Plugins.Design.DesignXPeriment");
+        }
+
+        /// <summary>Insert | Create Design: a full factorial of three variables with one response, through the wizard.</summary>
+        static void CreateFullFactorial(Oblevex.MainApplication app)
+        {
+            CreateDesign(app, "Cake", new[] { "Flour", "Sugar", "Eggs" }, false, "fullFactorialRbn");
         }
 
         static double Num(object value)
@@ -82,6 +100,210 @@ namespace ELROTIA.Tests
             }
         }
 
+        /// <summary>
+        /// Job 1's other design types: a 2^(4-1) fractional factorial (D = ABC), a central composite design of three
+        /// variables (cube, axial points at alpha = 8^(1/4), center) and an axial mixture design of three components;
+        /// each with the wizard's three center samples.
+        /// </summary>
+        [Theory]
+        [InlineData("fractionalRbn", 4, 11)]
+        [InlineData("responseSurfaceRbn", 3, 17)]
+        [InlineData("mixtureRbn", 3, 12)]
+        public void FractionalCentralCompositeAndMixtureDesigns(string typeButton, int variables, int runs)
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                bool mixture = typeButton == "mixtureRbn";
+                CreateDesign(app, "Bread", new[] { "Flour", "Sugar", "Eggs", "Salt" }.Take(variables).ToArray(), mixture, typeButton);
+                IMatrix design = app.GetProject().GetMatrix("Bread_Design");
+                Assert.Equal(runs, design.GetSize(0));
+                var distinct = new System.Collections.Generic.HashSet<string>();
+                for (int r = 0; r < runs; r++)
+                {
+                    string code = (string)design.GetHeader(0, 0, r);
+                    double[] x = Enumerable.Range(0, variables).Select(c => Num(design.GetElement(r, c))).ToArray();
+                    distinct.Add(string.Join(",", x.Select(v => v.ToString("F2", CultureInfo.InvariantCulture))));
+                    if (mixture)
+                    {
+                        Assert.Equal(100, x.Sum(), 3);          // the components of every blend add up to 100 %
+                        double[] shares = code.StartsWith("cp") ? new[] { 100 / 3.0, 100 / 3.0, 100 / 3.0 }
+                            : code.StartsWith("Vertice") ? new[] { 0, 0, 100.0 } : code.StartsWith("End") ? new[] { 0, 50, 50.0 } : new[] { 100 / 6.0, 100 / 6.0, 200 / 3.0 };
+                        Assert.Equal(shares, x.OrderBy(v => v).ToArray(), new Close(0.01));
+                    }
+                    else if (code.StartsWith("cp"))
+                        Assert.All(x, v => Assert.Equal(0, v));
+                    else if (code.StartsWith("Axial"))         // one variable at +-alpha, the others at the center
+                        Assert.Equal(new[] { 0, 0, Math.Pow(8, 0.25) }, x.Select(Math.Abs).OrderBy(v => v).ToArray(), new Close(0.001));
+                    else
+                    {
+                        Assert.All(x, v => Assert.Equal(1, Math.Abs(v)));
+                        if (variables == 4) Assert.Equal(x[0] * x[1] * x[2], x[3]);
+                    }
+                }
+                Assert.Equal(runs - 2, distinct.Count);            // the three center samples repeat one blend or point
+                if (variables == 4)
+                    Assert.Equal(new object[] { "A = BCD", "B = ACD", "C = ABD", "D = ABC", "AB = CD", "AC = BD", "BC = AD" }, design.GetHeaders(1, 0));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        class Close : System.Collections.Generic.IEqualityComparer<double>
+        {
+            readonly double tol;
+            public Close(double tol) { this.tol = tol; }
+            public bool Equals(double a, double b) { return Math.Abs(a - b) <= tol; }
+            public int GetHashCode(double v) { return 0; }
+        }
+
+        /// <summary>
+        /// Job 2: Tools | Modify Design on the full factorial: Flour's levels become 100 and 200 (the wizard then
+        /// suggests another design type, so full factorial is chosen again) and the center samples go from 3 to 5.
+        /// The new design table has 8 + 5 runs whose values follow their run codes.
+        /// </summary>
+        [Fact]
+        public void ModifyDesignAddsCenterSamplesAndChangesALevel()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                CreateFullFactorial(app);
+                App.OnDialog("frmModifyDesign", f => App.Find<Button>(f, "btnOK").PerformClick());     // the project's one design
+                App.OnDialog("Wizard", f =>
+                {
+                    TabControl tabs = App.Find<TabControl>(f, "wizardTabCtrl");
+                    tabs.SelectedIndex = 1;
+                    Control vars = f.Controls.Find("variablesPanel", true).First();
+                    App.Find<ListView>(vars, "defineVariablesLsv").Items[0].Selected = true;
+                    App.Find<TextBox>(vars, "levelRangeFromTxb").Text = "100";
+                    App.Find<TextBox>(vars, "levelRangeToTxb").Text = "200";
+                    App.Find<Button>(vars, "okBtn").PerformClick();
+                    tabs.SelectedIndex = 2;
+                    App.Find<RadioButton>(f, "fullFactorialRbn").PerformClick();
+                    tabs.SelectedIndex = 4;
+                    App.Find<NumericUpDown>(f, "countCenterSamplesUpDown").Value = 5;
+                    App.Find<Button>(f, "finishBtn").PerformClick();
+                });
+                App.Menu(app, "mnuModifyDesign").PerformClick();
+                Application.DoEvents();
+
+                IMatrix design = app.GetProject().GetMatrix("Cake_Design(1)");
+                Assert.Equal("true", design.GetMetadata("isdesign"));
+                Assert.Equal(new object[] { "A", "B", "C", "AB", "AC", "BC", "ABC" }, design.GetHeaders(1, 0));
+                Assert.Equal(13, design.GetSize(0));
+                Assert.Equal(13, app.GetProject().GetMatrix("Cake_Response(1)").GetSize(0));
+                var runs = new System.Collections.Generic.HashSet<string>();
+                int centers = 0;
+                for (int r = 0; r < 13; r++)
+                {
+                    string code = (string)design.GetHeader(0, 0, r);
+                    double[] x = Enumerable.Range(0, 7).Select(c => Num(design.GetElement(r, c))).ToArray();
+                    if (code.StartsWith("cp"))
+                    {
+                        centers++;
+                        Assert.Equal(new double[] { 150, 0, 0, 0, 0, 0, 0 }, x);
+                        continue;
+                    }
+                    // Run "ab" has Flour and Sugar high and Eggs low; "(1)" has all three low.
+                    double a = code.Contains("a") ? 200 : 100, b = code.Contains("b") ? 1 : -1, c3 = code.Contains("c") ? 1 : -1;
+                    Assert.Equal(new[] { a, b, c3, a * b, a * c3, b * c3, a * b * c3 }, x);
+                    runs.Add(code);
+                }
+                Assert.Equal(5, centers);
+                Assert.Equal(8, runs.Count);
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        /// <summary>
+        /// Job 4: the full factorial with made-up responses analysed by PLS-ANOVA (019 over 055's PLS). The doeplsviewer
+        /// shows the PLS-ANOVA summary table, and its Response Surface view, after the dialog (first two X variables,
+        /// the optimal factor), a surface over the ranges of those two variables that follows the model: the B
+        /// coefficients of that factor, which also give the model's fitted values of the samples.
+        /// </summary>
+        [Fact]
+        public void PlsAnovaShowsItsSummaryAndAResponseSurface()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                CreateFullFactorial(app);
+                IMatrix design = app.GetProject().GetMatrix("Cake_Design"), resp = app.GetProject().GetMatrix("Cake_Response");
+                for (int r = 0; r < 11; r++)
+                {
+                    double a = Num(design.GetElement(r, 0)), b = Num(design.GetElement(r, 1)), c = Num(design.GetElement(r, 2));
+                    resp.SetElement((float)(10 + 2 * a - b + 0.5 * c + 0.75 * a * b + 0.1 * r), r, 0);
+                }
+                App.OnDialog("frmDOE", f =>
+                {
+                    App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
+                    App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
+                    App.Find<RadioButton>(f, "rbtPLS").Checked = true;
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                App.Answer("Yes");                                                   // "View Plots?"
+                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
+                IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+                Assert.Equal("doeplsviewer", res.GetMetadata("viewer"));
+
+                ShowPlot(app, res, "PLS-ANOVA Summary table");
+                IMatrix summary = Named(res, "Summary table");
+                C1.Win.C1FlexGrid.C1FlexGrid grid = Descendants(app).OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single(g => g.GetType().Name == "CustomDOEGrid");
+                for (int i = 0; i < summary.GetSize(0); i++)
+                {
+                    Assert.Equal(Num(summary.GetElement(i, 1)), Num(grid[3 + i, 2]), 5);      // effect value
+                    Assert.Equal(Num(summary.GetElement(i, 0)), Num(grid[3 + i, 3]), 5);      // p-value
+                }
+
+                App.OnDialog("frmResponseSurface", f => App.Find<Button>(f, "btnOK").PerformClick());
+                ShowPlot(app, res, "Response Surface");
+                IMatrix z = Descendants(app).OfType<ELROTIA.Plugins.MatrixViewer.FlexSurfacePlot>().Single(p => p.GetType().Name == "CustomSurfacePlot").GetMatrix();
+                IMatrix x = Named(res, "X"), beta = Named(res, "Beta Coefficients (raw)"), fitted = Named(res, "Y Predicted Calibration");
+                int layer = Convert.ToInt32(res.GetMetadata("optPC")) - 1, n = (int)z.GetSize(0), vars = (int)x.GetSize(1), samples = (int)x.GetSize(0);
+                Func<int, double> bk = k => Num(beta.GetElement(k, 0, layer));
+                Func<int, int, double> xv = (i, k) => Num(x.GetElement(i, k));
+                for (int i = 0; i < samples; i++)
+                    Assert.Equal(Num(fitted.GetElement(i, 0, layer)), bk(0) + Enumerable.Range(0, vars).Sum(k => bk(k + 1) * xv(i, k)), 4);
+                // Away from its two variables the surface holds the others at their means.
+                double rest = bk(0) + Enumerable.Range(2, vars - 2).Sum(k => bk(k + 1) * Enumerable.Range(0, samples).Average(i => xv(i, k)));
+                Func<int, double> lo = k => Enumerable.Range(0, samples).Min(i => xv(i, k)), hi = k => Enumerable.Range(0, samples).Max(i => xv(i, k));
+                foreach (int i in new[] { 0, n - 1 })
+                    foreach (int j in new[] { 0, n / 2, n - 1 })
+                    {
+                        double x1 = lo(0) + i * (hi(0) - lo(0)) / (n - 1), x2 = lo(1) + j * (hi(1) - lo(1)) / (n - 1);
+                        Assert.Equal(rest + bk(1) * x1 + bk(2) * x2, Num(z.GetElement(i, j)), 4);
+                    }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control d in Descendants(child)) yield return d;
+            }
+        }
+
+        /// <summary>Selects the result's plot node of this name in the navigator, as a click on it does.</summary>
+        static void ShowPlot(Oblevex.MainApplication app, IResult res, string name)
+        {
+            var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
+            TreeNode result = nav.tvwNavigator.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == res.GetName());
+            nav.tvwNavigator.SelectedNode = result.Nodes["Plots"].Nodes.Cast<TreeNode>().Single(n => n.Text == name);
+            Application.DoEvents();
+        }
+
         /// <summary>Two-sided p of Student's t with 7 degrees of freedom (closed form for odd degrees).</summary>
         static double PValue7(double t)
         {
@@ -116,7 +338,7 @@ namespace ELROTIA.Tests
                     App.Find<RadioButton>(f, "rbtDoe").Checked = true;       // classical ANOVA/MLR, main effects model
                     App.Find<Button>(f, "btnOK").PerformClick();
                 });
-                App.OnDialog("MessageBoxForm", f => f.Controls.OfType<Button>().First(b => b.Text.Contains("No")).PerformClick());
+                App.Answer("Yes");                                                   // "View Plots?"
                 App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
                 IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
 
@@ -141,6 +363,22 @@ namespace ELROTIA.Tests
                     Assert.Equal(p, Num(effects.GetElement(c + 1, 0)), 5);
                 }
                 Assert.Equal(Math.Sqrt(sse / 7), Num(Named(res, "Error table").GetElement(0, 0)), 4);
+
+                // The doeviewer's "Effect visualisation": the effect summary grid (significance, effect, p-value per
+                // effect) and the plot of the mean response at the low, center and high level of Flour (A).
+                ShowPlot(app, res, "Effect visualisation");
+                C1.Win.C1FlexGrid.C1FlexGrid grid = Descendants(app).OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single(g => g.GetType().Name == "CustomDOEGrid");
+                for (int c = 0; c < 3; c++)
+                {
+                    Assert.Equal(new[] { "Flour (A)", "Sugar (B)", "Eggs (C)" }[c], grid[4 + c, 0]);
+                    Assert.Equal(2 * b[c], Num(grid[4 + c, 2]), 4);
+                    Assert.Equal(PValue7(b[c] / Math.Sqrt(sse / 7 / ss[c])), Num(grid[4 + c, 3]), 5);
+                }
+                var series = Descendants(app).OfType<ELROTIA.Plugins.MatrixViewer.FlexLinePlot>().Single(p => p.GetType().Name == "CustomLinePlot")
+                    .flexChart.ChartGroups[0].ChartData.SeriesList;
+                Func<int, double> meanAt = level => Enumerable.Range(0, 11).Where(r => x[r, 0] == level).Average(r => y[r]);
+                Assert.Equal("A", series[0].Label);
+                Assert.Equal(new[] { meanAt(-1), meanAt(0), meanAt(1) }, Enumerable.Range(0, series[0].Length).Select(k => (double)series[0].Y[k]), new Close(1e-4));
             }
             finally
             {

@@ -91,6 +91,8 @@ namespace ELROTIA.Tests
         {
             Run(app, "ELROTIA.Plugins.Analysis.PCA", "PCADialog", viewPlots, f =>
             {
+                // The segment count restored from the last run (as SettingsSaver sets it) is cleared: full cross validation.
+                f.GetType().GetProperty("Segment").SetValue(f, 0, null);
                 App.Find<UnscDataSelector>(f, "dataSelector").SetMatrix(x);
                 // The dialog restores the settings it was last closed with: the ones a job needs are set.
                 App.Find<CheckBox>(f, "chkCenter").Checked = true;

@@ -390,6 +390,38 @@ namespace ELROTIA.Tests
             finally { app.Close(); }
         }
 
+        // spectra = a + b ref + d bad + c j + e j^2 exactly: EMSC with the reference and the bad spectrum
+        // (bad weight 1, channel and squared channel modelled and subtracted) gives back the reference
+        [Fact]
+        public void EmscRemovesTheBadSpectrum()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                double[] r = { 1, 3, 2, 5, 4, 6, 3, 2, 1 }, bad = { 0, 0, 1, 4, 6, 4, 1, 0, 0 };
+                double[,] k = { { 0.5, 1.2, 0.3, 0.1, 0.02 }, { -0.2, 0.8, 1.5, -0.05, 0 }, { 1, 2, -0.7, 0.2, -0.01 } };
+                double[,] s = new double[3, 9];
+                for (int i = 0; i < 3; i++)
+                    for (int j = 0; j < 9; j++)
+                        s[i, j] = k[i, 0] + k[i, 1] * r[j] + k[i, 2] * bad[j] + k[i, 3] * j + k[i, 4] * j * j;
+                IMatrix rm = AddMatrix(app, "Reference", new double[,] { { 1, 3, 2, 5, 4, 6, 3, 2, 1 } });
+                IMatrix bm = AddMatrix(app, "Interferent", new double[,] { { 0, 0, 1, 4, 6, 4, 1, 0, 0 } });
+                IMatrix x = AddMatrix(app, "Spectra", s);
+                IMatrix y = Run(app, "EMSC", "frmEMSC", x, f =>
+                {
+                    Get<CheckBox>(f, "chkEMSC").Checked = true;
+                    Get<CheckBox>(f, "chkReferenceSpectrum").Checked = true;
+                    Get<UnscDataSelector>(f, "udsRefSpectra").SetMatrix(rm);
+                    Get<CheckBox>(f, "chkBadSpectra").Checked = true;
+                    Get<UnscDataSelector>(f, "udsBadSpectra").SetMatrix(bm);
+                });
+                for (int i = 0; i < 3; i++)
+                    for (int j = 0; j < 9; j++)
+                        Near(r[j], At(y, i, j), 1e-3, "[" + i + "," + j + "]");
+            }
+            finally { app.Close(); }
+        }
+
         [Fact]
         public void WeightsOneOverStandardDeviation()
         {
