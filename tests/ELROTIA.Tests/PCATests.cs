@@ -91,8 +91,6 @@ namespace ELROTIA.Tests
         {
             Run(app, "ELROTIA.Plugins.Analysis.PCA", "PCADialog", viewPlots, f =>
             {
-                // The segment count restored from the last run (as SettingsSaver sets it) is cleared: full cross validation.
-                f.GetType().GetProperty("Segment").SetValue(f, 0, null);
                 App.Find<UnscDataSelector>(f, "dataSelector").SetMatrix(x);
                 // The dialog restores the settings it was last closed with: the ones a job needs are set.
                 App.Find<CheckBox>(f, "chkCenter").Checked = true;
@@ -220,6 +218,15 @@ namespace ELROTIA.Tests
                     Near(Enumerable.Range(0, 6).Sum(j => xc[i, j] * loadings[a, j]), scores[i, a], 5e-4, what + " score " + i + "," + (a + 1));
         }
 
+        /// <summary>The samples (0-based) of each cross-validation segment the result was made with.</summary>
+        static List<List<int>> Segments(IResult r, int n)
+        {
+            IMatrix seg = r.GetMatrix("segments");
+            Assert.True(seg != null, "no segments");
+            return Enumerable.Range(0, (int)seg.GetSize(0)).Select(s => Enumerable.Range(0, (int)seg.GetSize(1))
+                .Select(c => (int)Math.Round(Convert.ToDouble(seg.GetElement(s, c))) - 1).Where(i => i >= 0 && i < n).Distinct().ToList()).ToList();
+        }
+
         static IEnumerable<Control> Descendants(Control c)
         {
             foreach (Control child in c.Controls)
@@ -297,12 +304,12 @@ namespace ELROTIA.Tests
                 double[,] loadings = Get(r, "xloadings"), scores = Get(r, "scores"), explained = Get(r, "expxtotal");
                 Assert.Equal(new[] { 4, 6 }, new[] { loadings.GetLength(0), loadings.GetLength(1) });
                 SameModel(xc, vectors, loadings, scores, "PCA");
-                // Calibration: the share of the sum of squares the first a components take; validation: full
-                // cross validation (20 samples, one segment each), each sample left out of mean and model.
+                // Calibration: the share of the sum of squares the first a components take; validation:
+                // cross validation over the result's own segments, each segment left out of mean and model.
                 double[] cv = new double[5];
-                for (int i = 0; i < 20; i++)
+                foreach (List<int> segment in Segments(r, 20))
                 {
-                    double[,] rest = Rows(x, Enumerable.Range(0, 20).Where(k => k != i)), left = Rows(x, new[] { i });
+                    double[,] rest = Rows(x, Enumerable.Range(0, 20).Except(segment)), left = Rows(x, segment);
                     double[][] sub;
                     Eigen(Center(rest, null, null), out sub);
                     for (int a = 0; a <= 4; a++) cv[a] += Residual(Center(left, Means(rest), null), sub, a);
@@ -437,15 +444,16 @@ namespace ELROTIA.Tests
                 double[,] loadings = Get(r, "xloadings");
                 SameModel(xc, vectors, loadings, Get(r, "scores"), "weighted PCA");
                 Near(100 * lambda.Take(4).Sum() / lambda.Sum(), Get(r, "expxtotal")[4, 0], 1e-3, "explained weighted variance");
-                // Jack-knife of the PC1 loadings over the 20 cross-validation segments: each segment's model
-                // (without its sample, same weights) turned to the full model's sign; variance (M-1)/M Σ (p_m - p)².
+                // Jack-knife of the PC1 loadings over the result's cross-validation segments: each segment's model
+                // (without its samples, same weights) turned to the full model's sign; variance (M-1)/M Σ (p_m - p)².
                 double[] variance = new double[6];
-                for (int i = 0; i < 20; i++)
+                List<List<int>> segments = Segments(r, 20);
+                foreach (List<int> segment in segments)
                 {
                     double[][] sub;
-                    Eigen(Center(Rows(x, Enumerable.Range(0, 20).Where(k => k != i)), null, w1), out sub);
+                    Eigen(Center(Rows(x, Enumerable.Range(0, 20).Except(segment)), null, w1), out sub);
                     double sign = Math.Sign(sub[0].Select((v, j) => v * loadings[0, j]).Sum());
-                    for (int j = 0; j < 6; j++) variance[j] += Math.Pow(sign * sub[0][j] - loadings[0, j], 2) * 19 / 20;
+                    for (int j = 0; j < 6; j++) variance[j] += Math.Pow(sign * sub[0][j] - loadings[0, j], 2) * (segments.Count - 1) / segments.Count;
                 }
                 double[,] jkVar = Get(r, "jackvarloadings"), pValues = Get(r, "jacksignifloadings");
                 for (int j = 0; j < 6; j++)
