@@ -178,7 +178,7 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
-        public void TTestAndFTestMatchScipy()
+        public void TTestFTestAndBartlettMatchAnIndependentComputation()
         {
             Oblevex.MainApplication app = App.Start();
             try
@@ -190,6 +190,8 @@ namespace ELROTIA.Tests
                     new { test = 1, name = "t", stat = 1.725481, table = 2.085963, p = 0.09985986 },
                     new { test = 2, name = "t", stat = 1.624215, table = double.NaN, p = 0.1295548 },
                     new { test = 6, name = "F", stat = 4.420438, table = 3.587899, p = 0.0238075 },
+                    // Bartlett: chi-square with 1 degree of freedom, p = erfc(sqrt(T / 2))
+                    new { test = 5, name = "bartlett", stat = 5.007085, table = 3.841459, p = 0.02524377 },
                 };
                 foreach (var t in cases)
                 {
