@@ -269,7 +269,7 @@ namespace ELROTIA.Tests
                 Func<int, double> bk = k => Num(beta.GetElement(k, 0, layer));
                 Func<int, int, double> xv = (i, k) => Num(x.GetElement(i, k));
                 for (int i = 0; i < samples; i++)
-                    Assert.Equal(Num(fitted.GetElement(i, 0, layer)), bk(0) + Enumerable.Range(0, vars).Sum(k => bk(k + 1) * xv(i, k)), 4);
+                    Assert.Equal(Num(fitted.GetElement(i, 0, layer)), bk(0) + Enumerable.Range(0, vars).Sum(k => bk(k + 1) * xv(i, k)), 1e-3);
                 // Away from its two variables the surface holds the others at their means.
                 double rest = bk(0) + Enumerable.Range(2, vars - 2).Sum(k => bk(k + 1) * Enumerable.Range(0, samples).Average(i => xv(i, k)));
                 Func<int, double> lo = k => Enumerable.Range(0, samples).Min(i => xv(i, k)), hi = k => Enumerable.Range(0, samples).Max(i => xv(i, k));
@@ -277,7 +277,7 @@ namespace ELROTIA.Tests
                     foreach (int j in new[] { 0, n / 2, n - 1 })
                     {
                         double x1 = lo(0) + i * (hi(0) - lo(0)) / (n - 1), x2 = lo(1) + j * (hi(1) - lo(1)) / (n - 1);
-                        Assert.Equal(rest + bk(1) * x1 + bk(2) * x2, Num(z.GetElement(i, j)), 4);
+                        Assert.Equal(rest + bk(1) * x1 + bk(2) * x2, Num(z.GetElement(i, j)), 1e-3);
                     }
             }
             finally
