@@ -50,6 +50,9 @@ namespace ELROTIA.Plugins.Input
                 throw new ArgumentException("Column range is not correct.");
             }
             object[][] resultLines;   
+            // an empty range means every data row or column, as in the preview
+            if (rowSelectionRange == string.Empty) rowSelectionRange = string.Format("1-{0}", GetRowCount(filename) - colHeader);
+            if (colSelectionRange == string.Empty) colSelectionRange = string.Format("1-{0}", GetColumnCount(filename, new string[] { delimiters }, treatConsecutiveSeparatorsAsOne, processDoubleQuotes) - rowHeader);
          
             int returnVal = LoadMatrix(filename, new string[] { delimiters }, treatConsecutiveSeparatorsAsOne, processDoubleQuotes, rowHeader, colHeader, rowSelectionRange, colSelectionRange, false, out resultLines);
             if (returnVal != 0)

@@ -268,6 +268,14 @@ namespace ELROTIA.Tests
                 Assert.Equal(new[] { 1, 1.25, 1.5, 1.75 }, Enumerable.Range(0, 4).Select(at));
                 Assert.Equal(9.9692099683868690e+36, at(9));
                 Assert.Equal(3.75, at(11));
+
+                // File > Import Data > NetCDF reads the default fill back as missing
+                App.ChooseFile(cdf);
+                App.OnDialog("frmNetCDF", f => App.Find<Button>(f, "btnOk").PerformClick());
+                App.RunPlugin(app, "ELROTIA.Plugins.Input.NetCDF");
+                IMatrix back = app.GetProject().GetMatrix(app.GetProject().GetMatrixCount() - 1);
+                Assert.True(double.IsNaN(Convert.ToDouble(back.GetElement(2, 1))));
+                Assert.Equal(3.75, Convert.ToDouble(back.GetElement(2, 3)));
             }
             finally
             {

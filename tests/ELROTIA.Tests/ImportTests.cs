@@ -68,6 +68,15 @@ namespace ELROTIA.Tests
                 Assert.Equal("v3", m.GetHeader(1, 0, 2).ToString());
                 Assert.Equal(9.5, At(m, 2, 2));
                 Assert.True(double.IsNaN(At(m, 1, 1)));
+
+                // the scripted call, without the preview: no ranges given reads the whole file
+                Assert.True(app.LoadFile(path, new System.Collections.Generic.Dictionary<string, string> { { "treat_consecutive_separators_as_one", "false" } }));
+                m = app.GetProject().GetMatrix(app.GetProject().GetMatrixCount() - 1);
+                Assert.Equal(new long[] { 3, 3 }, new[] { m.GetSize(0), m.GetSize(1) });
+                Assert.Equal("s2", m.GetHeader(0, 0, 1).ToString());
+                Assert.Equal("v3", m.GetHeader(1, 0, 2).ToString());
+                Assert.Equal(9.5, At(m, 2, 2));
+                Assert.True(double.IsNaN(At(m, 1, 1)));
             }
             finally { app.Close(); }
         }

@@ -140,10 +140,12 @@ EXPORT int getmatrix(const char *sArrName, TMat **matArray)
             m->Values = rows;
         } else {
             float *values = malloc(sizeof(float) * (n ? n : 1)), fill;
-            int nofill = 1;
             status = nc_get_var_float(ncid, v, values);
-            if (nc_get_att_float(ncid, v, "_FillValue", &fill) == NC_NOERR) nofill = 0;
-            for (size_t i = 0; !nofill && i < n; i++)
+            if (nc_get_att_float(ncid, v, "_FillValue", &fill) != NC_NOERR)     /* no attribute: the type's default fill */
+                fill = type == NC_BYTE ? NC_FILL_BYTE : type == NC_SHORT ? NC_FILL_SHORT : type == NC_INT ? NC_FILL_INT :
+                       type == NC_UBYTE ? NC_FILL_UBYTE : type == NC_USHORT ? NC_FILL_USHORT : type == NC_UINT ? NC_FILL_UINT :
+                       type == NC_INT64 ? NC_FILL_INT64 : type == NC_UINT64 ? NC_FILL_UINT64 : NC_FILL_FLOAT;
+            for (size_t i = 0; i < n; i++)
                 if (values[i] == fill) values[i] = NAN;
             m->Values = values;
         }
