@@ -14,7 +14,12 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix DerivativeNorrisGap(IMatrix inputMatrix, long derivativeOrder, long gapSize)
         {
             TMatrix tmatrix = Matrix.ConvertIMatrixToTMatrix(inputMatrix);
-            derivnorrisgapsegment(tmatrix, (uint)derivativeOrder, (uint)gapSize, 1);
+            // A refused computation (e.g. an even span) gives null, as in the reduce-average wrapper.
+            if (derivnorrisgapsegment(tmatrix, (uint)derivativeOrder, (uint)gapSize, 1) != 0)
+            {
+                Matrix.FreeTMatrix(tmatrix);
+                return null;
+            }
             return Matrix.ConvertTMatrixToIMatrix(tmatrix);
         }
     }

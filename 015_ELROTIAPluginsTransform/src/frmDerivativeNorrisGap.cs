@@ -343,8 +343,12 @@ namespace ELROTIA.Plugins.Transform
                 if (gapSize <= (columnCount - derivativeOrder - 1) / derivativeOrder && selectedMatrix.GetSize(1) >= 5)
                 {
                     transformedData = wrapper.DerivativeNorrisGap(selectedMatrix, derivativeOrder, gapSize);
-                    Matrix.CopyColumnHeaders(this.selectedMatrix, transformedData);
-                    Matrix.CopyRowHeaders(this.selectedMatrix, transformedData);
+                    outputMatrix = null;
+                    if (transformedData != null)
+                    {
+                        Matrix.CopyColumnHeaders(this.selectedMatrix, transformedData);
+                        Matrix.CopyRowHeaders(this.selectedMatrix, transformedData);
+                    }
                 }
                 else
                 {

@@ -140,15 +140,16 @@ namespace ELROTIA.Plugins.Analysis
                 if (ret != 0)
                     return Failure("LDA classification of the training samples failed");
                 IMatrix fit = Matrix.ConvertTMatrixToIMatrix(classified);
-                IMatrix confusion = new Matrix("Confusion", DataType.Double, g, g);
+                double[,] counts = new double[g, g];
                 int correct = 0;
                 for (int i = 0; i < n; i++)
                 {
                     int k = classes.IndexOf((int)Math.Round(Convert.ToDouble(fit.GetElement(i, g))));
-                    confusion.SetElement(Convert.ToSingle(confusion.GetElement(k, cls[i])) + 1f, k, cls[i]);
+                    counts[k, cls[i]]++;
                     if (k == cls[i])
                         correct++;
                 }
+                IMatrix confusion = ToMatrix(counts, "Confusion");
 
                 IResult result = new Result("LDA");
                 result.SetMetadata("creator", GetType().FullName);

@@ -123,13 +123,19 @@ namespace ELROTIA.Tests
                     for (int a = 0; a < 2; a++)
                         for (int b = 0; b < 2; b++) s[a, b] += (train[i, a] - mean[cls[i], a]) * (train[i, b] - mean[cls[i], b]) / (cls.Length - 3);
                 double det = s[0, 0] * s[1, 1] - s[0, 1] * s[1, 0];
+                Func<double[,], int, int> nearest = (d, i) => Enumerable.Range(0, 3).OrderBy(k =>
+                {
+                    double e0 = d[i, 0] - mean[k, 0], e1 = d[i, 1] - mean[k, 1];
+                    return (e0 * e0 * s[1, 1] - 2 * e0 * e1 * s[0, 1] + e1 * e1 * s[0, 0]) / det;
+                }).First();
+                // The confusion matrix counts the training samples: predicted class (row) by actual class (column).
+                IMatrix confusion = model.GetMatrix("Confusion");
+                for (int a = 0; a < 3; a++)
+                    for (int b = 0; b < 3; b++)
+                        Assert.Equal((float)Enumerable.Range(0, cls.Length).Count(i => nearest(train, i) == a && cls[i] == b), Convert.ToSingle(confusion.GetElement(a, b)));
                 for (int i = 0; i < newCls.Length; i++)
                 {
-                    int best = Enumerable.Range(0, 3).OrderBy(k =>
-                    {
-                        double e0 = fresh[i, 0] - mean[k, 0], e1 = fresh[i, 1] - mean[k, 1];
-                        return (e0 * e0 * s[1, 1] - 2 * e0 * e1 * s[0, 1] + e1 * e1 * s[0, 0]) / det;
-                    }).First();
+                    int best = nearest(fresh, i);
                     Assert.Equal(newCls[i], best);
                     Assert.Equal((float)best, Convert.ToSingle(classified.GetElement(i, 3)));
                 }

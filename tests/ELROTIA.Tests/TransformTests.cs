@@ -472,6 +472,16 @@ namespace ELROTIA.Tests
                     Near(0.5 - 0.5 * j, At(y, 0, j), 1e-4, plugin + " row 0 at " + j);
                     Near(-1, At(y, 1, j), 1e-4, plugin + " row 1 at " + j);
                 }
+                if (segment > 1) return;
+                // Gap 2 typed in for the first derivative: the dialog takes it, the native routine refuses the
+                // even span, and nothing comes back as a result.
+                int before = app.GetProject().GetMatrixCount();
+                Assert.False(Dialog(app, plugin, dialog, x, f =>
+                {
+                    Get<ComboBox>(f, "cmbDerivativeOrder").SelectedIndex = 0;
+                    Get<NumericControl>(f, "nupdnGapSize").Value = 2;
+                }), "OK is disabled for gap 2");
+                Assert.Equal(before, app.GetProject().GetMatrixCount());
             }
             finally { app.Close(); }
         }
