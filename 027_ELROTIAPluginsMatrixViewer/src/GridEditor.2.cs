@@ -642,7 +642,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     {
                         if (cellIntData.Equals(float.NaN))
                         {
-                            info = new CellInfo();
+                            info = new CellInfo { NoofOccurance = 1 };
                             info.Col = lastColFindindex;
                             info.Row = lastRowFindIndex;
                             info.Value = float.NaN;
@@ -653,7 +653,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     {
                         if (cellIntData <= val1)
                         {
-                            info = new CellInfo();
+                            info = new CellInfo { NoofOccurance = 1 };
                             info.Col = lastColFindindex;
                             info.Row = lastRowFindIndex;
                             info.Value = cellIntData;
@@ -665,7 +665,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     {
                         if (cellIntData >= val)
                         {
-                            info = new CellInfo();
+                            info = new CellInfo { NoofOccurance = 1 };
                             info.Col = lastColFindindex;
                             info.Row = lastRowFindIndex;
                             info.Value = cellIntData;
@@ -676,7 +676,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     {
                         if (cellIntData >= val && cellIntData <= val1)
                         {
-                            info = new CellInfo();
+                            info = new CellInfo { NoofOccurance = 1 };
                             info.Col = lastColFindindex;
                             info.Row = lastRowFindIndex;
                             info.Value = cellIntData;
@@ -701,7 +701,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     string cellData = this[lastRowFindIndex, lastColFindindex] == null ? string.Empty : this[lastRowFindIndex, lastColFindindex].ToString();
                     if (string.Compare(cellData, string.Empty) == 0)
                     {
-                        info = new CellInfo();
+                        info = new CellInfo { NoofOccurance = 1 };
                         info.Col = lastColFindindex;
                         info.Row = lastRowFindIndex;
                         info.Value = null;
@@ -720,7 +720,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             if (cellValue.CompareTo(val) >= 0 && cellValue.CompareTo(val1) <= 0)
                             {
-                                info = new CellInfo();
+                                info = new CellInfo { NoofOccurance = 1 };
                                 info.Col = lastColFindindex;
                                 info.Row = lastRowFindIndex;
                                 info.Value = cellValue;

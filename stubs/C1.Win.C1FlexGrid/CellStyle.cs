@@ -1,7 +1,7 @@
 // Stand-in for the commercial ComponentOne C1.Win.C1FlexGrid grid (not available here):
-// cell styles. A style property that was never set falls back to the style's parent
-// (Normal for every style but Normal itself); the grid resolves a cell's look as
-// cell style > row style > column style > Fixed/Frozen/Normal.
+// cell styles. A style property that was never set (or a colour set to Color.Empty) falls back
+// to the style's parent (Normal for every style but Normal itself); the grid resolves a cell's
+// look as cell style > row style > column style > Fixed/Frozen/Normal.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -53,13 +53,13 @@ namespace C1.Win.C1FlexGrid
         public Color BackColor
         {
             get { return _back ?? (Parent != null ? Parent.BackColor : SystemColors.Window); }
-            set { _back = value; Changed(); }
+            set { _back = value.IsEmpty ? (Color?)null : value; Changed(); }
         }
 
         public Color ForeColor
         {
             get { return _fore ?? (Parent != null ? Parent.ForeColor : SystemColors.WindowText); }
-            set { _fore = value; Changed(); }
+            set { _fore = value.IsEmpty ? (Color?)null : value; Changed(); }
         }
 
         public Font Font

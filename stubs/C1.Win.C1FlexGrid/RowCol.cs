@@ -162,7 +162,6 @@ namespace C1.Win.C1FlexGrid
         {
             T item = Create();
             _items.Insert(index, item);
-            if (index < _fixed) _fixed++;
             Changed();
             return item;
         }
@@ -171,7 +170,6 @@ namespace C1.Win.C1FlexGrid
         {
             T item = _items[index];
             _items.RemoveAt(index);
-            if (index < _fixed) _fixed--;
             Removed(item);
             Changed();
         }

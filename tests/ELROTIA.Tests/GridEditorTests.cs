@@ -59,6 +59,16 @@ namespace ELROTIA.Tests
             return Descendants(editor).OfType<GridEditor>().First();
         }
 
+        /// <summary>Whether the grid's image has a dark (text) pixel inside the cell's borders.</summary>
+        static bool Inked(GridEditor grid, int row, int col)
+        {
+            using (var image = new System.Drawing.Bitmap(grid.CreateImage()))
+                for (int x = grid.Cols[col].Left + 2; x < grid.Cols[col].Right - 2; x++)
+                    for (int y = grid.Rows[row].Top + 2; y < grid.Rows[row].Bottom - 2; y++)
+                        if (image.GetPixel(x, y).GetBrightness() < 0.4f) return true;
+            return false;
+        }
+
         /// <summary>Clicks an item the editor put in the main window's Edit menu (the grid has the focus).</summary>
         static void Click(Oblevex.MainApplication app, string name)
         {
@@ -213,6 +223,7 @@ namespace ELROTIA.Tests
                 App.Find<Button>(editor, "btnFindAll").PerformClick();
                 Assert.Equal(4, found.Rows.Count);
                 Assert.Equal(new object[] { 2, 2, 2 }, Enumerable.Range(1, 3).Select(r => found[r, 0]));
+                Assert.Equal(new object[] { 1, 1, 1 }, Enumerable.Range(1, 3).Select(r => found[r, 3]));
             }
             finally
             {
@@ -297,6 +308,26 @@ namespace ELROTIA.Tests
                 IMatrix mat;
                 ucGridEditor editor = Show(app, out mat);
 
+                // Define Range... with rows 2-3 and columns 2-3 shown in its grid: the window settles
+                // (its grid is painted a few times in a second, not over and over); then Cancel.
+                int paints = 0;
+                App.OnDialog("frmRangeEditor", f =>
+                {
+                    Descendants(f).OfType<GridEditor>().First().Paint += (s, e) => paints++;
+                    foreach (string name in new[] { "rngRowRange", "rngColumnRange" })
+                    {
+                        RangeParserControl range = App.Find<RangeParserControl>(f, name);
+                        range.Text = "2-3";
+                        typeof(Control).GetMethod("OnValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(range, new object[] { EventArgs.Empty });
+                    }
+                    Timer wait = new Timer { Interval = 1000 };
+                    wait.Tick += delegate { wait.Dispose(); App.Find<Button>(f, "btnCancel").PerformClick(); };
+                    wait.Start();
+                });
+                Click(app, "emnuDefineRange");
+                Assert.InRange(paints, 1, 20);
+
                 // Rows 2-3 selected, Create Range: the row set goes to the matrix and, through the
                 // main window's AddMatrixRange, to the navigator (its node selected for renaming).
                 SelectRowsOrColumns(app, "emnuSelectRow", "2-3");
@@ -343,6 +374,10 @@ namespace ELROTIA.Tests
                 Application.DoEvents();
                 Assert.Equal("0.00", app.GetConfiguration(ucGridEditor.pluginName)["DoubleFormat"]);
                 Assert.Equal("0.00", Grid(editor).DoubleFormat);
+                // The last value (32.00) and its column number are drawn visibly.
+                GridEditor grid = Grid(editor);
+                Assert.True(Inked(grid, grid.Rows.Count - 1, grid.Cols.Count - 1));
+                Assert.True(Inked(grid, grid.Rows.Fixed - 1, grid.Cols.Count - 1));
             }
             finally
             {

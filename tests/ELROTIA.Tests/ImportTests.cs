@@ -68,6 +68,21 @@ namespace ELROTIA.Tests
                 Assert.Equal("v3", m.GetHeader(1, 0, 2).ToString());
                 Assert.Equal(9.5, At(m, 2, 2));
                 Assert.True(double.IsNaN(At(m, 1, 1)));
+
+                // No row headers in the preview: the names column is data (4 columns to select from),
+                // no grid numbering comes back.
+                int columns = 0;
+                App.OnDialog("frmCSVPreview", f =>
+                {
+                    App.Find<NumericControl>(f, "nupdnNumberOfRowHeaders").Value = 0;
+                    columns = App.Find<RangeParserControl>(f, "txtColumnRange").MaxValue;
+                    App.Find<Button>(f, "cmdOK").PerformClick();
+                });
+                IMatrix n = LoadMatrix(app, path);
+                Assert.Equal(4, columns);
+                Assert.Equal(new long[] { 3, 4 }, new long[] { n.GetSize(0), n.GetSize(1) });
+                Assert.Equal(new[] { "s1", "1", "2", "3" }, Enumerable.Range(0, 4).Select(j => Convert.ToString(n.GetElement(0, j))));
+                Assert.Equal("v3", n.GetHeader(1, 0, 3).ToString());
             }
             finally { app.Close(); }
         }
@@ -109,6 +124,18 @@ namespace ELROTIA.Tests
                 Assert.Equal("m3", m.GetHeader(0, 0, 2).ToString());
                 Assert.Equal(2.5, At(m, 1, 0));
                 Assert.Equal(58.0, At(m, 2, 1));
+
+                // The same sheet through the preview dialog (the menu's path): OK gives its 3 x 3 body under one names row and column.
+                App.OnDialog("frmExcelPreview", f =>
+                {
+                    App.Find<ComboBox>(f, "CmbSheets").SelectedItem = "Second";
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                IMatrix p = LoadMatrix(app, Data("two-sheets.xlsx"));
+                Assert.Equal(new long[] { 3, 3, 1, 1 }, new long[] { p.GetSize(0), p.GetSize(1), p.GetHeaderCount(0), p.GetHeaderCount(1) });
+                Assert.Equal(2.5, At(p, 1, 0));
+                Assert.True(double.IsNaN(At(p, 1, 1)));
+                Assert.Equal(58.0, At(p, 2, 1));
             }
             finally { app.Close(); }
         }
