@@ -24,6 +24,7 @@ namespace ELROTIA.Plugins.Input
 		string[] sheets;
 		IApplication app;
 		private frmExcelPreview preview;
+		private DataType dataType = DataType.Single;
 
 		/// <summary>
 		/// This opens the interactive preview and shows it modally. Header counts start at zero
@@ -33,6 +34,8 @@ namespace ELROTIA.Plugins.Input
 		{
 			this.app = app;
 			fileName = Path.GetFileNameWithoutExtension(filePath);
+			// The preview's matrix keeps every cell as read (names as text), for the preview grid to take as headers.
+			dataType = DataType.Mixed;
 			LoadFile(filePath);
             string strlog = string.Empty;
 			// For an unreadable file sheetCount stays zero, so no preview is shown and nothing is
@@ -240,7 +243,7 @@ namespace ELROTIA.Plugins.Input
 		{
 			// The matrix is sized from the current rowlist and collist, so the selection must be
 			// parsed before this call.
-			Matrix outputmatrix = new Matrix(fileName, DataType.Single, new long[] { rowlist.Count, (long)collist.Count });
+			Matrix outputmatrix = new Matrix(fileName, dataType, new long[] { rowlist.Count, (long)collist.Count });
 			outputmatrix.SetHeaderCount(0, rowHeader);
 			outputmatrix.SetHeaderCount(1, colHeader);
 			int ccount;

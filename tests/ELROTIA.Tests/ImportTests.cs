@@ -133,6 +133,8 @@ namespace ELROTIA.Tests
                 });
                 IMatrix p = LoadMatrix(app, Data("two-sheets.xlsx"));
                 Assert.Equal(new long[] { 3, 3, 1, 1 }, new long[] { p.GetSize(0), p.GetSize(1), p.GetHeaderCount(0), p.GetHeaderCount(1) });
+                Assert.Equal(new[] { "Fat", "Water", "Protein" }, Enumerable.Range(0, 3).Select(j => Convert.ToString(p.GetHeader(1, 0, j))));
+                Assert.Equal(new[] { "m1", "m2", "m3" }, Enumerable.Range(0, 3).Select(i => Convert.ToString(p.GetHeader(0, 0, i))));
                 Assert.Equal(2.5, At(p, 1, 0));
                 Assert.True(double.IsNaN(At(p, 1, 1)));
                 Assert.Equal(58.0, At(p, 2, 1));
