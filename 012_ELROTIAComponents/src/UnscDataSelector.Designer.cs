@@ -113,7 +113,6 @@ namespace ELROTIA.Components
             this.grpDataSelector.TabIndex = 0;
             this.grpDataSelector.TabStop = false;
             this.grpDataSelector.Text = "Data";
-            this.grpDataSelector.EnabledChanged += new System.EventHandler(this.OnEnabledChange);
             // 
             // pnlInfo
             // 

@@ -3611,7 +3611,7 @@ namespace Oblevex
                 spectra[0].Visible = true;
             }
             ToolStripItem[] tsmItem = dynaMenuStrip.GetMenuItemFromName("mnuDelete");
-            if (tsmItem != null && tsmItem[0] != null)
+            if (tsmItem != null && tsmItem.Length > 0)
             {
                 tsmItem[0].Enabled = false;
             }

@@ -61,6 +61,8 @@ namespace Oblevex
                     return false;
                 viewers[i].SetMatrix(app.GetProject().GetMatrix((string)cboMatrices[i].SelectedItem));
             }
+            if (LayoutType == CustomLayoutType.TwoHor)   // its caller shows slots 0 and 2
+                viewers = new IMatrixViewer[] { viewers[0], null, viewers[1] };
             Viewers = viewers;
             return true;
         }

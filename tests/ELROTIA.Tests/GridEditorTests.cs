@@ -117,6 +117,9 @@ namespace ELROTIA.Tests
                 Click(app, "emnuRedo");
                 editor.UpdateMatrix();
                 Assert.Equal(99.5f, Convert.ToSingle(mat.GetElement(1, 2)));
+
+                Click(app, "mnuNew");   // File > New while the editor's items are in the Edit menu
+                Assert.Equal(0, app.GetProject().GetMatrixCount());
             }
             finally
             {

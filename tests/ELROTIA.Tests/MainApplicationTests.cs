@@ -287,6 +287,7 @@ namespace ELROTIA.Tests
             Oblevex.MainApplication app = App.Start();
             try
             {
+                Made(app, "B", 2, 3, (i, j) => -1);    // listed before A in the data selector
                 IMatrix a = Made(app, "A", 4, 3, (i, j) => 10 * i + j);
                 App.OnDialog("frmDuplicateMatrix", f =>
                 {
@@ -342,6 +343,14 @@ namespace ELROTIA.Tests
                 Assert.Equal(TabLayout.Four, workspace.GetTabLayout(tab));
                 App.Menu(app, "mnuSetView1").PerformClick();
                 Assert.Equal(TabLayout.One, workspace.GetTabLayout(tab));
+
+                Made(app, "A", 2, 2, (i, j) => i);
+                Made(app, "B", 3, 3, (i, j) => j);
+                App.OnDialog("frmCustomLayout", f => ((Button)f.AcceptButton).PerformClick());   // views 1 and 2: A and B
+                App.Menu(app, "mnuTwoHorLayout").PerformClick();   // View > Custom Layout > Two-Horizontal
+                tab = workspace.GetActiveTabIndex();
+                Assert.Equal(TabOrientation.Horizontal, workspace.GetTabOrientation(tab));
+                Assert.Equal("B", ((IMatrixViewer)workspace.GetControl(tab, 1)).GetMatrix().GetName());
             }
             finally
             {
@@ -385,19 +394,12 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
-        public void HelpSearchFindsTopics()
+        public void HelpContentsOpensTheShippedIndexPage()
         {
             Oblevex.MainApplication app = App.Start();
-            string help = System.IO.Path.Combine(app.GetPath(), "Help");
             try
             {
-                // No help pages ship with the sources: a small help folder beside the program stands in.
-                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(help, "01_Tools"));
-                System.IO.File.WriteAllText(System.IO.Path.Combine(help, "index.htm"), "<html><head><title>Start</title></head><body>Welcome</body></html>");
-                System.IO.File.WriteAllText(System.IO.Path.Combine(help, "01_Tools", "calculator.htm"), "<html><head><title>Matrix calculator</title></head><body>Multiply two matrices</body></html>");
-                System.IO.File.WriteAllText(System.IO.Path.Combine(help, "01_Tools", "duplicate.htm"), "<html><head><title>Duplicate</title></head><body>Copy a matrix</body></html>");
-
-                App.Menu(app, "mnuSearch").PerformClick();   // the help window runs on a thread of its own
+                App.Menu(app, "mnuContents").PerformClick();   // the help window runs on a thread of its own
                 Form window = null;
                 for (int i = 0; i < 100 && window == null; i++)
                 {
@@ -406,22 +408,20 @@ namespace ELROTIA.Tests
                     window = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "HelpSearch" && f.IsHandleCreated);
                 }
                 Assert.NotNull(window);
-                IAsyncResult search = window.BeginInvoke(new Func<string[]>(() =>
+                IAsyncResult contents = window.BeginInvoke(new Func<string[]>(() =>
                 {
-                    Assert.Equal(1, App.Find<TabControl>(window, "tabHelp").SelectedIndex);
-                    App.Find<TextBox>(window, "tbKeyword").Text = "Multiply";
-                    App.Find<Button>(window, "btnSearch").PerformClick();
-                    return App.Find<TreeView>(window, "treeViewResults").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                    Assert.Equal(0, App.Find<TabControl>(window, "tabHelp").SelectedIndex);
+                    TreeView tree = App.Find<TreeView>(window, "treeViewFull");
+                    return tree.Nodes.Cast<TreeNode>().Select(n => n.Text + (n == tree.SelectedNode ? " (open)" : "")).ToArray();
                 }));
-                while (!search.IsCompleted)
+                while (!contents.IsCompleted)
                     Application.DoEvents();
-                string[] found = (string[])window.EndInvoke(search);
-                Assert.Equal(new[] { "[Tools] Matrix calculator" }, found);
+                string[] found = (string[])window.EndInvoke(contents);
+                Assert.Equal(new[] { "Menus (open)" }, found);   // the title of Help/index.htm, opened as the start page
             }
             finally
             {
                 Close(app);
-                System.IO.Directory.Delete(help, true);
             }
         }
 
