@@ -78,6 +78,9 @@ namespace ELROTIA.Plugins.MatrixViewer
             plotProperties.chartType = "scatter";
             plotProperties.header = GetHintText();
             plotProperties.headerVisible = false;
+            plotProperties.linePattern = LinePatternEnum.None;
+            plotProperties.symbolPattern = SymbolShapeEnum.Box;
+            plotProperties.symbolSize = 4;
             showPointValueOption = 0;
 
             cmbColumnX = CreateColumnCombo();

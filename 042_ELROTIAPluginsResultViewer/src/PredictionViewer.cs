@@ -51,16 +51,13 @@ namespace ELROTIA.Plugins.ResultViewer
                 this.activeOption = -1;
                 return false;
             }
-            if (plot == null)
-            {
-                plot = new CustomLinePlot();
-                plot.Initialize(app);
-                plot.SetPlotTitle("Predicted with Deviation");
-                plot.SetXAxisText("Samples");
-                plot.SetYAxisText("Predicted Y");
-                plot.SetMatrixPredWithDev(result.GetMatrix("ypredicted"), result.GetMatrix("ydeviation"),
-                    result.GetMatrix("extraval"), result.GetMetadata("usedmodeltype"));
-            }
+            plot = new CustomLinePlot();
+            plot.Initialize(app);
+            plot.SetPlotTitle("Predicted with Deviation");
+            plot.SetXAxisText("Samples");
+            plot.SetYAxisText("Predicted Y");
+            plot.SetMatrixPredWithDev(result.GetMatrix("ypredicted"), result.GetMatrix("ydeviation"),
+                result.GetMatrix("extraval"), result.GetMetadata("usedmodeltype"));
             app.GetWorkspace().SetTabLayout(tabIndex, TabLayout.Single);
             app.GetWorkspace().AddControl(tabIndex, 0, plot);
             app.GetWorkspace().SetCurrentTab(tabIndex);

@@ -247,8 +247,15 @@ namespace ELROTIA.Tests
                     App.Find<RadioButton>(f, "rbtPLS").Checked = true;
                     App.Find<Button>(f, "btnOK").PerformClick();
                 });
+                // The viewer's overview (its bar plots with their titles) draws without an error.
+                var uiErrors = new System.Collections.Generic.List<Exception>();
+                System.Threading.ThreadExceptionEventHandler onError = (s, e) => uiErrors.Add(e.Exception);
+                Application.ThreadException += onError;
                 App.Answer("Yes");                                                   // "View Plots?"
                 App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
+                Application.DoEvents();
+                Application.ThreadException -= onError;
+                Assert.Empty(uiErrors);
                 IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
                 Assert.Equal("doeplsviewer", res.GetMetadata("viewer"));
 

@@ -100,7 +100,7 @@ namespace ELROTIA.Tests
             return r;
         }
 
-        /// <summary>Selects the view of the result's Plots node in the navigator, as a click does, and returns the visible plots of type T.</summary>
+        /// <summary>Selects the view of the result's Plots node in the navigator, as a click does, and returns the visible plots of type T in the workspace's panes.</summary>
         static T[] ShowView<T>(Oblevex.MainApplication app, IResult r, string view) where T : Control
         {
             var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
@@ -108,7 +108,7 @@ namespace ELROTIA.Tests
             Assert.True(plots != null, "no viewer for " + r.GetName());
             nav.tvwNavigator.SelectedNode = plots.Nodes.Cast<TreeNode>().Single(n => n.Text == view);
             Application.DoEvents();
-            return Descendants(app).OfType<T>().Where(c => c.Visible).ToArray();
+            return Descendants(app).OfType<MultiPaneContainer>().SelectMany(Descendants).OfType<T>().Where(c => c.Visible).ToArray();
         }
 
         static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
@@ -154,6 +154,7 @@ namespace ELROTIA.Tests
                 var pvr = ShowView<ELROTIA.Plugins.MatrixViewer.FlexScatterPlot>(app, r, "MLR Overview").Single(p => p.GetPlotTitle() == "Predicted vs. Reference");
                 var series = pvr.flexChart.ChartGroups[0].ChartData.SeriesList;
                 Assert.Equal(2, series.Count);
+                Assert.All(series.Cast<C1.Win.C1Chart.ChartDataSeries>(), s => Assert.True(s.LineStyle.Pattern == C1.Win.C1Chart.LinePatternEnum.None && s.SymbolStyle.Shape != C1.Win.C1Chart.SymbolShapeEnum.None, "points only"));
                 double[,] x = MakeX(15, 0), y = MakeY(x, 0);
                 for (int i = 0; i < 15; i++)
                 {
@@ -218,7 +219,8 @@ namespace ELROTIA.Tests
                     Console.WriteLine(model.GetMetadata("modeltype") + " prediction with " + a + " component(s): y0 " +
                         yp.GetElement(0, 0, a - 1) + ", RMSEP " + Get(pred, "extraval", a - 1, 0, 0) + ", viewer " + pred.GetMetadata("viewer"));
                     // The viewer draws each sample's prediction of the first model size with its deviation box, on a
-                    // Y axis from 0.9 times the lowest to 1.1 times the highest box edge.
+                    // Y axis from 0.9 times the lowest to 1.1 times the highest box edge; its view node (chosen after the
+                    // viewer opened on it) shows the plot in the tab again.
                     var plot = ShowView<ELROTIA.Plugins.MatrixViewer.FlexLinePlot>(app, pred, "Predicted with Deviation").Single(p => p.GetMatrix() == pred.GetMatrix("ypredicted"));
                     double[] lo = Enumerable.Range(0, 5).Select(i => Get(pred, "ypredicted", i, 0, 0) - Get(pred, "ydeviation", i, 0, 0)).ToArray();
                     double[] hi = Enumerable.Range(0, 5).Select(i => Get(pred, "ypredicted", i, 0, 0) + Get(pred, "ydeviation", i, 0, 0)).ToArray();

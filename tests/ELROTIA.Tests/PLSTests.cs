@@ -223,6 +223,7 @@ namespace ELROTIA.Tests
             var series = plot.flexChart.ChartGroups[0].ChartData.SeriesList;
             Assert.True(series.Count >= 1, "no series");
             Assert.Equal(y.GetLength(0), series[0].X.Length);
+            Assert.True(series[0].LineStyle.Pattern == C1.Win.C1Chart.LinePatternEnum.None && series[0].SymbolStyle.Shape != C1.Win.C1Chart.SymbolShapeEnum.None, "points only");
             for (int i = 0; i < y.GetLength(0); i++)
             {
                 Near(y[i, k], Convert.ToDouble(series[0].X[i]), 1e-6, "reference " + i);
