@@ -53,7 +53,7 @@ namespace ELROTIA.Components.Authenticate
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Text = "The Unscrambler X - Login";
+            this.Text = RegistryAccess.APPLICATION_NAME + " - Login";
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -77,7 +77,7 @@ namespace ELROTIA.Components.Authenticate
                 this.DialogResult = DialogResult.OK;
                 return;
             }
-            MessageBox.Show("Invalid user name or password", "The Unscrambler X");
+            MessageBox.Show("Invalid user name or password", RegistryAccess.APPLICATION_NAME);
             txtPassword.Focus();
         }
     }

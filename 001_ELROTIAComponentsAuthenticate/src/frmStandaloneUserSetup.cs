@@ -63,7 +63,7 @@ namespace ELROTIA.Components.Authenticate
         {
             if (txtUser.Text.Trim().Length == 0)
             {
-                MessageBox.Show("Login ID cannot be empty", "The Unscrambler X");
+                MessageBox.Show("Login ID cannot be empty", RegistryAccess.APPLICATION_NAME);
                 return;
             }
             details.UserName = txtUser.Text.Trim();

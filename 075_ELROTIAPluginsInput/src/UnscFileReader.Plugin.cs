@@ -37,7 +37,7 @@ namespace ELROTIA.Plugins.Input
             string fileName;
             if (parameter.ContainsKey("showdialog") && parameter["showdialog"] == "true")
             {
-                using (OpenFileDialog dialog = new OpenFileDialog { Filter = "Unscrambler files (*.??D;*.??M)|*.??D;*.??M|All Files (*.*)|*.*" })
+                using (OpenFileDialog dialog = new OpenFileDialog { Filter = "Legacy data and model files (*.??D;*.??M)|*.??D;*.??M|All Files (*.*)|*.*" })
                 {
                     if (dialog.ShowDialog() != DialogResult.OK)
                         return null;
@@ -215,10 +215,10 @@ namespace ELROTIA.Plugins.Input
 
         #region IPlugin Members
 
-        public string GetShortName() { return "Unscrambler file reader"; }
-        public string GetDescription() { return "Reads Unscrambler data and model files"; }
-        public string GetMenuText() { return "&Unscrambler..."; }
-        public string GetHintText() { return "Imports Unscrambler data and model files"; }
+        public string GetShortName() { return "Legacy file reader"; }
+        public string GetDescription() { return "Reads legacy data and model files (*.??D, *.??M)"; }
+        public string GetMenuText() { return "&Legacy data and model files..."; }
+        public string GetHintText() { return "Imports legacy data and model files"; }
         public bool Initialize(IApplication app) { this.app = app; return true; }
         public void Refresh(Dictionary<string, string> type) { }
         public void Terminate() { }

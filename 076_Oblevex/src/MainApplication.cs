@@ -2371,8 +2371,8 @@ namespace Oblevex
             ToolStripItem[] exportMenu = this.dynaMenuStrip.GetMenuItemFromName("mnuExport");
             if (exportMenu.Length > 0)
             {
-                ToolStripMenuItem unsExport = new ToolStripMenuItem("Unscrambler X...", Oblevex.Properties.Resources.UnscramblerX_16, new EventHandler(this.unsExportMenu_Click), "mnuUnsExport");
-                unsExport.Tag = "Exports the selected data to an Unscrambler X file";
+                ToolStripMenuItem unsExport = new ToolStripMenuItem(((ToolStripMenuItem)importMenu[0]).DropDownItems[0].Text, Oblevex.Properties.Resources.UnscramblerX_16, new EventHandler(this.unsExportMenu_Click), "mnuUnsExport");
+                unsExport.Tag = "Exports the selected data to a project file";
                 unsExport.MouseEnter += new EventHandler(unsExportMenu_MouseEnter);
                 unsExport.MouseLeave += new EventHandler(unsExportMenu_MouseLeave);
                 ((ToolStripMenuItem)exportMenu[0]).DropDownItems.Insert(0, unsExport);

@@ -20,7 +20,7 @@ namespace Oblevex
         public frmXImportOption(IApplication app, string folder)
         {
             this.app = app;
-            Text = "Import The Unscrambler X project";
+            Text = "Import project";
             ClientSize = new Size(400, 300);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;

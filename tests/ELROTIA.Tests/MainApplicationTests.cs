@@ -37,7 +37,7 @@ namespace ELROTIA.Tests
                 App.Menu(app, "mnuNew").PerformClick();
                 Rename(nav, "Trial");                     // File | New starts renaming the new project
                 Assert.Equal("Trial", app.GetProject().GetName());
-                Assert.Equal("Trial - The Unscrambler X", app.Text);
+                Assert.Equal("Trial - " + Oblevex.Configuration.APPNAME, app.Text);
 
                 AddMatrix(app, "Spectra", 3, 4);
                 IProject project = app.GetProject();
@@ -97,7 +97,7 @@ namespace ELROTIA.Tests
                 App.ChooseFile(file);
                 App.Menu(app, "mnuSave").PerformClick();   // first save asks for the file
                 Assert.True(System.IO.File.Exists(file));
-                Assert.Equal("saved - The Unscrambler X", app.Text);
+                Assert.Equal("saved - " + Oblevex.Configuration.APPNAME, app.Text);
 
                 App.Menu(app, "mnuClose").PerformClick();
                 Assert.Null(app.GetProject());
@@ -447,7 +447,7 @@ namespace ELROTIA.Tests
                 Made(app, "Spectra", 2, 3, (i, j) => 10 * i + j + 0.5);
                 Click(nav, nav.tvwNavigator.Nodes[0].Nodes[0]);
                 App.ChooseFile(file);
-                App.Menu(app, "mnuUnsExport").PerformClick();   // File | Export | Unscrambler X... of the selected matrix
+                App.Menu(app, "mnuUnsExport").PerformClick();   // File | Export | project file of the selected matrix
                 Assert.True(System.IO.File.Exists(file));
 
                 using (App.Answer("No"))
@@ -456,7 +456,7 @@ namespace ELROTIA.Tests
                 Assert.Equal(0, app.GetProject().GetMatrixCount());
                 App.ChooseFile(file);
                 App.OnDialog("frmXImportOption", f => ((Button)f.AcceptButton).PerformClick());
-                ((ToolStripMenuItem)App.Menu(app, "mnuImport")).DropDownItems[0].PerformClick();   // Import Data | Unscrambler X...
+                ((ToolStripMenuItem)App.Menu(app, "mnuImport")).DropDownItems[0].PerformClick();   // Import Data | project file
 
                 IProject project = app.GetProject();
                 Assert.Equal("Target", project.GetName());
