@@ -394,7 +394,7 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
-        public void HelpContentsOpensTheShippedIndexPage()
+        public void HelpContentsAndSearchReadTheShippedPages()
         {
             Oblevex.MainApplication app = App.Start();
             try
@@ -412,12 +412,17 @@ namespace ELROTIA.Tests
                 {
                     Assert.Equal(0, App.Find<TabControl>(window, "tabHelp").SelectedIndex);
                     TreeView tree = App.Find<TreeView>(window, "treeViewFull");
-                    return tree.Nodes.Cast<TreeNode>().Select(n => n.Text + (n == tree.SelectedNode ? " (open)" : "")).ToArray();
+                    string[] nodes = tree.Nodes.Cast<TreeNode>().Select(n => n.Text + (n == tree.SelectedNode ? " (open)" : "")).ToArray();
+                    App.Find<TabControl>(window, "tabHelp").SelectedIndex = 1;   // then Search, in the same window
+                    App.Find<TextBox>(window, "tbKeyword").Text = "calculator";
+                    App.Find<Button>(window, "btnSearch").PerformClick();
+                    return nodes.Concat(App.Find<TreeView>(window, "treeViewResults").Nodes.Cast<TreeNode>().Select(n => n.Text)).ToArray();
                 }));
                 while (!contents.IsCompleted)
                     Application.DoEvents();
                 string[] found = (string[])window.EndInvoke(contents);
-                Assert.Equal(new[] { "Menus (open)" }, found);   // the title of Help/index.htm, opened as the start page
+                // Help/index.htm opened as the start page, the folder Help/01_Menus, and its page found by Search
+                Assert.Equal(new[] { "Start (open)", "Menus", "[Menus] Menus of the main window" }, found);
             }
             finally
             {
