@@ -399,7 +399,7 @@ namespace ELROTIA.Tests
             Oblevex.MainApplication app = App.Start();
             try
             {
-                App.Menu(app, "mnuContents").PerformClick();   // the help window runs on a thread of its own
+                App.Menu(app, "mnuSearch").PerformClick();   // the help window runs on a thread of its own
                 Form window = null;
                 for (int i = 0; i < 100 && window == null; i++)
                 {
@@ -410,10 +410,9 @@ namespace ELROTIA.Tests
                 Assert.NotNull(window);
                 IAsyncResult contents = window.BeginInvoke(new Func<string[]>(() =>
                 {
-                    Assert.Equal(0, App.Find<TabControl>(window, "tabHelp").SelectedIndex);
+                    Assert.Equal(1, App.Find<TabControl>(window, "tabHelp").SelectedIndex);
                     TreeView tree = App.Find<TreeView>(window, "treeViewFull");
                     string[] nodes = tree.Nodes.Cast<TreeNode>().Select(n => n.Text + (n == tree.SelectedNode ? " (open)" : "")).ToArray();
-                    App.Find<TabControl>(window, "tabHelp").SelectedIndex = 1;   // then Search, in the same window
                     App.Find<TextBox>(window, "tbKeyword").Text = "calculator";
                     App.Find<Button>(window, "btnSearch").PerformClick();
                     return nodes.Concat(App.Find<TreeView>(window, "treeViewResults").Nodes.Cast<TreeNode>().Select(n => n.Text)).ToArray();
