@@ -111,20 +111,56 @@ namespace ELROTIA.Tests
         {
             return OnDialog("DialogForm", f =>
             {
-                Control[] all = All(f).ToArray();
+                Control[] all = Descendants(f).ToArray();
                 all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
             });
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        public static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
         {
             foreach (Control child in parent.Controls)
             {
                 yield return child;
-                foreach (Control grand in All(child))
+                foreach (Control grand in Descendants(child))
                     yield return grand;
             }
+        }
+
+        /// <summary>Puts a matrix into the project as Insert > Matrix does: a result holding it as root.</summary>
+        public static IMatrix AddMatrix(MainApplication app, string name, double[,] data)
+        {
+            IMatrix m = new Matrix(name, DataType.Double, data.GetLength(0), data.GetLength(1));
+            for (int i = 0; i < data.GetLength(0); i++)
+                for (int j = 0; j < data.GetLength(1); j++)
+                    m.SetElement((float)data[i, j], i, j);
+            m.SetMetadata("viewer", "grideditor");
+            IResult result = new Result(name);
+            result.AddRootNode(new Node(m));
+            app.AddResult(result);
+            return m;
+        }
+
+        /// <summary>The project's last result of this model type.</summary>
+        public static IResult LastResult(MainApplication app, string modeltype)
+        {
+            IProject p = app.GetProject();
+            for (int i = p.GetResultCount() - 1; i >= 0; i--)
+                if (p.GetResult(i).GetMetadata("modeltype") == modeltype) return p.GetResult(i);
+            return null;
+        }
+
+        public static double Get(IResult r, string name, params long[] at)
+        {
+            IMatrix m = r.GetMatrix(name);
+            Xunit.Assert.True(m != null, "no matrix " + name);
+            return Convert.ToDouble(m.GetElement(at));
+        }
+
+        /// <summary>Chooses the matrix in a dialog's data selector.</summary>
+        public static void Select(Form f, string selector, IMatrix m)
+        {
+            Find<ELROTIA.Components.UnscDataSelector>(f, selector).SetMatrix(m);
         }
 
         public static T Find<T>(Control parent, string name) where T : Control

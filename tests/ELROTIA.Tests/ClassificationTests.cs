@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ELROTIA.Components;
 using ELROTIA.Interfaces;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -431,15 +432,6 @@ namespace ELROTIA.Tests
             finally
             {
                 app.Close();
-            }
-        }
-
-        static IEnumerable<Control> Descendants(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control d in Descendants(child)) yield return d;
             }
         }
 

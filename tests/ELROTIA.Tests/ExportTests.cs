@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ELROTIA.Interfaces;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -47,23 +48,13 @@ namespace ELROTIA.Tests
             Application.DoEvents();
         }
 
-        static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control grand in All(child))
-                    yield return grand;
-            }
-        }
-
         /// <summary>Answers the next Save dialog with the given path.</summary>
         static void SaveAs(string path)
         {
             App.OnDialog("DialogForm", f =>
             {
-                All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+                Descendants(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
             });
         }
 
@@ -84,7 +75,7 @@ namespace ELROTIA.Tests
         /// <summary>Answers "No" to the question whether to view the new model's plots.</summary>
         static void NoToPlots()
         {
-            App.OnDialog("MessageBoxForm", f => All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
+            App.OnDialog("MessageBoxForm", f => Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick());
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ELROTIA.Interfaces;
 using ELROTIA.Plugins.MatrixViewer;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -34,15 +35,6 @@ namespace ELROTIA.Tests
                 .Invoke(editor, new object[] { Grid(editor), EventArgs.Empty });
             Application.DoEvents();
             return editor;
-        }
-
-        static IEnumerable<Control> Descendants(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control d in Descendants(child)) yield return d;
-            }
         }
 
         /// <summary>The labels of a category column's levels (the empty "missing" level left out).</summary>

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using ELROTIA.Components;
 using ELROTIA.Interfaces;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -34,40 +35,6 @@ namespace ELROTIA.Tests
             for (int r = 0; r < y.GetLength(0); r++)
                 y[r, 0] = 2 + 1.5 * x[r, 0] - 0.7 * x[r, 1] + 0.3 * x[r, 2] + Noise[(r + first) % Noise.Length];
             return y;
-        }
-
-        /// <summary>Puts a matrix into the project as Insert > Matrix does: a result holding it as root.</summary>
-        static IMatrix AddMatrix(Oblevex.MainApplication app, string name, double[,] data)
-        {
-            IMatrix m = new Matrix(name, DataType.Double, data.GetLength(0), data.GetLength(1));
-            for (int i = 0; i < data.GetLength(0); i++)
-                for (int j = 0; j < data.GetLength(1); j++)
-                    m.SetElement((float)data[i, j], i, j);
-            m.SetMetadata("viewer", "grideditor");
-            IResult result = new Result(name);
-            result.AddRootNode(new Node(m));
-            app.AddResult(result);
-            return m;
-        }
-
-        static double Get(IResult r, string name, params long[] at)
-        {
-            IMatrix m = r.GetMatrix(name);
-            Assert.True(m != null, "no matrix " + name);
-            return Convert.ToDouble(m.GetElement(at));
-        }
-
-        static IResult LastResult(Oblevex.MainApplication app, string modeltype)
-        {
-            IProject p = app.GetProject();
-            for (int i = p.GetResultCount() - 1; i >= 0; i--)
-                if (p.GetResult(i).GetMetadata("modeltype") == modeltype) return p.GetResult(i);
-            return null;
-        }
-
-        static void Select(Form f, string selector, IMatrix m)
-        {
-            App.Find<UnscDataSelector>(f, selector).SetMatrix(m);
         }
 
         /// <summary>Runs an analysis or prediction plugin: fill answers its dialog, then "View Plots?" gets viewPlots.</summary>
@@ -109,15 +76,6 @@ namespace ELROTIA.Tests
             nav.tvwNavigator.SelectedNode = plots.Nodes.Cast<TreeNode>().Single(n => n.Text == view);
             Application.DoEvents();
             return Descendants(app).OfType<MultiPaneContainer>().SelectMany(Descendants).OfType<T>().Where(c => c.Visible).ToArray();
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control d in Descendants(child)) yield return d;
-            }
         }
 
         // Expected values from an independent least-squares computation of the same data (normal

@@ -6,6 +6,7 @@ using ELROTIA.Components;
 using ELROTIA.Interfaces;
 using ELROTIA.Plugins.MatrixViewer;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -39,27 +40,6 @@ namespace ELROTIA.Tests
                 }
             }
             return x;
-        }
-
-        static IMatrix AddMatrix(Oblevex.MainApplication app, string name, double[,] data)
-        {
-            IMatrix m = new Matrix(name, DataType.Double, data.GetLength(0), data.GetLength(1));
-            for (int i = 0; i < data.GetLength(0); i++)
-                for (int j = 0; j < data.GetLength(1); j++)
-                    m.SetElement((float)data[i, j], i, j);
-            m.SetMetadata("viewer", "grideditor");
-            IResult result = new Result(name);
-            result.AddRootNode(new Node(m));
-            app.AddResult(result);
-            return m;
-        }
-
-        static IResult LastResult(Oblevex.MainApplication app, string modeltype)
-        {
-            IProject p = app.GetProject();
-            for (int i = p.GetResultCount() - 1; i >= 0; i--)
-                if (p.GetResult(i).GetMetadata("modeltype") == modeltype) return p.GetResult(i);
-            return null;
         }
 
         static double[,] Get(IResult r, string name)
@@ -225,15 +205,6 @@ namespace ELROTIA.Tests
             Assert.True(seg != null, "no segments");
             return Enumerable.Range(0, (int)seg.GetSize(0)).Select(s => Enumerable.Range(0, (int)seg.GetSize(1))
                 .Select(c => (int)Math.Round(Convert.ToDouble(seg.GetElement(s, c))) - 1).Where(i => i >= 0 && i < n).Distinct().ToList()).ToList();
-        }
-
-        static IEnumerable<Control> Descendants(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control d in Descendants(child)) yield return d;
-            }
         }
 
         /// <summary>Selects the first plot option of the named result in the navigator, as a click on it does.</summary>

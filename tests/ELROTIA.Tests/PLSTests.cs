@@ -6,6 +6,7 @@ using ELROTIA.Components;
 using ELROTIA.Interfaces;
 using ELROTIA.Plugins.MatrixViewer;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -145,39 +146,6 @@ namespace ELROTIA.Tests
             return B[0, k] + Enumerable.Range(0, x.GetLength(1)).Sum(j => x[i, j] * B[j + 1, k]);
         }
 
-        static IMatrix AddMatrix(Oblevex.MainApplication app, string name, double[,] data)
-        {
-            IMatrix m = new Matrix(name, DataType.Double, data.GetLength(0), data.GetLength(1));
-            for (int i = 0; i < data.GetLength(0); i++)
-                for (int j = 0; j < data.GetLength(1); j++)
-                    m.SetElement((float)data[i, j], i, j);
-            m.SetMetadata("viewer", "grideditor");
-            IResult result = new Result(name);
-            result.AddRootNode(new Node(m));
-            app.AddResult(result);
-            return m;
-        }
-
-        static double Get(IResult r, string name, params long[] at)
-        {
-            IMatrix m = r.GetMatrix(name);
-            Assert.True(m != null, "no matrix " + name);
-            return Convert.ToDouble(m.GetElement(at));
-        }
-
-        static IResult LastResult(Oblevex.MainApplication app, string modeltype)
-        {
-            IProject p = app.GetProject();
-            for (int i = p.GetResultCount() - 1; i >= 0; i--)
-                if (p.GetResult(i).GetMetadata("modeltype") == modeltype) return p.GetResult(i);
-            return null;
-        }
-
-        static void Select(Form f, string selector, IMatrix m)
-        {
-            App.Find<UnscDataSelector>(f, selector).SetMatrix(m);
-        }
-
         /// <summary>Runs the analysis: fill answers its dialog, then "View Plots?" gets viewPlots.</summary>
         static void Run(Oblevex.MainApplication app, string plugin, string dialog, string viewPlots, Action<Form> fill)
         {
@@ -195,15 +163,6 @@ namespace ELROTIA.Tests
         static void Near(double expected, double actual, double tol, string what)
         {
             Assert.True(Math.Abs(actual - expected) <= tol * Math.Max(1, Math.Abs(expected)), what + ": expected " + expected + ", got " + actual);
-        }
-
-        static IEnumerable<Control> Descendants(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control d in Descendants(child)) yield return d;
-            }
         }
 
         /// <summary>Selects the result's first plot option (the overview) as a click does and returns its scatter plot of this title.</summary>

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using ELROTIA.Components;
 using ELROTIA.Interfaces;
 using Xunit;
+using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
@@ -23,40 +24,11 @@ namespace ELROTIA.Tests
         static readonly double[] Group1 = { 52.1, 47.3, 55.0, 49.8, 51.2, 44.6, 53.7, 50.4, 48.9, 56.2, 46.5, 50.3 };
         static readonly double[] Group2 = { 41.2, 55.8, 38.4, 49.9, 44.1, 58.3, 36.7, 47.5, 42.0, 50.6 };
 
-        /// <summary>Puts a matrix into the project as Insert > Matrix does: a result holding it as root.</summary>
-        static IMatrix AddMatrix(Oblevex.MainApplication app, string name, double[,] data)
-        {
-            IMatrix m = new Matrix(name, DataType.Double, data.GetLength(0), data.GetLength(1));
-            for (int i = 0; i < data.GetLength(0); i++)
-                for (int j = 0; j < data.GetLength(1); j++)
-                    m.SetElement((float)data[i, j], i, j);
-            m.SetMetadata("viewer", "grideditor");
-            IResult result = new Result(name);
-            result.AddRootNode(new Node(m));
-            app.AddResult(result);
-            return m;
-        }
-
         static IMatrix AddColumn(Oblevex.MainApplication app, string name, double[] values)
         {
             double[,] data = new double[values.Length, 1];
             for (int i = 0; i < values.Length; i++) data[i, 0] = values[i];
             return AddMatrix(app, name, data);
-        }
-
-        static IResult LastResult(Oblevex.MainApplication app, string modeltype)
-        {
-            IProject p = app.GetProject();
-            for (int i = p.GetResultCount() - 1; i >= 0; i--)
-                if (p.GetResult(i).GetMetadata("modeltype") == modeltype) return p.GetResult(i);
-            return null;
-        }
-
-        static double Get(IResult r, string name, params long[] at)
-        {
-            IMatrix m = r.GetMatrix(name);
-            Assert.True(m != null, "no matrix " + name);
-            return Convert.ToDouble(m.GetElement(at));
         }
 
         static void Near(double expected, double actual, double tol, string what)
@@ -296,13 +268,5 @@ namespace ELROTIA.Tests
             }
         }
 
-        static System.Collections.Generic.IEnumerable<Control> Descendants(Control root)
-        {
-            foreach (Control c in root.Controls)
-            {
-                yield return c;
-                foreach (Control d in Descendants(c)) yield return d;
-            }
-        }
     }
 }
