@@ -199,9 +199,8 @@ namespace ELROTIA.Plugins.Input
             if (m_hModule != 0)
             {
                 char[] sFileName = new char[fileName.Length];
-                sFileName = fileName.ToCharArray();
-                // The native call receives the path as a char array with no terminating null added
-                // here.
+                // The native call reads the path up to a terminating null, which is added here.
+                sFileName = (fileName + "\0").ToCharArray();
                 Int32 ret = openFileReaderHandle(sFileName, ref hFile);
                 // The handle is stored whatever the return code is. After a failed open, later
                 // reads use whatever the native side wrote, which may be 0.
