@@ -230,6 +230,7 @@ namespace ELROTIA.Components
                     // rest.
                     panel1.Dock = DockStyle.Left;
                     splitter.Dock = DockStyle.Left;
+                    splitter.Width = 3;   // Mono keeps a re-docked splitter's old size
                     panel2.Dock = DockStyle.Fill;
                     // The field must be set before CenterSplits, which reads it to choose width or
                     // height.
@@ -240,6 +241,7 @@ namespace ELROTIA.Components
                 {
                     panel1.Dock = DockStyle.Top;
                     splitter.Dock = DockStyle.Top;
+                    splitter.Height = 3;
                     panel2.Dock = DockStyle.Fill;
                     orientation = value;
                     CenterSplits();

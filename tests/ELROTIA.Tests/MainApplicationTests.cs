@@ -351,6 +351,10 @@ namespace ELROTIA.Tests
                 tab = workspace.GetActiveTabIndex();
                 Assert.Equal(TabOrientation.Horizontal, workspace.GetTabOrientation(tab));
                 Assert.Equal("B", ((IMatrixViewer)workspace.GetControl(tab, 1)).GetMatrix().GetName());
+                // both panes lie within the two-pane view, A's on top with a fair share of the height
+                Control top = ((Control)workspace.GetControl(tab, 0)).Parent, bottom = ((Control)workspace.GetControl(tab, 1)).Parent;
+                Assert.True(top.Height >= top.Parent.ClientSize.Height / 3, "top pane " + top.Bounds);
+                Assert.True(bottom.Top >= top.Bottom && bottom.Bottom <= top.Parent.ClientSize.Height, "bottom pane " + bottom.Bounds);
             }
             finally
             {
