@@ -1878,7 +1878,7 @@ namespace Oblevex
                 {
                     Application.DoEvents();
                     Thread.Sleep(0);              
-                    if (plugin.IsValid(info.ToLower()))
+                    if (plugin.IsValid(info))
                         return true;
                 }
             }
@@ -1913,7 +1913,7 @@ namespace Oblevex
                     {
                         Application.DoEvents();
                         Thread.Sleep(0);                        
-                        if (plugin.IsValid(info.ToLower()))
+                        if (plugin.IsValid(info))
                         {
                             Dictionary<string, string> parameters = new Dictionary<string, string>();
                             parameters.Add("filename", info);
@@ -1947,7 +1947,7 @@ namespace Oblevex
                 {
                     Application.DoEvents();
                     Thread.Sleep(0);                   
-                    if (plugin.IsValid(info.ToLower()))
+                    if (plugin.IsValid(info))
                     {
                         
                         parameters.Add("filename", info);

@@ -181,7 +181,8 @@ namespace ELROTIA.Tests
             Oblevex.MainApplication app = App.Start();
             try
             {
-                string path = Path.Combine(Path.GetTempPath(), "elrotia-tests", "two.spc");
+                // a folder with capitals: the reader opens the path as given (a lowered one is not there)
+                string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "elrotia-tests", "Spectra")).FullName, "two.spc");
                 File.WriteAllBytes(path, Spc());
                 IMatrix m = LoadMatrix(app, path);
                 Assert.Equal(2, m.GetSize(0));
