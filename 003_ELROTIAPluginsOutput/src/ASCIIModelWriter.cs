@@ -243,7 +243,7 @@ namespace ELROTIA.Plugins.Output
             {
                 result = "TRA:SSG NL=" + GetParameterValue("LEFT", parameters) + ", ";
                 result += "NR=" + GetParameterValue("RIGHT", parameters) + ", ";
-                result += "ORDER=" + GetParameterValue("POLOEDER", parameters) + "; ";
+                result += "ORDER=" + GetParameterValue("POLORDER", parameters) + "; ";
             }
             else if (pretreatType == "Spectroscopic")
             {
@@ -1166,6 +1166,7 @@ namespace ELROTIA.Plugins.Output
                             float x = 0;
                             for (int i = 0; i < pcs; i++)
                             {
+                                x = 0;
                                 for (int j = 0; j < beta.GetSize(0); j++)
                                 {
                                     // A missing element adds 0 but still counts in the divisor
