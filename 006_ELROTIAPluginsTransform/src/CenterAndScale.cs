@@ -65,11 +65,11 @@ namespace ELROTIA.Plugins.Transform
         private IMatrix ApplyAutoPretreatment(IMatrix matrix, Dictionary<string, string> parameters)
         {
             IMatrix outputMatrix = null;
-            // The indexer throws KeyNotFoundException when "SPH", "CENTER" or "SCALE" is absent;
-            // only unparsable values reach the warning-matrix branch below.
-            string spheringMethod = parameters["SPH"];
-            string centerMethod = parameters["CENTER"];
-            string scalingMethod = parameters["SCALE"];
+            // A null dictionary or an absent "SPH", "CENTER" or "SCALE" key yields a null value;
+            // missing or unparsable values reach the warning-matrix branch below.
+            string spheringMethod = DictionaryContains("SPH", parameters) ? parameters["SPH"] : null;
+            string centerMethod = DictionaryContains("CENTER", parameters) ? parameters["CENTER"] : null;
+            string scalingMethod = DictionaryContains("SCALE", parameters) ? parameters["SCALE"] : null;
             int centerValue = 0;
             int scalingValue = 0;
             int spheringValue = 0;
