@@ -187,8 +187,8 @@ namespace ELROTIA.Plugins.Transform
                 this.spherize = 0;
             }
 
-            // The data selector and this box are excluded here, so their own errors are re-checked
-            // from this box rather than being re-validated as data.
+            // The data selector and this box are excluded here, so their errors are cleared and
+            // the selection is re-validated as data.
             if (hHnd != null && hHnd != chkSpheredata && hHnd != unscDataSelector)
             {
                 ValidateUserInput(hHnd);
@@ -196,7 +196,7 @@ namespace ELROTIA.Plugins.Transform
             else
             {
                 hHnd = null;
-                ValidateUserInput(chkSpheredata);
+                ValidateUserInput(unscDataSelector);
             }
         }
 
@@ -481,11 +481,11 @@ namespace ELROTIA.Plugins.Transform
         /// <summary>
         /// Data checks run only when the data selector is validated with no error pending. The
         /// Spherize-with-missing-values check runs for every control, so toggling Spherize also
-        /// reports it. Nothing happens while no matrix is selected.
+        /// reports it. While no matrix is selected, only the data selector reports an error.
         /// </summary>
         private void ValidateUserInput(Control control)
         {
-            if (this.selectedMatrix == null)
+            if (this.selectedMatrix == null && control != this.unscDataSelector)
                 return;
 
             if (this.hHnd == null && control== this.unscDataSelector)
