@@ -40,8 +40,8 @@ namespace ELROTIA.Plugins.ResultViewer
 
         /// <summary>
         /// Accepts the result only when its "modeltype" metadata is "classification", and then
-        /// prepares the split matrices. The model names are read before that check, so "S0" must
-        /// exist whenever the "models" metadata is missing.
+        /// prepares the split matrices. The model names are read after that check, so "S0" must
+        /// exist whenever the "models" metadata is missing from a classification result.
         /// </summary>
         public bool SetResult(IResult result)
         {
@@ -49,6 +49,8 @@ namespace ELROTIA.Plugins.ResultViewer
 
             string modeltype = result.GetMetadata("modeltype");
             string modelsMeta = result.GetMetadata("models");
+            if (modeltype == null || modeltype.CompareTo("classification") != 0)
+                return false;
 
             IMatrix siMatrix = result.GetMatrix("S0");
             // The comma-separated "models" list is preferred. If it is absent, the column headers
@@ -72,6 +74,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 object optPC = result.GetMetadata("optPC");
                 if (optPC != null)
                     optimalPC = Convert.ToInt32(optPC.ToString());
+                plot1 = plot2 = plot3 = null;
+                plot5 = plot6 = plot7 = null;
+                activeOption = -1;
                 SplitMatrix(result);
                 return true;
             }
@@ -246,7 +251,7 @@ namespace ELROTIA.Plugins.ResultViewer
         }
 
         /// <summary>
-        /// Each plot is created once and then reused; later calls only add it to the tab again.
+        /// Each plot is created once per result and then reused; later calls only add it to the tab again.
         /// </summary>
         private bool Coomans()
         {
