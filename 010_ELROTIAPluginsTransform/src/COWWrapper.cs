@@ -16,7 +16,9 @@ namespace ELROTIA.Plugins.Transform
 		{
 			ELROTIA.Interfaces.TMatrix matrix = ELROTIA.Interfaces.Matrix.ConvertIMatrixToTMatrix(inputMatrix);
 			// Longs are cast to uint unchecked here; negative values wrap to large ones.
-			cow(matrix, (uint)referenceIndex, (uint)segment, (uint)slack);
+			int status = cow(matrix, (uint)referenceIndex, (uint)segment, (uint)slack);
+			if (status != 0)
+				throw new System.InvalidOperationException("COW alignment failed with status " + status + ".");
 			// Converted only after cow returns, so the output holds whatever the native routine
 			// wrote into matrix.
 			ELROTIA.Interfaces.IMatrix outputMatrix = ELROTIA.Interfaces.Matrix.ConvertTMatrixToIMatrix(matrix);
