@@ -419,7 +419,8 @@ namespace ELROTIA.Plugins.Transform
         private void OnShown(object sender, EventArgs e)
         {
             selectedMatrix = unscDataSelector.GetSelectedMatrix(false);
-            SetMaxValues();
+            if (selectedMatrix != null)
+                SetMaxValues();
             ValidateUserInput();
         }
 
@@ -493,21 +494,20 @@ namespace ELROTIA.Plugins.Transform
         }
 
         /// <summary>
-        /// A column range change can alter the variable count, so the limits are recomputed and the
-        /// input is revalidated (which also previews). A row range change only re-runs the preview,
-        /// and not for a mixed selection.
+        /// A column or row range change recomputes the limits and revalidates the input (which also
+        /// previews). Other changes re-run the preview, but not for a mixed selection.
         /// </summary>
         private void unscDataSelector_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
         {
             // 1. Update maximum segment and slack supported
             selectedMatrix = unscDataSelector.GetSelectedMatrix(false);
-            if (selectedMatrix != null && selectedRange is MatrixColumnRange)
+            if (selectedMatrix != null)
             {
                 SetMaxValues();
             }
 
             // 2. Enable/ Disable ok button
-            if (selectedRange is MatrixColumnRange)
+            if (selectedRange is MatrixColumnRange || selectedRange is MatrixRowRange)
             {
                 ValidateUserInput();
             }
