@@ -253,12 +253,12 @@ namespace ELROTIA.Plugins.Input
                                 }
                                 else
                                 {
-                                    lines = str.Split(delimeters, StringSplitOptions.None);
+                                    lines = str.Split(delimeters, StringSplitOptions.RemoveEmptyEntries);
                                 }
                             }
                             else
                             {
-                                lines = str.Split(delimeters, StringSplitOptions.None);
+                                lines = str.Split(delimeters, StringSplitOptions.RemoveEmptyEntries);
                             }
                         }
                         else
@@ -403,7 +403,7 @@ namespace ELROTIA.Plugins.Input
                     fileLineList.Add(lines);
 
                     // columnCount is the widest line, not the width of the first line. Shorter
-                    // lines can still be indexed past their end further down.
+                    // lines read missing fields as empty strings further down.
                     if (columnCount < lines.Length)
                         columnCount = lines.Length;
                     rowCount++;
@@ -417,11 +417,11 @@ namespace ELROTIA.Plugins.Input
                 this.UpdateSelectedRowList(rowSelecionRange);
                 this.UpdateSelectedColumnList(colSelectionRange);
 
-                // The selection indexes are checked against the physical line count and the widest
-                // line. This happens before header offsets are added.
+                // The selection indexes, with header offsets added, are checked against the physical
+                // line count and the widest line.
                 foreach (int rowRange in selectedRowList)
                 {
-                    if (rowRange >= rowCount)
+                    if (rowRange + columnHeaderCount > rowCount)
                     {
                         throw new Exception("Invalid row selection range.");
                     }
@@ -429,7 +429,7 @@ namespace ELROTIA.Plugins.Input
 
                 foreach (int colRage in selectedColumnList)
                 {
-                    if (colRage >= columnCount)
+                    if (colRage + rowHeaderCount > columnCount)
                     {
                         throw new Exception("Invalid column selection range.");
                     }
@@ -477,7 +477,7 @@ namespace ELROTIA.Plugins.Input
                     string[] temp = fileLineList[rowRange + columnHeaderCount - 1];
                     for (int k = 0; k < rowHeaderCount; k++)
                     {
-                        object strRowHeader = temp[k];
+                        object strRowHeader = k < temp.Length ? temp[k] : string.Empty;
                         csvMatrix.SetHeader(0, k, countRow, strRowHeader);
                     }
 
@@ -496,7 +496,7 @@ namespace ELROTIA.Plugins.Input
                         // Selected column numbers are 1-based and count from the first field after
                         // the row-header columns. For example, with rowHeaderCount 2, column 1
                         // maps to field index 2.
-                        object strColHeader = temp[colRange + rowHeaderCount - 1];
+                        object strColHeader = colRange + rowHeaderCount - 1 < temp.Length ? temp[colRange + rowHeaderCount - 1] : string.Empty;
                         csvMatrix.SetHeader(1, i, countCol, strColHeader);
                         countCol++;
                     }
@@ -512,7 +512,7 @@ namespace ELROTIA.Plugins.Input
                     {
                         // Cells are stored as the raw split strings. Unlike the whole-file path,
                         // this path does not convert them to float.
-                        object strData = temp[colRange + rowHeaderCount - 1];
+                        object strData = colRange + rowHeaderCount - 1 < temp.Length ? temp[colRange + rowHeaderCount - 1] : string.Empty;
                         csvMatrix.SetElement(strData, new long[] { countRow, countCol });
                         countCol++;
                     }
