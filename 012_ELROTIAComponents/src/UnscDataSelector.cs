@@ -982,7 +982,8 @@ namespace ELROTIA.Components
                         }
                         else
                         {
-                            this.cmbMatrices.SelectedIndex = 0;
+                            if (this.cmbMatrices.Items.Count > 0)
+                                this.cmbMatrices.SelectedIndex = 0;
                         }
                         if (this.cmbMatrices.Enabled || forcetoShowData)
                         {
@@ -1132,7 +1133,7 @@ namespace ELROTIA.Components
             if (projectNode != null)
             {
                 TreeNode matNode = GetMatrixNode(projectNode);
-                TabNodeAssociation association = matNode.Tag as TabNodeAssociation;
+                TabNodeAssociation association = matNode == null ? null : matNode.Tag as TabNodeAssociation;
                 if (association != null)
                 {
                     return association.Item as IMatrix;
@@ -1157,12 +1158,12 @@ namespace ELROTIA.Components
                     return node;
 
                 if(node.Nodes.Count == 0)
-                    return GetMatrixNode(node.Parent.NextNode);
+                    return node.Parent.NextNode == null ? null : GetMatrixNode(node.Parent.NextNode);
 
                 for (int i = 0; i < node.Nodes.Count; i++)
                 {
                     TreeNode mNode = GetMatrixNode(node.Nodes[i]);
-                    TabNodeAssociation assoc = mNode.Tag as TabNodeAssociation;
+                    TabNodeAssociation assoc = mNode == null ? null : mNode.Tag as TabNodeAssociation;
                     if (assoc != null && assoc.Item is IMatrix)
                         return mNode;
                 }
@@ -1317,6 +1318,8 @@ namespace ELROTIA.Components
                 tempSelectedMatrix = selectedMatrix;
                 cmbRows.Items.Clear();
                 cmbCols.Items.Clear();
+                if (selectedMatrix == null)
+                    return;
                 // "All" is always index 0. The class relies on this: index 0 means the whole axis,
                 // and editor indices are offset by one.
                 cmbRows.Items.Add(ALLDATA);
@@ -1411,7 +1414,7 @@ namespace ELROTIA.Components
                 {
                     // With no range selected in the navigator, each combo is either blanked with
                     // its index remembered or set to "All".
-                    if (!this.cmbRows.Enabled || forcetoShowData)
+                    if (!this.cmbRows.Enabled && !forcetoShowData)
                     {
                         cmbRows.SelectedIndexChanged -= new EventHandler(OnRangeSelectionChanged);
                         this.rowIndexBeforEnable = this.cmbRows.SelectedIndex;
@@ -1421,7 +1424,7 @@ namespace ELROTIA.Components
                     else
                         cmbRows.SelectedIndex = 0;
 
-                    if (!this.cmbCols.Enabled || forcetoShowData)
+                    if (!this.cmbCols.Enabled && !forcetoShowData)
                     {
                         cmbCols.SelectedIndexChanged -= new EventHandler(OnRangeSelectionChanged);
                         this.colIndexBeforeEnable = this.cmbCols.SelectedIndex;
@@ -1507,11 +1510,11 @@ namespace ELROTIA.Components
                     }
                     else if (cmb.SelectedItem is TemporarySet)
                     {
+                        TemporarySet set = cmb.SelectedItem as TemporarySet;
                         if (!cmb.Enabled && forcetoShowData)
                         {
                             cmb.SelectedIndex = -1;
                         }
-                        TemporarySet set = cmb.SelectedItem as TemporarySet;
                         // A temporary set becomes a new MatrixRowRange with the same name and
                         // range string, so listeners always receive a MatrixRangeAbstract. A new
                         // object is created on each selection.
@@ -1571,11 +1574,11 @@ namespace ELROTIA.Components
                     }
                     else if (cmb.SelectedItem is TemporarySet)
                     {
+                        TemporarySet set = cmb.SelectedItem as TemporarySet;
                         if (!cmb.Enabled && forcetoShowData)
                         {
                             cmb.SelectedIndex = -1;
                         }
-                        TemporarySet set = cmb.SelectedItem as TemporarySet;
                         MatrixRangeAbstract range = new MatrixColumnRange();
                         range.Name = set.Name;
                         range.Range = set.Range;
