@@ -122,7 +122,8 @@ namespace ELROTIA.Plugins.Transform
         {
             this.selectedMatrix = this.unscDataSelector.GetSelectedMatrix(false);
             // Sets the gap limits for the initial selection before the first validation.
-            this.columnCount = (int)this.selectedMatrix.GetSize(1);
+            if (this.selectedMatrix != null)
+                this.columnCount = (int)this.selectedMatrix.GetSize(1);
             SetMaxMinGapSize();
             ValidateUserInput(this.unscDataSelector);
         }
@@ -531,6 +532,9 @@ namespace ELROTIA.Plugins.Transform
         /// </summary>
         private void ValidateUserInput(Control control)
         {
+            // Revalidating the flagged control starts from a clean state.
+            if (control == this.hHnd)
+                this.hHnd = null;
             // Data checks run only when nothing is flagged yet and the call comes from the data
             // selector. The gap check below runs only if these pass.
             if (hHnd == null && control == unscDataSelector)
