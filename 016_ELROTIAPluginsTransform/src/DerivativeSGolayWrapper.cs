@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using ELROTIA.Interfaces;
 
@@ -29,6 +30,8 @@ namespace ELROTIA.Plugins.Transform
 			// Unchecked casts pass a negative argument to the native call as a large unsigned
 			// value; -1 becomes 4294967295.
 			int retVal = derivsgolay (tmat, (uint)derivativeOrder, (uint)numLeftPoints, (uint)numRightPoints, (uint)polynomialOrder);
+			if (retVal != 0)
+				throw new InvalidOperationException ("derivsgolay failed with error code " + retVal);
 			// The result is read back from tmat, so this conversion must come after the native
 			// call.
 			IMatrix outputMatrix = Matrix.ConvertTMatrixToIMatrix (tmat);
