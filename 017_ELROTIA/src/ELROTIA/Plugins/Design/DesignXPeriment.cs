@@ -43,6 +43,7 @@ namespace ELROTIA.Plugins.Design
                     if (doDesign.ShowDialog() == DialogResult.OK)
                     {                        
                         XPeriment.Design d = doDesign.getDesign();
+                        isModifyDesign = false;
                         return GetResult(d);
                     }
                 }
@@ -697,7 +698,7 @@ namespace ELROTIA.Plugins.Design
 
             string actionType = string.Empty;
 
-            // The audit text names the previous design only when this object has gone through
+            // The audit text names the previous design only when this result comes from
             // ModDesign.
             if (!isModifyDesign)
             {
