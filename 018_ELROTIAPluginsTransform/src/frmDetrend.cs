@@ -173,10 +173,11 @@ namespace ELROTIA.Plugins.Transform
             }
             else
             {
-                // Clearing hHnd lets the order check run again. The selection checks are skipped,
-                // because they run only when the selector is passed.
+                // Clearing hHnd lets the order check run again. An error on the selector re-runs
+                // the selection checks too, because they run only when the selector is passed.
+                Control source = hHnd == unscDataSelector ? (Control)unscDataSelector : nupdnPolynomialOrder;
                 hHnd = null;
-                ValidateUserInput(nupdnPolynomialOrder);
+                ValidateUserInput(source);
             }
         }
 
@@ -446,7 +447,12 @@ namespace ELROTIA.Plugins.Transform
             // variables; with 3 variables, orders 1 and 2 pass and 3 or 4 fail.
             if (hHnd == null)
             {
-                if (polynomialOrder >= selectedMatrix.GetSize(1))
+                if (selectedMatrix == null)
+                {
+                    hHnd = control;
+                    errorText = "There are not enough samples/variables" + "\n" + "to perform De-trending transformation";
+                }
+                else if (polynomialOrder >= selectedMatrix.GetSize(1))
                 {
                     hHnd = control;
                     errorText = "Polynomial order must be less than" + "\n" + "number of variables selected" + "\n" + "to perform Detrending.";
