@@ -98,7 +98,7 @@ namespace ELROTIA.Plugins.Analysis
                 if (proj != null)
                 {
                     result = proj.GetResultOfMatrix(xInputMatrix.GetInternalName());
-                    if (result == null || result.GetDesign() == null)
+                    if (result != null && result.GetDesign() == null)
                     {
                         XPeriment.Design designAT = new XPeriment.Design(xInputMatrix.GetDesignXML(), app.GetUserName());
                         designAT.getDisplayMode();
@@ -303,7 +303,7 @@ namespace ELROTIA.Plugins.Analysis
 
                 if (isDesign != null)
                 {
-                    des = result.GetDesign() as XPeriment.Design;
+                    des = result != null ? result.GetDesign() as XPeriment.Design : null;
 
                     if (des != null)
                     {
@@ -317,7 +317,7 @@ namespace ELROTIA.Plugins.Analysis
                         this.lstNotEstimated.Items.Clear();
                     }
 
-                    designType = des.getTypeName();
+                    designType = des != null ? des.getTypeName() : string.Empty;
 
                     // A D-Optimal design allows only PLS, so the classical option is disabled and
                     // PLS is checked.
@@ -511,7 +511,7 @@ namespace ELROTIA.Plugins.Analysis
                                     break;
                                 }
                             }
-                            if (index1 > lstEstimated.Items.Count)
+                            if (index1 > lstEstimated.Items.Count && !lstEstimated.Items.Contains(selElem1))
                             {
                                 lstEstimated.Items.Insert(lstEstimated.Items.Count, selElem1);
                             }
