@@ -71,7 +71,7 @@ namespace ELROTIA.Plugins.ResultViewer
             string modeltype = result.GetMetadata("modeltype");
             isMulComp = result.GetMetadata("ismulcomp");
             #region Design and its view
-            if (result != null)
+            if (result != null && result.GetMatrix("anova") != null)
             {
                 anova = result.GetMatrix("anova");
                 des = new Design(anova.GetDesignXML(), app.GetUserName());
@@ -502,7 +502,7 @@ namespace ELROTIA.Plugins.ResultViewer
         }
         private void MComparison_OnClick(object sender, EventArgs e)
         {
-            SetActiveView(11);
+            SetActiveView(lstoptions.IndexOf("Multiple comparison") + 1);
         }
        
 
@@ -510,27 +510,18 @@ namespace ELROTIA.Plugins.ResultViewer
         {
             if (IsResponseSurfaceAllowed())
             {
-                // IndexOf is 0-based. With the response surface present the full list has 12
-                // entries and this gives 11. When the visible list does not have exactly 11
-                // entries, 1 is taken off, giving 10.
-                int indexinlst = lstAllOptions.IndexOf("Response surface");
-                if (lstoptions.Count != 11)
-                {
-                    indexinlst -= 1;
-                }
+                // IndexOf is 0-based, so 1 is added to give the 1-based position in the
+                // visible list.
+                int indexinlst = lstoptions.IndexOf("Response surface") + 1;
                 SetActiveView(indexinlst);
             }
         }
 
         private void PredvsMeasured_OnClick(object sender, EventArgs e)
         {
-            // IndexOf gives 9 for "Predicted vs. Reference". When the visible list has 11 entries,
-            // 1 is added, giving position 10.
-            int indexinlst = lstAllOptions.IndexOf("Predicted vs. Reference");
-            if (lstoptions.Count == 11)
-            {
-                indexinlst +=1;
-            }
+            // IndexOf is 0-based, so 1 is added to give the 1-based position in the visible
+            // list.
+            int indexinlst = lstoptions.IndexOf("Predicted vs. Reference") + 1;
             SetActiveView(indexinlst);
         }
 
@@ -541,13 +532,9 @@ namespace ELROTIA.Plugins.ResultViewer
 
         private void ErrorTable_OnClick(object sender, EventArgs e)
         {
-            // IndexOf gives 8 for "Error table". When the visible list has 11 entries, position 9
-            // is used instead.
-            int indexinlst=lstAllOptions.IndexOf("Error table");
-            if (lstoptions.Count == 11)
-            {
-                indexinlst=9;
-            }
+            // IndexOf is 0-based, so 1 is added to give the 1-based position in the visible
+            // list.
+            int indexinlst=lstoptions.IndexOf("Error table") + 1;
             SetActiveView(indexinlst);
         }
         private void Diagnostics_OnClick(object sender, EventArgs e)
