@@ -152,6 +152,7 @@ namespace ELROTIA.Plugins.ResultViewer
             lstChkIndices.Clear();
             lstResHeaders.Clear();
             lstHeaders.Clear();
+            dicCatPair.Clear();
             for (int i = 0; i < desLength; i++)
             {
                 String id = ((XPeriment.Variable)desList[i]).getId();
@@ -220,7 +221,6 @@ namespace ELROTIA.Plugins.ResultViewer
                     else
                     {
                         String ls = string.Empty, value = string.Empty;
-                        dicCatPair.Clear();
                         for (int j = 0; j < levs.Count; j++)
                         {
                             if (j == 0)
@@ -233,8 +233,8 @@ namespace ELROTIA.Plugins.ResultViewer
                                 ls += ";" + levs[j];
                                 value += "|" + levs[j];
                             }
-                            // Two levels with the same text make Add throw ArgumentException.
-                            dicCatPair.Add(levs[j].ToString(), levs[j]);
+                            // Levels with the same text share one entry.
+                            dicCatPair[levs[j].ToString()] = levs[j];
                         }
                         lstCatIndices.Add(i + fixedRowCount);
                         this.flexGrid[i + fixedRowCount, fixedColCount] = ls;
@@ -525,7 +525,7 @@ namespace ELROTIA.Plugins.ResultViewer
                                     }
                                     else
                                     {
-                                        l = Convert.ToDouble(r[1]) + Convert.ToDouble(r[2]);
+                                        l = -Convert.ToDouble(r[1]) + Convert.ToDouble(r[2]);
                                     }
                                     l /= 2;
                                     this.flexGrid[lstAllChk[i], e.Col + 1] = l;
@@ -775,10 +775,7 @@ namespace ELROTIA.Plugins.ResultViewer
                             max = Math.Max(max, z[i, j]);
                         }
                     }
-                    // desLength plus the two fixed rows plus two more is the first response row,
-                    // the same row SetResponseSurface computed as rowResStart.
-                    int rowResStart = desLength + fixedRowCount + 2;
-                    this.flexGrid[rowResStart, 1] = "Min " + string.Format("{0:F3}", min) + " Max " + string.Format("{0:F3}", max);
+                    this.flexGrid[lstResIndices[resIndexCheked], 1] = "Min " + string.Format("{0:F3}", min) + " Max " + string.Format("{0:F3}", max);
                     IMatrix m = null;
                     if (desType == "Mixture")
                     {
