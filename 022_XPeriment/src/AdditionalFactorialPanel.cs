@@ -345,6 +345,7 @@ namespace XPeriment {
         private System.Windows.Forms.ToolTip referenceSampleTip;
         private System.Windows.Forms.TextBox refSampleNameTxb;
         private System.Windows.Forms.Label warningLbl;
+        private bool displaying;
 
         /// <summary>
         /// Builds the controls, then validates the design once so the base panel can react to its
@@ -365,6 +366,7 @@ namespace XPeriment {
         /// when Value is set below Minimum.
         /// </summary>
         protected override void displayDesign() {
+            displaying = true;
             countCenterSamplesUpDown.Minimum = design.getMinimumCenterPointCount();
             design.presentVariables(variablesLsv, ListViewType.viewer);
             
@@ -372,6 +374,8 @@ namespace XPeriment {
             presentCenterPoints();
             replCountUpDown.Value = design.getReplicationCount();
             countCenterSamplesUpDown.Value = design.getCenterPointCount();
+            countReferenceSamplesUpDown.Value = design.getReferenceSampleCount();
+            displaying = false;
             showTotalRunCount();
 
             showWarnings();
@@ -417,10 +421,13 @@ namespace XPeriment {
         }
 
         /// <summary>
-        /// Fires whenever the value changes, including when displayDesign assigns it, so the count
-        /// is recorded as defined by the user even then.
+        /// Fires whenever the value changes; changes made while displayDesign assigns it are
+        /// ignored, so only user edits record the count as defined by the user.
         /// </summary>
         private void setCenterSampleCount(object sender, EventArgs e) {
+            if (displaying) {
+                return;
+            }
             int count = (int)countCenterSamplesUpDown.Value;
 
             design.userHasDefinedCpCount(true);
@@ -467,6 +474,9 @@ namespace XPeriment {
         }
 
         private void setReferenceSampleCount(object sender, EventArgs e) {
+            if (displaying) {
+                return;
+            }
             int count = (int)countReferenceSamplesUpDown.Value;
 
             design.setReferenceSampleCount(count);
