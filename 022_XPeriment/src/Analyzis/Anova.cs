@@ -89,7 +89,8 @@ namespace XPeriment.Analyzis {
 				for (int i = 0; i < tmp.Count; i++) {
 					string first = (string) tmp[i];
 					Pattern pattern = new Pattern(first);
-					pattern += this.design.fractional.definingRelation[0];
+					if (this.design.fractional.definingRelation != null)
+						pattern += this.design.fractional.definingRelation[0];
 					string alias = pattern.ToString();
 					int aliasIndex = tmp.IndexOf(alias);
 					// The comparison uses list positions. Equal positions (an effect aliased with
@@ -349,7 +350,7 @@ namespace XPeriment.Analyzis {
 		}
 
 		public double[] getY() {
-			int repl = this.replCount;
+			int repl = Y.getRowCount() / this.countY;
 			double[] avg = new double[this.countY];
 			for (int i = 0; i < this.countY; i++) avg[i] = 0;
 			for (int i = 0; i < Y.getRowCount(); i++) avg[i % this.countY] += Y[i, 0];
@@ -1146,10 +1147,10 @@ namespace XPeriment.Analyzis {
 		/// The p-value is two-sided: 2*min(F, 1 - F) of the t distribution with error df.
 		/// </summary>
 		private void calcSECoeff() {
-			double MS = (X.transposeMultiply().pinv() * getMS(SumType.error))[0, 0];
+			Matrix MS = X.transposeMultiply().pinv() * getMS(SumType.error);
 			string[] factors = getCoeffFactors();
 			for (int i = 0; i < factors.Length; i++) {
-				double SE = Math.Sqrt(MS);
+				double SE = Math.Sqrt(MS[i, i]);
 				SECoef[factors[i]] = SE;
 				double tdist = studenttdistr.studenttdistribution(getDf(dfType.error), (getCoeff(factors[i])/SE));
 				P[factors[i]] = 2.0 *	Math.Min(tdist, 1.0 - tdist);
@@ -1502,9 +1503,9 @@ namespace XPeriment.Analyzis {
 						} else if (replCount > 1 && cpCount > 0) {
 							rval = this.getDf(dfType.error) - this.getDf(dfType.lof);						
 						} else if (replCount > 1 && cpCount == 0) {
-							// Without centre points, pure error is sized as runs per replicate: 16
-							// runs in 2 replicates gives 8.
-							rval = runCount / replCount;
+							// Without centre points, pure error is sized as runs minus distinct
+							// runs: 16 runs in 2 replicates gives 8.
+							rval = runCount - runCount / replCount;
 						} else {
 							rval = cpCount - 1;
 						}
@@ -1672,10 +1673,10 @@ namespace XPeriment.Analyzis {
 			double rval = double.NaN;
 			int df1 = getDf(code);
 			int df2 = getDf(dfType.error);
+			double frat = getFRatio(code);
 			if (fIsCenterBased) {
 				df2 = centerPoints.Length-1;
 			}
-			double frat = getFRatio(code);
 			if (frat != double.NaN && frat > 0) {
 				rval = fdist(df1, df2, frat);
 			}
@@ -1992,10 +1993,14 @@ namespace XPeriment.Analyzis {
 			double[] res = getResiduals();
 			int n = res.Length;
 			if (n > 1) {
-				double avg = Yest.sum() / n;
+				double avg = 0;
+				for (int i = 0; i < n; i++) {
+					avg += res[i];
+				}
+				avg /= n;
 				double val = 0;
 				for (int i = 0; i < n; i++) {
-					val += Math.Pow(Yest[i, 0] - avg, 2);
+					val += Math.Pow(res[i] - avg, 2);
 				}
 				rresvar = val / (n - 1);
 			}
@@ -2177,7 +2182,7 @@ namespace XPeriment.Analyzis {
 						double val = design[k, colInd];
 						if (val == level) {
 							count++;
-							mean += 0;
+							mean += r.getResponse(responseIdx);
 						}
 					}
 				}
