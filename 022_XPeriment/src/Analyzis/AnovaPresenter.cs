@@ -83,6 +83,7 @@ namespace XPeriment.Analyzis
 				reportLpn.Controls.Add(labels[i], i, 0);
 
 			}
+			reportLpn.RowStyles.Add(new RowStyle(SizeType.AutoSize));
 			// 
 			// label10
 			// 
@@ -235,6 +236,7 @@ namespace XPeriment.Analyzis
 		private void buildGrid()
 		{
 			DesignType designType = analysis.getDesign().getType();
+			reportLpn.ColumnStyles.Clear();
 			// Any other design type adds no rows, so the dialog shows an empty panel.
 			if (designType == DesignType.fractional || designType == DesignType.fullFactorial || designType == DesignType.responseSurface)
 			{
