@@ -415,9 +415,9 @@ namespace XPeriment.Analyzis
 
                     for (int j = 0; j < candsToUse; j++)
                     {
-                        // Next(n) returns a value below n, so the last entry of nums is never
-                        // drawn in any pass; with one entry left it always yields index 0.
-                        int random = rand.Next(nums.Count - 1);
+                        // Next(n) returns a value below n, so every entry of nums can be
+                        // drawn; with one entry left it always yields index 0.
+                        int random = rand.Next(nums.Count);
                         int num = (int)nums[random];
                         tmp[j] = num;
                         // Remove drops only the first matching entry, so after the pool has been
@@ -764,10 +764,9 @@ namespace XPeriment.Analyzis
 						    }
 						    else
 						    {
-							    // Next returns a position within avail, not the candidate number
-							    // stored there, so nextCand can be a point that is already
-							    // selected.
-							    nextCand			=	rand.Next(0, avail.Count);
+							    // Next returns a position within avail, and the candidate number
+							    // stored there is used, so nextCand is an unselected point.
+							    nextCand			=	avail.Count > 0 ? (int) avail[rand.Next(0, avail.Count)] : cand;
 						    }
 
 						    selectedPts[pairIndex]	=	nextCand;
