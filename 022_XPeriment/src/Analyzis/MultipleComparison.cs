@@ -160,7 +160,7 @@ namespace XPeriment.Analyzis {
             for (int m = k - 1; m >= 0; m--) {
                if (paths[m] != null) {
                   string ms = Toolkit.ToString(paths[m], "|");
-                  markForRemoval |= ms.IndexOf(ks) >= 0;
+                  markForRemoval |= ("|" + ms + "|").IndexOf("|" + ks + "|") >= 0;
                }
             }
             if (markForRemoval) {
