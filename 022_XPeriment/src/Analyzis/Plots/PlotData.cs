@@ -273,13 +273,13 @@ namespace XPeriment.Analyzis.Plots
                     mixtureSum = 1.0;
                     for (double x1 = 0.0; x1 <= mixtureSum; x1 += step)
                     {
-                        values[0] = x1;
+                        values[firstIndex] = x1;
                         for (double x2 = 0.0; x2 <= mixtureSum; x2 += step)
                         {
-                            values[1] = x2;
+                            values[secondIndex] = x2;
                             for (double x3 = 0.0; x3 <= mixtureSum; x3 += step)
                             {
-                                values[2] = x3;
+                                values[thirdIndex] = x3;
                                 bool inRange = ((((firstMin <= x1) && (x1 <= firstMax)) && (secondMin <= x2)) && (x2 <= secondMax)) && ((thirdMin <= x3) && (x3 <= thirdMax));
                                 // A point is kept only if its components sum to one within
                                 // tolerance and each component lies inside its variable's range.
@@ -476,8 +476,8 @@ namespace XPeriment.Analyzis.Plots
                     for (int x = 0; x < size; x++)
                     {
                         double x2Value = x2Min + (x2Step * x);
-                        cutPlane[x1Index] = x2Value;
-                        cutPlane[x2Index] = x1Value;
+                        cutPlane[x1Index] = x1Value;
+                        cutPlane[x2Index] = x2Value;
                         string expression = design.modelExpression(cutPlane, model, effects, means, true);
                         for (int k = 0; k < cutPlane.Length; k++)
                         {
