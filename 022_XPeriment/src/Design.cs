@@ -3108,7 +3108,8 @@ namespace XPeriment
 						loadAliasRelationships();
 
 					pattern = new Pattern(strRet[i]);
-					pattern.add(fractional.definingRelation[0]);
+					if(fractional.definingRelation != null)
+						pattern.add(fractional.definingRelation[0]);
 					string p = pattern.ToString();
 					
 					exclude = exclude || ret.Contains(p);
@@ -3809,7 +3810,7 @@ namespace XPeriment
 				}
 			}
 
-			else if(varCount >= 2)
+			if(consistency == null && varCount >= 2 && mixture.min != null && mixture.max != null)
 			{
 				consistency = new bool[4];
 				consistency[0] = true;
@@ -4622,7 +4623,7 @@ namespace XPeriment
 				Run r = getRefRun(i);
 				for(int j = 0; j < countVariables(VariableType.response); j ++)
 				{
-					matrix[i + getRunCount(), j + index] = r[j];
+					matrix[i + getRunCount(), j + index] = r.getResponse(j);
 				}
 			}
 
@@ -5390,12 +5391,12 @@ namespace XPeriment
 
 			if(satisfies)
 			{
+				result = 0;
 				if(hasConstantTerm)
 				{
 					result = model[0];
 					start = 1;
 				}
-				result = 0;
 				for(int i = 0; i < j; i++)
 				{
 					result += model[i + start] * input[i];
