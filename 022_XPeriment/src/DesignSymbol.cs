@@ -70,6 +70,8 @@ namespace XPeriment {
             // A throwaway panel supplies a Graphics only for measuring; the text is drawn on a
             // separate bitmap.
             SizeF iSize = gp.MeasureString(iString, font, new Point(0, 0), sformat);
+            gp.Dispose();
+            p.Dispose();
 
             // Left and top padding that center the number in the target box, e.g. target 40 and
             // text 12 gives 14.
@@ -99,6 +101,8 @@ namespace XPeriment {
 
             gp.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
             SizeF iSize = gp.MeasureString(iString, font, new Point(0, 0), sformat);
+            gp.Dispose();
+            p.Dispose();
 
             int iWidth = (int)((targetWidth - iSize.Width) / 2.0f);
             int iHeight = (int)((targetHeight - iSize.Height) / 2.0f);
