@@ -394,13 +394,13 @@ namespace XPeriment
                 initLatticeMixtureRbn.Enabled = design.countVariables(VariableType.design) >= 2;
                 generateBtn.Enabled = design.countVariables(VariableType.design) >= 2;
                 levelCountSpin.Enabled = design.countVariables(VariableType.design) >= 2;
-                // The level spinner's Minimum is 3, so a stored count below 3 is raised first;
-                // assigning it directly would throw.
-                design.dOptimal.levelCount = Math.Max(design.dOptimal.levelCount, 3);
-                levelCountSpin.Value = design.dOptimal.levelCount;
-                // Runs after the value is assigned. For a mixture start the Maximum drops to 5,
+                // Runs before the value is assigned. For a mixture start the Maximum drops to 5,
                 // and NumericUpDown pulls a higher Value down to fit.
                 setSpinnerLimits();
+                // The level spinner's Minimum is 3 and its Maximum depends on the start type, so a
+                // stored count outside them is brought inside first; assigning it directly would throw.
+                design.dOptimal.levelCount = Math.Min(Math.Max(design.dOptimal.levelCount, 3), (int)levelCountSpin.Maximum);
+                levelCountSpin.Value = design.dOptimal.levelCount;
                 setMinCount();
                 processInteractionsChk.Checked = design.dOptimal.processInteractions;
                 processSquaresChk.Checked = design.dOptimal.processSquares;
