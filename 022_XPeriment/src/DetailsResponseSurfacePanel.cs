@@ -368,9 +368,9 @@ namespace XPeriment
 
             int cnt = design.countVariables( VariableType.design );
             // && binds tighter than ||, so the allowed counts are up to 7, 9 to 12, or exactly 16.
-            // For example, 8 or 13 variables disable the button. This assignment replaces the
-            // value set above.
-            this.typeBBRbt.Enabled = cnt <= 7 || cnt >= 9 && cnt <= 12 || cnt == 16;
+            // For example, 8 or 13 variables disable the button. This assignment keeps the
+            // at-least-three check made above.
+            this.typeBBRbt.Enabled = this.typeBBRbt.Enabled && ( cnt <= 7 || cnt >= 9 && cnt <= 12 || cnt == 16 );
 
             // The highlight indexes 0 to 3 are the row order of infoText in displayInfo (CCC, ICC,
             // FCC, BB). Reordering one means reordering the other.
