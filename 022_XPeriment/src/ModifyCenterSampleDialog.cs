@@ -192,8 +192,14 @@ namespace XPeriment
 			{
 				// Returned to the caller when no run is given.
 				DialogResult = DialogResult.Abort;
-				Close();
+				Load += new EventHandler(closeOnLoad);
 			}
+		}
+
+		private void closeOnLoad(object sender, EventArgs e)
+		{
+			DialogResult = DialogResult.Abort;
+			Close();
 		}
 
 		private void showSample()
