@@ -1097,7 +1097,7 @@ namespace XPeriment
 						// This undoes the level shift applied in switchToLevels before the level
 						// list is indexed.
 						int actualIndex = (int)combination[i];
-						if (var.getLevelCount() > 2)
+						if (var.getLevelCount() > 2 && design.typeIn(new DesignType[] { DesignType.fractional, DesignType.fullFactorial, DesignType.plackettBurman }))
 						{
 							actualIndex++;
 						} else if (actualIndex == -1 && design.getMaxLevelCount() == 2) {
