@@ -981,12 +981,12 @@ namespace XPeriment.Sandbox {
         }
 
         /// <summary>
-        /// Reads one performance counter category by its position and prints each of its counters
-        /// under the "Memory" category.
+        /// Reads the "Memory" performance counter category and prints each of its counters under
+        /// the "Memory" category.
         /// </summary>
         internal static void testMem() {
             System.Diagnostics.PerformanceCounterCategory[] cat = System.Diagnostics.PerformanceCounterCategory.GetCategories();
-            System.Diagnostics.PerformanceCounterCategory c = cat[56];
+            System.Diagnostics.PerformanceCounterCategory c = new System.Diagnostics.PerformanceCounterCategory("Memory");
             System.Diagnostics.InstanceDataCollectionCollection data = c.ReadCategory();
             string [] keys = new string[data.Keys.Count];
             data.Keys.CopyTo(keys,0);
