@@ -336,6 +336,7 @@ public class SelectDesignDialog : System.Windows.Forms.Form
 							break;
 
 						case DesignType.plackettBurman:
+							code.factorCount = (int)factorCount;
 							typeCode = "PB";
 							color = System.Drawing.Color.FromArgb(255, 127, 127);
 							break;
