@@ -274,6 +274,7 @@ namespace XPeriment {
         public void setLevelRange(double min, double max) {
             //Remove custom levels
             levels.Clear();
+            levelNames = new ArrayList();
             levelMin = min;
             levelMax = max;
             //Special: make the limits valid usable levels
@@ -317,6 +318,7 @@ namespace XPeriment {
             // Arrays shorter than 2 are ignored entirely, so levels and range stay unchanged.
             if (levels.Length >= 2) {
                 this.levels = new ArrayList();
+                this.levelNames = new ArrayList();
                 for (int i = 0; i < levels.Length; i++) {
                     this.levels.Add(levels[i]);
                 }
