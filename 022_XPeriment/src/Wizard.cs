@@ -314,6 +314,7 @@ namespace XPeriment {
                 if(enabledTabs[t.TabPageIndex]){
                     currentTabIndex = t.TabPageIndex ;
                 }else{
+                    t.Cancel = true ;
                     wizardTabCtrl.SelectTab(currentTabIndex) ;
                 }
 			}
@@ -415,6 +416,18 @@ namespace XPeriment {
                         // The creator is kept from the design currently open.
                         design = new Design(txt, design.getCreator());
                         this.setDesign(design);
+                        new Generator(design) ;
+                        startTbp.Controls.Remove(startPanel);
+                        defineVariablesTpg.Controls.Remove(variablesPanel);
+                        chooseDesignTpg.Controls.Remove(designPanel);
+                        designDetailsTpg.Controls.Remove(detailsPanel);
+                        additionalExperimentsTpg.Controls.Remove(additionalPanel);
+                        randomizationTpg.Controls.Remove(randomizationPanel);
+                        summaryTpg.Controls.Remove(summaryPanel);
+                        designTableTpg.Controls.Remove(finalDesignPanel);
+                        addPanels();
+                        setPanels(design.getType());
+                        setCaption(design.getTypeName());
                         string parentPath= path.Substring(0, path.LastIndexOf('\\'));
                         saveFileDlg.InitialDirectory=parentPath;
                     };
