@@ -526,7 +526,7 @@ namespace alglib
             bool success = false;
             int[] pivots = new int[0];
             lu.ludecomposition(ref a, n, n, ref pivots);
-            success = inverselu(ref a, ref pivots, n);
+            success = rmatrixluinverse(ref a, ref pivots, n);
             return success;
         }
     }
