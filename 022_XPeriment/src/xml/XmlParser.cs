@@ -31,7 +31,7 @@ namespace XPeriment.xml {
 		public double toDouble(string s) {
 			double d = double.NaN;
 			try{
-				d = Convert.ToDouble(s);
+				d = s == null ? 0 : double.Parse(s, System.Globalization.NumberStyles.Float);
 			}catch(Exception){
 				
 				// The failed parse is retried with the other decimal separator; input with neither
