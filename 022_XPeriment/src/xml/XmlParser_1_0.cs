@@ -177,7 +177,7 @@ namespace XPeriment.xml
 				string runi = block("constraint", constraints);
 				Constraint c = this.constraint(runi);
 				design.add(c);
-				constraints = constraints.Substring(runi.Length+10);
+				constraints = constraints.Substring(runi.Length+25);
 			} // end for
 
 			// variable constraints
@@ -255,8 +255,8 @@ namespace XPeriment.xml
 			// The variable is looked up by id in the design being built, so the variables must
 			// already have been added before runs are read.
 			s.var = design.getVariable(varId);
-			s.low = intTag("low",xml);
-			s.high = intTag("high",xml);
+			s.low = doubleTag("low",xml);
+			s.high = doubleTag("high",xml);
 			return s;
 		}
 
