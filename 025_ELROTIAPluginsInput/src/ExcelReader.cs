@@ -298,11 +298,11 @@ namespace ELROTIA.Plugins.Input
 		private object[,] getRowHeader(XLSheet xlSheet, List<int> rowlist)
 		{
 			rowlist.Sort();
-			// There is one header line for each leading header column (colHeader), filled with
+			// There is one header line for each leading header column (rowHeader), filled with
 			// those columns' values for each selected row.
-			object[,] rowHeader = new object[colHeader, rowlist.Count];
+			object[,] rowHeader = new object[this.rowHeader, rowlist.Count];
 			int counter;
-			for (counter = 0; counter < colHeader; counter++)
+			for (counter = 0; counter < this.rowHeader; counter++)
 			{
 				int rcounter;
 				for (rcounter = 0; rcounter < rowlist.Count; rcounter++)
@@ -314,11 +314,11 @@ namespace ELROTIA.Plugins.Input
 		private object[,] getColumnHeader(XLSheet xlSheet, List<int> collist)
 		{
 			collist.Sort();
-			// There is one header line for each leading header row (rowHeader), filled with those
+			// There is one header line for each leading header row (colHeader), filled with those
 			// rows' values for each selected column.
-			object[,] colHeader = new object[rowHeader, collist.Count];
+			object[,] colHeader = new object[this.colHeader, collist.Count];
 			int counter;
-			for (counter = 0; counter < rowHeader; counter++)
+			for (counter = 0; counter < this.colHeader; counter++)
 			{
 				int ccounter;
 				for (ccounter = 0; ccounter < collist.Count; ccounter++)
