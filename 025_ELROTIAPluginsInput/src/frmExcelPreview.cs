@@ -236,8 +236,9 @@ namespace ELROTIA.Plugins.Input
 
 					string strvalue=value==null?string.Empty:value.ToString();
 				
-					// A String source matrix copies every cell as text and skips type inference.
-					if(this.matrix.GetDataType()==DataType.String)
+					// A String source matrix, or a ticked import-as-text box, copies every cell as
+					// text and skips type inference.
+					if(this.matrix.GetDataType()==DataType.String || chkStringDatatype.Checked)
 					{
 						matrixNew.SetElement(strvalue,rowCountNew,countColumnNew2);
 					}
