@@ -87,9 +87,13 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
             try
             {
-                // This always writes with a two-part index, with no layer, even when the matrix
-                // has three dimensions.
-                _owner._matrix.SetElement(value, new long[] { _index, index });
+                // A three-dimensional matrix is written at the layer the matrix's showlayer points
+                // at, matching the slice GetColumn reads.
+                if (_owner._matrix.GetDimensionCount() == 3) {
+                    _owner._matrix.SetElement(value, new long[] { _index, index, ((ELROTIA.Interfaces.Matrix)_owner._matrix).showlayer });
+                } else {
+                    _owner._matrix.SetElement(value, new long[] { _index, index });
+                }
             }
             catch(Exception ex)
             {
