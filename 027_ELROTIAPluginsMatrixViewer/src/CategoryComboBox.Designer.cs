@@ -189,6 +189,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public void Cut()
         {
             string txt = cmbCategory.SelectedText;
+            if (string.IsNullOrEmpty(txt)) return;
             Clipboard.SetText(txt, TextDataFormat.UnicodeText);
             cmbCategory.Text = cmbCategory.Text.Remove(cmbCategory.SelectionStart, cmbCategory.SelectionLength);
         }
@@ -198,6 +199,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public void Copy()
         {
             string txt = cmbCategory.SelectedText;
+            if (string.IsNullOrEmpty(txt)) return;
             Clipboard.SetText(txt, TextDataFormat.UnicodeText);
         }
         /// <summary>
