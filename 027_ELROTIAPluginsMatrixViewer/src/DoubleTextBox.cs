@@ -192,6 +192,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             if (e.Modifiers == Keys.Control && e.KeyCode == Keys.Z)
             {
                 txtDouble.Undo();
+                e.SuppressKeyPress = true;
             }
         }
 
