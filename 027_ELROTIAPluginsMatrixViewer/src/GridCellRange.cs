@@ -87,11 +87,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             isCategoryColumnOrRow = DataType.CATEGORY;
                             editor.Cols[item.Index].ComboList = "|";
-                            // The riser is enabled first, then the saved levels are put back.
+                            // The saved levels are put back first, then the riser is enabled.
                             // Existing indices are left unchanged so stored cell indices still
                             // match their labels.
-                            editor.EnableLevelEventRiser(editor.HasCategoryColumn);
                             editor.AddCategoryDataWithoutIndexChange(item.Index, item.CategoryData as List<Category>);
+                            editor.EnableLevelEventRiser(editor.HasCategoryColumn);
                         }
                         else
                         {
@@ -138,7 +138,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     }
                 }
             }
-            foreach (GridCell cell in data)
+            foreach (GridCell cell in data ?? new List<GridCell>())
             {
                 // This flag is only set when a column went back to CATEGORY. In level mode each
                 // old label is mapped to its category index and written in DoubleFormat. An empty
@@ -242,7 +242,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     }
                 }
             }
-            foreach (GridCell cell in data)
+            foreach (GridCell cell in data ?? new List<GridCell>())
             {
                 // For a column that just became a category column in level mode, each new value is
                 // stored as its category index rather than as text.
