@@ -49,7 +49,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 					for (int c = 0; c < rc.Length; c++)
 					{
-						if (c >= Rows.Fixed - 1)
+						if (c >= Cols.Fixed - 1)
 						{
 							break;
 						}
@@ -107,7 +107,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 					List<Category> catList = clipboardData.GetData("Category") as List<Category>;
 					bool catLevel = (bool)clipboardData.GetData("CatLevel");
 
-					for (int r = 0; r < data.Length; r++)
+					for (int r = 0; r < data.Length && r < strData.Length; r++)
 					{
 						String[] rc = data[r].ToString().Split('\t');
 
@@ -247,7 +247,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 								String[] strData = new String[Rows.Count - Rows.Fixed];
 
-								for (int r = 0; r < parsedClipboardData.Count; r++)
+								for (int r = 0; r < parsedClipboardData.Count && r < strData.Length; r++)
 								{
 									strData[r] = parsedClipboardData[r][0];
 								}
@@ -299,7 +299,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 											break;
 										}
 
-										GridCell gc = new GridCell(c + columnList[0], r + rowList[0], this[c + rowList[0], r + columnList[0]], parsedClipboardData[r][c]);
+										GridCell gc = new GridCell(c + rowList[0], r + columnList[0], this[c + rowList[0], r + columnList[0]], parsedClipboardData[r][c]);
 										this[c + rowList[0], r + columnList[0]] = parsedClipboardData[r][c];
 
 										gridCellList.Add(gc);
@@ -320,12 +320,12 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 									for (int c = 0; c < parsedClipboardData[r].Length; c++)
 									{
-										if (c + rowList[0] >= Rows.Count - 1)
+										if (c + rowList[0] > Rows.Count - 1)
 										{
 											break;
 										}
 
-										GridCell gc = new GridCell(c + columnList[0], r + rowList[0], this[c + rowList[0], r + columnList[0]], parsedClipboardData[r][c]);
+										GridCell gc = new GridCell(c + rowList[0], r + columnList[0], this[c + rowList[0], r + columnList[0]], parsedClipboardData[r][c]);
 										this[c + rowList[0], r + columnList[0]] = parsedClipboardData[r][c];
 
 										gridCellList.Add(gc);
