@@ -371,9 +371,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                 rowheader[r] = new StringBuilder();
                 for (int c = 0; c < this.Cols.Fixed - 1; c++)
                 {
-                    // The value is used as a format string, so text containing braces may throw or
-                    // be rewritten.
-                    rowheader[r].AppendFormat(string.Format("{0}", this[rowList[r], c]), new object[0]);
+                    // The value is appended as plain text, so braces are kept as they are.
+                    rowheader[r].Append(string.Format("{0}", this[rowList[r], c]));
                     if (c != (this.Cols.Fixed - 1 - 1))
                         rowheader[r].Append("\t");
                 }
@@ -387,7 +386,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 colheader[r] = new StringBuilder();
                 for (int c = 0; c < this.columnList.Count; c++)
                 {
-                    colheader[r].AppendFormat(string.Format("{0}", this[r, this.columnList[c]]), new object[0]);
+                    colheader[r].Append(string.Format("{0}", this[r, this.columnList[c]]));
                     if (c != columnList.Count - 1)
                         colheader[r].Append("\t");
                 }
@@ -401,7 +400,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 cellvalue[r] = new StringBuilder();
                 for (int c = 0; c < this.columnList.Count; c++)
                 {
-                    cellvalue[r].AppendFormat(string.Format("{0}", this[rowList[r], this.columnList[c]]), new object[0]);
+                    cellvalue[r].Append(string.Format("{0}", this[rowList[r], this.columnList[c]]));
                     if (c != columnList.Count - 1)
                         cellvalue[r].Append("\t");
                 }
@@ -658,7 +657,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             // The excluded-column range (kind 1) is rewritten only when one exists. The selection
             // is copied each time because DeleteRange consumes the list it receives.
-            string keepOut = this.matrix.GetKeepOut(1);
+            string keepOut = this.matrix != null ? this.matrix.GetKeepOut(1) : string.Empty;
             string outKeep = string.Empty;
             if (string.CompareOrdinal(keepOut,string.Empty) != 0)
             {
@@ -667,7 +666,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 outKeep = this.DeleteRange(keepOut, range, Cols.Fixed);
                 this.matrix.AddKeepOut(outKeep, 1, false);
             }
-            List<MatrixColumnRange> ranges = this.matrix.GetColumnRanges();
+            List<MatrixColumnRange> ranges = this.matrix != null ? this.matrix.GetColumnRanges() : new List<MatrixColumnRange>();
             for (int index = 0; index < ranges.Count; index++)
             {
                 List<int> range = new List<int>();
@@ -701,11 +700,11 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 if (selectionType == SelectionType.RowHeader)
                 {
-                    this.AddAudit(string.Format("Deleted row header(s) {0} on {1}", columnref, matrix.GetName()));
+                    this.AddAudit(string.Format("Deleted row header(s) {0} on {1}", columnref, this.matrix != null ? matrix.GetName() : string.Empty));
                 }
                 else
                 {
-                    this.AddAudit(string.Format("Deleted Column(s) {0} on {1}", columnref, matrix.GetName()));
+                    this.AddAudit(string.Format("Deleted Column(s) {0} on {1}", columnref, this.matrix != null ? matrix.GetName() : string.Empty));
                 }
             }
             if (this.selectionType == SelectionType.RowHeader && this.u != null)
@@ -719,7 +718,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
         /// <summary>
         /// Removes the given grid column indices from a 1-based range string and shifts later
-        /// entries down. Each pass handles c[0] as a data index (c[0] - fixedsize): entries above
+        /// entries down. Each pass handles c[0] as a data index (c[0] - fixedsize + 1): entries above
         /// it drop by one, the equal entry is dropped, entries below stay. Then the rest of c is
         /// decremented, because removing one column moves every later column left by one.
         /// </summary>
@@ -733,12 +732,12 @@ namespace ELROTIA.Plugins.MatrixViewer
                 {
                     // A negative data index means a fixed header column was removed, so no entry
                     // is dropped or shifted. For example, with fixedsize 2 and c = {5}, the data
-                    // index is 3: the list {1,3,4} becomes {1,3}.
-                    if (list[i] > (c[0] - fixedsize) && ((c[0] - fixedsize) >= 0))
+                    // index is 4: the list {1,3,4} becomes {1,3}.
+                    if (list[i] > (c[0] - fixedsize + 1) && ((c[0] - fixedsize) >= 0))
                     {
                         temp.Add(list[i] - 1);
                     }
-                    else if (list[i] < (c[0] - fixedsize) || (c[0] - fixedsize) < 0)
+                    else if (list[i] < (c[0] - fixedsize + 1) || (c[0] - fixedsize) < 0)
                     {
                         temp.Add(list[i]);
                     }
