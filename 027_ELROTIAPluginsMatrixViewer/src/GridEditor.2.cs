@@ -337,7 +337,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 float val;
                 // The search text is parsed with the current UI culture but the cell text with the
                 // default parse rules; both must produce the same float for a match.
-                if (dataFormat == typeof(float) && float.TryParse(text, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent, Application.CurrentCulture, out val))
+                if (dataFormat == typeof(float) && float.TryParse(text, System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowThousands | System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent, Application.CurrentCulture, out val))
                 {
                     float d2;
                     if (float.TryParse(cellData, out d2))
@@ -842,7 +842,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         CellInfo newInfo = new CellInfo();
                         newInfo.Row = info.Row;
                         newInfo.Col = info.Col;
-                        newInfo.Value = info.Value;
+                        newInfo.Value = replaceText;
                         newInfo.NoofOccurance = info.NoofOccurance;
                         newInfo.isShowNestedCell = info.isShowNestedCell;
                         newInfo.isLastCell = info.isLastCell;
