@@ -186,9 +186,11 @@ namespace ELROTIA.Plugins.MatrixViewer
             if (!this.AllowEditing || mode != GridMode.Spreadsheet)
             {
                 int matrixType = matrix == null ? 2 : matrix.GetDimensionCount();
+                rowIndex = MouseRow;
+                colIndex = MouseCol;
                 // For a three-dimensional matrix, a click on the header corner shows planBox. This
-                // uses the position from the previous mouse-down, because rowIndex and colIndex
-                // are only updated after this block.
+                // uses the position of the current mouse-down, as rowIndex and colIndex are
+                // updated before this block.
                 if (matrixType == 3 && rowIndex == this.Rows.Fixed - 1 && colIndex == this.Cols.Fixed - 1)
                 {
                     if (this.Cols.Fixed > 1)
@@ -758,7 +760,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 isFileDrop = true;
                 // Only paths that exist as files are passed to v. v decides through its ref result
                 // whether the drop is allowed.
-                String[] data = (string[])e.Data.GetData("FileNameW");
+                String[] data = (string[])e.Data.GetData(DataFormats.FileDrop);
                 List<string> fileNames = new List<string>();
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -786,10 +788,13 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             else
             {
-                // These positions lie 10 px inside the first data column and row. They assume at
-                // least one non-fixed row and column exist.
-                rowFixedRighPosition = this.Cols[this.Cols.Fixed].Left + 10;
-                colFixedBottomPosition = this.Rows[this.Rows.Fixed].Top + 10;
+                // These positions lie 10 px inside the first data column and row. They are set
+                // only when at least one non-fixed row and column exist.
+                if (this.Cols.Count > this.Cols.Fixed && this.Rows.Count > this.Rows.Fixed)
+                {
+                    rowFixedRighPosition = this.Cols[this.Cols.Fixed].Left + 10;
+                    colFixedBottomPosition = this.Rows[this.Rows.Fixed].Top + 10;
+                }
                 string dragData = (string)e.Data.GetData(typeof(string));
                 dragData = (dragData == null) ? string.Empty : dragData;
                 if (dragData != String.Empty)
