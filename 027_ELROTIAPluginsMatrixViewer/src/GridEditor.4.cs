@@ -243,10 +243,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                             // from the source column before the values are written.
                             for (int i = 0; i < count; i++)
                             {
+                                Column srcCol = this.Cols[newColArray[i] + (newColArray[i] >= dragCol ? i : 0)];
                                 Column newCol = this.Cols.Insert(dragCol);
-                                newCol.DataType = this.Cols[columnList[i]].DataType;
-                                newCol.Format = this.Cols[columnList[i]].Format;
-                                newCol.ComboList = this.Cols[columnList[i]].ComboList;
+                                newCol.DataType = srcCol.DataType;
+                                newCol.Format = srcCol.Format;
+                                newCol.ComboList = srcCol.ComboList;
                                 for (int j = 0; j < this.Rows.Count; j++)
                                 {
                                     this[j, newCol.Index] = serialColumn[i][j];
