@@ -80,6 +80,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     {
                         this.cmbCategory.Text = this[e.Row, e.Col] == null ? string.Empty : this[e.Row, e.Col].ToString();
                     }
+                    keyChar = '\0';
                     // When levels are not shown, free text is allowed. When they are shown, the
                     // value must come from the list.
                     if (!isShowLevel)
