@@ -735,6 +735,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			        {
 			            fullUndo.AddUndoRedo(undoRedo);
 			        }
+			        this.Redraw = true;
 			    }
 
 				IsMatrixChanged = true;
@@ -767,7 +768,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			        for (int i = 0; i < data.Length; i++)
 			        {
 			            if (i >= Cols.Fixed) break;
-			            GridCell gc = new GridCell(i, index, this[index, i], data[i]);
+			            GridCell gc = new GridCell(index, i, this[index, i], data[i]);
 			            this[index, i] = data[i];
 			            undoList.Add(gc);
 			        }
@@ -777,7 +778,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			        for (int i = 0; i < data.Length; i++)
 			        {
 			            if (i >= Rows.Fixed) break;
-			            GridCell gc = new GridCell(index, i, this[i, index], data[i]);
+			            GridCell gc = new GridCell(i, index, this[i, index], data[i]);
 			            this[i, index] = data[i];
 			            undoList.Add(gc);
 			        }
