@@ -145,6 +145,10 @@ namespace ELROTIA.Plugins.MatrixViewer
                                         }                                      
                                     }
                                 }
+                                Rows[index].Editor = null;
+                                Rows[index].Format = null;
+                                Rows[index].ComboList = list.ToString();
+                                Rows[index].DataType = typeof(string);
                                 headerDataType = DataType.Category;
                             }
                         }
@@ -348,11 +352,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                                         }
 
                                         float result;
-                                        // The parse reads the original cell text, displayData.
-                                        // temp, which may hold a category index, is only kept as
-                                        // DisplayData, and the numeric apply step writes
+                                        // The parse reads temp, which holds the category index for
+                                        // a category column and the original text otherwise. temp
+                                        // is kept as DisplayData, and the numeric apply step writes
                                         // DisplayData into the grid.
-                                        bool succeed = float.TryParse(displayData, out result);
+                                        bool succeed = float.TryParse(temp, out result);
                                         if (succeed)
                                         {
                                             GridCell cell = new GridCell(rowIndex, index, displayData, result);
