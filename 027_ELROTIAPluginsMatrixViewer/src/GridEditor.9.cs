@@ -49,7 +49,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             // A column's type is judged from the first data row only (row
                             // Rows.Fixed). Rows further down are never inspected.
-                            object content = this[Rows.Fixed, j + Cols.Fixed];
+                            object content = this[Rows.Fixed, columnList[j]];
                             // An empty first cell marks the column as Text and turns the whole
                             // matrix Categorical.
                             if (content == null)
