@@ -540,10 +540,9 @@ namespace ELROTIA.Plugins.MatrixViewer
 
                if (list[0].Count > 0)
                {
-                  // The loop bound is Cols.Count while indices are offset by Cols.Fixed, so
-                  // ColumnList also gets indices beyond the last column. Those extra indices match
-                  // no cell.
-                  for (int i = 0; i < Cols.Count; i++)
+                  // The loop bound leaves out the fixed columns, because indices are offset by
+                  // Cols.Fixed, so ColumnList gets exactly the data columns.
+                  for (int i = 0; i < Cols.Count - Cols.Fixed; i++)
                   {
                      if (!ColumnList.Contains(i + Cols.Fixed))
                      {
@@ -564,7 +563,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
                if (list[0].Count > 0)
                {
-                  for (int i = 0; i < Rows.Count; i++)
+                  for (int i = 0; i < Rows.Count - Rows.Fixed; i++)
                   {
                      if (!RowList.Contains(i + Rows.Fixed))
                      {
@@ -711,9 +710,9 @@ namespace ELROTIA.Plugins.MatrixViewer
               tmp = this.RowList;
           }
 
-          // The clicked row is checked against ColumnList as well when in column mode, so there
-          // the test compares a row index with column indices.
-          if (tmp.Contains(row))
+          // In column mode the clicked column is checked against ColumnList; otherwise the
+          // clicked row is checked against RowList.
+          if (tmp.Contains(this.SelectionMode == SelectionModeEnum.ColumnRange ? col : row))
           {
               isDeselection = true;
           }
