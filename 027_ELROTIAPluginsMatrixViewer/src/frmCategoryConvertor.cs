@@ -147,7 +147,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             objnew = levelGrid.Editor.Text;
                         }
-                        if (String.CompareOrdinal(levelGrid.Editor.Text, string.Empty) == 0 || String.CompareOrdinal(levelGrid.Editor.Text, ".") == 0)
+                        if (String.CompareOrdinal(levelGrid.Editor.Text, string.Empty) == 0 || String.CompareOrdinal(levelGrid.Editor.Text, ".") == 0 || String.CompareOrdinal(levelGrid.Editor.Text, "-") == 0)
                         {
                             e.Cancel = true;
                         }
@@ -209,7 +209,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             objnew = levelGrid.Editor.Text;
                         }
-                        if (String.CompareOrdinal(levelGrid.Editor.Text, string.Empty) == 0 || String.CompareOrdinal(levelGrid.Editor.Text, ".") == 0)
+                        if (String.CompareOrdinal(levelGrid.Editor.Text, string.Empty) == 0 || String.CompareOrdinal(levelGrid.Editor.Text, ".") == 0 || String.CompareOrdinal(levelGrid.Editor.Text, "-") == 0)
                         {
                             e.Cancel = true;
                         }
@@ -319,7 +319,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // the labels directly.
                     if (grid.IsLevelMode)
                     {
-                        float num = (float)Convert.ToDouble(txtValue);
+                        float num = txtValue == string.Empty ? float.NaN : (float)Convert.ToDouble(txtValue);
                         for (int j = 0; j < orgCategory.Count; j++)
                         {
                             if (num.CompareTo(orgCategory[j].Value) == 0)
@@ -1199,7 +1199,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 // back.
                 colIndex = categorycolumn.Index - categorycolumn.Grid.Cols.Fixed;
                 List<float> diffValueList = new List<float>();
-                max = 0;
+                max = float.MinValue;
                 // Starts at float.MaxValue so the first value read replaces it.
                 min = float.MaxValue;
                 data = new float[categorycolumn.Grid.Rows.Count - categorycolumn.Grid.Rows.Fixed];
