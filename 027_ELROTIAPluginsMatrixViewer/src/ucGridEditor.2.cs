@@ -537,11 +537,11 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
             if (mainApplication != null)
             {
-                // With no separator the index is -1, so the whole text becomes the topic, and the
-                // Substring(0, -1) call for the folder would throw.
+                // With no separator the index is -1, so the whole text becomes the topic and the
+                // folder is empty.
                 int lastslashindex = text.LastIndexOf(Path.DirectorySeparatorChar, text.Length - 1);
                 string desttext = text.Substring(lastslashindex + 1, text.Length - (lastslashindex + 1));
-                string desturl = text.Substring(0, lastslashindex);
+                string desturl = lastslashindex >= 0 ? text.Substring(0, lastslashindex) : string.Empty;
 
                 mainApplication.ShowHelp(desturl, desttext);
             }
