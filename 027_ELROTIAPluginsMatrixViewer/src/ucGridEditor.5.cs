@@ -211,7 +211,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			// this call.
 			if (gridEditor.MatrixDimension == 2)
 			{
-				gridEditor.AllowEditing = value;
+				gridEditor.AllowEditing = !value;
 			}
 		}
 
