@@ -654,9 +654,12 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 strpEdit.Enabled = false;
             }
-            // The first data cell is read here. This assumes at least one data row and one data
-            // column exist.
-            gridEditor_ActualValue(gridEditor[gridEditor.Rows.Fixed, gridEditor.Cols.Fixed], 2);
+            else
+            {
+                // The first data cell is read here, only when at least one data row and one data
+                // column exist.
+                gridEditor_ActualValue(gridEditor[gridEditor.Rows.Fixed, gridEditor.Cols.Fixed], 2);
+            }
             mainApplication.GetWorkspace().SelectAssociatedNode();
             ChangeMenuItemBasedOnSelection();
             // add view menu
