@@ -42,9 +42,8 @@ namespace ELROTIA.Plugins.MatrixViewer
             splitter1.Hide();
             // By default a search covers the whole matrix, not just the current selection.
             ucAdvanceMode1.IsRestrictedToSelection = false;
-            // This moves the grid out of pnlFill and makes the control itself its parent. The grid
-            // then no longer sits inside pnlFill, whose Resize handler is wired in
-            // InitializeComponent.
+            // GridEditor.Parent names this editor (its undo stacks read their size from it); the grid
+            // itself stays inside pnlFill, whose Resize handler is wired in InitializeComponent.
             gridEditor.Parent = this;
         }
 
@@ -110,7 +109,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
-            if (!disposing)
+            if (disposing)
             {
                 this.AllowDrop = false;
                 gridEditor.DropMode = DropModeEnum.None;
