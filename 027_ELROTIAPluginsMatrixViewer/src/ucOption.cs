@@ -40,8 +40,15 @@ namespace ELROTIA.Plugins.MatrixViewer
 
             this.editor = editor;
 
-            cmbDouble.SelectedIndex = 0;
-            cmbDateTime.SelectedIndex = 0;
+            if (doubleFormat != null)
+                cmbDouble.Text = doubleFormat;
+            else
+                cmbDouble.SelectedIndex = 0;
+
+            if (datetimeFormat != null)
+                cmbDateTime.Text = datetimeFormat;
+            else
+                cmbDateTime.SelectedIndex = 0;
 
             // The preview uses the current date and culture, e.g. "dd/MM/yyyy" gives today's date
             // with the culture's date separator.
@@ -530,7 +537,14 @@ namespace ELROTIA.Plugins.MatrixViewer
             {
                 // A one-character entry is read as a standard format specifier, so the preview can
                 // change meaning while a custom format is being typed.
-                lblDateTimePreview.Text = DateTime.Now.ToString(cmbDateTime.Text);
+                try
+                {
+                    lblDateTimePreview.Text = DateTime.Now.ToString(cmbDateTime.Text);
+                }
+                catch (FormatException)
+                {
+                    lblDateTimePreview.Text = string.Empty;
+                }
                 datetimeFormat = cmbDateTime.Text;
 
                 if (ApplyEnable != null)
