@@ -73,6 +73,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                 {
                     path.AddEllipse(X, Y, 3, 3);
                 }
+                else if (X == X1)
+                {
+                    path.AddPolygon(new Point[] {new Point(X-10, Y),
+                    new Point(X1-10, Y1), new Point(X1+10, Y1), new Point(X+10, Y), new Point(X-10, Y)});
+                }
                 else
                 {
                     // The band is vertical only, 10 px above and below, so a near-vertical arrow
