@@ -963,7 +963,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             strpNumerical.Checked = true;
             mnuContNumericalView.Checked = true;
             // Setting cmbFocused keeps LostFocus from removing the menus while the grid has focus,
-            // and lets AddMenu and AddToolBar run again.
+            // and lets AddToolBar run again.
             this.cmbFocused = true;
             mnuDraw.Enabled = false;
             mnuMark.Enabled = false;
@@ -2148,7 +2148,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             // When the chart already holds the menus, this returns early. Without this check, a
             // second call would save the chart's own items as the "old" ones and lose the host's
             // items.
-            if (chartFocused && !cmbFocused)
+            if (chartFocused)
                 return;
             this.chartFocused = true;
             // The saved lists are cleared first so that a repeated call does not append
@@ -2404,14 +2404,15 @@ namespace ELROTIA.Plugins.MatrixViewer
                 double step = (max - min) / noOfGroup;
                 double minVal = min;
                 sampleGroups = new List<double>();
-                // This collects the bin edges from min upward. With the example above the edges
-                // are 0, 2, 4, 6, 8, 10, and max is then appended again, giving 0, 2, 4, 6, 8, 10,
-                // 10. If all values are equal, step is 0 and this loop never ends.
-                while (minVal <= max)
+                // This collects the bin edges from min upward, each computed from its index, with
+                // max as the last edge. With the example above the edges are 0, 2, 4, 6, 8, 10,
+                // and max is then appended again, giving 0, 2, 4, 6, 8, 10, 10. If all values are
+                // equal, step is 0 and every edge equals min.
+                for (int k = 0; k <= noOfGroup; k++)
                 {
 
+                    minVal = k < noOfGroup ? min + k * step : max;
                     sampleGroups.Add(minVal);
-                    minVal += step;
                 }
                 sampleGroups.Add(max);
            
