@@ -347,7 +347,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 {
                     // The X origin line runs along data y = 0 from the X axis minimum to its
                     // maximum. It is drawn only when both pixel ends fall within the chart's
-                    // Bounds.
+                    // client area.
                     flexChart.ChartGroups[0].DataCoordToCoord(flexChart.ChartArea.AxisX.Min, 0, ref xOriginX1, ref xOriginY1);
                     flexChart.ChartGroups[0].DataCoordToCoord(flexChart.ChartArea.AxisX.Max, 0, ref xOrginX2, ref xOrginY2);
 
@@ -355,9 +355,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // is still tried.
                     try
                     {
-                        if (((Control)flexChart).Bounds.Contains(xOriginX1, xOriginY1))
+                        if (((Control)flexChart).ClientRectangle.Contains(xOriginX1, xOriginY1))
                         {
-                            if (((Control)flexChart).Bounds.Contains(xOrginX2, xOrginY2))
+                            if (((Control)flexChart).ClientRectangle.Contains(xOrginX2, xOrginY2))
                             {
                                 g.DrawLine(System.Drawing.Pens.Black, xOriginX1, xOriginY1, xOrginX2, xOrginY2);
                             }
@@ -373,9 +373,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     flexChart.ChartGroups[0].DataCoordToCoord(0, flexChart.ChartArea.AxisY.Min, ref xOriginX1, ref xOriginY1);
                     flexChart.ChartGroups[0].DataCoordToCoord(0, flexChart.ChartArea.AxisY.Max, ref xOrginX2, ref xOrginY2);
 
-                    if (((Control)flexChart).Bounds.Contains(xOriginX1, xOriginY1))
+                    if (((Control)flexChart).ClientRectangle.Contains(xOriginX1, xOriginY1))
                     {
-                        if (((Control)flexChart).Bounds.Contains(xOrginX2, xOrginY2))
+                        if (((Control)flexChart).ClientRectangle.Contains(xOrginX2, xOrginY2))
                         {
                             g.DrawLine(System.Drawing.Pens.Black, xOriginX1, xOriginY1, xOrginX2, xOrginY2);
                         }
