@@ -263,30 +263,30 @@ namespace ELROTIA.Plugins.MatrixViewer
                 Marshal.StructureToPtr(header, ptr, false);
 
                 BITFIELDS bitfields = (BITFIELDS)
-                Marshal.PtrToStructure((System.IntPtr)((int)ptr + (int)header.bV5Size), typeof(BITFIELDS));
+                Marshal.PtrToStructure((System.IntPtr)((long)ptr + (int)header.bV5Size), typeof(BITFIELDS));
 
                 bitfields.BlueMask = 0x000000ff;
                 bitfields.GreenMask = 0x0000ff00;
                 bitfields.RedMask = 0x00ff0000;
 
                 // Update memory buffer with BITFIELD information
-                Marshal.StructureToPtr(bitfields, (System.IntPtr)((int)ptr + (int)header.bV5Size), false);
+                Marshal.StructureToPtr(bitfields, (System.IntPtr)((long)ptr + (int)header.bV5Size), false);
 
                 // Pixel rows start after the header and the 12 mask bytes, at offset 136.
                 long offset = header.bV5Size + Marshal.SizeOf(typeof(uint)) * 3;
-                IntPtr pRow = (IntPtr)((int)ptr + offset);
+                IntPtr pRow = (IntPtr)((long)ptr + offset);
                 for (int height = 0; height < bitmapData.Height; height++)
                 {
-                    IntPtr pPixel = (IntPtr)((int)pRow + height * bitmapData.Stride);
+                    IntPtr pPixel = (IntPtr)((long)pRow + (long)height * bitmapData.Stride);
                     // Source rows are read from the last one up, because the DIB is bottom-up
                     // while the locked bitmap data is top-down.
-                    IntPtr pThisSrc = (IntPtr)((int)bitmapData.Scan0 + ((bitmapData.Height - 1 - height) * bitmapData.Stride));
+                    IntPtr pThisSrc = (IntPtr)((long)bitmapData.Scan0 + ((long)(bitmapData.Height - 1 - height) * bitmapData.Stride));
                     for (int width = 0; width < bitmapData.Width; width++)
                     {
                         Marshal.WriteInt32(pPixel, Marshal.ReadInt32(pThisSrc));
 
-                        pPixel = (IntPtr)((int)pPixel + 4);
-                        pThisSrc = (IntPtr)((int)pThisSrc + 4);
+                        pPixel = (IntPtr)((long)pPixel + 4);
+                        pThisSrc = (IntPtr)((long)pThisSrc + 4);
                     }
                 }
 
