@@ -956,15 +956,16 @@ namespace ELROTIA.Plugins.MatrixViewer
                     flexChart.Interaction.Actions["Rotate"].Enabled = true;
                 }
                 // Frame scale uses the corners from MouseMove, which are ordered by X only. X min
-                // and Y max come from the first corner, and X max and Y min from the second.
+                // comes from the first corner and X max from the second. Y limits take the smaller
+                // and larger Y of the two corners.
                 if (!modifierKeysPressed && frameScaleSelection)
                 {
                     PointF point1 = CoordToDataCoord(new Point(pntOrig.X, pntOrig.Y));
                     PointF point2 = CoordToDataCoord(new Point(pntLst.X, pntLst.Y));
                     flexChart.ChartArea.AxisX.Min = (double)point1.X;
-                    flexChart.ChartArea.AxisY.Min = (double)point2.Y;
+                    flexChart.ChartArea.AxisY.Min = (double)Math.Min(point1.Y, point2.Y);
                     flexChart.ChartArea.AxisX.Max = (double)point2.X;
-                    flexChart.ChartArea.AxisY.Max = (double)point1.Y;
+                    flexChart.ChartArea.AxisY.Max = (double)Math.Max(point1.Y, point2.Y);
                     ResetToolbox();
                     strpNormal.Checked = true;
                     Mode_Normal();
@@ -1180,6 +1181,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                                 {
                                     flexChart.ChartLabels.LabelsCollection.RemoveAt(flexChart.ChartLabels.LabelsCollection.Count - 1);
                                 }
+                                marknameCount = 1;
                             }
                             j++;
                         }
@@ -1665,20 +1667,23 @@ namespace ELROTIA.Plugins.MatrixViewer
             C1.Win.C1Chart3D.Chart3DPoint[] points = new C1.Win.C1Chart3D.Chart3DPoint[tot];
             int i;
             double xData, yData, zData;
+            long colX = GetMatrixColumn(cmbColumnX.SelectedIndex);
+            long colY = GetMatrixColumn(cmbColumnY.SelectedIndex);
+            long colZ = GetMatrixColumn(cmbColumnZ.SelectedIndex);
             try
             {
                 for (i = 0; i < tot; i++)
                 {
                     // A row is read only when all three chosen cells are non-null. Any other row
                     // keeps the array's default point.
-                    if (matrixData.GetElement(new long[2] { i, cmbColumnX.SelectedIndex }) != null &&
-                        matrixData.GetElement(new long[2] { i, cmbColumnY.SelectedIndex }) != null &&
-                        matrixData.GetElement(new long[2] { i, cmbColumnZ.SelectedIndex }) != null)
+                    if (matrixData.GetElement(new long[2] { i, colX }) != null &&
+                        matrixData.GetElement(new long[2] { i, colY }) != null &&
+                        matrixData.GetElement(new long[2] { i, colZ }) != null)
                     {
-                        // Combo indices are used directly as matrix column indices.
-                        xData = Convert.ToDouble(matrixData.GetElement(new long[2] { i, cmbColumnX.SelectedIndex }));
-                        yData = Convert.ToDouble(matrixData.GetElement(new long[2] { i, cmbColumnY.SelectedIndex }));
-                        zData = Convert.ToDouble(matrixData.GetElement(new long[2] { i, cmbColumnZ.SelectedIndex }));
+                        // Combo indices are mapped to matrix column indices.
+                        xData = Convert.ToDouble(matrixData.GetElement(new long[2] { i, colX }));
+                        yData = Convert.ToDouble(matrixData.GetElement(new long[2] { i, colY }));
+                        zData = Convert.ToDouble(matrixData.GetElement(new long[2] { i, colZ }));
                         points[i].X = xData;
                         points[i].Y = yData;
                         points[i].Z = zData;
@@ -1713,6 +1718,23 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             SetOptimalPCStatus();
             InvalidateFlexChart();
+        }
+
+        private long GetMatrixColumn(int comboIndex)
+        {
+            if (matrixData.GetDataType() != DataType.Mixed)
+                return comboIndex;
+            int count = -1;
+            for (int c = 0; c < matrixData.GetSize(1); c++)
+            {
+                if (matrixData.GetColumnDataType(c) != DataType.String)
+                {
+                    count++;
+                    if (count == comboIndex)
+                        return c;
+                }
+            }
+            return comboIndex;
         }
 
         private void SetValueLabels()
@@ -1949,7 +1971,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public override void Save(string filename, System.Drawing.Imaging.ImageFormat format)
         {
             base.Save(filename, format);
-            this.flexChartHelper.SaveAs();
+            this.flexChartHelper.Save(filename, format);
         }
 
         public override void SaveAs()
