@@ -280,7 +280,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // Lookup failures fall into the empty catch and no tooltip is shown. These
                     // include an empty row-header list or a column index out of range. The number
                     // is 1-based, so point 0 shows as 1.
-                    this.tooltipStr.AppendFormat(" Number           : {0}\n Name               : {1}\n Value               : {2}\n Sample Name  : {3}", point + 1, this.arrRowHeaders[point], sYValue, this.arrColHeaders[this.cmbColumnX.SelectedIndex]);
+                    this.tooltipStr.AppendFormat(" Number           : {0}\n Name               : {1}\n Value               : {2}\n Sample Name  : {3}", point + 1, this.arrRowHeaders[point], sYValue, this.arrColHeaders[(int)GetMatrixColumnIndex(this.cmbColumnX.SelectedIndex)]);
                     #endregion
                  }
                 this.chtTooltip.IsBalloon = true;
@@ -1475,8 +1475,12 @@ namespace ELROTIA.Plugins.MatrixViewer
                         flexChart.ChartGroups.Group0.CoordToDataIndex(e.X, e.Y, CoordinateFocusEnum.YCoord, ref series, ref point, ref param);
                     }
                     catch { }
-                    // In normal mode every click clears the selection lists without changing point
-                    // styles, then shows the tooltip for a hit bar or hides it on a miss.
+                    // In normal mode every click unmarks the marked bars and clears the selection
+                    // lists, then shows the tooltip for a hit bar or hides it on a miss.
+                    foreach (int markedPoint in selectedPoints[0].ToArray())
+                    {
+                        UnMarkPoint(markedPoint);
+                    }
                     selectedPoints[0].Clear();
                     selectedPoints[1].Clear();
                     if (param < 10)
@@ -1587,13 +1591,13 @@ namespace ELROTIA.Plugins.MatrixViewer
                 if (!this.modifierKeysPressed && this.frameScaleSelection)
                 {
                     // pntOrig and pntLst are ordered by X only, so the X range is always low to
-                    // high. The Y limits come from the two corners as dragged.
+                    // high. The Y limits are the lower and higher Y of the two corners.
                     PointF ptfOrigin = CoordToDataCoord(new Point(pntOrig.X, pntOrig.Y));
                     PointF ptfLast = CoordToDataCoord(new Point(pntLst.X, pntLst.Y));
                     this.flexChart.ChartArea.AxisX.Min = ptfOrigin.X;
-                    this.flexChart.ChartArea.AxisY.Min = ptfLast.Y;
+                    this.flexChart.ChartArea.AxisY.Min = Math.Min(ptfOrigin.Y, ptfLast.Y);
                     this.flexChart.ChartArea.AxisX.Max = ptfLast.X;
-                    this.flexChart.ChartArea.AxisY.Max = ptfOrigin.Y;
+                    this.flexChart.ChartArea.AxisY.Max = Math.Max(ptfOrigin.Y, ptfLast.Y);
                     // A frame zoom is one-shot: the toolbox returns to normal mode afterwards.
                     this.ResetToolbox();
                     this.strpNormal.Checked = true;
@@ -1763,6 +1767,27 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
             flexChart.Legend.Visible = show;
         }
+
+        private long GetMatrixColumnIndex(int comboIndex)
+        {
+            if (this.matrixData.GetDataType() != DataType.Mixed)
+            {
+                return comboIndex;
+            }
+            int count = -1;
+            for (int i = 0; i < this.matrixData.GetSize(1); i++)
+            {
+                if (this.matrixData.GetColumnDataType(i) != DataType.Boolean)
+                {
+                    count++;
+                    if (count == comboIndex)
+                    {
+                        return i;
+                    }
+                }
+            }
+            return comboIndex;
+        }
      
         /// <summary>
         /// Redraws the plot for the column selected in the combo box. Data is reloaded only when
@@ -1804,8 +1829,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                         arrXIndex[i] = i + 1;
                         try
                         {
-                            // The combo index is used directly as the matrix column index.
-                            data = this.matrixData.GetElement(new long[] { i, (long)this.cmbColumnX.SelectedIndex });
+                            // The combo index is mapped to the matrix column index.
+                            data = this.matrixData.GetElement(new long[] { i, GetMatrixColumnIndex(this.cmbColumnX.SelectedIndex) });
                             arrYIndex[i] = Convert.ToDouble(data);
                         }
                         catch
@@ -2842,7 +2867,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public override void Save(string filename, System.Drawing.Imaging.ImageFormat format)
         {
             base.Save(filename, format);
-            this.flexChartHelper.SaveAs();
+            this.flexChartHelper.Save(filename, format);
         }
 
         public override void SaveAs()
