@@ -462,8 +462,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                     List<Category> category = new List<Category>();
                     matrixData.GetCategory(cmbColumnX.SelectedIndex, ref category, ref index);
 
-                    // Here matrixData is cast to MatrixTransWrapper, and wrapper is dereferenced
-                    // without a null check. rowSelList maps wrapper rows to rows of the inner
+                    // Here matrixData is cast to MatrixTransWrapper, and wrapper is null when the
+                    // matrix was set without one. rowSelList maps wrapper rows to rows of the inner
                     // matrix, where the category indices live.
                     MatrixTransWrapper wrapper = matrixData as MatrixTransWrapper;
                     int[] categoryArray = new int[lenX];
@@ -472,7 +472,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
                     for (int i = 0; i < missingValuesIndex.Count; i++)
                     {
-                        if (wrapper.rowSelList != null)
+                        if (wrapper != null && wrapper.rowSelList != null)
                             categoryArray[i] = index[wrapper.rowSelList[missingValuesIndex[i]]];
                         else
                             categoryArray[i] = index[missingValuesIndex[i]];
@@ -482,7 +482,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
                     for (int i = 0; i < sortedArray.Length; i++)
                     {
-                        if (wrapper.rowSelList != null)
+                        if (wrapper != null && wrapper.rowSelList != null)
                             categoryArray[missingValuesIndex.Count + i] = index[wrapper.rowSelList[sortedArray[i]]];
                         else
                             categoryArray[missingValuesIndex.Count + i] = index[sortedArray[i]];
