@@ -246,7 +246,6 @@ namespace ELROTIA.Plugins.MatrixViewer
 							}
 							catch
 							{
-								samples.Add(val);
 								missingCount++;
 							}
 						}
@@ -594,11 +593,11 @@ namespace ELROTIA.Plugins.MatrixViewer
 				flexChart.ChartGroups[0].DataCoordToCoord(x, y, ref pos2x, ref pos2y);
 				try
 				{
-					// A segment is drawn only when both of its end points map inside the chart
-					// bounds.
-					if (this.flexChart.Bounds.Contains((int)pos1x, (int)pos1y))
+					// A segment is drawn only when both of its end points map inside the chart's
+					// client area.
+					if (this.flexChart.ClientRectangle.Contains((int)pos1x, (int)pos1y))
 					{
-						if (this.flexChart.Bounds.Contains((int)pos2x, (int)pos2y))
+						if (this.flexChart.ClientRectangle.Contains((int)pos2x, (int)pos2y))
 						{
 							g.DrawLine(Pens.Red, pos1x, pos1y, pos2x, pos2y);
 						}
