@@ -506,6 +506,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                 int yTemp = -1;
                 long colNo = matrixData.GetSize(1);
                 long rowNo = matrixData.GetSize(0);
+                while (axis.ValueLabels.Count < colNo)
+                    axis.ValueLabels.Add(axis.ValueLabels.Count, string.Empty);
                 // Only columns within the current axis range are labelled; a label is kept only if
                 // it starts below the end of the last kept one, otherwise it is blanked.
                 for (int i = 0; i < colNo; i++)
@@ -1226,7 +1228,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         /// <summary>
         /// Draws one coloured band per sample group across the plot width; sampleGroups needs
         /// sampNoOfGroup+1 entries, as the last entry is the label at the right edge. In header
-        /// mode labels are cut to six characters, and shorter text throws.
+        /// mode labels are cut to six characters, and shorter text is kept whole.
         /// </summary>
         protected virtual void DrawColorScale(Graphics g)
         {
@@ -1243,11 +1245,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                     Rectangle rect = new Rectangle(flexChart.ChartArea.PlotArea.Location.X + i * width, flexChart.ChartArea.PlotArea.Location.Y, flexChart.ChartArea.PlotArea.Location.X + i * width + width, 10);
                     Brush rectBrush = new SolidBrush(columnsColors[i]);
                     g.FillRectangle(rectBrush, rect);
-                    SizeF txtSize = g.MeasureString(sampleGroups[i].ToString().Substring(0, 6), System.Drawing.SystemFonts.DefaultFont);
-                    g.DrawString(sampleGroups[i].ToString().Substring(0, 6), System.Drawing.SystemFonts.DefaultFont, Brushes.Blue, new PointF(flexChart.ChartArea.PlotArea.Location.X + i * width - txtSize.Width / 2, flexChart.ChartArea.PlotArea.Location.Y - 15));
+                    SizeF txtSize = g.MeasureString(ShortGroupLabel(sampleGroups[i]), System.Drawing.SystemFonts.DefaultFont);
+                    g.DrawString(ShortGroupLabel(sampleGroups[i]), System.Drawing.SystemFonts.DefaultFont, Brushes.Blue, new PointF(flexChart.ChartArea.PlotArea.Location.X + i * width - txtSize.Width / 2, flexChart.ChartArea.PlotArea.Location.Y - 15));
                 }
-                SizeF txtSize1 = g.MeasureString(sampleGroups[sampNoOfGroup].ToString().Substring(0,6), System.Drawing.SystemFonts.DefaultFont);
-                g.DrawString(sampleGroups[sampNoOfGroup].ToString().Substring(0,6), System.Drawing.SystemFonts.DefaultFont, Brushes.Blue, new PointF(flexChart.ChartArea.PlotArea.Location.X + sampNoOfGroup * width - txtSize1.Width / 2, flexChart.ChartArea.PlotArea.Location.Y - 15));
+                SizeF txtSize1 = g.MeasureString(ShortGroupLabel(sampleGroups[sampNoOfGroup]), System.Drawing.SystemFonts.DefaultFont);
+                g.DrawString(ShortGroupLabel(sampleGroups[sampNoOfGroup]), System.Drawing.SystemFonts.DefaultFont, Brushes.Blue, new PointF(flexChart.ChartArea.PlotArea.Location.X + sampNoOfGroup * width - txtSize1.Width / 2, flexChart.ChartArea.PlotArea.Location.Y - 15));
             }
             else
             {
@@ -1262,6 +1264,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                 SizeF txtSize1 = g.MeasureString(sampleGroups[sampNoOfGroup].ToString(), System.Drawing.SystemFonts.DefaultFont);
                 g.DrawString(sampleGroups[sampNoOfGroup].ToString(), System.Drawing.SystemFonts.DefaultFont, Brushes.Blue, new PointF(flexChart.ChartArea.PlotArea.Location.X + sampNoOfGroup * width - txtSize1.Width / 2, flexChart.ChartArea.PlotArea.Location.Y - 5));
             }
+        }
+        private static string ShortGroupLabel(object label)
+        {
+            string s = label.ToString();
+            return s.Length > 6 ? s.Substring(0, 6) : s;
         }
         private void flexChart_Resize(object sender, EventArgs e)
         {
@@ -1320,9 +1327,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     PointF dataCoord1 = CoordToDataCoord(new Point(pntOrig.X, pntOrig.Y));
                     PointF dataCoord2 = CoordToDataCoord(new Point(pntLst.X, pntLst.Y));
                     flexChart.ChartArea.AxisX.Min = dataCoord1.X;
-                    flexChart.ChartArea.AxisY.Min = dataCoord2.Y;
+                    flexChart.ChartArea.AxisY.Min = Math.Min(dataCoord1.Y, dataCoord2.Y);
                     flexChart.ChartArea.AxisX.Max = dataCoord2.X;
-                    flexChart.ChartArea.AxisY.Max = dataCoord1.Y;
+                    flexChart.ChartArea.AxisY.Max = Math.Max(dataCoord1.Y, dataCoord2.Y);
                     ResetToolbox();
                     strpNormal.Checked = true;
                     Mode_Normal();                                      
@@ -2259,7 +2266,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public override void Save(string filename, System.Drawing.Imaging.ImageFormat format)
         {
             base.Save(filename, format);
-            flexChartHelper.SaveAs();
+            flexChartHelper.Save(filename, format);
         }
         public override void SaveAs()
         {
@@ -2580,10 +2587,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                 string rowRange = null, colRange = null;
                 if (dlg.SelectedRowRange != null) rowRange = dlg.SelectedRowRange.Range;
                 if (dlg.SelectedColRange != null) colRange = dlg.SelectedColRange.Range;
-                // Add throws if the key already exists, so this relies on metadata not already
-                // holding selrow or selcol.
-                if (rowRange != null) metadata.Add("selrow", rowRange);
-                if (colRange != null) metadata.Add("selcol", colRange);
+                // An existing selrow or selcol entry is replaced with the new range.
+                if (rowRange != null) metadata["selrow"] = rowRange;
+                if (colRange != null) metadata["selcol"] = colRange;
 
                 IMatrix m = null;
                 // Matrices with three or more dimensions are reduced to one layer, taken from the
