@@ -405,6 +405,8 @@ namespace ELROTIA.Plugins.MatrixViewer
 		/// </summary>
 		private void lstGShapes_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			txtGPColor.Enabled = true;
+			btnGPColor.Enabled = true;
 			switch (lstGShapes.SelectedIndex)
 			{
 				case 0:
@@ -492,7 +494,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         txtGPThickness.Enabled = false;
                     }
 					// Setting Checked here can raise the fill change handlers. Those handlers only
-					// act for positions 1 to 3, so nothing is stored for text.
+					// act for positions 2 and 3, so nothing is stored for text.
 					chkGPFill.Checked = true;
 					break;
 			}
@@ -524,12 +526,12 @@ namespace ELROTIA.Plugins.MatrixViewer
 		}
 
 		/// <summary>
-		/// Indexes 1 and 2 here go to the rectangle and ellipse fill flags in plotProperties.
-		/// Elsewhere on this page rectangles and ellipses sit at positions 2 and 3.
+		/// Indexes 2 and 3 here go to the rectangle and ellipse fill flags in plotProperties,
+		/// matching the positions used elsewhere on this page.
 		/// </summary>
 		private void chkGPFill_CheckStateChanged(object sender, System.EventArgs e)
 		{
-            if (lstGShapes.SelectedIndex == 1)
+            if (lstGShapes.SelectedIndex == 2)
             {
                 if (chkGPFill.Checked == true)
                 {
@@ -540,7 +542,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     plotProperties.rectFillVisible = false;
                 }
             }
-            else if (lstGShapes.SelectedIndex == 2)
+            else if (lstGShapes.SelectedIndex == 3)
             {
                 if (chkGPFill.Checked == true)
                 {
