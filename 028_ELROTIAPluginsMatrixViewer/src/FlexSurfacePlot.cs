@@ -286,12 +286,12 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // SetValueLabels.
                     if (matrixData.GetHeaderCount(0) > 0)
                     {
-                        // Past the last row, the header one before val is read instead. This only
-                        // stays inside the headers when val equals itemCount.
+                        // Past the last row, the last header is read instead, so the lookup
+                        // stays inside the headers.
                         if (itemCount > (int)val)
                             headerName = matrixData.GetHeader(0, 0, (int)val);
                         else
-                            headerName = matrixData.GetHeader(0, 0, (int)val - 1);
+                            headerName = matrixData.GetHeader(0, 0, (int)itemCount - 1);
 
                         if (headerName != null)
                         {
@@ -345,10 +345,13 @@ namespace ELROTIA.Plugins.MatrixViewer
                     string txt = yAxisPrefix + (val + 1).ToString();
                     if (matrixData.GetHeaderCount(1) > 0)
                     {
-                        if (varCount > (int)val)
-                            headerName = matrixData.GetHeader(1, 0, (int)val);
+                        // A 2-D grid holds the columns in reverse order (GetDataGrid), so label
+                        // val names source column colCount - 1 - val.
+                        int col = matrixData.GetDimensionCount() == 2 ? (int)(colCount - 1 - val) : (int)val;
+                        if (col >= 0 && col < varCount)
+                            headerName = matrixData.GetHeader(1, 0, col);
                         else
-                            headerName = matrixData.GetHeader(1, 0, (int)val - 1);
+                            headerName = matrixData.GetHeader(1, 0, (int)varCount - 1);
 
                         if (headerName != null)
                         {
@@ -583,13 +586,12 @@ namespace ELROTIA.Plugins.MatrixViewer
                 {
                     PointF pfrom = CoordToDataCoord(new Point(pntOrig.X, pntOrig.Y));
                     PointF pto = CoordToDataCoord(new Point(pntLst.X, pntLst.Y));
-                    // The new axis range is taken from the dragged frame. X runs from the left
-                    // point to the right one, and the Y bounds come from the opposite corners (Min
-                    // from pto, Max from pfrom).
-                    flexChart.ChartArea.AxisX.Min = pfrom.X;
-                    flexChart.ChartArea.AxisY.Min = pto.Y;
-                    flexChart.ChartArea.AxisX.Max = pto.X;
-                    flexChart.ChartArea.AxisY.Max = pfrom.Y;
+                    // The new axis range is taken from the dragged frame. Each axis runs from the
+                    // smaller corner value to the larger one.
+                    flexChart.ChartArea.AxisX.Min = Math.Min(pfrom.X, pto.X);
+                    flexChart.ChartArea.AxisY.Min = Math.Min(pfrom.Y, pto.Y);
+                    flexChart.ChartArea.AxisX.Max = Math.Max(pfrom.X, pto.X);
+                    flexChart.ChartArea.AxisY.Max = Math.Max(pfrom.Y, pto.Y);
                     // Zooming by frame is a one-shot action, after which the view returns to
                     // normal mode.
                     ResetToolbox();
@@ -686,7 +688,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                             DrawReversibleRectangle(ptOriginal, locationPoint);
                         }
                         // pntOrig and pntLst are ordered by X only. Frame-scale zoom on MouseUp
-                        // relies on pntOrig being the left point.
+                        // orders the corner values itself.
                         if (ptOriginal.X < ptLast.X)
                         {
                             pntOrig = ptOriginal;
@@ -1153,7 +1155,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                     if (i > maxItems)
                         break;
  
-                    object headerName = matrixData.GetHeader(1, 0, i);
+                    object headerName = matrixData.GetHeader(1, 0, matrixData.GetDimensionCount() == 2 ? (int)colCount - 1 - i : i);
                     if (headerName == null)
                         headerName = i + 1;
                     flexChart.ChartArea.AxisY.ValueLabels.Add(i, headerName.ToString());
@@ -1435,7 +1437,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public override void Save(string filename, System.Drawing.Imaging.ImageFormat format)
         {
             base.Save(filename, format);
-            flexChartHelper.SaveAs();
+            flexChartHelper.Save(filename, format);
         }
         #endregion
 
@@ -1971,6 +1973,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             // Columns are read in reverse order. For example, with colCount = 4,
                             // grid column j = 0 takes source column 3 and j = 3 takes column 0.
+                            // The Y labels follow this order (SetValueLabels, SetYAxisLabel).
                             index = (int)colCount - 1 - j;
                             xData[i, j] = System.Convert.ToDouble(matrixData.GetElement(new long[2] { i, index }));
                         }
@@ -2096,8 +2099,13 @@ namespace ELROTIA.Plugins.MatrixViewer
                 }
                 // A false result means the wrapped matrix was rejected, so the transpose state
                 // below is left untouched.
+                bool oldVariableType = isVariableType;
+                isVariableType = view.VariableType;
                 if (!SetMatrix(tmpMatrix))
+                {
+                    isVariableType = oldVariableType;
                     return false;
+                }
                 if (view.VariableType)
                 {
                     isVariableType = true;
@@ -2245,8 +2253,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                 strpNormal.Checked = true;
                 Mode_Normal();
             }
-            // isVariableType is set by ShowViewerDialog, but only after its SetMatrix call, so the
-            // titles follow the value from the previous load.
+            // isVariableType is set by ShowViewerDialog before its SetMatrix call, so the titles
+            // follow the chosen orientation.
             if (isVariableType)
             {
                 flexChart.ChartArea.AxisX.Title = "Variables";
