@@ -341,8 +341,12 @@ namespace ELROTIA.Plugins.MatrixViewer
                     string[] stratendrange = inputStrList[i].Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
                     if (stratendrange.Length == 2)
                     {
-                        int start = Convert.ToInt32(stratendrange[0]);
-                        int end = Convert.ToInt32(stratendrange[1]);
+                        int start, end;
+                        if (!int.TryParse(stratendrange[0], out start) || !int.TryParse(stratendrange[1], out end))
+                        {
+                            Text = string.Empty;
+                            return false;
+                        }
                         if (start > end)
                         {
                             int swap = start;
@@ -366,7 +370,12 @@ namespace ELROTIA.Plugins.MatrixViewer
                     {
                         // A part like "7-" yields one number. A part like "1-2-3" also lands here
                         // and keeps only its first number.
-                        int index = Convert.ToInt32(stratendrange[0]);
+                        int index;
+                        if (!int.TryParse(stratendrange[0], out index))
+                        {
+                            Text = string.Empty;
+                            return false;
+                        }
                         if ((index >= minValue) && (index <= maxValue) && !indexList.Contains(index - 1))
                         {
                             indexList.Add(index - 1);
