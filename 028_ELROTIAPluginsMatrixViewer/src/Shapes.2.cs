@@ -210,7 +210,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 		{
 			if (properties.rectFilled) 
 			{
-				return AddFilledRectange(x, y, x1, y1, new Pen(properties.rectColor, (float)properties.rectWidth), new SolidBrush(properties.rectFillColor), 255, false);
+				return AddFilledRectange(x, y, x1, y1, pen, new SolidBrush(properties.rectFillColor), 255, readOnly);
 			}
 
 			Rect rect = new Rect(x, y, x1, y1, pen, shapeHelper);
@@ -261,7 +261,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 		{
 			if (properties.ellipseFilled) 
 			{
-				return AddFilledEllipse(x, y, x1, y1, new Pen(properties.ellipseColor, (float)properties.ellipseWidth), new SolidBrush(properties.ellipseFillColor), 255, false);
+				return AddFilledEllipse(x, y, x1, y1, pen, new SolidBrush(properties.ellipseFillColor), 255, readOnly);
 			}
 				
 			Ellipse el = new Ellipse(x, y, x1, y1, pen, shapeHelper);
@@ -501,6 +501,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                     // A zero-length line would give an empty polygon, so a 3x3 pixel ellipse at
                     // the point serves as its hit area.
                     path.AddEllipse(X, Y, 3, 3);
+                }
+                else if (X == X1)
+                {
+                    // A vertical line gets a band 10 pixels left and right of it instead.
+                    path.AddPolygon(new Point[] { new Point(X - 10, Y), new Point(X + 10, Y), new Point(X1 + 10, Y1), new Point(X1 - 10, Y1), new Point(X - 10, Y) });
                 }
                 else
                 {
