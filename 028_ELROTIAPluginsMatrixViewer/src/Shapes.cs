@@ -59,6 +59,10 @@ namespace ELROTIA.Plugins.MatrixViewer
 			to.X1 = from.X1;
 			to.Y = from.Y;
 			to.Y1 = from.Y1;
+			to._X = from._X;
+			to._X1 = from._X1;
+			to._Y = from._Y;
+			to._Y1 = from._Y1;
 		}
 		public virtual bool Contains(int dx, int dy)
 		{
