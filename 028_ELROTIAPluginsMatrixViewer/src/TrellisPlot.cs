@@ -401,7 +401,10 @@ namespace ELROTIA.Plugins.MatrixViewer
 					if (panel.Controls.Count > 0 && panel.Controls[0] is ComboBox)
 					{
 						ComboBox cmb = panel.Controls[0] as ComboBox;
-						cmb.SelectedIndex = i;
+						if (i < cmb.Items.Count)
+						{
+							cmb.SelectedIndex = i;
+						}
 					}
 				}
 			}
@@ -434,7 +437,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 				if (scatter_plot_control != null && scatter_plot_control is FlexScatterPlot)
 				{
 					FlexScatterPlot fsp = (FlexScatterPlot) scatter_plot_control;
-					fsp.SetXAxisIndex(cmb.SelectedIndex);
+					fsp.SetXAxisIndex(GetColumnIndex(matrixData, cmb.SelectedIndex));
 
 					double r_sq = 0;
 					Control rsq_label = tableLayoutPanel1.GetControlFromPosition(i, left_pos);
@@ -486,7 +489,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 				if (scatter_plot_control != null && scatter_plot_control is FlexScatterPlot)
 				{
 					FlexScatterPlot fsp = (FlexScatterPlot)scatter_plot_control;
-					fsp.SetYAxisIndex(cmb.SelectedIndex);
+					fsp.SetYAxisIndex(GetColumnIndex(matrixData, cmb.SelectedIndex));
 
 					double r_sq = 0;
 					Control rsq_label = tableLayoutPanel1.GetControlFromPosition(upper_pos, i);
@@ -583,6 +586,26 @@ namespace ELROTIA.Plugins.MatrixViewer
 			}
 		}
 
+		private int GetColumnIndex(IMatrix mat, int comboIndex)
+		{
+			if (comboIndex < 0)
+			{
+				return comboIndex;
+			}
+			for (int j = 0; j < mat.GetSize(1); j++)
+			{
+				if ((mat.GetDataType() == DataType.FLOAT || mat.GetDataType() == DataType.MIXED || (mat.GetDataType() == DataType.OBJECT && mat.GetColumnDataType(j) != DataType.STRING)))
+				{
+					if (comboIndex == 0)
+					{
+						return j;
+					}
+					comboIndex--;
+				}
+			}
+			return comboIndex;
+		}
+
 		#region Object IO
 
 		/// <summary>
@@ -677,7 +700,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 		/// </summary>
 		public bool SetMatrix(IMatrix mat, Dictionary<string, string> metaData)
 		{
-			if (mat == null || mat.GetDimensionCount() != 2 || mat.GetSize(0) <= 0 || mat.GetSize(1) <= 1 || mat.GetDataType() == DataType.COMPLEX || mat.GetDataType() == DataType.STRING)
+			if (mat == null || mat.GetDimensionCount() < 2 || mat.GetSize(0) <= 0 || mat.GetSize(1) <= 1 || mat.GetDataType() == DataType.COMPLEX || mat.GetDataType() == DataType.STRING)
 			{
 				app.SetStatusBarTextBlink("Insufficient data", 0);
 				return false;
@@ -745,6 +768,9 @@ namespace ELROTIA.Plugins.MatrixViewer
 						{
 							selCol = metadata["selcol"];
 						}
+
+						selRows = null;
+						selCols = null;
 
 						if (selRow != null)
 						{
