@@ -164,7 +164,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                                 double classIndex = (Convert.ToDouble(scores.GetElement(sample, currentPC)) - minValue) / classSize;
                                 // Band numbers are 1-based here, which is why the arrays below are
                                 // indexed with index - 1.
-                                int index = (int)Math.Floor(classIndex) + 1;
+                                int index = classSize > 0 ? (int)Math.Floor(classIndex) + 1 : 1;
 
                                 // Only a score equal to the maximum lands one past the last band
                                 // (10 / 2.5 + 1 = 5 in the example above), so it is folded into
@@ -190,13 +190,16 @@ namespace ELROTIA.Plugins.MatrixViewer
                                     classMinSample[index - 1] = sample;
                                 }
                             }
-                            // Each band adds its highest sample and then its lowest. A band no
-                            // sample fell into keeps the default entry 0 in both arrays. This
-                            // branch does not check Contains.
+                            // Each band that received a sample adds its highest sample and then its
+                            // lowest. A band no sample fell into keeps the default entry 0 in both
+                            // arrays and is skipped. This branch does not check Contains.
                             for (int index = 0; index < numberOfClasses; ++index)
                             {
-                                selectedSamples.Add(classMaxSample[index]);
-                                selectedSamples.Add(classMinSample[index]);
+                                if (classMaxs[index] <= classMins[index])
+                                {
+                                    selectedSamples.Add(classMaxSample[index]);
+                                    selectedSamples.Add(classMinSample[index]);
+                                }
                             }
                         }
                     }
