@@ -128,7 +128,7 @@ namespace ELROTIA.Plugins.Transform
 
             // Dimension 1 is the variable count, the same size the validation checks. The maximum
             // is the largest odd value not above it, so 10 variables give 9.
-            long rowCount = this.selectedMatrix.GetSize(1);
+            long rowCount = this.selectedMatrix != null ? this.selectedMatrix.GetSize(1) : 0;
             if (rowCount >= 3)
             {
                 int max = (int)rowCount;
