@@ -228,7 +228,8 @@ namespace ELROTIA.Plugins.Input
                     }
                     if (result == 0)
                     {
-                        // This early return skips CloseUDI, so the session stays open.
+                        // The session is closed before this early return.
+                        gramsWrapper.CloseUDI();
                         return isValid;
                     }
                     gramsWrapper.CloseUDI();
