@@ -225,11 +225,10 @@ namespace Oblevex
                         this.Cursor = Cursors.WaitCursor;
                         if (!HighlightFile(file))
                         {
-                            webBrowser.Navigate("about:blank");
-                            webBrowser.Document.Write("<html><body><h2>Content not found</h3>" +
+                            webBrowser.DocumentText = "<html><body><h2>Content not found</h3>" +
                                                           "<p>Please check your installation.</p>" +
                                                           "<p><small>Failed to find :" + file + "</small></p>" +
-                                                          "</body></html>");
+                                                          "</body></html>";
                         }
                         this.Cursor = Cursors.Default;
                     }
@@ -928,6 +927,7 @@ namespace Oblevex
                     this.programmaticselect = true;
                     // highlight the current page in the treeview.
                     HighlightFileUsingTag(file);
+                    this.programmaticselect = false;
 
                 }
             }
@@ -1389,11 +1389,10 @@ namespace Oblevex
                       this.Cursor = Cursors.WaitCursor;
                       if (!HighlightFile(file))
                       {
-                          webBrowser.Navigate("about:blank");
-                          webBrowser.Document.Write("<html><body><h2>Content not found</h3>" +
+                          webBrowser.DocumentText = "<html><body><h2>Content not found</h3>" +
                                                         "<p>Please check your installation.</p>" +
                                                         "<p><small>Failed to find :" + file + "</small></p>" +
-                                                        "</body></html>");
+                                                        "</body></html>";
                       }
                       this.Cursor = Cursors.Default;
                   }
@@ -1455,9 +1454,12 @@ namespace Oblevex
                 webBrowser.Navigate(filename);
                 HighlightSearchText();
             }
-            catch (Exception)
+            catch (ThreadAbortException)
             {
                 Thread.ResetAbort();
+            }
+            catch (Exception)
+            {
             }
         }
         protected override void Dispose(bool disposing)
