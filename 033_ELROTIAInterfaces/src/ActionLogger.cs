@@ -42,10 +42,11 @@ namespace ELROTIA.Interfaces
             {
                 if (System.IO.File.Exists(file))
                 {
+                    XmlDocument doc = new XmlDocument();
+                    doc.XmlResolver = null;
+                    doc.Load(file);
+                    xmldoc = doc;
                     fileName = file;
-                    xmldoc = new XmlDocument();
-                    xmldoc.XmlResolver = null;
-                    xmldoc.Load(file);
                 }
                 else
                 {
