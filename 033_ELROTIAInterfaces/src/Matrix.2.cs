@@ -386,7 +386,7 @@ namespace ELROTIA.Interfaces
 													DateTime dateTimeResult;
 
 													//if we have a result
-													if(DateTime.TryParseExact(columns[j], string.Empty, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateTimeResult))
+													if(DateTime.TryParse(columns[j], System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateTimeResult))
 													{
 														//set the value
 														SetElement(dateTimeResult, new long[]{rowCount, j, planeCount});
