@@ -481,12 +481,12 @@ namespace ELROTIA.Interfaces
                     fileData.name = Path.ChangeExtension(Path.Combine(Xutility.TempfolderPath, Xutility.GetUniqueFileName(Xutility.TempfolderPath)), ".tmp");
 
                     // For three dimensions the whole temp file is copied whatever pos is, and the
-                    // copy starts reading at 0.
+                    // copy starts reading at the same pos.
                     File.Copy(this.matfileinfo.name, fileData.name, true);
                     FileStream fs = new FileStream(fileData.name, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
                     fileData.binw = new BinaryWriter(fs);
                     fileData.binr = new BinaryReader(fs);
-                    fileData.pos = 0;
+                    fileData.pos = this.matfileinfo.pos;
                     retval.SetFileInfo(fileData);
                 }
                 if (catList != null)
