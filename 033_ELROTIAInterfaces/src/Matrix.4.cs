@@ -729,7 +729,7 @@ namespace ELROTIA.Interfaces
                     if (index == i)
                     {
                         ranges.RemoveAt(i);
-                        i--;
+                        break;
                     }
                 }
             }
@@ -1096,6 +1096,7 @@ namespace ELROTIA.Interfaces
             // The element count is cast to int before allocating. Counts of about 2^31 / 4
             // elements or more overflow. The new buffer is not zeroed.
             matrixData = Marshal.AllocHGlobal((int)elementNum * Marshal.SizeOf(typeof(float)));
+            filemode = false;
 
             // Text from the previous data is dropped. Text cells are rebuilt by SetElement below.
             matStrData = new Dictionary<int, string>();
