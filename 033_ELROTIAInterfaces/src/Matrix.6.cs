@@ -368,9 +368,8 @@ namespace ELROTIA.Interfaces
                 if (designdata == "true" || internalname == "anova")
                 {
                     Xwriter.WriteStartElement("designdata");
-                    // A null design XML here ends in the general catch, and the method returns
-                    // Fail.
-                    string desxml = GetDesignXML();
+                    // A null design XML is written as an empty designdata element.
+                    string desxml = GetDesignXML() ?? string.Empty;
                     // The UTF-8 declaration with a CRLF ending is stripped so the design XML can
                     // be embedded raw. Any other form of declaration would be left in place.
                     desxml = desxml.Replace("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n", "");
@@ -1027,11 +1026,10 @@ namespace ELROTIA.Interfaces
                 foreach (string str in paramArray)
                 {
                     // The key match ignores case and leading spaces. The value is cut at key
-                    // length + 1 from the untrimmed entry, so a leading space shifts the cut one
-                    // character left.
+                    // length + 1 from the trimmed entry.
                     if (str.Trim().StartsWith(parameter + "=", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        return str.Substring(parameter.Length + 1);
+                        return str.Trim().Substring(parameter.Length + 1);
                     }
                 }
             }
