@@ -345,7 +345,6 @@ namespace ELROTIA.Interfaces
                 // data type.
                 dataType = DataType.None;
                 columnDataType[columnIndex] = DataType.Category;
-                int index = (int)matrixSize[1] * columnIndex;
                 object[] olddata = this.getColumnData(columnIndex);
                 // The column values are sorted so that equal labels are adjacent. A label
                 // therefore only needs comparing with the previous one to skip duplicates. Empty
@@ -371,7 +370,8 @@ namespace ELROTIA.Interfaces
                 }
                 olddata = null;
                 float* pdata = (float*)matrixData.ToPointer();
-                for (int i = index; i < index + matrixSize[0]; ++i)
+                // Storage is row-major, so the column's cells are columnIndex + r * columns.
+                for (long r = 0, i = columnIndex; r < matrixSize[0]; ++r, i += matrixSize[1])
                 {
                     string s = pdata[i].ToString();
                     if (s.CompareTo(string.Empty) == 0)
@@ -557,6 +557,7 @@ namespace ELROTIA.Interfaces
             for (int i = 0; i < warnings.GetSize(0); ++i)
             {
                 int n = Convert.ToInt32(warnings.GetElement(new long[2] { i, 0 }));
+                text = string.Empty;
                 switch (n)
                 {
                     case 100:
