@@ -496,7 +496,7 @@ namespace ELROTIA.Interfaces
                                                     {
                                                         DateTime value;
      
-                                                        if (DateTime.TryParseExact(valarr[j], string.Empty,
+                                                        if (DateTime.TryParse(valarr[j],
                                                             System.Globalization.CultureInfo.InvariantCulture,
                                                             System.Globalization.DateTimeStyles.None, out value))
                                                         {
