@@ -105,7 +105,7 @@ namespace ELROTIA.Interfaces
                         // keep-out outside the range changes nothing, and a duplicate keep-out
                         // removes only one matching entry.
                         keepOuts.Sort();
-                        for (int i = keepOuts.Count - 1; i >= 0; i--)
+                        for (int i = keepOuts.Count - 1; i >= 0 && columns.Count > 0; i--)
                         {
                             // columns[0] and the last entry serve as the range bounds, which
                             // assumes the parsed range is in ascending order.
