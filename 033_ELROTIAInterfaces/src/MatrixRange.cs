@@ -133,6 +133,8 @@ namespace ELROTIA.Interfaces
 
                 name = rangeName;
                 this.ranges = ranges;
+                rowCount = ranges[0].Count;
+                colCount = ranges[1].Count;
                 ProduceShortString();
                 this.color = color;
                 parentMatrix = Parent;
@@ -162,7 +164,7 @@ namespace ELROTIA.Interfaces
 
         /// <summary>
         /// Builds one-based text from zero-based indices, e.g. {0,1,2,5} becomes "1-3,6"; an empty
-        /// list throws on the first element.
+        /// list gives an empty string.
         /// </summary>
         private void ProduceShortString()
         {
@@ -171,6 +173,11 @@ namespace ELROTIA.Interfaces
             for (int i = 0; i < ranges.Length; i++)
             {
                 List<int> rangeList = ranges[i];
+                if (rangeList.Count == 0)
+                {
+                    rangeString[i] = string.Empty;
+                    continue;
+                }
                 int initialValue = rangeList[0];
                 int finalValue = -1;
                 string result = string.Empty;
