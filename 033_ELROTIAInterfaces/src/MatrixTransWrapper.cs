@@ -897,7 +897,10 @@ namespace ELROTIA.Interfaces
 		{
 			if (mType == MatType.Full)
 			{
-				return matrix.Reshape(indices);
+				bool reshaped = matrix.Reshape(indices);
+				this.rowCount = this.matrix.GetSize(0);
+				this.colCount = this.matrix.GetSize(1);
+				return reshaped;
 			}
 			return false;
 		}
@@ -1117,7 +1120,7 @@ namespace ELROTIA.Interfaces
 			if (type == ELROTIA.Interfaces.DataType.Double)
 			{
 				float val;
-				if (float.TryParse(value.ToString(), out val))
+				if (value != null && float.TryParse(value.ToString(), out val))
 				{
 					if (float.IsNaN(val))
 					{
