@@ -88,8 +88,8 @@ namespace ELROTIA.Interfaces
 
                             for (int k = range.Start; k <= range.End; k++)
                             {
-                                if (!indexList.Contains(k))
-                                    indexList.Add(k);
+                                if (!indexList.Contains(k - 1))
+                                    indexList.Add(k - 1);
                             }
                         }
                         else
@@ -106,8 +106,8 @@ namespace ELROTIA.Interfaces
                             Range range = new Range(index, index);
                             isLimitBroken = CheckLimit(ref range);
 
-                            if (!indexList.Contains(range.Start))
-                                indexList.Add(range.Start);
+                            if (!indexList.Contains(range.Start - 1))
+                                indexList.Add(range.Start - 1);
                         }
                         catch
                         {
@@ -128,8 +128,8 @@ namespace ELROTIA.Interfaces
                     // first.
                     indexList.Sort();
 
-                    // These values are still 1-based, but ReturnRangeString adds 1 again. A
-                    // rewrite therefore shows each value one higher: "1-5" becomes "2-6".
+                    // These values are 0-based, and ReturnRangeString adds 1 back, so a rewrite
+                    // shows the numbers as typed.
                     List<Range> ranges = CreateRanges(indexList);
                     string[] nominalRange = ReturnRangeString(ranges);
 
@@ -362,12 +362,12 @@ namespace ELROTIA.Interfaces
                     else
                     {
                         // This branch is reached for words like "-5" or "5-". It adds the value
-                        // without subtracting 1 and only if it is within range, unlike the other
+                        // in 0-based form, but only if it is within range, unlike the other
                         // branches.
                         int id = Convert.ToInt32(indexes[0]);
                         if (id >= minValue && id <= maxValue)
                         {
-                            indexList.Add(id);
+                            indexList.Add(id - 1);
                         }
                     }
                 }
@@ -424,7 +424,7 @@ namespace ELROTIA.Interfaces
                 if (Char.IsNumber(e.KeyChar))
                 {
                     e.Handled = true;
-                    string tempText = string.Format("{0}{1}",Text,e.KeyChar);
+                    string tempText = Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, e.KeyChar.ToString());
                     // The text is built from digits only, but very long input overflows Int32 and
                     // throws.
                     Int32 index = Convert.ToInt32(tempText);
@@ -595,7 +595,15 @@ namespace ELROTIA.Interfaces
         /// </summary>
         protected override void OnValidated(EventArgs e)
         {
-            bool success = AnalyzeSelection();
+            bool success;
+            try
+            {
+                success = AnalyzeSelection();
+            }
+            catch (Exception)
+            {
+                success = false;
+            }
             if (AfterEdit != null)
                 AfterEdit(success);
 
