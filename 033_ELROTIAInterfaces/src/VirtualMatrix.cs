@@ -525,10 +525,9 @@ namespace ELROTIA.Interfaces {
               int n = (int)mat.GetSize(1);
               col += n;
               try {
-                // This padding check runs before the column match, so any row past the height of
-                // the matrix being checked returns NaN, even when the requested column belongs to
-                // a later, taller matrix.
-                if (nrow <= rowCount && nrow >= mat.GetSize(0))
+                // Rows past the height of the matrix that holds the requested column are padding
+                // and read as NaN.
+                if (ncol < col && nrow <= rowCount && nrow >= mat.GetSize(0))
                   return Single.NaN;
                 if (ncol < col)
                   return mat.GetElement(nrow, n - col + ncol);
@@ -608,13 +607,13 @@ namespace ELROTIA.Interfaces {
 
     public bool IsNAN(params long[] indexes) {
       // The type is fixed to Double, so the default branch is never reached; a null element (an
-      // index out of range) makes o.ToString() throw.
+      // index out of range) is not NaN.
       DataType type = DataType.Double;
       object o = GetElement(indexes);
       float fl;
       switch (type) {
         case DataType.Double:
-          if (Single.TryParse(o.ToString(), out fl)) {
+          if (o != null && Single.TryParse(o.ToString(), out fl)) {
             if (Single.IsNaN(fl))
               return true;
           }
