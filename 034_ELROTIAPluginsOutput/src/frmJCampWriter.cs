@@ -435,6 +435,8 @@ namespace ELROTIA.Plugins.Output
             else
             {
                 unscDataSelectorY.Enabled = false;
+                selectedMatrixY = null;
+                ValidateUserInput();
             }
 
         }
