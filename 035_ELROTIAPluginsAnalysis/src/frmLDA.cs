@@ -505,8 +505,8 @@ namespace ELROTIA.Plugins.Analysis
             this.originalX = this.unscDataSelectorX.GetMatrix();
             this.selectedX = this.unscDataSelectorX.GetSelectedMatrix();
 
-            // All three branches do the same thing. A mixed X selection whose range is a non-null
-            // row range skips validation, so the OK state and any shown error stay as they were.
+            // All branches do the same thing. Every X change is revalidated, so the OK state and
+            // any shown error follow the new selection.
             if (selectedRange is MatrixColumnRange)
             {
                 // errorControl must be cleared first. ValidateUserInput only checks while it is
@@ -520,6 +520,11 @@ namespace ELROTIA.Plugins.Analysis
                 ValidateUserInput(this.unscDataSelectorX);
             }
             else if (null == selectedRange)
+            {
+                this.errorControl = null;
+                ValidateUserInput(this.unscDataSelectorX);
+            }
+            else
             {
                 this.errorControl = null;
                 ValidateUserInput(this.unscDataSelectorX);
@@ -547,7 +552,7 @@ namespace ELROTIA.Plugins.Analysis
                 this.errorControl = null;
                 ValidateUserInput(this.unscDataSelectorY);
             }
-            else if (null == selectedRange)
+            else
             {
                 this.errorControl = null;
                 ValidateUserInput(this.unscDataSelectorY);
