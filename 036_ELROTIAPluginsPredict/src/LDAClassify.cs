@@ -67,13 +67,10 @@ namespace ELROTIA.Plugins.Predict
                         }
                     }
                     results = x.ApplyPretreatment(pretreatParameter, app);
-                    // The pretreated matrix replaces x only when the result's root item is a
-                    // matrix; a null matrix or one typed "warnings" ends classification with no
+                    // The pretreated matrix replaces x; a missing result, a root item that is not a
+                    // matrix, or one typed "warnings" ends classification with no
                     // result.
-                    if (results != null && results.GetRootNode().Item is IMatrix)
-                    {
-                        x = (IMatrix)results.GetRootNode().Item;
-                    }
+                    x = results != null ? results.GetRootNode().Item as IMatrix : null;
                     if (x == null || x.GetMetadata("type") == "warnings")
                     {
                         app.SetStatusBarTextBlink("Failed to apply autopretreatment");
