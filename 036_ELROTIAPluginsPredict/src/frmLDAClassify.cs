@@ -218,15 +218,15 @@ namespace ELROTIA.Plugins.Predict
 			// the type label unchanged. The same value is later passed to the native routine.
 			method = Convert.ToInt32(selectedModel.GetMetadata("method"));
 			
-			if(method == 0)
+			if(pooledcovinv != null && method == 0)
 			{
 				lblTypeText.Text = "Linear DA with " + Convert.ToString(pooledcovinv.GetSize(1)) + " variables";
 			}
-			else if(method == 1)
+			else if(pooledcovinv != null && method == 1)
 			{
 				lblTypeText.Text = "Quadratic DA with " + Convert.ToString(pooledcovinv.GetSize(1)) + " variables";
 			}
-			else if(method == 2)
+			else if(pooledcovinv != null && method == 2)
 			{
 				lblTypeText.Text = "Mahalanobis DA with " + Convert.ToString(pooledcovinv.GetSize(1)) + " variables";
 			}
@@ -252,6 +252,7 @@ namespace ELROTIA.Plugins.Predict
                 }
                 else
                 {
+                    allRangesSame = false;
                     metadata = selectedModel.GetMetadata("mappedrange");
                 }
                 // Empty metadata leaves the counts and ranges of the previously selected model in
@@ -361,7 +362,7 @@ namespace ELROTIA.Plugins.Predict
                 // Only models whose modeltype is "lda" and whose status is not "failure" are
                 // offered.
                 if (result.GetMetadata("modeltype") != null && result.GetMetadata("modeltype").Equals("lda", StringComparison.CurrentCultureIgnoreCase)
-                    && !result.GetMetadata("status").Equals("failure", StringComparison.CurrentCultureIgnoreCase))
+                    && !string.Equals(result.GetMetadata("status"), "failure", StringComparison.CurrentCultureIgnoreCase))
                 {
 					cmbModels.Items.Add(result.GetName());
 					results.Add(result);
