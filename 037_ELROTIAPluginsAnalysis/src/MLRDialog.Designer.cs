@@ -308,7 +308,7 @@ namespace ELROTIA.Plugins.Analysis
             ".01",
             ".05",
             "0.1",
-            "2.5"});
+            ".25"});
             this.cmbSigLevel.Location = new System.Drawing.Point(140, 224);
             this.cmbSigLevel.Name = "cmbSigLevel";
             this.cmbSigLevel.Size = new System.Drawing.Size(51, 21);
