@@ -257,11 +257,13 @@ namespace ELROTIA.Plugins.Analysis
                 xWeightsControl.InitializeApp(app);
                 yWeightsControl.InitializeApp(app);
 
-                IMatrix originalXWgtVals = result.GetMatrix("xweightvalues").Clone();
-                IMatrix originalYWgtVals = result.GetMatrix("yweightvalues").Clone();
+                IMatrix originalXWgtVals = result.GetMatrix("xweightvalues");
+                IMatrix originalYWgtVals = result.GetMatrix("yweightvalues");
 
                 if (originalXWgtVals != null && originalYWgtVals != null)
                 {
+                    originalXWgtVals = originalXWgtVals.Clone();
+                    originalYWgtVals = originalYWgtVals.Clone();
                     // In downweight mode the variables listed in xorgvars and yorgvars stay in the
                     // data. Their weight rows are reset instead: column 0 is set to 2, and columns
                     // 1 and 2 are set to 0.
@@ -1233,7 +1235,7 @@ namespace ELROTIA.Plugins.Analysis
                 if (hHnd != null && hHnd == (Control)dataSelectorX)
                 {
                     hHnd = null;
-                    ValidateUserInput(hHnd);
+                    ValidateUserInput(dataSelectorX);
                 }
                 else
                 {
@@ -1249,7 +1251,7 @@ namespace ELROTIA.Plugins.Analysis
                 if (hHnd != null && hHnd == (Control)dataSelectorY)
                 {
                     hHnd = null;
-                    ValidateUserInput(hHnd);
+                    ValidateUserInput(dataSelectorY);
                 }
                 else
                 {
@@ -1522,7 +1524,7 @@ namespace ELROTIA.Plugins.Analysis
                         cmbSigLevel.SelectedIndex = 3;
                     else if (alpha == Convert.ToSingle(0.1))
                         cmbSigLevel.SelectedIndex = 4;
-                    else if (alpha == Convert.ToSingle(2.5))
+                    else if (alpha == Convert.ToSingle(0.25))
                         cmbSigLevel.SelectedIndex = 5;
                 }
             }
@@ -1877,12 +1879,14 @@ namespace ELROTIA.Plugins.Analysis
             this.xIncluingKeepOuts.AddKeepOut(rowKORepl, 0, false);
             this.xIncluingKeepOuts.AddKeepOut(colKORepl, 1, false);
             // When X and Y are the same matrix, Y takes the mapped X row keep-outs. Otherwise Y
-            // takes its own row keep-out string.
+            // takes its own row keep-outs, mapped to its selected rows.
             if (this.originalY == this.originalX)
                 this.yIncluingKeepOuts.AddKeepOut(rowKORepl, 0, false);
             else
             {
-                string rowKOReplY = this.originalY.GetKeepOut(0);
+                string rowRangeY = dataSelectorY.SelectedRowRange == null ? string.Format("1-{0}", originalY.GetSize(0))
+                                                    : this.dataSelectorY.SelectedRowRange.Range;
+                string rowKOReplY = RangeParserControl.GetMappedKeepOutRange(rowRangeY, this.originalY.GetKeepOut(0));
                 this.yIncluingKeepOuts.AddKeepOut(rowKOReplY, 0, false);
             }
             this.yIncluingKeepOuts.AddKeepOut(responseKORepl, 1, false);
