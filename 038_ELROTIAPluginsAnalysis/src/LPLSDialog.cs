@@ -197,8 +197,32 @@ namespace ELROTIA.Plugins.Analysis
 
             originalY = dataSelectorY.GetMatrix();
             selectedY = dataSelectorY.GetSelectedMatrix();
+            if (selectedY != null)
+            {
+                selectedY.SetAutomaticKeepOut(0, KeepOutType.Missing);
+                selectedY = selectedY.GetMatrixWithoutKeepouts();
+                if (selectedY != null)
+                {
+                    selectedY.SetAutomaticKeepOut(1, KeepOutType.Bad |
+                                                     KeepOutType.Missing |
+                                                     KeepOutType.Excluded);
+                    selectedY = selectedY.GetMatrixWithoutKeepouts();
+                }
+            }
             originalZ = dataSelectorZ.GetMatrix();
             selectedZ = dataSelectorZ.GetSelectedMatrix();
+            if (selectedZ != null)
+            {
+                selectedZ.SetAutomaticKeepOut(0, KeepOutType.Missing);
+                selectedZ = selectedZ.GetMatrixWithoutKeepouts();
+                if (selectedZ != null)
+                {
+                    selectedZ.SetAutomaticKeepOut(1, KeepOutType.Bad |
+                                                     KeepOutType.Missing |
+                                                     KeepOutType.Excluded);
+                    selectedZ = selectedZ.GetMatrixWithoutKeepouts();
+                }
+            }
 
             dataSelectorX.ShowInfo();
             dataSelectorY.ShowInfo();
@@ -426,6 +450,13 @@ namespace ELROTIA.Plugins.Analysis
             }
             if (!loadingTime)
             {
+                if (selectedY != null)
+                {
+                    if (chkCenter.Checked)
+                        yWeightsControl.InitializeMatrix(wrapper.DoubleCenter(selectedY.Clone()));
+                    else
+                        yWeightsControl.InitializeMatrix(selectedY);
+                }
                 // A pending error on another control stays. Only an error on this control, or
                 // none, leads to a fresh check.
                 if (hHnd != null && hHnd != chkCenter)
