@@ -91,7 +91,7 @@ namespace ELROTIA.Plugins.Analysis
         /// <summary>
         /// Builds an L-PLS model from X, Y and Z and returns a result tree with a "Raw data" branch
         /// and, on success, a "Results" branch. It returns null if the sizes do not match, Init
-        /// fails or SetWeights fails. center is cast to uint and sent as the meancenter flag, and
+        /// fails, SetWeights fails or BuildModel fails. center is cast to uint and sent as the meancenter flag, and
         /// maxpcs sets the factor dimension of every output.
         /// </summary>
         public IResult LPLS(IMatrix X, IMatrix Y, IMatrix Z, IMatrix xWeights, IMatrix yWeights, IMatrix zWeights, int center, int maxpcs)
@@ -459,12 +459,16 @@ namespace ELROTIA.Plugins.Analysis
                         result.SetMetadata("origin", analysis);
                     }
                     // Terminate runs whether or not BuildModel returned 0, so the session opened
-                    // by LPLS_Init is closed on both paths. A failed build still returns a result
-                    // holding only the raw-data node.
+                    // by LPLS_Init is closed on both paths. A failed build returns null.
                     LPLS_Terminate();
 
-                    // This status text is set even when BuildModel failed, because it sits outside
-                    // the r == 0 branch.
+                    if (r != 0)
+                    {
+                        app.SetStatusBarText("LPLS analysis failed", 0);
+                        return null;
+                    }
+
+                    // This status text is set only when BuildModel succeeded.
                     app.SetStatusBarText("LPLS analysis completed successfully", 0);
 
                     // The root node refers back to its own result, which lets the tree be traced
