@@ -100,7 +100,7 @@ namespace ELROTIA.Plugins.Output
                                             // not its text.
                                             Category cat = selectedMatrix.GetElement(r, c) as Category;
                                             // Set the numerical value
-                                            val = cat.Value;
+                                            val = cat != null ? cat.Value : double.NaN;
                                         }
                                         else
                                         {
@@ -112,7 +112,8 @@ namespace ELROTIA.Plugins.Output
                                                 val = double.NaN;
                                             else
                                                 // Convert to double
-                                                double.TryParse(tmp, out val);
+                                                if (!double.TryParse(tmp, out val))
+                                                    val = double.NaN;
                                         }
 
                                         valarray[r][c] = val;
