@@ -81,7 +81,6 @@ namespace ELROTIA.Components
                             }
                             else if (paneContainer is Splitter2)
                             {
-                                paneContainer.RemoveAllControls();
                                 // The old container is kept in a local so its views can still be
                                 // read after paneContainer points at the new one.
                                 IMultiPaneContainer oldIMPC = paneContainer;
@@ -94,11 +93,11 @@ namespace ELROTIA.Components
                                     // to a single pane. Any others are left out.
                                     paneContainer.AddControl(0, cl[0]);
                                 }
+                                Controls.Clear();
                                 Controls.Add((Control)paneContainer);
                             }
                             else if (paneContainer is Splitter4)
                             {
-                                paneContainer.RemoveAllControls();
                                 IMultiPaneContainer oldIMPC = paneContainer;
                                 paneContainer = new Splitter1();
                                 Control[] cl = oldIMPC.GetAllControls();
@@ -107,6 +106,7 @@ namespace ELROTIA.Components
                                 {
                                     paneContainer.AddControl(0, cl[0]);
                                 }
+                                Controls.Clear();
                                 Controls.Add((Control)paneContainer);
                             }
                             else
@@ -131,7 +131,6 @@ namespace ELROTIA.Components
                         {
                             if (paneContainer is Splitter1)
                             {
-                                paneContainer.RemoveAllControls();
                                 IMultiPaneContainer oldIMPC = paneContainer;
                                 paneContainer = new Splitter2();
                                 Control[] cl = oldIMPC.GetAllControls();
@@ -140,11 +139,11 @@ namespace ELROTIA.Components
                                 {
                                     paneContainer.AddControl(0, cl[0]);
                                 }
+                                Controls.Clear();
                                 Controls.Add((Control)paneContainer);
                             }
                             else if (paneContainer is Splitter4)
                             {
-                                paneContainer.RemoveAllControls();
                                 IMultiPaneContainer oldIMPC = paneContainer;
                                 paneContainer = new Splitter2();
                                 Control[] cl = oldIMPC.GetAllControls();
@@ -162,6 +161,7 @@ namespace ELROTIA.Components
                                         paneContainer.AddControl(1, cl[1]);
                                     }
                                 }
+                                Controls.Clear();
                                 Controls.Add((Control)paneContainer);
                             }
                             else if (paneContainer is Splitter2)
@@ -194,7 +194,6 @@ namespace ELROTIA.Components
                             }
                             else if (paneContainer is Splitter1)
                             {
-                                paneContainer.RemoveAllControls();
                                 IMultiPaneContainer oldIMPC = paneContainer;
                                 paneContainer = new Splitter4();
                                 Control[] cl = oldIMPC.GetAllControls();
@@ -203,11 +202,11 @@ namespace ELROTIA.Components
                                 {
                                     paneContainer.AddControl(0, cl[0]);
                                 }
+                                Controls.Clear();
                                 Controls.Add((Control)paneContainer);
                             }
                             else if (paneContainer is Splitter2)
                             {
-                                paneContainer.RemoveAllControls();
                                 IMultiPaneContainer oldIMPC = paneContainer;
                                 paneContainer = new Splitter4();
                                 Control[] cl = oldIMPC.GetAllControls();
@@ -222,6 +221,7 @@ namespace ELROTIA.Components
                                 {
                                     paneContainer.AddControl(1, cl[1]);
                                 }
+                                Controls.Clear();
                                 Controls.Add((Control)paneContainer);
                             }
                             else
