@@ -26,6 +26,7 @@ namespace ELROTIA.Components
             InitializeComponent();
 
             this.Dock = DockStyle.Fill;
+            orientation = Orientation.Vertical;
 
             // This 2 px padding leaves a strip around the filled viewer where the pane's own
             // selection frame stays visible.
@@ -55,8 +56,8 @@ namespace ELROTIA.Components
 
         private void splitter_SplitterMoved(object sender, SplitterEventArgs e)
         {
-            // The frame is drawn on e.ClipRectangle, so only a whole-panel invalidate gives a
-            // frame around the full pane. A partial repaint would frame just the dirty area.
+            // The frame is drawn around the panel's client area, so both panes are repainted
+            // whole after the split moves.
             panel1.Invalidate();
             panel2.Invalidate();
         }
@@ -156,7 +157,7 @@ namespace ELROTIA.Components
             {
                 // Draw selection rectangle around bottom panel
 
-                DrawSelectionRectangle( e.Graphics, e.ClipRectangle );
+                DrawSelectionRectangle( e.Graphics, panel2.ClientRectangle );
             }
         }
 
@@ -166,7 +167,7 @@ namespace ELROTIA.Components
             {
                 // Draw selection rectangle around top panel
 
-                DrawSelectionRectangle( e.Graphics, e.ClipRectangle );
+                DrawSelectionRectangle( e.Graphics, panel1.ClientRectangle );
             }
         }
 
