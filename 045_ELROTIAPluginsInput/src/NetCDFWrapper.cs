@@ -116,7 +116,7 @@ namespace ELROTIA.Plugins.Input
             {
                 char[] fileNameChar;
                 fileNameChar = new char[fileName.Length];
-                fileNameChar = fileName.ToCharArray();
+                fileNameChar = (fileName + "\0").ToCharArray();
                 IntPtr ptrMatInfo = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                 int result = getmatinfo(fileNameChar, ref matCount, ptrMatInfo);
                 values = new TMatInfo[matCount];
@@ -144,7 +144,7 @@ namespace ELROTIA.Plugins.Input
             {
                 char[] matNameChar;
                 matNameChar = new char[sArrName.Length];
-                matNameChar = sArrName.ToCharArray();
+                matNameChar = (sArrName + "\0").ToCharArray();
                 IntPtr ptrMat;
                 ptrMat = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                 int result = getmatrix(matNameChar, ptrMat);
@@ -167,7 +167,7 @@ namespace ELROTIA.Plugins.Input
             {
                 char[] matNameChar;
                 matNameChar = new char[sArrName.Length];
-                matNameChar = sArrName.ToCharArray();
+                matNameChar = (sArrName + "\0").ToCharArray();
                 IntPtr temp;
                 temp = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                 int result = getmatrix(matNameChar, temp);
