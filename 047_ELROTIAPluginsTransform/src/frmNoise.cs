@@ -232,10 +232,10 @@ namespace ELROTIA.Plugins.Transform
         private void unscDataSelector_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
         {
             selectedMatrix = unscDataSelector.GetSelectedMatrix(false);
-            // A column-range change clears any held error and goes through full validation, which
-            // also refreshes the preview. Other non-mixed selections refresh the preview directly
-            // without revalidating.
-            if (selectedRange is MatrixColumnRange)
+            // A column- or row-range change clears any held error and goes through full validation,
+            // which also refreshes the preview. Other non-mixed selections refresh the preview
+            // directly without revalidating.
+            if (selectedRange is MatrixColumnRange || selectedRange is MatrixRowRange)
             {
                 hHnd = null;
                 ValidateUserInput(this.unscDataSelector);
