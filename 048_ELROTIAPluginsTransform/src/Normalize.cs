@@ -188,10 +188,13 @@ namespace ELROTIA.Plugins.Transform
                                 break;
                         }
 
-                        // This runs for every case, so outputMatrix must be non-null here. A null
-                        // return from a wrapper call leaves it null at this point.
-                        outputMatrix.SetName(matrix.GetName() + "_Normalize");
-                        outputMatrix.SetMetadata("source", matrix.GetInternalName());
+                        // This runs for every case that produced a matrix. A null return from a
+                        // wrapper call leaves it null, and then no result is produced.
+                        if (outputMatrix != null)
+                        {
+                            outputMatrix.SetName(matrix.GetName() + "_Normalize");
+                            outputMatrix.SetMetadata("source", matrix.GetInternalName());
+                        }
                     }
                 }
             }
