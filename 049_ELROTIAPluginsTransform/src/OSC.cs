@@ -151,7 +151,7 @@ namespace ELROTIA.Plugins.Transform
                                     ResultModel.AddChildNode(ResultModel.GetRootNode(), scoresNode);
                                 }
                             }
-                            if (ResultMatrix != null)
+                            if (ResultMatrix != null && ResultModel != null)
                             {
                                 SetAllMetadata(ResultMatrix, osc.InputMatrixX, ResultModel, osc.rowSelection, osc.columnSelection);
                                 app.Audit(GetUserLogString(osc.InputMatrixX.GetName(), ResultModel.GetName(),
