@@ -545,8 +545,13 @@ namespace ELROTIA.Plugins.Transform
                     this.usedmodel = existingModel.GetName();
                     // Clones are taken here, while ValidateUserInput stores the result's own
                     // matrices.
-                    this.weights = existingModel.GetMatrix("Weights").Clone();
-                    this.loadings = existingModel.GetMatrix("oloadings").Clone();
+                    this.weights = existingModel.GetMatrix("Weights");
+                    this.loadings = existingModel.GetMatrix("oloadings");
+                    if (this.weights != null && this.loadings != null)
+                    {
+                        this.weights = this.weights.Clone();
+                        this.loadings = this.loadings.Clone();
+                    }
 
                     if (weights != null && loadings != null && this.selectedX != null && ELROTIA.Interfaces.Matrix.IsDouble(this.selectedX))
                     {
@@ -584,9 +589,16 @@ namespace ELROTIA.Plugins.Transform
                 // which validates again.
                 if (this.txtMaxIterNum.Text.Length == 0)
                     this.txtMaxIterNum.Text = "1";
-                // Convert.ToInt32 throws FormatException or OverflowException on text that is not
-                // a valid Int32. For example, eleven digits overflow.
-                this.iterationNumber = Convert.ToInt32(this.txtMaxIterNum.Text);
+                // Text that is not a valid Int32 leaves no transformed data. For example, eleven
+                // digits overflow.
+                int iterations;
+                if (!int.TryParse(this.txtMaxIterNum.Text, out iterations))
+                {
+                    this.transformedData = null;
+                    this.outputMatrix = null;
+                    return;
+                }
+                this.iterationNumber = iterations;
 
                 // These are the same conditions ValidateUserInput enforces: numeric X and Y, no
                 // missing values in Y, and equal row counts.
@@ -698,6 +710,8 @@ namespace ELROTIA.Plugins.Transform
         private void AddModels()
         {
             IProject project = app.GetProject();
+            if (project == null)
+                return;
             int resultCnt = project.GetResultCount();
 
             if (resultCnt > 0)
