@@ -529,6 +529,8 @@ namespace ELROTIA.Plugins.Analysis
             else if (validationType == ValidationType.CrossVal)
             {
                 // the cv settings are cleared and redone from defaults
+                segmentMatrix = null;
+                segment = 0;
                 CreateSegmentMatrix();
             }
             if (!loadingTime)
