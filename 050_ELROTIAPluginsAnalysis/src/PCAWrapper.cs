@@ -270,6 +270,8 @@ namespace ELROTIA.Plugins.Analysis
             int ret = PCA_Init();
             if (ret == 0)
             {
+                try
+                {
                 IResult result = new Result("PCA");
                 result.SetMetadata("creator", "ELROTIA.Plugins.Analysis.PCA");
                 // The data matrix passed to the build call is X, the preprocessed data. orgX is
@@ -1059,11 +1061,15 @@ namespace ELROTIA.Plugins.Analysis
                     origin = origin + Environment.NewLine + "Computation time: " + s.ToString();
                     result.SetMetadata("origin", origin);
                 }
-                // PCA_Terminate runs on every path that gets past PCA_Init except the early return
-                // for a cancelled build, and it runs only after every native getter has been read.
+                // PCA_Terminate runs in the finally block on every path that gets past PCA_Init,
+                // and it runs only after every native getter has been read.
                 xWeights.FileNode = true;
-                PCA_Terminate();
                 return result;
+                }
+                finally
+                {
+                    PCA_Terminate();
+                }
             }
             else
                 return null;
