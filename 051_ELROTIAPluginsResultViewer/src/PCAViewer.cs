@@ -616,11 +616,11 @@ if(unsfile!=null && unsfile.ToString()=="true"){
 				
 				// The range "2-N", where N is the column count, leaves out the first column. The
 				// same form is used for every "…samp" and "…tot" matrix in this class.
-				resxcalsamp = 
+				resxcalsamp = resxcalsamp == null ? null :
 					new MatrixTransWrapper(
 						resxcalsamp, null, String.Format("2-{0}", resxcalsamp.GetSize(1)));
 				
-				expxcalsamp =
+				expxcalsamp = expxcalsamp == null ? null :
 					new MatrixTransWrapper(
 						expxcalsamp, null, "2-" + expxcalsamp.GetSize(1));
 				
@@ -1163,7 +1163,7 @@ if(unsfile!=null && unsfile.ToString()=="true"){
 			{
 				IMatrix sampleLeverage = result.GetMatrix("sampleleverage");
 				IMatrix resxcalsamp = result.GetMatrix("resxcalsamp");
-				IMatrix expxvalsamp = result.GetMatrix("expxvalsamp");
+				IMatrix expxvalsamp = result.GetMatrix("expxcalsamp");
 				if(sampleLeverage != null && resxcalsamp != null && expxvalsamp != null)
 				{
 					plot711 = new CustomScatterPlot();
