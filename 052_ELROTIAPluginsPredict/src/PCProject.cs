@@ -220,8 +220,7 @@ namespace ELROTIA.Plugins.Predict
             }
 
             // A nonzero return from PROJ_Init or PROJ_Project skips the whole result tree and the
-            // method returns null. PCProject.Predict then calls SetMetadata on that null and
-            // throws.
+            // method returns null. PCProject.Predict then returns null as well.
             if (ret == 0) //then transfer to IMatrix and build result
             {
                 string modeltitle = model.GetMetadata("modeltype").ToUpper();
@@ -326,9 +325,9 @@ namespace ELROTIA.Plugins.Predict
                 // Six rows, one for each significance level in the row headers below (0.1% through
                 // 25%), and one column per component.
                 TMatrix limsTproj = Matrix.AllocateTMatrix(6, pc);
-                // The limits are computed from the number of new samples and pc, not from the
-                // calibration sample count.
-                calculateHotellingT2Limits((uint)X.GetSize(0), (uint)pc, limsTproj);
+                // The limits are computed from the calibration sample count and pc, not from the
+                // number of new samples.
+                calculateHotellingT2Limits((uint)scores.GetSize(0), (uint)pc, limsTproj);
                 limsTprojMat = Matrix.ConvertTMatrixToIMatrix(limsTproj);
                 limsTprojMat.SetName("Hotelling's T² limits", "hotellingt2lim");
                 limsTprojMat.SetEditable(false);
@@ -648,10 +647,12 @@ namespace ELROTIA.Plugins.Predict
 
                         IResult result_ = matXused.ApplyPretreatment(parms, app);
                         // The pretreated matrix replaces the copy only when the result's root item
-                        // is a matrix; otherwise the unpretreated copy is kept and then tested for
-                        // warnings.
+                        // is a matrix; otherwise the copy is dropped and the failure check below
+                        // returns null.
                         if (result_ != null && result_.GetRootNode().Item is IMatrix)
                             matXused = (IMatrix)result_.GetRootNode().Item;
+                        else
+                            matXused = null;
 
                         // make sure transform was successful
                         if (matXused == null || matXused.GetMetadata("type") == "warnings")
@@ -699,6 +700,8 @@ namespace ELROTIA.Plugins.Predict
                     proj_wrapper = new ProjectionWrapper(app.GetPath(), app);
                     proj = proj_wrapper.projection(model, matXused, dlg.NumComps, dlg.unscModelVarKeepout,
                         dlg.unscModelSampKeepout);    
+                    if (proj == null)
+                        return null;
                     proj.SetMetadata("usedmodeltype", modeltype);
 
                     app.SetStatusBarText("Performing projection on data, please wait...", 0);
