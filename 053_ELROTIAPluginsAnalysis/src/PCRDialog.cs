@@ -1400,7 +1400,7 @@ namespace ELROTIA.Plugins.Analysis
 				if (hHnd != null && hHnd == dataSelectorX)
 				{
 					hHnd = null;
-					ValidateUserInput(hHnd);
+					ValidateUserInput(dataSelectorX);
 				}
 				else
 				{
@@ -1420,7 +1420,7 @@ namespace ELROTIA.Plugins.Analysis
 				if (hHnd != null && hHnd == dataSelectorY)
 				{
 					hHnd = null;
-					ValidateUserInput(hHnd);
+					ValidateUserInput(dataSelectorY);
 				}
 				else
 				{
@@ -1923,7 +1923,7 @@ namespace ELROTIA.Plugins.Analysis
                     {
                         cmbSigLevel.SelectedIndex = 4;
                     }
-                    else if (alpha == Convert.ToSingle(2.5))
+                    else if (alpha == Convert.ToSingle(0.25))
                     {
                         cmbSigLevel.SelectedIndex = 5;
                     }
@@ -2174,6 +2174,12 @@ namespace ELROTIA.Plugins.Analysis
 					{
 						hHnd = dataSelectorXTest;
 					}
+					errorText = this.testXMatrix == null ?
+						"Test set validation data does not have\n" +
+						"enough samples/variables or all samples/variables\n" +
+						"have been kept out" :
+						"Data contains missing values,\n" +
+						"choose NIPALS method or Fill-Missing";
 				}
 			}
 			if (hHnd == null && rbtnSVD.Checked == true && this.validationType == ValidationType.TestVal)
@@ -2188,6 +2194,12 @@ namespace ELROTIA.Plugins.Analysis
 					{
                         hHnd = this.dataSelectorYTest;
 					}
+					errorText = this.testYMatrix == null ?
+						"Test set validation data does not have\n" +
+						"enough samples/variables or all samples/variables\n" +
+						"have been kept out" :
+						"Data contains missing values,\n" +
+						"choose NIPALS method or Fill-Missing";
 				}
 			}
 			// Sample counts are compared after the automatic row and column keep-outs, so counts
@@ -2307,8 +2319,8 @@ namespace ELROTIA.Plugins.Analysis
 			mappedRange.Append("YKO=" + Yko + ";");
 			
 			// The mapped keep-outs are applied to the selection copies. When Y and X share a
-			// matrix, Y takes X's mapped row keep-outs so samples stay paired. Otherwise Y's own
-			// row keep-out string is used.
+			// matrix, Y takes X's mapped row keep-outs so samples stay paired. Otherwise Y takes
+			// its own row keep-outs, mapped to its selected rows.
 			xIncluingKeepOuts.AddKeepOut(rko, 0, false);
 			xIncluingKeepOuts.AddKeepOut(cko, 1, false);
 			if (originalY == originalX)
@@ -2317,7 +2329,8 @@ namespace ELROTIA.Plugins.Analysis
 			}
 			else
 			{
-				string keepout = originalY.GetKeepOut(0); 
+				string yrrange = dataSelectorY.SelectedRowRange == null ? string.Format("1-{0}", originalY.GetSize(0)) : dataSelectorY.SelectedRowRange.Range;
+				string keepout = RangeParserControl.GetMappedKeepOutRange(yrrange, originalY.GetKeepOut(0));
 				yIncluingKeepOuts.AddKeepOut(keepout, 0, false);
 			}
 			yIncluingKeepOuts.AddKeepOut(Yko, 1, false);
@@ -2678,7 +2691,7 @@ namespace ELROTIA.Plugins.Analysis
 			".01",
 			".05",
 			"0.1",
-			"2.5"});
+			".25"});
 			this.cmbSigLevel.Location = new System.Drawing.Point(359, 217);
 			this.cmbSigLevel.Name = "cmbSigLevel";
 			this.cmbSigLevel.Size = new System.Drawing.Size(51, 21);
