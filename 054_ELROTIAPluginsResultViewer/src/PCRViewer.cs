@@ -890,7 +890,7 @@ namespace ELROTIA.Plugins.ResultViewer
             IMatrix yTotExp = result.GetMatrix("expytotal");
             IMatrix yTotRes = result.GetMatrix("resytot");
 
-            if (xTotRes != null && xTotExp != null && xTotRes != null && yTotExp != null)
+            if (xTotRes != null && xTotExp != null && yTotRes != null && yTotExp != null)
             {
                 plot3 = new CustomLinePlot();
                 plot3.SetXAxisText("PCs");
@@ -2079,7 +2079,7 @@ namespace ELROTIA.Plugins.ResultViewer
             {
                 plot73 = new CustomLinePlot();
                 plot73.Initialize(app);
-                plot73.SetMatrixRegCoEff(beta, this.markSigList, "B0W");
+                plot73.SetMatrixRegCoEff(betaw, this.markSigList, "B0W");
                 plot73.SetSelectionType(SelectionType.Line);
                 plot73.SetOptimalPC(optimalPC);
                 plot73.SetYAxisText("Regression Coefficients (BW)");
@@ -2747,10 +2747,10 @@ namespace ELROTIA.Plugins.ResultViewer
                     this.plot32 = null;
 
                     // x-leverage vs x-residuals
-                    IMatrix expxCalSamp4 = new MatrixTransWrapper(result.GetMatrix("expxcalsamp"));
+                    IMatrix expxCalSamp4 = result.GetMatrix("expxcalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("expxcalsamp")) : null;
                     IMatrix resxCalSamp4 = result.GetMatrix("resxcalsamp");
-                    IMatrix expyCalSamp4 = new MatrixTransWrapper(result.GetMatrix("expycalsamp"));
-                    IMatrix resyCalSamp4 = new MatrixTransWrapper(result.GetMatrix("resycalsamp"));
+                    IMatrix expyCalSamp4 = result.GetMatrix("expycalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("expycalsamp")) : null;
+                    IMatrix resyCalSamp4 = result.GetMatrix("resycalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("resycalsamp")) : null;
 
                     IMatrix extVarHotT2Sam4 = result.GetMatrix("sampleleverage");
                     this.plot32 = null;
