@@ -591,10 +591,12 @@ namespace ELROTIA.Plugins.Analysis
 
                 xWeightsControl.InitializeApp(this.app);
                 yWeightsControl.InitializeApp(this.app);
-                IMatrix xValMat = result.GetMatrix("xweightvalues").Clone();
-                IMatrix yValMat = result.GetMatrix("yweightvalues").Clone();
+                IMatrix xValMat = result.GetMatrix("xweightvalues");
+                IMatrix yValMat = result.GetMatrix("yweightvalues");
                 if (xValMat != null && yValMat != null)
                 {
+                    xValMat = xValMat.Clone();
+                    yValMat = yValMat.Clone();
                     // With every variable downweighted, each row of the weight values named by
                     // xorgvars or yorgvars gets 2, 0, 0 in columns 0 to 2. The values are then
                     // paired with the unscaled matrices, which had no keep-outs added.
@@ -1586,7 +1588,7 @@ namespace ELROTIA.Plugins.Analysis
                 if (hHnd != null && hHnd == this.dataSelectorX)
                 {
                     hHnd = null;
-                    ValidateUserInput(hHnd);
+                    ValidateUserInput(this.dataSelectorX);
                 }
                 else
                 {
@@ -1604,7 +1606,7 @@ namespace ELROTIA.Plugins.Analysis
                 if (hHnd != null && hHnd == this.dataSelectorY)
                 {
                     hHnd = null;
-                    ValidateUserInput(hHnd);
+                    ValidateUserInput(this.dataSelectorY);
                 }
                 else
                 {
@@ -2459,14 +2461,15 @@ namespace ELROTIA.Plugins.Analysis
             xIncluingKeepOuts.AddKeepOut(rowKeepouts, 0, false);
             xIncluingKeepOuts.AddKeepOut(columnKeepouts, 1, false);
             // Y reuses X's mapped row keep-outs only when both are the same matrix object.
-            // Otherwise Y's own row keep-out string is used as read from originalY.
+            // Otherwise Y takes its own row keep-outs, mapped to its selected rows.
             if (originalY == originalX)
             {
                 yIncluingKeepOuts.AddKeepOut(rowKeepouts, 0, false);
             }
             else
             {
-                string rowKeepoutsX = originalY.GetKeepOut(0);
+                string rangesYRows = (this.dataSelectorY.SelectedRowRange == null) ? string.Format("1-{0}", this.originalY.GetSize(0)) : this.dataSelectorY.SelectedRowRange.Range;
+                string rowKeepoutsX = RangeParserControl.GetMappedKeepOutRange(rangesYRows, originalY.GetKeepOut(0));
                 yIncluingKeepOuts.AddKeepOut(rowKeepoutsX, 0, false);
             }
             yIncluingKeepOuts.AddKeepOut(columnKeepoutsY, 1, false);
