@@ -205,14 +205,14 @@ namespace ELROTIA.Plugins.ResultViewer
             List<IMatrix> plotList = new List<IMatrix>();
             // The range string keeps columns 2 through the last column. For example, 6 columns
             // gives "2-6", so 5 columns are left.
-            plotList.Add(new MatrixTransWrapper(resXCal, null, "2-" + resXCal.GetSize(1), true)); // remove latent variable 1 (unexplained variance)
-            plotList.Add(new MatrixTransWrapper(resXVal, null, "2-" + resXVal.GetSize(1), true));
-            plotList.Add(new MatrixTransWrapper(expResXCal, null, "2-" + expResXCal.GetSize(1), true));
-            plotList.Add(new MatrixTransWrapper(expResXVal, null, "2-" + expResXVal.GetSize(1), true));
-            plotList.Add(new MatrixTransWrapper(resYCal, null, "2-" + resYCal.GetSize(1), true));
-            plotList.Add(new MatrixTransWrapper(resYVal, null, "2-" + resYVal.GetSize(1), true));
-            plotList.Add(new MatrixTransWrapper(expResYCal, null, "2-" + expResYCal.GetSize(1), true));
-            plotList.Add(new MatrixTransWrapper(expResYVal, null, "2-" + expResYVal.GetSize(1), true));
+            plotList.Add(resXCal == null ? null : new MatrixTransWrapper(resXCal, null, "2-" + resXCal.GetSize(1), true)); // remove latent variable 1 (unexplained variance)
+            plotList.Add(resXVal == null ? null : new MatrixTransWrapper(resXVal, null, "2-" + resXVal.GetSize(1), true));
+            plotList.Add(expResXCal == null ? null : new MatrixTransWrapper(expResXCal, null, "2-" + expResXCal.GetSize(1), true));
+            plotList.Add(expResXVal == null ? null : new MatrixTransWrapper(expResXVal, null, "2-" + expResXVal.GetSize(1), true));
+            plotList.Add(resYCal == null ? null : new MatrixTransWrapper(resYCal, null, "2-" + resYCal.GetSize(1), true));
+            plotList.Add(resYVal == null ? null : new MatrixTransWrapper(resYVal, null, "2-" + resYVal.GetSize(1), true));
+            plotList.Add(expResYCal == null ? null : new MatrixTransWrapper(expResYCal, null, "2-" + expResYCal.GetSize(1), true));
+            plotList.Add(expResYVal == null ? null : new MatrixTransWrapper(expResYVal, null, "2-" + expResYVal.GetSize(1), true));
 
 
             // Plots stored in fields are built only once. On later calls they are reused and
@@ -237,7 +237,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 sampleLinker.AddControl(plot31);
             }
 
-            if (plot32 == null && resXCal != null && resXCal != null && expResXCal != null)
+            if (plot32 == null && resXCal != null && resYCal != null && expResXCal != null && expResYCal != null)
             {
                 // The 3D influence view uses calibration data only; validation matrices are not
                 // passed to it.
@@ -390,7 +390,7 @@ namespace ELROTIA.Plugins.ResultViewer
             {
 
                 // The side-by-side view needs at least two factor columns in both X and Y scores.
-                if(yScores.GetSize(1) > 1 && scores.GetSize(1) >1)
+                if(yScores != null && scores != null && yScores.GetSize(1) > 1 && scores.GetSize(1) >1)
                 {
                     app.GetWorkspace().SetTabLayout(tabIndex, TabLayout.TableLayoutTwoVertical);
                     app.GetWorkspace().SetTabOrientation(tabIndex, TabOrientation.VerticalOrientation);
