@@ -310,10 +310,10 @@ namespace ELROTIA.Plugins.ResultViewer
 
                     // These assignments overwrite locals declared in the first case, which is
                     // allowed because all switch sections share one scope.
-                    expxcal = new MatrixTransWrapper(expxcal3, null, "2-" + expxcal3.GetSize(1));
-                    resycal = new MatrixTransWrapper(resycal3, null, "2-" + resycal3.GetSize(1));
-                    resxcal = new MatrixTransWrapper(resxcal3, null, "2-" + resxcal3.GetSize(1));
-                    expycal = new MatrixTransWrapper(expycal3, null, "2-" + expycal3.GetSize(1));
+                    expxcal = expxcal3 != null ? new MatrixTransWrapper(expxcal3, null, "2-" + expxcal3.GetSize(1)) : null;
+                    resycal = resycal3 != null ? new MatrixTransWrapper(resycal3, null, "2-" + resycal3.GetSize(1)) : null;
+                    resxcal = resxcal3 != null ? new MatrixTransWrapper(resxcal3, null, "2-" + resxcal3.GetSize(1)) : null;
+                    expycal = expycal3 != null ? new MatrixTransWrapper(expycal3, null, "2-" + expycal3.GetSize(1)) : null;
 
                     IMatrix sampleLeverage2 = result.GetMatrix("sampleleverage");
                     // plot32 is a field, so the plot that was built stays reachable after this
@@ -369,7 +369,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     resycal = result.GetMatrix("resycalsamp");
                     // This matrix is wrapped twice: once here without a range, and again with a
                     // "2-" range below.
-                    resyval3 = new MatrixTransWrapper(result.GetMatrix("resyvalsamp"));
+                    resyval3 = result.GetMatrix("resyvalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("resyvalsamp")) : null;
                     expyval = result.GetMatrix("expyvalsamp");
 
                     // The plot is built only when all eight matrices are present. Otherwise the
@@ -525,14 +525,14 @@ namespace ELROTIA.Plugins.ResultViewer
 
                     // Here only the X-explained and Y matrices get range-less wrappers. resxcal2
                     // is passed as it is.
-                    expxcal = new MatrixTransWrapper(result.GetMatrix("expxcalsamp"));
+                    expxcal = result.GetMatrix("expxcalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("expxcalsamp")) : null;
                     resxcal2 = result.GetMatrix("resxcalsamp");
-                    expycal = new MatrixTransWrapper(result.GetMatrix("expycalsamp"));
-                    resycal = new MatrixTransWrapper(result.GetMatrix("resycalsamp"));
+                    expycal = result.GetMatrix("expycalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("expycalsamp")) : null;
+                    resycal = result.GetMatrix("resycalsamp") != null ? new MatrixTransWrapper(result.GetMatrix("resycalsamp")) : null;
 
                     IMatrix sampleLeverage3 = result.GetMatrix("sampleleverage");
                     plot32 = null;
-                    if (expxcal != null && resxcal2 != null && expycal != null && resycal != null)
+                    if (expxcal != null && resxcal2 != null && expycal != null && resycal != null && sampleLeverage3 != null)
                     {
                         plot32 = new Custom3DScatterPlot();
 
