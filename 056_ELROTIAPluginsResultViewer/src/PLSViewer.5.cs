@@ -349,7 +349,7 @@ namespace ELROTIA.Plugins.ResultViewer
 			else if (subOption == 3)
 			{
 				// Biplot of scores against X-loadings; it replaces the active control instead of
-				// being added to a slot, and no tab is selected first.
+				// being added to a slot, after this result's tab is selected.
 				CustomScatterPlot biPlot = null;
 				IMatrix xloadings = new MatrixTransWrapper(result.GetMatrix("xloadings"));
 
@@ -369,6 +369,7 @@ namespace ELROTIA.Plugins.ResultViewer
 
 				if (biPlot != null)
 				{
+					app.GetWorkspace().SetCurrentTab(tabObj);
 					app.GetWorkspace().ReplaceActiveControl(biPlot);
 				}
 			}
