@@ -772,7 +772,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 IMatrix resMatY = result.GetMatrix("resytot");
  
                 
-                if (resMatX != null && expMatX != null && resMatX != null && expMatY != null)
+                if (resMatX != null && expMatX != null && resMatY != null && expMatY != null)
                 {
                     plot13 = new CustomLinePlot();
                     plot13.SetXAxisText("Factors");
