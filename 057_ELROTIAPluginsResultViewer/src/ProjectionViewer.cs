@@ -115,7 +115,7 @@ namespace ELROTIA.Plugins.ResultViewer
 
          String type = this.result.GetMetadata("modeltype");
          // CompareTo is culture-sensitive and case-sensitive, so "Projection" does not match.
-         if (type.CompareTo("projection") == 0)
+         if (type != null && type.CompareTo("projection") == 0)
          {
             object check = result.GetMetadata("optPC");
             if (check != null)
@@ -409,7 +409,7 @@ namespace ELROTIA.Plugins.ResultViewer
                   plot15 = new CustomLinePlot();
                   plot15.Initialize(app);
                   plot15.SetPlotID(xPlotID, null);
-                  plot15.SetMatrixPCALeverage(mat);
+                  plot15.SetMatrixPCALeverage(maxPC != 0 ? new MatrixTransWrapper(mat, "1-" + maxPC.ToString(), null) : mat);
                   plot15.SetOptimalPC(optimalPC);
                   plot15.SetPlotTitle("X-loadings");
                   plot15.DisableCreateRange();
@@ -598,7 +598,7 @@ namespace ELROTIA.Plugins.ResultViewer
                case 3:
                   // The 3D plot needs at least three columns in both matrices. Otherwise only a
                   // status message is shown.
-                  if (scores.GetSize(1) >= 3 && scoresproj.GetSize(1) >= 3)
+                  if (scoresproj != null && scores.GetSize(1) >= 3 && scoresproj.GetSize(1) >= 3)
                   {
                      Custom3DScatterPlot plot1 = new Custom3DScatterPlot();
                      plot1.Initialize(app);
@@ -781,9 +781,9 @@ namespace ELROTIA.Plugins.ResultViewer
 
                List<IMatrix> list = new List<IMatrix>();
                plot2 = null;
-               // The projected matrices are not part of this check, but they are wrapped below
+               // The projected matrices are part of this check, because they are wrapped below
                // like the others.
-               if (resvarCal != null && resvarVal != null && expvarCal != null && expvarVal != null)
+               if (resvarCal != null && resvarVal != null && expvarCal != null && expvarVal != null && resvarproj != null && expvarproj != null)
                {
                   plot2 = new CustomLinePlot();
                   plot2.Initialize(app);
