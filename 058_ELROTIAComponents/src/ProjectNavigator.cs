@@ -2904,11 +2904,11 @@ namespace ELROTIA.Components
         /// Renames range nodes to the current range names by position: the i-th node in the Row
         /// group takes the i-th row range name, and likewise for Column. Throws when a group's node
         /// count differs from the range count. Only the first node whose key equals the matrix's
-        /// display name is refreshed.
+        /// internal name is refreshed.
         /// </summary>
         public void RefreshMatrixNode(IMatrix mat)
         {
-            TreeNode[] matrixnodes = tvwNavigator.Nodes.Find(mat.GetName(), true);
+            TreeNode[] matrixnodes = tvwNavigator.Nodes.Find(mat.GetInternalName(), true);
             if ((matrixnodes == null) || (matrixnodes.Length == 0))
             {
                 return;
@@ -3454,6 +3454,7 @@ namespace ELROTIA.Components
                             }
                             else
                             {
+                                ChangeParentNodeAsModified(tn);
                                 if (!alertshown)
                                 {
                                     alertshown = true;
@@ -3485,6 +3486,7 @@ namespace ELROTIA.Components
                             }
                             else
                             {
+                                ChangeParentNodeAsModified(tn);
                                 if (!alertshown)
                                 {
                                     alertshown = true;
@@ -3497,6 +3499,7 @@ namespace ELROTIA.Components
                     {
                         // Any exception while handling one child aborts the loop with INVALIDNODE;
                         // children already handled keep their elements in the navigator file.
+                        ChangeParentNodeAsModified(tn);
                         return ErrorType.INVALIDNODE;
                     }
                 }
@@ -3627,6 +3630,7 @@ namespace ELROTIA.Components
                     // disposed and the plot metadata and folder cleanup are skipped.
                     if (CreateXML(tvwNavigator.Nodes[0], folderPath, Xwriter) != ErrorType.OK)
                     {
+                        tn.IsModified = true;
                         return ErrorType.INVALIDNODE;
                     }
 
@@ -3895,13 +3899,12 @@ namespace ELROTIA.Components
                 else if (nodeAssoc.Item is MatrixRange)//Metadata for Range
                 {
                     MatrixRange mr = (MatrixRange)nodeAssoc.Item;
-                    // Reads the selected node's parent, so this branch expects the range to be the
-                    // selected node.
+                    // Reads the parent of the range's own tree node, which is its matrix node.
                     txtLog.Text = "Range Name : " + mr.Name + Environment.NewLine
                         + "Size : " + mr.Ranges[0].Count + " X " + mr.Ranges[1].Count + Environment.NewLine
-                        + "Matrix : " + this.tvwNavigator.SelectedNode.Parent.Text;
+                        + "Matrix : " + nodeAssoc.Node.Parent.Text;
 
-                    txtNotes.Text = "Selection of ' " + this.tvwNavigator.SelectedNode.Parent.Text + "' :" + Environment.NewLine
+                    txtNotes.Text = "Selection of ' " + nodeAssoc.Node.Parent.Text + "' :" + Environment.NewLine
                         + "Rows : " + mr.RangeShortString[0] + Environment.NewLine
                         + "Columns : " + mr.RangeShortString[1];
                     txtNotes.Enabled = false;
