@@ -34,14 +34,15 @@ namespace ELROTIA.Plugins.Transform
                             ReduceAverageWrapper ravg = new ReduceAverageWrapper();
                             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                             resultMatrix = ravg.ReduceAverage(dlg.SelectedMatrix, dlg.Factor, dlg.Direction);                            
-                            this.CopyHeaders(dlg.SelectedMatrix, resultMatrix, dlg.Factor, dlg.Direction);
+                            if (resultMatrix != null)
+                                this.CopyHeaders(dlg.SelectedMatrix, resultMatrix, dlg.Factor, dlg.Direction);
 
                             Dictionary<string, string> metadata = dlg.InputMatrix.GetAllMetadata();
                             foreach (string key in metadata.Keys)
                             {
                                 // Every key except "internalname" is copied, so the result does
                                 // not take on the source's internal name.
-                                if (key.CompareTo("internalname") != 0)
+                                if (key.CompareTo("internalname") != 0 && resultMatrix != null)
                                 {
                                     resultMatrix.SetMetadata(key, metadata[key]);
                                 }
