@@ -42,6 +42,7 @@ namespace ELROTIA.Plugins.Transform
                 IMatrix matrixReduced = Matrix.ConvertTMatrixToIMatrix(tMatrixReduced);
                 return matrixReduced;
             }
+            Matrix.FreeTMatrix(tMatrixReduced);
             // Callers must handle a null return.
             return null;
         }
