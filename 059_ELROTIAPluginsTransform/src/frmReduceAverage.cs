@@ -104,8 +104,8 @@ namespace ELROTIA.Plugins.Transform
         private void OnShown(object sender, EventArgs e)
         {
             this.selectedMatrix = this.unscDataSelector.GetSelectedMatrix(false);
-            long nCols = this.selectedMatrix.GetSize(RC.COL);
-            long nRows = this.selectedMatrix.GetSize(RC.ROW);
+            long nCols = this.selectedMatrix != null ? this.selectedMatrix.GetSize(RC.COL) : 0;
+            long nRows = this.selectedMatrix != null ? this.selectedMatrix.GetSize(RC.ROW) : 0;
 
             if (this.rbtnVariables.Checked)
             {
@@ -132,8 +132,8 @@ namespace ELROTIA.Plugins.Transform
         private void unscDataSelector_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
         {
             this.selectedMatrix = this.unscDataSelector.GetSelectedMatrix(false);
-            long nCols = this.selectedMatrix.GetSize(RC.COL);
-            long nRows = this.selectedMatrix.GetSize(RC.ROW);
+            long nCols = this.selectedMatrix != null ? this.selectedMatrix.GetSize(RC.COL) : 0;
+            long nRows = this.selectedMatrix != null ? this.selectedMatrix.GetSize(RC.ROW) : 0;
 
             switch (this.direction)
             {
@@ -165,6 +165,8 @@ namespace ELROTIA.Plugins.Transform
             if (this.rbtnVariables.Checked)
             {
                 this.direction = (int)ReduceDirection.ALONG_COLUMNS;
+                if (this.selectedMatrix != null && this.selectedMatrix.GetSize(RC.COL) > this.nupdnReductionFactor.Minimum)
+                    this.nupdnReductionFactor.Maximum = this.selectedMatrix.GetSize(RC.COL);
                 this.ValidateUserInput();
             }
         }
@@ -174,6 +176,8 @@ namespace ELROTIA.Plugins.Transform
             if (this.rbtnSamples.Checked)
             {
                 this.direction = (int)ReduceDirection.ALONG_ROWS;
+                if (this.selectedMatrix != null && this.selectedMatrix.GetSize(RC.ROW) > this.nupdnReductionFactor.Minimum)
+                    this.nupdnReductionFactor.Maximum = this.selectedMatrix.GetSize(RC.ROW);
                 this.ValidateUserInput();
             }
         }
