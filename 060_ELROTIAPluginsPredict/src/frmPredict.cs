@@ -519,7 +519,7 @@ namespace ELROTIA.Plugins.Predict
                               // hHnd still points at an earlier invalid control, so that control's
                               // error is shown again instead of checking this one. This keeps the
                               // tooltip on the first problem the user has to fix.
-                              if (hHnd != null && hHnd != this.rbtnShortPrediction)
+                              if (hHnd != null && hHnd != this.rbtnShortPrediction && hHnd != this.dataSelectorY)
                               {
                                    this.ValidateUserInput(hHnd); // Choose the first invalid control to focus.
                                    return;
@@ -738,6 +738,7 @@ namespace ELROTIA.Plugins.Predict
 
                     Dictionary<string, string> kodict = new Dictionary<string, string>();
                     metadata = string.Empty;
+                    allRangesSame = false;
                     if (isPretreat)
                     {
                          allRangesSame = Result.AreAllRangesSame(selectedModel);
