@@ -378,7 +378,7 @@ namespace ELROTIA.Plugins.ResultViewer
 
                                 double stdevMinus = meanVal - stdev;
                                 double stdevPlus = meanVal + stdev;
-                                if (c == 1)
+                                if (p == 0 && c == 1)
                                 {
                                     max = stdevPlus;
                                     min = stdevMinus;
@@ -456,11 +456,12 @@ namespace ELROTIA.Plugins.ResultViewer
         {
             base.DoPaint(g);
 
-            if (plotTypePDoeBcoeffs)
+            if (plotTypePDoeBcoeffs && firstPaint)
             {
                 // Red reference lines are drawn at 0.05, 0.1 and 0.2 across the full X range. They
-                // are added to the shape list on every paint.
-                this.DrawPDoeBcoeffsLines(flexChart.CreateGraphics(), 0.05, 0.1, 0.2);
+                // are added to the shape list on the first paint.
+                this.DrawPDoeBcoeffsLines(g, 0.05, 0.1, 0.2);
+                firstPaint = false;
             }
         }
 
@@ -481,8 +482,8 @@ namespace ELROTIA.Plugins.ResultViewer
             this.SetMatrix(new MatrixTransWrapper(matrix, "2"));
             shp.ClearShapes();
 
-            double min = Double.MinValue;
-            double max = Double.MaxValue;
+            double min = Double.MaxValue;
+            double max = Double.MinValue;
             int numRow = (int)matrix.GetSize(0);
             int numCol = (int)matrix.GetSize(1);
 
@@ -507,8 +508,8 @@ namespace ELROTIA.Plugins.ResultViewer
                 double stdevMinus = means - stdev;
                 double stdevPlus = means + stdev;
 
-                // The first variable seeds min and max. If it was skipped as NaN, they keep their
-                // initial values of Double.MinValue and Double.MaxValue.
+                // The first variable seeds min and max. If it was skipped as NaN, the first valid
+                // variable sets them through the comparisons below.
                 if (i == 1)
                 {
                     max = stdevPlus;
