@@ -529,7 +529,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 // Without row headers the labels are plain numbers counting from 1.
                 if (rowheatertext == null || rowheatertext.GetLength(0) == 0)
                 {
-                    for (int i = 1; i <= matrixData.GetSize(1); i++)
+                    for (int i = 1; i <= matrixData.GetSize(0); i++)
                     {
                         headers.Add(i.ToString());
                     }
