@@ -265,10 +265,9 @@ namespace ELROTIA.Plugins.Transform
                 variableCount = (int)selectedMatrix.GetSize(1);
                 SetMaxForVariables();
             }
-            // A change of column range resets the end variables to 1 and the new column count,
-            // then re-validates, which also refreshes an open preview. A change of row range only
-            // refreshes an open preview, and not for a mixed selection.
-            if (selectedRange is MatrixColumnRange)
+            // A change of column range resets the end variables to 1 and the new column count.
+            // A change of column or row range re-validates, which also refreshes an open preview.
+            if (selectedRange is MatrixColumnRange || selectedRange is MatrixRowRange)
             {
                 hHnd = null;
                 ValidateUserInput(this.unscDataSelector);

@@ -473,15 +473,15 @@ namespace ELROTIA.Plugins.Transform
                 SetMaxChannels();
             }
 
-            // A column change returns after validation. ValidateUserInput already re-runs the
-            // preview when it is checked, so the preview is not computed twice.
-            if (selectedRange is MatrixColumnRange)
+            // A column or row change returns after validation. ValidateUserInput already re-runs
+            // the preview when it is checked, so the preview is not computed twice.
+            if (selectedRange is MatrixColumnRange || selectedRange is MatrixRowRange)
             {
                 ValidateUserInput();
                 return;
             }
 
-            // A row change refreshes the preview only when the selection is not mixed.
+            // Any other change refreshes the preview only when the selection is not mixed.
             if (!unscDataSelector.IsMixedSelection)
             {
                 if (chkPreview.Checked)

@@ -308,10 +308,10 @@ namespace ELROTIA.Plugins.Transform
                 }
             }
 
-            // A column-range change can change the peak limit and the data type of the selection.
-            // hHnd is cleared so the selector check runs again. The preview is refreshed inside
-            // ValidateUserInput, so the method returns here.
-            if (selectedRange is MatrixColumnRange)
+            // A column-range change can change the peak limit and the data type of the selection,
+            // and a row-range change can empty it. hHnd is cleared so the selector check runs
+            // again. The preview is refreshed inside ValidateUserInput, so the method returns here.
+            if (selectedRange is MatrixColumnRange || selectedRange is MatrixRowRange)
             {
                 hHnd = null;
                 ValidateUserInput((Control)unscDataSelector);
