@@ -996,7 +996,7 @@ namespace XPeriment {
         string txt = v.ToString();
         try
         {
-          res = Convert.ToDouble(txt);
+          res = double.Parse(txt, System.Globalization.NumberStyles.Float);
         }
         catch (Exception ex)
         {
