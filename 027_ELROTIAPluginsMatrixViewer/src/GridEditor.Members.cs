@@ -226,10 +226,10 @@ namespace ELROTIA.Plugins.MatrixViewer
                 this.Rows.Remove(index);
                 temp.Add(selectionType == SelectionType.ColumnHeader ? index : index - this.Rows.Fixed);
             }
-            string keepOut = this.matrix.GetKeepOut(0);
+            string keepOut = this.matrix != null ? this.matrix.GetKeepOut(0) : string.Empty;
             if (string.CompareOrdinal(keepOut, string.Empty) != 0 && keepOut != null)
                 this.matrix.AddKeepOut(this.DeleteRange(keepOut, new List<int>(this.rowList), Rows.Fixed), 0, false);
-            foreach (MatrixRowRange range in this.matrix.GetRowRanges())
+            foreach (MatrixRowRange range in this.matrix != null ? this.matrix.GetRowRanges() : new List<MatrixRowRange>())
                 range.Range = this.DeleteRange(range.Range, new List<int>(this.rowList), this.Rows.Fixed);
             this.rowList.Clear();
             if (rowArray.Length > 0)
@@ -243,7 +243,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             if (app != null && count == 0)
             {
                 string what = selectionType == SelectionType.ColumnHeader ? "column header(s)" : "Row(s)";
-                this.AddAudit(string.Format("Deleted {0} {1} on {2}", what, RangeParserControl.GetRangeString(temp), matrix.GetName()));
+                this.AddAudit(string.Format("Deleted {0} {1} on {2}", what, RangeParserControl.GetRangeString(temp), this.matrix != null ? matrix.GetName() : string.Empty));
             }
             if (this.selectionType == SelectionType.ColumnHeader && this.u != null)
                 this.u();
