@@ -1296,11 +1296,11 @@ namespace ELROTIA.Interfaces
             {
                 foreach(string s in paramArray)
                 {
-                    // The match ignores case and leading spaces, but the substring is taken from
-                    // the untrimmed entry. For example, " TRANS=log" returns "=log".
+                    // The match ignores case and leading spaces, and the substring is taken from
+                    // the trimmed entry. For example, " TRANS=log" returns "log".
                     if (s.Trim().StartsWith(parameter + "=", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        return s.Substring(parameter.Length + 1);
+                        return s.Trim().Substring(parameter.Length + 1);
                     }
                 }
             }
