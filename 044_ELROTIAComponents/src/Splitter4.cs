@@ -143,17 +143,16 @@ namespace ELROTIA.Components
 		}
 
 		/// <summary>
-		/// Only the active panel gets a border. It is drawn in the clip rectangle, not the panel
-		/// bounds.
+		/// Only the active panel gets a border. It is drawn around the panel's client area.
 		/// </summary>
 		void panel_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			if (sender == this.activePanel)
 			{
 				e.Graphics.DrawRectangle(new Pen(SystemColors.Control, 4.0f),
-					e.ClipRectangle);
+					this.activePanel.ClientRectangle);
 				e.Graphics.DrawRectangle(new Pen(Color.Black, 4.0f),
-					e.ClipRectangle);
+					this.activePanel.ClientRectangle);
 			}
 		}
 
