@@ -401,12 +401,10 @@ namespace ELROTIA.Plugins.Predict
                         pretreatments.Add(key,allMetaData[key]);
                     }
                 }
-                // If the pretreatment result has no matrix at its root, X is left as it was. The
-                // check below then decides whether to go on.
+                // If the pretreatment gives no result or no matrix at its root, X becomes null and
+                // the check below stops the prediction.
                 IResult applyResult = X.ApplyPretreatment(pretreatments, app);
-                if ((applyResult != null) &&
-                    (applyResult.GetRootNode().Item is IMatrix))
-                    X = (IMatrix)applyResult.GetRootNode().Item;
+                X = applyResult != null ? applyResult.GetRootNode().Item as IMatrix : null;
                 // A pretreatment that yields warnings instead of data stops the prediction with a
                 // blinking status message rather than predicting on untransformed data.
                 if ((X == null) || (X.GetMetadata("type") == "warnings") )
@@ -768,9 +766,7 @@ namespace ELROTIA.Plugins.Predict
                     }
                 }
                 IResult applyResult = X.ApplyPretreatment(pretreatments, app);
-                if ((applyResult != null) &&
-                    (applyResult.GetRootNode().Item is IMatrix))
-                    X = (IMatrix)applyResult.GetRootNode().Item;
+                X = applyResult != null ? applyResult.GetRootNode().Item as IMatrix : null;
                 if ((X == null) || (X.GetMetadata("type") == "warnings"))
                 {
                     app.SetStatusBarTextBlink("Failed to apply autopretreatment");

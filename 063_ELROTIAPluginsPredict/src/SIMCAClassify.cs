@@ -369,8 +369,7 @@ namespace ELROTIA.Plugins.Predict
 
                         var pretreated = dlg.SelectedMatrix.ApplyPretreatment(par, app);
 
-                        if (pretreated != null && pretreated.GetRootNode().Item is IMatrix)
-                            predMat = (IMatrix)pretreated.GetRootNode().Item;
+                        predMat = pretreated != null ? pretreated.GetRootNode().Item as IMatrix : null;
 
                         // A result typed "warnings" means pretreatment failed; returning here
                         // leaves the native session open without SIMCA_Terminate.

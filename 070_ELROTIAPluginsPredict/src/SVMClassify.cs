@@ -60,10 +60,7 @@ namespace ELROTIA.Plugins.Predict
                     }
 
                     IResult pretreatResult = selectedX.ApplyPretreatment(pretreatMetadata, this.app);
-                    if (pretreatResult != null && pretreatResult.GetRootNode().Item is IMatrix)
-                    {
-                        selectedX = pretreatResult.GetRootNode().Item as IMatrix;
-                    }
+                    selectedX = pretreatResult != null ? pretreatResult.GetRootNode().Item as IMatrix : null;
 
                     // A "warnings" result means pretreatment gave no usable data, so the run stops
                     // with null.
