@@ -159,7 +159,7 @@ namespace ELROTIA.Plugins.Transform
         {
             selectedMatrix = unscDataSelector.GetSelectedMatrix(false);
             // GetSize(1) is the column count, which is used as the number of variables.
-            variableCount = (int)selectedMatrix.GetSize(1);
+            variableCount = selectedMatrix != null ? (int)selectedMatrix.GetSize(1) : 0;
 
             ValidateUserInput(unscDataSelector);
         }
