@@ -607,7 +607,7 @@ namespace ELROTIA.Plugins.Analysis
                 hHnd = null;
                 ValidateUserInput(unscDataSelectorX);
             }
-            else if (selectedRange == null)
+            else
             {
                 hHnd = null;
                 ValidateUserInput(unscDataSelectorX);
@@ -650,7 +650,7 @@ namespace ELROTIA.Plugins.Analysis
                     ValidateUserInput(unscDataSelectorY);
                 }
             }
-            else if (selectedRange == null)
+            else
             {
                 if (hHnd != null && hHnd != unscDataSelectorY && hHnd != unscDataSelectorX)
                     ValidateUserInput(hHnd);
