@@ -3913,7 +3913,7 @@ namespace Oblevex
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop) == true)
             {
-                string[] filenames = (string[])e.Data.GetData("FileNameW");
+                string[] filenames = (string[])e.Data.GetData(DataFormats.FileDrop);
                 for (int i = 0; i < filenames.Length; i++)
                 {
                     if (IsValidFile(filenames[i]) == true)
