@@ -359,6 +359,7 @@ namespace ELROTIA.Tests
                     Assert.Equal(b[c], Num(coeffs.GetElement(c + 1, 0)), 4);
                     Assert.Equal(2 * b[c], Num(effects.GetElement(c + 1, 1)), 4);      // effect = high mean - low mean
                     Assert.Equal(p, Num(coeffs.GetElement(c + 1, 3)), 5);
+                    Assert.Equal(b[c] / Math.Sqrt(sse / 7 / ss[c]), Num(coeffs.GetElement(c + 1, 4)), 3);   // t = b / its own SE
                     Assert.Equal(p, Num(effects.GetElement(c + 1, 0)), 5);
                 }
                 Assert.Equal(Math.Sqrt(sse / 7), Num(Named(res, "Error table").GetElement(0, 0)), 4);

@@ -135,7 +135,14 @@ namespace ELROTIA.Tests
                 NoToPlots();
                 App.RunPlugin(app, "ELROTIA.Plugins.Analysis.PLS");
                 string pls = Temp("pls.AMO");
-                App.OnDialog("frmASCIIModelWriter", f => ((Button)f.AcceptButton).PerformClick());
+                int usedPcs = 0;
+                App.OnDialog("frmASCIIModelWriter", f =>
+                {
+                    NumericUpDown n = App.Find<NumericUpDown>(f, "nudPCs");
+                    n.Value = n.Maximum;
+                    usedPcs = (int)n.Value;
+                    ((Button)f.AcceptButton).PerformClick();
+                });
                 SaveAs(pls);
                 App.RunPlugin(app, "ELROTIA.Plugins.Output.ASCIIModelWriter");
                 lines = File.ReadAllLines(pls);
@@ -144,6 +151,13 @@ namespace ELROTIA.Tests
                 Assert.Contains("\"Protein\"", lines[Array.IndexOf(lines, "%YvarNames") + 1]);
                 float[] ycal = ModelBlock(lines, "yCal");
                 Assert.Equal((float)y.GetElement(6, 0), ycal[6], 4);
+                // HiCalMean: the mean sample leverage of each component, each summed from zero
+                Assert.True(usedPcs >= 2, "the PLS model has fewer than 2 components");
+                IMatrix lev = App.LastResult(app, "pls").GetMatrix("sampleleverage");
+                float[] hical = ModelBlock(lines, "HiCalMean");
+                Assert.Equal(usedPcs, hical.Length);
+                for (int a = 0; a < usedPcs; a++)
+                    Assert.Equal(Enumerable.Range(0, 8).Average(r => Convert.ToDouble(lev.GetElement(r, a))), hical[a], 4);
             }
             finally
             {

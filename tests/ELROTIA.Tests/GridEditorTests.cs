@@ -287,6 +287,15 @@ namespace ELROTIA.Tests
                 Assert.Equal(DataType.Category, mat.GetColumnDataType(0));
                 Assert.Equal(new[] { "0", "10", "20", "30" }, Levels(mat, 0));
                 Assert.Equal(new[] { "0", "10", "20", "30" }, Enumerable.Range(0, 4).Select(i => Convert.ToString(mat.GetElement(i, 0))));
+
+                // Column 4 ("Group") back to Numeric: each cell keeps its level's value, none is cleared.
+                SelectRowsOrColumns(app, "emnuSelectColumn", "4");
+                Click(app, "emnuDouble");
+                editor.UpdateMatrix();
+                Assert.NotEqual(DataType.Category, mat.GetColumnDataType(3));
+                float rowset = Convert.ToSingle(mat.GetElement(0, 3));
+                Assert.False(float.IsNaN(rowset));
+                Assert.Equal(rowset, Convert.ToSingle(mat.GetElement(1, 3)));
             }
             finally
             {

@@ -92,6 +92,12 @@ namespace ELROTIA.Tests
                 Assert.Equal(new long[] { 3, 4 }, new long[] { n.GetSize(0), n.GetSize(1) });
                 Assert.Equal(new[] { "s1", "1", "2", "3" }, Enumerable.Range(0, 4).Select(j => Convert.ToString(n.GetElement(0, j))));
                 Assert.Equal("v3", n.GetHeader(1, 0, 3).ToString());
+
+                // the scripted call on a file without names line or names column: every line and field is data
+                Assert.True(app.LoadFile(Write("plain.csv", "1,2,3\n4,5,6\n"), new System.Collections.Generic.Dictionary<string, string> { { "rowheader", "0" }, { "columnheader", "0" } }));
+                IMatrix plain = app.GetProject().GetMatrix(app.GetProject().GetMatrixCount() - 1);
+                Assert.Equal(new long[] { 2, 3 }, new[] { plain.GetSize(0), plain.GetSize(1) });
+                Assert.Equal(6.0, At(plain, 1, 2));
             }
             finally { app.Close(); }
         }
@@ -133,6 +139,13 @@ namespace ELROTIA.Tests
                 Assert.Equal("m3", m.GetHeader(0, 0, 2).ToString());
                 Assert.Equal(2.5, At(m, 1, 0));
                 Assert.Equal(58.0, At(m, 2, 1));
+                // Two header columns (names and Fat) under one names row: Water and Protein are the data.
+                before = app.GetProject().GetMatrixCount();
+                Assert.True(app.LoadFile(Data("two-sheets.xlsx"), new System.Collections.Generic.Dictionary<string, string> { { "sheetname", "Second" }, { "rowheader", "2" } }));
+                IMatrix h = app.GetProject().GetMatrix(before);
+                Assert.Equal(new long[] { 3, 2, 2, 1 }, new long[] { h.GetSize(0), h.GetSize(1), h.GetHeaderCount(0), h.GetHeaderCount(1) });
+                Assert.Equal(new[] { "Water", "Protein" }, Enumerable.Range(0, 2).Select(j => Convert.ToString(h.GetHeader(1, 0, j))));
+                Assert.Equal(58.0, At(h, 2, 0));
 
                 // The same sheet through the preview dialog (the menu's path): OK gives its 3 x 3 body under one names row and column.
                 App.OnDialog("frmExcelPreview", f =>

@@ -314,6 +314,16 @@ namespace ELROTIA.Tests
                 for (int i = 0; i < 2; i++)
                     for (int j = 0; j < 3; j++)
                         Assert.Equal(10.0 * (i + 1) + j, Convert.ToDouble(copy.GetElement(i, j)));
+
+                // A range made from a plot selection sits under its matrix; a click on it while the project node is
+                // selected shows that matrix in the properties pane.
+                var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
+                MatrixRange made = app.AddMatrixRange("new range", new System.Collections.Generic.List<int>[] {
+                    new System.Collections.Generic.List<int> { 0, 1 }, new System.Collections.Generic.List<int> { 0, 2 } }, a);
+                nav.tvwNavigator.SelectedNode = nav.tvwNavigator.Nodes[0];
+                Application.DoEvents();
+                Click(nav, nav.tvwNavigator.Nodes.Find(made.Name, true).Single(n => ((TabNodeAssociation)n.Tag).Item == made));
+                Assert.Contains("Matrix : A", ((TextBox)nav.Controls.Find("txtLog", true).Single()).Text);
             }
             finally
             {

@@ -268,7 +268,14 @@ namespace ELROTIA.Tests
             try
             {
                 double[,] x = Make(20, 1);
-                IResult r = RunPca(app, AddMatrix(app, "X", x), 4, "Yes");
+                IMatrix mx = AddMatrix(app, "X", x), twelve = AddMatrix(app, "Twelve", Make(12, 2));
+                IResult r = RunPca(app, mx, 4, "Yes", f =>
+                {
+                    // Another table first, then X again: full cross validation is redone for X's 20 samples.
+                    App.Find<UnscDataSelector>(f, "dataSelector").SetMatrix(twelve);
+                    App.Find<UnscDataSelector>(f, "dataSelector").SetMatrix(mx);
+                });
+                Assert.Equal(20, Segments(r, 20).Count);
                 double[,] xc = Center(x, null, null);
                 double[][] vectors;
                 double[] lambda = Eigen(xc, out vectors);
@@ -463,6 +470,11 @@ namespace ELROTIA.Tests
                 double[,] loadings = Get(model, "xloadings"), projected = Get(proj, "xscoresproj");
                 Assert.Equal(new[] { 5, 4 }, new[] { projected.GetLength(0), projected.GetLength(1) });
                 Scores(Center(xnew, Row(Get(model, "xmeans"), 0), null), loadings, projected, "projected");
+                // The projection's Hotelling's T² limits are those of the model's 20 calibration samples.
+                double[,] modelLim = Get(model, "hotellingt2lim"), projLim = Get(proj, "hotellingt2lim");
+                for (int r = 0; r < 6; r++)
+                    for (int a = 0; a < 4; a++)
+                        Near(modelLim[r, a], projLim[r, a], 1e-3 * modelLim[r, a], "T² limit " + r + "," + a);
                 // The projection viewer's overview shows them among the model's scores.
                 ShowPlots(app, proj, "Projection Overview");
                 List<double[]> points = ScatterPoints(app);
