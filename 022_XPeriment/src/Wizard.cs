@@ -416,7 +416,6 @@ namespace XPeriment {
                         // The creator is kept from the design currently open.
                         design = new Design(txt, design.getCreator());
                         this.setDesign(design);
-                        new Generator(design) ;
                         startTbp.Controls.Remove(startPanel);
                         defineVariablesTpg.Controls.Remove(variablesPanel);
                         chooseDesignTpg.Controls.Remove(designPanel);
