@@ -169,6 +169,26 @@ namespace ELROTIA.Plugins.Analysis
         }
 
         /// <summary>
+        /// Kept-out items are removed in two passes. GetMatrixWithoutKeepouts can return null when
+        /// nothing is left, so each pass is guarded. A null selection later blocks OK with the "not
+        /// enough samples/variables" error.
+        /// </summary>
+        private static IMatrix WithoutKeepOuts(IMatrix selected)
+        {
+            if (selected != null)
+            {
+                selected.SetAutomaticKeepOut(0, KeepOutType.Missing);
+                selected = selected.GetMatrixWithoutKeepouts();
+                if (selected != null)
+                {
+                    selected.SetAutomaticKeepOut(1, KeepOutType.Bad | KeepOutType.Missing | KeepOutType.Excluded);
+                    selected = selected.GetMatrixWithoutKeepouts();
+                }
+            }
+            return selected;
+        }
+
+        /// <summary>
         /// Perfom validations
         /// </summary>
         /// <param name="sender">Source of the event</param>
@@ -176,53 +196,12 @@ namespace ELROTIA.Plugins.Analysis
         private void OnShown(object sender, EventArgs e)
         {
             originalX = dataSelectorX.GetMatrix();
-            selectedX = dataSelectorX.GetSelectedMatrix();
-
-            if (selectedX != null)
-            {
-                // Kept-out items are removed in two passes. GetMatrixWithoutKeepouts can return
-                // null when nothing is left, so each pass is guarded. A null X later blocks OK
-                // with the "not enough samples/variables" error.
-                selectedX.SetAutomaticKeepOut(0, KeepOutType.Missing);
-                selectedX = selectedX.GetMatrixWithoutKeepouts();
-
-                if (selectedX != null)
-                {
-                    selectedX.SetAutomaticKeepOut(1, KeepOutType.Bad |
-                                                     KeepOutType.Missing |
-                                                     KeepOutType.Excluded);
-                    selectedX = selectedX.GetMatrixWithoutKeepouts();
-                }
-            }
+            selectedX = WithoutKeepOuts(dataSelectorX.GetSelectedMatrix());
 
             originalY = dataSelectorY.GetMatrix();
-            selectedY = dataSelectorY.GetSelectedMatrix();
-            if (selectedY != null)
-            {
-                selectedY.SetAutomaticKeepOut(0, KeepOutType.Missing);
-                selectedY = selectedY.GetMatrixWithoutKeepouts();
-                if (selectedY != null)
-                {
-                    selectedY.SetAutomaticKeepOut(1, KeepOutType.Bad |
-                                                     KeepOutType.Missing |
-                                                     KeepOutType.Excluded);
-                    selectedY = selectedY.GetMatrixWithoutKeepouts();
-                }
-            }
+            selectedY = WithoutKeepOuts(dataSelectorY.GetSelectedMatrix());
             originalZ = dataSelectorZ.GetMatrix();
-            selectedZ = dataSelectorZ.GetSelectedMatrix();
-            if (selectedZ != null)
-            {
-                selectedZ.SetAutomaticKeepOut(0, KeepOutType.Missing);
-                selectedZ = selectedZ.GetMatrixWithoutKeepouts();
-                if (selectedZ != null)
-                {
-                    selectedZ.SetAutomaticKeepOut(1, KeepOutType.Bad |
-                                                     KeepOutType.Missing |
-                                                     KeepOutType.Excluded);
-                    selectedZ = selectedZ.GetMatrixWithoutKeepouts();
-                }
-            }
+            selectedZ = WithoutKeepOuts(dataSelectorZ.GetSelectedMatrix());
 
             dataSelectorX.ShowInfo();
             dataSelectorY.ShowInfo();
@@ -275,22 +254,7 @@ namespace ELROTIA.Plugins.Analysis
         private void dataSelectorX_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
         {
             originalX = dataSelectorX.GetMatrix();
-            selectedX = dataSelectorX.GetSelectedMatrix();
-
-            if (selectedX != null)
-            {
-                // Same two-pass removal as in OnShown. selectedX may become null here.
-                selectedX.SetAutomaticKeepOut(0, KeepOutType.Missing);
-                selectedX = selectedX.GetMatrixWithoutKeepouts();
-
-                if (selectedX != null)
-                {
-                    selectedX.SetAutomaticKeepOut(1, KeepOutType.Bad |
-                                                     KeepOutType.Missing |
-                                                     KeepOutType.Excluded);
-                    selectedX = selectedX.GetMatrixWithoutKeepouts();
-                }
-            }
+            selectedX = WithoutKeepOuts(dataSelectorX.GetSelectedMatrix());
 
             dataSelectorX.ShowInfo();
             xWeightsControl.InitializeMatrix(selectedX);
@@ -323,17 +287,8 @@ namespace ELROTIA.Plugins.Analysis
 
             if (selectedY != null)
             {
-                // Same two-pass removal as for X. selectedY may become null here.
-                selectedY.SetAutomaticKeepOut(0, KeepOutType.Missing);
-                selectedY = selectedY.GetMatrixWithoutKeepouts();
-
-                if (selectedY != null)
-                {
-                    selectedY.SetAutomaticKeepOut(1, KeepOutType.Bad |
-                                                     KeepOutType.Missing |
-                                                     KeepOutType.Excluded);
-                    selectedY = selectedY.GetMatrixWithoutKeepouts();
-                }
+                // selectedY may become null here.
+                selectedY = WithoutKeepOuts(selectedY);
                 // With centring on, the Y weights control is set up from a double-centred clone,
                 // so selectedY itself stays uncentred. If keep-out removal left Y null, the
                 // control keeps its previous matrix.
@@ -374,22 +329,7 @@ namespace ELROTIA.Plugins.Analysis
         private void dataSelectorZ_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
         {
             originalZ = dataSelectorZ.GetMatrix();
-            selectedZ = dataSelectorZ.GetSelectedMatrix();
-
-            if (selectedZ != null)
-            {
-                // Same two-pass removal as for X. selectedZ may become null here.
-                selectedZ.SetAutomaticKeepOut(0, KeepOutType.Missing);
-                selectedZ = selectedZ.GetMatrixWithoutKeepouts();
-
-                if (selectedZ != null)
-                {
-                    selectedZ.SetAutomaticKeepOut(1, KeepOutType.Bad |
-                                                     KeepOutType.Missing |
-                                                     KeepOutType.Excluded);
-                    selectedZ = selectedZ.GetMatrixWithoutKeepouts();
-                }
-            }
+            selectedZ = WithoutKeepOuts(dataSelectorZ.GetSelectedMatrix());
 
             dataSelectorZ.ShowInfo();
             // The Z weights control works on the transpose of Z.
