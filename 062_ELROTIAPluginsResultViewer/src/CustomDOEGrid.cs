@@ -853,7 +853,7 @@ namespace ELROTIA.Plugins.ResultViewer
             string res = matrixData.GetMetadata("isLOFVisible");
             if( res == "false")
             {
-                int k = r - 13;
+                int k = r - 13 + headerRows;
                 for (int i = 0; i < 4; i++)
                 {
                     this.Rows[k + i].Visible = false;
@@ -1035,9 +1035,10 @@ namespace ELROTIA.Plugins.ResultViewer
         }
 
         /// <summary>
-        /// Draws the effect summary. Each response occupies three columns. The first column of a
-        /// block is turned into a significance marker from the p-value in the column to its right.
-        /// All three cells are then coloured from the effect value.
+        /// Draws the effect summary. Each response occupies three columns: a copy of the p-value,
+        /// the effect value and the p-value. The first column of a block is turned into a
+        /// significance marker from its p-value and the sign of the effect to its right. All three
+        /// cells are then coloured from the p-value.
         /// </summary>
         private void SetMatrixSummary(IMatrix matrix, int resCount)
         {
@@ -1116,8 +1117,8 @@ namespace ELROTIA.Plugins.ResultViewer
                     double effval = 0.0;
                     if (j == 0)
                     {
-                        // The marker replaces the numeric effect in the first cell of the block.
-                        // The colour still comes from the numeric value held in val.
+                        // The marker replaces the p-value copy in the first cell of the block.
+                        // The colour still comes from that p-value, held in val.
                         s = 0;
                         object sigval_obj = this[i + h2 + 1-hideInterceptRow, k];
                         object pval_obj = matrix.GetElement(new long[] { i - hideInterceptRow, j + 1 });
@@ -1150,7 +1151,7 @@ namespace ELROTIA.Plugins.ResultViewer
                             s = j + styleCount;
                         }
                     }
-                    else if ((j + 1) == s)
+                    else if (j == s)
                     {
                         object sigval_obj = this[i + h2 + 1, k];
                         object pval_obj = matrix.GetElement(new long[] { i - hideInterceptRow, j + 1 });
@@ -2425,7 +2426,10 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
             }
 
+            if (matrix != null)
+            {
                 this.SetDOEMatrix(matrix);
+            }
         }
 
         /// <summary>
