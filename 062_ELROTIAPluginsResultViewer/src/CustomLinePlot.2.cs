@@ -346,13 +346,13 @@ namespace ELROTIA.Plugins.ResultViewer
            IMatrix expYCalMat = matList[6];
            IMatrix expYValMat = matList[7];
            
-           // Only the calibration matrices are null-checked and only the validation matrices are
+           // All matrices are null-checked and only the validation matrices are
            // dimension-checked. On failure the chart and its header are emptied and the stored
            // matrices keep their previous values.
-           if (resXCalMat == null || resXValMat.GetDimensionCount() != 2
-               || expXCalMat == null || expXValMat.GetDimensionCount() != 2
-                  || resYCalMat == null || resYValMat.GetDimensionCount() != 2
-               || expYCalMat == null || expYValMat.GetDimensionCount() != 2)
+           if (resXCalMat == null || resXValMat == null || resXValMat.GetDimensionCount() != 2
+               || expXCalMat == null || expXValMat == null || expXValMat.GetDimensionCount() != 2
+                  || resYCalMat == null || resYValMat == null || resYValMat.GetDimensionCount() != 2
+               || expYCalMat == null || expYValMat == null || expYValMat.GetDimensionCount() != 2)
            {
                
                // need a 2 dimensional matrix
