@@ -1250,8 +1250,8 @@ namespace ELROTIA.Plugins.ResultViewer
                     }
                     // The margin is half of the minimum, applied to both ends. For example, min 2
                     // and max 10 give an axis of 1 to 11. A minimum of 0 gives no margin, and a
-                    // negative minimum gives a negative margin.
-                    double diff = minValue * 0.5;
+                    // negative minimum gives a margin of half its magnitude.
+                    double diff = Math.Abs(minValue) * 0.5;
                     this.flexChart.ChartArea.AxisY.Min = minValue - diff;
                     this.flexChart.ChartArea.AxisY.Max = maxValue + diff;
                 }
@@ -1261,7 +1261,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     double minValue = 0; double maxValue = 0;
                     minValue = group.MinY;
                     maxValue = group.MaxY;
-                    double diff = minValue * 0.5;
+                    double diff = Math.Abs(minValue) * 0.5;
                     this.flexChart.ChartArea.AxisY.Min = minValue - diff;
                     this.flexChart.ChartArea.AxisY.Max = maxValue + diff;
                 }
@@ -1284,13 +1284,13 @@ namespace ELROTIA.Plugins.ResultViewer
                     return;
                 }
                 // 5% margins on each bound. For example, yMin 4 and yMax 20 give 3.8 to 21. For
-                // negative bounds, the margin moves the bound toward zero instead.
-                Double replacing = yMin * 0.05;
+                // negative bounds, the margin still moves the bound outward.
+                Double replacing = Math.Abs(yMin) * 0.05;
                 flexChart.ChartArea.AxisY.Min = yMin - replacing;
-                replacing = yMax * 0.05;
+                replacing = Math.Abs(yMax) * 0.05;
                 flexChart.ChartArea.AxisY.Max = yMax + replacing;
 
-                replacing = xMin * 0.05;
+                replacing = Math.Abs(xMin) * 0.05;
                 flexChart.ChartArea.AxisX.Min = xMin - replacing;
                 replacing = xMax * 0.05;
                 flexChart.ChartArea.AxisX.Max = xMax + replacing;
