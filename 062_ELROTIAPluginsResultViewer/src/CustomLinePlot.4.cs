@@ -412,9 +412,8 @@ namespace ELROTIA.Plugins.ResultViewer {
             double[] Y = new double[iY];
             for (long i = 0; i < iY; i++) {
                 X[i] = i;
-                // The element index does not depend on i, so every point in this series reads the
-                // same cell.
-                result = matrixData.GetElement(new long[] { cmbExtra.SelectedIndex, cmbNavigate.SelectedIndex });
+                // Coefficients run along dimension 1. cmbNavigate fixes dimension 0.
+                result = matrixData.GetElement(new long[] { cmbNavigate.SelectedIndex, i });
                 try {
                     Y[i] = Convert.ToDouble(result);
                 } catch {
@@ -529,11 +528,11 @@ namespace ELROTIA.Plugins.ResultViewer {
                 for (long i = 0; i < iX; i++)
                 {
                     double expOrder = 0;
-                    // Column 7 is read as the run order and decremented, but the result is not
-                    // used. Points are plotted by row index.
-                    expOrder = Convert.ToDouble(matrixData.GetElement(i, 7, cmbVector1.SelectedIndex));
-                    X[i] = i;
+                    // Column 0 holds the run order (Random Order, from 1) and is made zero-based.
+                    // Points are plotted by run order, where SetXAxisLabel puts each run's header.
+                    expOrder = Convert.ToDouble(matrixData.GetElement(i, 0, cmbVector1.SelectedIndex));
                     expOrder--;
+                    X[i] = expOrder;
                     // Column 3 of each row supplies the plotted residual for the selected
                     // response.
                     result = matrixData.GetElement(i, 3, cmbVector1.SelectedIndex);
