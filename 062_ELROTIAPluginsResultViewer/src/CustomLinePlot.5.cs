@@ -735,8 +735,8 @@ namespace ELROTIA.Plugins.ResultViewer
         /// </summary>
         public void SetMatrixPCAResExpSampQRes(IMatrix resCal, IMatrix resVal, IMatrix expCal, IMatrix expVal, IMatrix qRes)
         {
-            if (resCal == null || resVal.GetDimensionCount() != 2 ||
-                expCal == null || expVal.GetDimensionCount() != 2)
+            if (resCal == null || resCal.GetDimensionCount() != 2 || resVal == null || resVal.GetDimensionCount() != 2 ||
+                expCal == null || expCal.GetDimensionCount() != 2 || expVal == null || expVal.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
                 (flexChart as C1Chart).Header.Text = string.Empty;
@@ -775,8 +775,8 @@ namespace ELROTIA.Plugins.ResultViewer
         /// </summary>
         public void SetMatrixPCAResExpSamp(IMatrix resCal, IMatrix resVal, IMatrix expCal, IMatrix expVal)
         {
-            if (resCal == null || resVal.GetDimensionCount() != 2 ||
-                expCal == null || expVal.GetDimensionCount() != 2)
+            if (resCal == null || resCal.GetDimensionCount() != 2 || resVal == null || resVal.GetDimensionCount() != 2 ||
+                expCal == null || expCal.GetDimensionCount() != 2 || expVal == null || expVal.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
                 (flexChart as C1Chart).Header.Text = string.Empty;
