@@ -340,9 +340,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 Matrix newMat = new Matrix(plotProperties.header, matrixData.GetDataType(), 1, colCount);
                 for (int i = 0; i < colCount; i++)
                 {
-                    // Every column receives the same element at (cmbExtra index, navigation
-                    // index), so the row repeats one value colCount times.
-                    newMat.SetElement(matrixData.GetElement(cmbExtra.SelectedIndex, ((ToolStripComboBox)cmbNavigate).SelectedIndex), 0, i);
+                    // Each column receives the element at (navigation index, column index), so the
+                    // row holds the selected row's coefficients.
+                    newMat.SetElement(matrixData.GetElement(((ToolStripComboBox)cmbNavigate).SelectedIndex, i), 0, i);
                 }
                 object[] hdr1 = matrixData.GetHeaders(1, 0);
                 newMat.SetHeaderCount(0, 1);
@@ -532,10 +532,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 Matrix yres = new Matrix("Residual vs. Experimental order", DataType.Real, rCount, 2);
                 for (int i = 0; i < rCount; i++)
                 {
-                    // Column 7 is read and decremented into a local that is never used. The grid's
-                    // order column is simply i + 1.
-                    double x = Convert.ToDouble(matrixData.GetElement(i, 7, cmbVector1.SelectedIndex));
-                    x -= 1;
+                    // Column 0 holds the run order (Random Order, from 1), shown in the grid's
+                    // order column.
+                    double x = Convert.ToDouble(matrixData.GetElement(i, 0, cmbVector1.SelectedIndex));
                     // Column 3 holds the residual for each run. Non-numeric cells are shown as
                     // NaN.
                     y = matrixData.GetElement(i, 3, cmbVector1.SelectedIndex);
@@ -547,7 +546,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     {
                         y = Double.NaN;
                     }
-                    yres.SetElement(i + 1, i, 0);
+                    yres.SetElement(x, i, 0);
                     yres.SetElement(y, i, 1);
                 }
                 yres.SetHeaderCount(0, 1);
