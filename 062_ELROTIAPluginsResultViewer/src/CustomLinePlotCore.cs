@@ -53,7 +53,6 @@ namespace ELROTIA.Plugins.ResultViewer
                     String yId = Convert.ToString(yPlotID[0, cmbNavigate.SelectedIndex]);
                     yId += "%";
                     flexChart.ChartArea.AxisX.Text = flexChart.ChartArea.AxisX.Text + " (" + xId + ", " + yId + ")";
-                    return;
                 }
                 else
                 {
