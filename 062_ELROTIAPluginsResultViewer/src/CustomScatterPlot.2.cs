@@ -554,7 +554,7 @@ namespace ELROTIA.Plugins.ResultViewer
             xScatterMatrix = matrixX;
             yScatterMatrix = matrixY;
             xMatrix = matrixX;
-            matrixData = yMatrix;
+            matrixData = matrixY;
             if (xScatterMatrix == null || xScatterMatrix.GetDimensionCount() != 2 || yScatterMatrix == null || yScatterMatrix.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -575,6 +575,7 @@ namespace ELROTIA.Plugins.ResultViewer
             }
             flexChart.Header.Visible = false;
             showPointValueOption = 1;
+            cmbNavigate.Items.Clear();
             FillComboRowHeaders(yScatterMatrix, cmbNavigate);
             // Selecting index 0 triggers the first plot through SelectedIndexChanged.
             if (cmbNavigate.Items.Count > 0)
@@ -702,13 +703,13 @@ namespace ELROTIA.Plugins.ResultViewer
             if (cmbNavigate.SelectedIndex == -1)
             {
                 customRange = true;
-                // A parse failure is swallowed and activeList keeps its previous value, so an
-                // unparsable entry does not clear the plot.
+                // A parse failure is swallowed and activeList is cleared, so an unparsable entry
+                // neither replots nor clears the plot.
                 try
                 {
                     activeList = cmbNavigate.GetRangeList();
                 }
-                catch { }
+                catch { activeList = null; }
                 if (activeList != null && activeList.Count > 0)
                 {
                     NavigationComboChange();
@@ -731,7 +732,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 {
                     activeList = cmbNavigate.GetRangeList();
                 }
-                catch { }
+                catch { activeList = null; }
                 if (activeList != null && activeList.Count > 0)
                 {
                     NavigationComboChange();
