@@ -33,7 +33,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     strpYNext.Enabled = false;
                     strpYPrev.Enabled = false;
 
-                    if ((xMatrix == null && xMatrix.GetDimensionCount() != 2) || (yMatrix == null && yMatrix.GetDimensionCount() != 2))
+                    if ((xMatrix == null || xMatrix.GetDimensionCount() != 2) || (yMatrix == null || yMatrix.GetDimensionCount() != 2))
                         return;
 
                     flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -142,7 +142,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     cmbColumnY.SelectedIndex = cmbColumnX.SelectedIndex;
                     xStrip.Visible = true;
                     yStrip.Visible = true;
-                    if ((xMatrix == null && xMatrix.GetDimensionCount() != 2) || (yMatrix == null && yMatrix.GetDimensionCount() != 2))
+                    if ((xMatrix == null || xMatrix.GetDimensionCount() != 2) || (yMatrix == null || yMatrix.GetDimensionCount() != 2))
                         return;
 
                     flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -228,7 +228,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     // Effects plots always take X from column 0, so the X selector is reset and
                     // the loop ignores its index.
                     cmbColumnX.SelectedIndex = 0;
-                    if ((xMatrix == null && xMatrix.GetDimensionCount() != 2) || (yMatrix == null && yMatrix.GetDimensionCount() != 2))
+                    if ((xMatrix == null || xMatrix.GetDimensionCount() != 2) || (yMatrix == null || yMatrix.GetDimensionCount() != 2))
                         return;
 
                     flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -298,9 +298,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypePredvsMeasured)
                 {
-                    if ((xMatrix == null && xMatrix.GetDimensionCount() != 2) 
-                        || (yMatrix == null && yMatrix.GetDimensionCount() != 3)
-                        || (y1Matrix == null && y1Matrix.GetDimensionCount() != 3))
+                    if ((xMatrix == null || xMatrix.GetDimensionCount() != 2) 
+                        || (yMatrix == null || yMatrix.GetDimensionCount() != 3)
+                        || (y1Matrix == null || y1Matrix.GetDimensionCount() != 3))
                         return;
 
                     // Both plot flags can be set together. In that case Y follows X here as well.
@@ -346,9 +346,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypeRegPrediction)
                 {
-                    if ((xMatrix == null && xMatrix.GetDimensionCount() != 2)
-                        || (yMatrix == null && yMatrix.GetDimensionCount() != 2)
-                        || (y1Matrix == null && y1Matrix.GetDimensionCount() != 2))
+                    if ((xMatrix == null || xMatrix.GetDimensionCount() != 2)
+                        || (yMatrix == null || yMatrix.GetDimensionCount() != 2)
+                        || (y1Matrix == null || y1Matrix.GetDimensionCount() != 2))
                         return;
 
                     if (plotTypeRegPrediction)
@@ -389,8 +389,8 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypePredvsReference)
                 {
-                    if ((this.xMatrix == null && this.xMatrix.GetDimensionCount() != 2)
-                        || (this.yMatrix == null && this.yMatrix.GetDimensionCount() != 3))
+                    if ((this.xMatrix == null || this.xMatrix.GetDimensionCount() != 2)
+                        || (this.yMatrix == null || this.yMatrix.GetDimensionCount() != 3))
                         return;
 
                     this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -410,9 +410,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypeyResvsScores)
                 {
-                    if ((this.xMatrix == null && this.xMatrix.GetDimensionCount() != 2)
-                        || (this.yMatrix == null && this.yMatrix.GetDimensionCount() != 3)
-                        || (this.y1Matrix == null && this.y1Matrix.GetDimensionCount() != 3))
+                    if ((this.xMatrix == null || this.xMatrix.GetDimensionCount() != 2)
+                        || (this.yMatrix == null || this.yMatrix.GetDimensionCount() != 3)
+                        || (this.y1Matrix == null || this.y1Matrix.GetDimensionCount() != 3))
                         return;
 
                     this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -439,10 +439,10 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypeyResvsyPred)
                 {
-                    if ((this.xMatrix == null && this.xMatrix.GetDimensionCount() != 3)
-                        || (this.yMatrix == null && this.yMatrix.GetDimensionCount() != 3)
-                        || (this.y1Matrix == null && this.y1Matrix.GetDimensionCount() != 3)
-                        || (this.y2Matrix == null && this.y2Matrix.GetDimensionCount() != 3))
+                    if ((this.xMatrix == null || this.xMatrix.GetDimensionCount() != 3)
+                        || (this.yMatrix == null || this.yMatrix.GetDimensionCount() != 3)
+                        || (this.y1Matrix == null || this.y1Matrix.GetDimensionCount() != 3)
+                        || (this.y2Matrix == null || this.y2Matrix.GetDimensionCount() != 3))
                         return;
 
                     this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -510,10 +510,10 @@ namespace ELROTIA.Plugins.ResultViewer
                 else if (plotTypeMLRyResvsyPred)
                 {
 
-                    if ((this.xMatrix == null && this.xMatrix.GetDimensionCount() != 2)
-                        || (this.yMatrix == null && this.yMatrix.GetDimensionCount() != 2)
-                        || (this.y1Matrix == null && this.y1Matrix.GetDimensionCount() != 2)
-                        || (this.y2Matrix == null && this.y2Matrix.GetDimensionCount() != 2))
+                    if ((this.xMatrix == null || this.xMatrix.GetDimensionCount() != 2)
+                        || (this.yMatrix == null || this.yMatrix.GetDimensionCount() != 2)
+                        || (this.y1Matrix == null || this.y1Matrix.GetDimensionCount() != 2)
+                        || (this.y2Matrix == null || this.y2Matrix.GetDimensionCount() != 2))
                         return;
 
                     this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -677,7 +677,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypeBi)
                 {
-                    if ((xMatrix == null) && (xMatrix.GetDimensionCount() != 2) || (yMatrix == null) && (yMatrix.GetDimensionCount() != 2))
+                    if ((xMatrix == null) || (xMatrix.GetDimensionCount() != 2) || (yMatrix == null) || (yMatrix.GetDimensionCount() != 2))
                         return;
 
                     flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -895,7 +895,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else if (plotTypeSIvsHI)
                 {
-                    if ((matList == null) || (si == null) && (si.GetDimensionCount() != 2)) 
+                    if ((matList == null) || (si == null) || (si.GetDimensionCount() != 2)) 
                         return;
 
                     flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
@@ -953,7 +953,7 @@ namespace ELROTIA.Plugins.ResultViewer
             {
                 // X holds Hotelling T² and Y holds inlier distance for the same component, so Y is
                 // locked to X.
-                if ((inlierMatrix == null && inlierMatrix.GetDimensionCount() != 2) || (hotT2Matrix == null && hotT2Matrix.GetDimensionCount() != 2))
+                if ((inlierMatrix == null || inlierMatrix.GetDimensionCount() != 2) || (hotT2Matrix == null || hotT2Matrix.GetDimensionCount() != 2))
                     return;
 
                 this.cmbColumnY.SelectedIndex = this.cmbColumnX.SelectedIndex;
