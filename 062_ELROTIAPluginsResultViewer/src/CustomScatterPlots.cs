@@ -169,13 +169,12 @@ namespace ELROTIA.Plugins.ResultViewer
                 cmbColumnX.SelectedIndex = 0;
                 if (cmbColumnY.Items.Count > 0)
                 {
-                    // Both branches select index 0, so an empty Y combo leads to an out-of-range
-                    // selection.
                     cmbColumnY.SelectedIndex = 0;
                 }
                 else
                 {
-                    cmbColumnY.SelectedIndex = 0;
+                    // An empty Y combo is left with no selection.
+                    cmbColumnY.SelectedIndex = -1;
                 }
             }
 
@@ -201,9 +200,9 @@ namespace ELROTIA.Plugins.ResultViewer
             // above.
             cmbVector1.Items.Clear();
 
-            // Headers are read before the null check below, so a null diagnostics matrix fails at
-            // this call and never reaches the early return.
-            object[] resp = diagnostics.GetHeaders(HeaderTypes.ColumnPointLabel, 0);
+            // Headers are read before the null check below; a null diagnostics matrix gives no
+            // headers and reaches the early return.
+            object[] resp = diagnostics != null ? diagnostics.GetHeaders(HeaderTypes.ColumnPointLabel, 0) : new object[0];
 
             for (int i = 0; i < resp.Length; i++)
                 cmbVector1.Items.Add(resp[i]);
@@ -235,9 +234,9 @@ namespace ELROTIA.Plugins.ResultViewer
             CreateMenuAndToolbars();
             AddScatterPlotSpecifics();
 
-            // Headers are read before the null check below, so a null diagnostics matrix fails at
-            // this call and never reaches the early return.
-            object[] resp = diagnostics.GetHeaders(HeaderTypes.ColumnPointLabel, 0);
+            // Headers are read before the null check below; a null diagnostics matrix gives no
+            // headers and reaches the early return.
+            object[] resp = diagnostics != null ? diagnostics.GetHeaders(HeaderTypes.ColumnPointLabel, 0) : new object[0];
 
             // X is fixed in this plot; the user only steps through response columns in the Y
             // combo.
