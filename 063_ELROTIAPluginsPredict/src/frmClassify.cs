@@ -429,6 +429,7 @@ namespace ELROTIA.Plugins.Predict
                         // These fields are overwritten for every PCA, PCR or PLS result scanned.
                         // The column counts must be set for this result before the check below
                         // uses them.
+                        isPretreat = tempIsPretreat;
                         if (tempIsPretreat)
                             allRangesSame = Result.AreAllRangesSame(r);
                         else
