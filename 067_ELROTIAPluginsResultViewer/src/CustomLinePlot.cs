@@ -25,10 +25,14 @@ namespace ELROTIA.Plugins.ResultViewer
         /// </summary>
         private IMatrix matrix;
         /// <summary>
-        /// Index 0 is the all-samples matrix and index k is the statistics for sampGroupRanges[k -
-        /// 1]. Colours, names and custom headers depend on this offset of one.
+        /// Index 0 is the all-samples matrix and index k is the statistics for
+        /// sampleGroupingRanges[k - 1]. Colours, names and custom headers depend on this offset of one.
         /// </summary>
         private List<IMatrix> sampleGroupingMatrices;
+        /// <summary>
+        /// Ranges that produced a group matrix. Entry k - 1 belongs to sampleGroupingMatrices[k].
+        /// </summary>
+        private List<SampleRangeInfo> sampleGroupingRanges = new List<SampleRangeInfo>();
         /// <summary>
         /// Set once SetQuantiles has run, so that UndoSampleGroup knows to redraw the quantile
         /// boxes.
@@ -92,6 +96,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     library = LoadLibrary(dllName);
 
                     sampleGroupingMatrices.Clear();
+                    sampleGroupingRanges.Clear();
                     // The all-samples statistics always go first, so series 0 and box slot 0 are
                     // all samples.
                     sampleGroupingMatrices.Add(matrix);
@@ -147,6 +152,7 @@ namespace ELROTIA.Plugins.ResultViewer
                                 mat.SetHeaders(0, 0, statisticsNames);
 
                                 sampleGroupingMatrices.Add(mat);
+                                sampleGroupingRanges.Add(sampRange);
 
                                 virtMat.AddMatrix(new MatrixTransWrapper(mat, "3-4,11-13"));
                             }
@@ -270,8 +276,8 @@ namespace ELROTIA.Plugins.ResultViewer
                                 }
                                 else
                                 {
-                                    medianMarkColor = new SolidBrush(sampGroupRanges[j - 1].MarkColor);
-                                    groupName = sampGroupRanges[j - 1].RowRange.Name;
+                                    medianMarkColor = new SolidBrush(sampleGroupingRanges[j - 1].MarkColor);
+                                    groupName = sampleGroupingRanges[j - 1].RowRange.Name;
                                 }
 
 
@@ -595,7 +601,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     }
                     else
                     {
-                        newMat.SetCustomHeaders(1, sampGroupRanges[i - 1].RowRange.Name, sampGroupRanges[i - 1].RowRange.Name, sampGroupRanges[i - 1].RowRange.Name, sampGroupRanges[i - 1].RowRange.Name, sampGroupRanges[i - 1].RowRange.Name);
+                        newMat.SetCustomHeaders(1, sampleGroupingRanges[i - 1].RowRange.Name, sampleGroupingRanges[i - 1].RowRange.Name, sampleGroupingRanges[i - 1].RowRange.Name, sampleGroupingRanges[i - 1].RowRange.Name, sampleGroupingRanges[i - 1].RowRange.Name);
                     }
                     virtMat.AddMatrix(newMat);
                 }
