@@ -83,9 +83,9 @@ namespace ELROTIA.Plugins.ResultViewer
                 shp.AddLine((float)(i - pixelwidth), (float)mean, (float)(i + pixelwidth), (float)mean, Pens.Red, true);
                 shp.AddLine((float)(i - pixelwidth), (float)median, (float)(i + pixelwidth), (float)median, Pens.Blue, true);
             }
-            // Scaling by 0.9 and 1.1 adds margin only for positive values; with a negative minimum
-            // 0.9 * min lies above min.
-            SetYAxisMinMax(0.9 * min, 1.1 * max);
+            // Each limit is moved outward by a tenth of its magnitude, so the margin holds for
+            // negative values as well as positive ones.
+            SetYAxisMinMax(min - 0.1 * Math.Abs(min), max + 0.1 * Math.Abs(max));
             SetXAxisText("Variables");
         }
         #endregion
