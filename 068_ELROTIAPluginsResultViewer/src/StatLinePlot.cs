@@ -95,6 +95,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (matrix == null || matrix.GetDimensionCount() != 2 || matrix.GetSize(0) <= 0 || matrix.GetDataType() == DataType.COMPLEX || matrix.GetDataType() == DataType.STRING)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
+                flexChart.ChartLabels.LabelsCollection.Clear();
                 flexChart.Header.Text = string.Empty;
                 plotProperties.header = string.Empty;
                 app.SetStatusBarText("Invalid matrix type.", 0);
@@ -139,6 +140,7 @@ namespace ELROTIA.Plugins.ResultViewer
             flexChart.ChartArea.AxisY.GridMinor.Visible = false;
 
             flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
+            flexChart.ChartLabels.LabelsCollection.Clear();
             ChartDataSeriesCollection series = flexChart.ChartGroups[0].ChartData.SeriesList;
             // N is the number of sample points, which is the column count, not the row count.
             long N = matrixData.GetSize(1);
