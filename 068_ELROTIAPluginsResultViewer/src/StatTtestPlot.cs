@@ -259,9 +259,9 @@ namespace ELROTIA.Plugins.ResultViewer
             shp.AddLine((float)position, (float)LCL1, (float)position, (float)UCL1, true);
             shp.AddLine((float)(position - delta / 2), (float)mean, (float)(position + delta / 2), (float)mean, Pens.Blue, true);
 
-            // Scaling by 0.9 and 1.1 gives a margin only when the limits are positive. With
-            // negative limits the bars can be clipped.
-            SetYAxisMinMax(0.9 * LCL, (1.1 * UCL));
+            // A margin of 10% of each limit's magnitude is added outside the limits, so the bars
+            // stay fully visible whatever the sign of the limits.
+            SetYAxisMinMax(LCL - 0.1 * Math.Abs(LCL), (UCL + 0.1 * Math.Abs(UCL)));
 
             SetXAxisText("Variables");
         }
