@@ -101,6 +101,10 @@ namespace ELROTIA.Plugins.ResultViewer
                         options[0] = "Cumulative distribution";
                 }
             }
+            else
+            {
+                options[0] = "Box and whisker plots";
+            }
 
             return options;
         }
