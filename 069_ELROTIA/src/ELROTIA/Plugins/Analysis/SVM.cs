@@ -276,8 +276,15 @@ namespace ELROTIA.Plugins.Analysis
             Params p = (Params)arg;
             app.SetStatusBarText("Training SVM", 0);
 
-            Oblevex.SVMWrapper m = new Oblevex.SVMWrapper(app.GetPath());
-            resAn = m.TrainSVM(p.x, p.y, p.weights, p.isClassifier, p.cmdline, p.xIncluingKeepOuts);
+            // An exception from training leaves resAn null, so Analyze adds no result.
+            try
+            {
+                Oblevex.SVMWrapper m = new Oblevex.SVMWrapper(app.GetPath());
+                resAn = m.TrainSVM(p.x, p.y, p.weights, p.isClassifier, p.cmdline, p.xIncluingKeepOuts);
+            }
+            catch (Exception)
+            {
+            }
 
             app.SetStatusBarText("Computation ended", 0);
         }
