@@ -926,7 +926,8 @@ namespace ELROTIA.Plugins.Analysis
             selectedX.AddKeepOut(strMappClassKORows, 0, false);
             selectedX.AddKeepOut(strMappClassKOCols, 1, false);
 
-            string strMappResultKOCols = originalY.GetKeepOut(0);
+            string strOrgResultCalcRows = unscDataSelectorY.SelectedRowRange == null ? string.Format("1-{0}", originalY.GetSize(0)) : unscDataSelectorY.SelectedRowRange.Range;
+            string strMappResultKOCols = RangeParserControl.GetMappedKeepOutRange(strOrgResultCalcRows, originalY.GetKeepOut(0));
             selectedY.AddKeepOut(strMappResultKOCols, 0, false);
             selectedY.AddKeepOut(strOrgResultKOCols, 1, false);
         }
