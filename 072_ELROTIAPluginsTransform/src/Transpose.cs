@@ -24,11 +24,13 @@ namespace ELROTIA.Plugins.Transform
                     outputMatrix.SetMetadata("creator", this.GetType().FullName);
                     //copy over only non-internal metadata from inputs
                     Dictionary<String,String> metadata = matrix.GetAllMetadata();
-                    // Copied keys can overwrite the "source" and "creator" values set above if the
-                    // input metadata holds the same keys.
+                    // The "source" and "creator" values set above are kept; the input's own
+                    // values for those keys are not copied.
                     foreach (String key in metadata.Keys)
                     {
-                        if (!key.Equals("internalname", StringComparison.CurrentCultureIgnoreCase))
+                        if (!key.Equals("internalname", StringComparison.CurrentCultureIgnoreCase)
+                            && !key.Equals("source", StringComparison.CurrentCultureIgnoreCase)
+                            && !key.Equals("creator", StringComparison.CurrentCultureIgnoreCase))
                         {
                             outputMatrix.SetMetadata(key, metadata[key]);
                         }
