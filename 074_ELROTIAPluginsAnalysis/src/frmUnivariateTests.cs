@@ -85,9 +85,9 @@ namespace ELROTIA.Plugins.Analysis
                 unscDataSelectorY.Refresh();
             }
 
-            // An error owned by Y or another control is kept and shown again. Otherwise X's own
-            // error, if any, is cleared and every check runs again.
-            if( hHnd != null && hHnd != unscDataSelectorX )
+            // An error owned by another control is kept and shown again. Otherwise an error owned
+            // by X or Y, if any, is cleared and every check runs again.
+            if( hHnd != null && hHnd != unscDataSelectorX && hHnd != unscDataSelectorY )
             {
                 ValidateUserInput(hHnd);
             }
