@@ -72,7 +72,7 @@ namespace ELROTIA.Plugins.Input
 
                     // The element-by-element path is needed whenever labels must be remapped or
                     // several planes exist; otherwise the whole block is copied in one call.
-                    if (dicCat.Count > 0 || pMatrix.NumPlanes > 1)
+                    if (dicCat.Count > 0 || dicCont.Count > 0 || pMatrix.NumPlanes > 1)
                     {
                         catArrays = new Dictionary<int, int[]>();
                         foreach (KeyValuePair<int, String[]> item in dicCat)
@@ -564,16 +564,20 @@ namespace ELROTIA.Plugins.Input
             IntPtr newMatPtr = Marshal.AllocHGlobal(numElements * Marshal.SizeOf(typeof(float)));
             float* resultDataPtr = (float*)newMatPtr.ToPointer();
             Int32 count = 0;
-            // The raw data is interleaved element by element, one from mat1 and then one from
-            // mat2, while it stays within mat2's size; any tail of mat2 is appended after that.
+            Int32 cols1 = (Int32)mat1.GetSize(1);
+            Int32 cols2 = (Int32)mat2.GetSize(1);
+            Int32 mat2Idx = 0;
+            // Each row of mat1 is copied whole and followed by the same row of mat2; any
+            // remaining rows of mat2 are appended after that.
             for (Int32 i = 0; i < mat1Size; i++)
             {
                 resultDataPtr[count++] = mat1_ptr[i];
-                if (i < mat2Size)
-                    resultDataPtr[count++] = mat2_ptr[i];
+                if ((i + 1) % cols1 == 0)
+                    for (Int32 c = 0; c < cols2 && mat2Idx < mat2Size; c++)
+                        resultDataPtr[count++] = mat2_ptr[mat2Idx++];
             }
-            // This loop only runs when mat2 has more elements than mat1.
-            for (Int32 i = mat1Size; i < mat2Size; i++)
+            // This loop only runs when mat2 has more rows than mat1.
+            for (Int32 i = mat2Idx; i < mat2Size; i++)
             {
                 resultDataPtr[count++] = mat2_ptr[i];
             }
@@ -740,7 +744,7 @@ namespace ELROTIA.Plugins.Input
                                 else
                                 {
                                     if (mat2.GetSize(2) > 0)
-                                        newMat.SetElement(mat2.GetElement((Int32)j, i - 1, p), i, (Int32)j, p);
+                                        newMat.SetElement(mat2.GetElement((Int32)j, i - 1, p), i, (Int32)j);
                                     else
                                         newMat.SetElement(mat2.GetElement((Int32)j, i - 1), i, (Int32)j);
                                 }
