@@ -234,9 +234,14 @@ namespace ELROTIA.Plugins.Input
                 // writes.
                 for (int i = 1; i <= transInfo.Length; i++)
                 {
-                    colRange = result.GetMetadata("pretreatment" + i);
-                    string[] pretreatment = this.ParsePretreatmentString(colRange);
-                    colRange = this.GetParameterValue("COLRANGE", pretreatment);
+                    string meta = result.GetMetadata("pretreatment" + i);
+                    string[] pretreatment = this.ParsePretreatmentString(meta);
+                    string value = this.GetParameterValue("COLRANGE", pretreatment);
+                    if (value == null)
+                    {
+                        continue;
+                    }
+                    colRange = value;
                     List<int> testList = RangeParserControl.GetList(colRange);
                     // min starts at 1 and can only go lower, so a range that starts at index 0
                     // keeps it at 1.
