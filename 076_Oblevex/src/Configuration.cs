@@ -351,20 +351,22 @@ namespace Oblevex
 
             bool existsInList = false;
 
-            for (int i = 0; i < nodeList.Count; i++)
+            XmlNodeList pathList = nodeList.Item(0).SelectNodes("Path");
+
+            for (int i = 0; i < pathList.Count; i++)
             {
-                // Contains is a substring test, so a path that is part of an existing entry counts
-                // as already present.
-                if (nodeList[i].InnerText.Contains(path))
+                // Each stored Path entry is compared whole against the new path.
+                if (pathList[i].InnerText == path)
                     existsInList = true;
             }
 
             //remove too many nodes
-            if (nodeList.Count > MAX_PATHS)
+            int limit = existsInList ? MAX_PATHS : MAX_PATHS - 1;
+            if (pathList.Count > limit)
             {
-                for(int i = MAX_PATHS; i < nodeList.Count; i++)
+                for(int i = pathList.Count - 1; i >= limit; i--)
                 {
-                    m_document.RemoveChild(nodeList.Item(i));
+                    pathList.Item(i).ParentNode.RemoveChild(pathList.Item(i));
                 }
             }
 
