@@ -1370,8 +1370,8 @@ namespace ELROTIA.Components
             for (int i = 0; i < tabControl.TabPages.Count; i++)
             {
                 C1DockingTabPage p = tabControl.TabPages[i];
-                // Matches by reference against the page's Tag.
-                if (p.Tag == node)
+                // Matches by reference against the node held in the page's Tag.
+                if (p.Tag is TabNodeAssociation && ((TabNodeAssociation)p.Tag).Node == node)
                 {
                     return i;
                 }
@@ -1483,9 +1483,9 @@ namespace ELROTIA.Components
                     case 1:
                         return TabLayout.One;
                     case 2:
-                        return TabLayout.One;
+                        return TabLayout.Two;
                     case 4:
-                        return TabLayout.One;
+                        return TabLayout.Four;
                     default:
                         return TabLayout.None;
                 }
@@ -1617,7 +1617,8 @@ namespace ELROTIA.Components
                         writer.WriteStartElement("Tabs");
                         // Records the node path of the selected tab so it can be found again on
                         // load.
-                        Xutility.AddAttribute(writer,"NodeFullPath",node.Node.FullPath);
+                        if (node != null)
+                            Xutility.AddAttribute(writer,"NodeFullPath",node.Node.FullPath);
 
                         writer.WriteEndElement();
                     }
