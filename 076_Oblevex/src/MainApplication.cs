@@ -680,7 +680,14 @@ namespace Oblevex
                         {
                             ActionLogger.Save(Path.Combine(Xutility.DecompressFolder, "log.xml"));
                             // When closing a project, compress the tmp decompression folder into the original source .unsb
-                            CompressFolder(Xutility.DecompressFolder, currentSaveFile);
+                            try
+                            {
+                                CompressFolder(Xutility.DecompressFolder, currentSaveFile);
+                            }
+                            catch (IOException)
+                            {
+                                // Already logged by CompressFolder; the project is still closed.
+                            }
                         }
                         // first attempt to release all locks.
                         xLockManger.UnlockAll();
@@ -902,6 +909,11 @@ namespace Oblevex
                             errorCode = (int)ErrorType.GenericSaveError;
                         }
                     }
+                    if (errorCode != (int)ErrorType.Ok)
+                    {
+                        SetStatusBarText("Failed.", 0);
+                        return 1;
+                    }
                     SetStatusBarText("Ready", 0);
                     return 0;
                 }
@@ -1016,9 +1028,10 @@ namespace Oblevex
                 }
                 File.Move(tempFolder, destination);
             }
-            catch
+            catch (Exception ex)
             {
                 Log("Compression failed. ", LogLevel.CRITICAL_LOG_LEVEL);
+                throw new IOException("Compression failed.", ex);
             }
             finally
             {
@@ -1036,9 +1049,17 @@ namespace Oblevex
                 string decompressTempName = Path.GetDirectoryName(currentSaveFile);
                 decompressTempName = Path.Combine(decompressTempName, "~temp_" + project.GetName());
                 DecompressFolder(currentSaveFile, decompressTempName);
-                File.Delete(currentSaveFile);
+                string oldPassword = password;
                 password = passwd;
-                CompressFolder(decompressTempName, currentSaveFile);
+                try
+                {
+                    CompressFolder(decompressTempName, currentSaveFile);
+                }
+                catch (IOException)
+                {
+                    password = oldPassword;
+                    System.Windows.Forms.MessageBox.Show("Unable to save the project", "Save Failed", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
                 ToolStripItem[] protectMenu = this.dynaMenuStrip.GetMenuItemFromName("mnuProtect");
                 if (password.CompareTo(string.Empty) == 0)
                 {
@@ -4682,7 +4703,10 @@ namespace Oblevex
                 Audit("Project saved with version : "
                     + Assembly.GetExecutingAssembly().GetName().Version.ToString());
             }
-            SaveProject(currentSaveFile, projectNavigator.tvwNavigator.Nodes[0].Text);
+            if (SaveProject(currentSaveFile, projectNavigator.tvwNavigator.Nodes[0].Text) != 0)
+            {
+                return DialogResult.Cancel;
+            }
             return DialogResult.OK;
         }
 
@@ -4737,7 +4761,7 @@ namespace Oblevex
                     { 
                           if (tn.IsModified)
                         {
-                            SaveChanges(saveDlg.FileName);
+                            result = SaveChanges(saveDlg.FileName);
                         }
                         else
                         {
@@ -4790,7 +4814,7 @@ namespace Oblevex
                             else
                             {
                                 tn.IsModified = true;
-                                SaveChanges(saveDlg.FileName);
+                                result = SaveChanges(saveDlg.FileName);
                             }
                         }
                     }
@@ -4818,7 +4842,7 @@ namespace Oblevex
         }
 
         //Save changes thought it is modified
-        private void SaveChanges(string filePath)
+        private DialogResult SaveChanges(string filePath)
         {
             try
             {
@@ -4828,7 +4852,10 @@ namespace Oblevex
                 traverseTree(projectNavigator.tvwNavigator.Nodes[0], true);
                 Xutility.DecompressFolder = s;               
                 AddMRUList(filePath);
-                SaveProject(filePath, projName);
+                if (SaveProject(filePath, projName) != 0)
+                {
+                    return DialogResult.Cancel;
+                }
                 Audit("Project saved with version : "
                     + Assembly.GetExecutingAssembly().GetName().Version.ToString());
                 currentSaveFile = filePath;
@@ -4837,7 +4864,9 @@ namespace Oblevex
             catch
             {              
                 Audit("Project saving is failed");
+                return DialogResult.Cancel;
             }
+            return DialogResult.OK;
         }
 
         private void MenuItemOnClick_SaveAs(object sender, EventArgs e)
