@@ -605,12 +605,13 @@ namespace Oblevex
             // SortPlugins has an empty body, so plugins are written in collection order.
             SortPlugins();
 
+            FileStream fs = null;
             try
             {
 
-                // FileMode.Create truncates the existing file before writing, and any failure is
-                // swallowed, so a failed write can leave the file empty or partial.
-                FileStream fs = new FileStream(configFile, System.IO.FileMode.Create,
+                // FileMode.Create truncates the existing file before writing, so a failed write can
+                // leave the file empty or partial; the failure is logged.
+                fs = new FileStream(configFile, System.IO.FileMode.Create,
                     System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
 
                 XmlTextWriter xtwPluginConfig =
@@ -641,9 +642,16 @@ namespace Oblevex
                 xtwPluginConfig.Flush();
                 fs.Close();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                app.Log(e.ToString(), LogLevel.Error);
+            }
+            finally
+            {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
             }
         }
         
