@@ -192,7 +192,11 @@ namespace Oblevex
         {
             // The caption is measured again on every paint with the current Font, so this position
             // follows font changes even when txtSize is older.
-            SizeF textSize = CreateGraphics().MeasureString(text, Font);
+            SizeF textSize;
+            using (Graphics g = CreateGraphics())
+            {
+                textSize = g.MeasureString(text, Font);
+            }
 
             float x = (Width - textSize.Width) / 2f;
             float y = textPosition + (Width - textPosition - textSize.Height) / 2f;
@@ -274,7 +278,7 @@ namespace Oblevex
             {
                 // In design mode the caption is drawn alone, centred from the cached txtSize, and
                 // no image or hover shade is drawn.
-                e.Graphics.DrawString(text, Font, new SolidBrush(Color.Black), new PointF((Width - txtSize.Width) / 2, (Height - txtSize.Height) / 2));
+                e.Graphics.DrawString(text, Font, Brushes.Black, new PointF((Width - txtSize.Width) / 2, (Height - txtSize.Height) / 2));
             }
             // runtime mode
             else
@@ -286,17 +290,17 @@ namespace Oblevex
                     PointF txtPostion = TextPostion();
 
                     e.Graphics.DrawImage(img, imgPostion.X, imgPostion.Y, imgW, imgH);
-                    e.Graphics.DrawString(text, Font, new SolidBrush(Color.Black), txtPostion);
+                    e.Graphics.DrawString(text, Font, Brushes.Black, txtPostion);
                 }
                 // img is provided but text is not provided
                 else if (img != null && text.CompareTo(String.Empty) == 0)
                 {
-                    e.Graphics.DrawImage(img, Bounds);
+                    e.Graphics.DrawImage(img, ClientRectangle);
                 }
                 // the contrary to the previous one
                 else if (img == null && text.CompareTo(String.Empty) != 0)
                 {
-                    e.Graphics.DrawString(text, Font, new SolidBrush(Color.Black), new PointF((Width - txtSize.Width) / 2, (Height - txtSize.Height) / 2));
+                    e.Graphics.DrawString(text, Font, Brushes.Black, new PointF((Width - txtSize.Width) / 2, (Height - txtSize.Height) / 2));
                 }
                 
                 // tab events
