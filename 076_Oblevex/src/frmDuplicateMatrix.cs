@@ -129,9 +129,12 @@ namespace Oblevex
 			ELROTIA.Interfaces.IMatrix temp = unscDS.GetSelectedMatrix(false);
 			mat =  unscDS.GetMatrix();
 			//returns the parent matrix and uses it in duplication
-			temp.AddKeepOut(mat.GetKeepOut(0), 0, false);
-			temp.AddKeepOut(mat.GetKeepOut(1), 1, false);
-			temp.RemoveMetadata("resultmatrix");
+			if(mat != temp)
+			{
+				temp.AddKeepOut(mat.GetKeepOut(0), 0, false);
+				temp.AddKeepOut(mat.GetKeepOut(1), 1, false);
+				temp.RemoveMetadata("resultmatrix");
+			}
 			// Reference check: the selector hands back the parent itself when no row or column
 			// range narrows it, so that case is a whole-matrix copy.
 			if(mat == temp)
