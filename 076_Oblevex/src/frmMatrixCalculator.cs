@@ -623,7 +623,10 @@ namespace Oblevex
 		private void OnXChanged( ELROTIA.Interfaces.MatrixRangeAbstract selectedRange )
 		{
 			this.originalX = this.dataSelectorX.GetMatrix();
-			this.originalX.SetAutomaticKeepOut( 1, ELROTIA.Interfaces.KeepOutType.NONE );
+			if ( this.originalX != null )
+			{
+				this.originalX.SetAutomaticKeepOut( 1, ELROTIA.Interfaces.KeepOutType.NONE );
+			}
 			this.selectedX = this.dataSelectorX.GetSelectedMatrix();
 
 			// When Y shows the same matrix as X, Y is refreshed so it reflects the change made to
@@ -1397,6 +1400,7 @@ namespace Oblevex
 					return;
 				}
 
+				this.grpReshape.Enabled = true;
 				// The spin boxes reset to X's current shape, so reshaping always starts from the
 				// selection as it stands.
 				this.nupdnRows.Minimum = 1;
