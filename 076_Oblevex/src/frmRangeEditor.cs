@@ -136,11 +136,17 @@ namespace Oblevex
             {
                 // An index of -1 or one past the loaded sets falls back to a fresh default name.
                 if (lastrowsetselecion == -1 || lastrowsetselecion >= cmbRow.Items.Count)
+                {
+                    this.lastrowsetselecion = -1;
                     this.GenerateDefaultText(this.cmbRow, "Rowset");
+                }
                 else
                     cmbRow.SelectedIndex = this.lastrowsetselecion;
                 if (lastcolselection == -1 || lastcolselection >= cmbColumn.Items.Count)
+                {
+                    this.lastcolselection = -1;
                     this.GenerateDefaultText(this.cmbColumn, "Columnset");
+                }
                 else
                     cmbColumn.SelectedIndex = this.lastcolselection;
             }
@@ -1163,11 +1169,13 @@ namespace Oblevex
             if (this.rngRowRange.Text != string.Empty)
             {
                 this.GenerateDefaultText(this.cmbRow, "Rowset");
+                this.lastrowsetselecion = -1;
                 this.rngRowRange.Text = string.Empty;
             }
             if (this.rngColumnRange.Text != string.Empty)
             {
                 this.GenerateDefaultText(this.cmbColumn, "Columnset");
+                this.lastcolselection = -1;
                 this.rngColumnRange.Text = string.Empty;
             }
             // Two null ranges clear both interval texts and the grid selection.
