@@ -12,6 +12,7 @@ namespace Oblevex
         private Configuration config;
 
         private bool isChange;
+        private string tempPathToSave;
 
         public event ApplyChangedHandler ApplyEnable;
 
@@ -182,7 +183,7 @@ namespace Oblevex
             if (isChange)
             {
                 config.SetValue("openalertmessage", chkOpenAlertMessage.Checked.ToString());
-                config.SetValue("temppath", txtTempFolderPath.Text);
+                config.SetValue("temppath", Xutility.IsValidPath(txtTempFolderPath.Text) ? txtTempFolderPath.Text : (tempPathToSave ?? config.GetValue("temppath")));
                 config.SetValue("antialias", chkAntiAlias.Checked.ToString());
                 config.SetValue("audittrail", chkAudit.Checked.ToString());
                 ActionLogger.SetLoggerStatus(this.chkAudit.Checked);
@@ -211,6 +212,7 @@ namespace Oblevex
                 {
                     ApplyEnable(this, true);
                 }
+                tempPathToSave = txtTempFolderPath.Text;
                 isChange = true;
             }
             else
@@ -256,6 +258,7 @@ namespace Oblevex
                         {
                             ApplyEnable(this, true);
                         }
+                        tempPathToSave = txtTempFolderPath.Text;
                         isChange = true;
                     }
                 }
