@@ -192,7 +192,7 @@ namespace ELROTIA.Components
 				if (this.Enabled == true)
 				{
 					object[] headers = null;
-					if (weightValues.GetHeaderCount(1) > 0)
+					if (weightValues.GetHeaderCount(0) > 0)
 						headers = weightValues.GetHeaders(0, 0);
 					string strHeaders = string.Empty;
 					int wgtcode;
@@ -224,7 +224,7 @@ namespace ELROTIA.Components
 					}
 					else
 					{
-						for (int i = 0; i < weightValues.GetSize(1); i++)
+						for (int i = 0; i < weightValues.GetSize(0); i++)
 						{
 							lstWeights.Items.Add(Convert.ToString(i + 1));
 							strHeaders = "C" + Convert.ToString(i + 1);
@@ -339,8 +339,11 @@ namespace ELROTIA.Components
 				// to store previously entered text
 				if (txtDevA.Text != "" || txtDevB.Text != "")
 				{
-					strA = (float)Convert.ToDouble(txtDevA.Text, CultureInfo.CurrentCulture);
-					strB = (float)Convert.ToDouble(txtDevB.Text, CultureInfo.CurrentCulture);
+					double parsedDev;
+					if (txtDevA.Text != "" && double.TryParse(txtDevA.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out parsedDev))
+						strA = (float)parsedDev;
+					if (txtDevB.Text != "" && double.TryParse(txtDevB.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out parsedDev))
+						strB = (float)parsedDev;
 				}
 				txtDevA.Enabled = false;
 				txtDevB.Enabled = false;
@@ -355,8 +358,9 @@ namespace ELROTIA.Components
 			}
 			else
 			{
-				if (txtConstant.Text != "")
-					strConst = (float)Convert.ToDouble(txtConstant.Text, CultureInfo.CurrentCulture);
+				double parsedConst;
+				if (txtConstant.Text != "" && double.TryParse(txtConstant.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out parsedConst))
+					strConst = (float)parsedConst;
 				txtConstant.Text = null;
 				txtConstant.Enabled = false;
 			}
@@ -1022,6 +1026,12 @@ namespace ELROTIA.Components
 					this.values[i, 1] = 0;
 					wgtCode[i] = 0;
 				}
+				lstPassify.Clear();
+				for (int i = 0; i < wgtCode.Length; i++)
+				{
+					if (wgtCode[i] == 2)
+						lstPassify.Add(i);
+				}
 			}
 		}
 		
@@ -1052,6 +1062,14 @@ namespace ELROTIA.Components
 					values[i, 0] = 0;
 					values[i, 1] = 0;
 				}
+				if (i < lstWeights.Items.Count)
+					lstWeights.Items[i].SubItems[2].Text = GetDisplayString(wgtCode[i], values[i, 0], values[i, 1]);
+			}
+			lstPassify.Clear();
+			for (int i = 0; i < wgtCode.Length; i++)
+			{
+				if (wgtCode[i] == 2)
+					lstPassify.Add(i);
 			}
 		}
 		
