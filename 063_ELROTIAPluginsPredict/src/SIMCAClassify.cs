@@ -467,7 +467,7 @@ namespace ELROTIA.Plugins.Predict
                     for (int i = 0; i < dlg.Models.Count; i++)
                     {
                         var n = dlg.Models[i];
-                        IMatrix nm = n.GetMatrix("x");
+                        IMatrix nm = Matrix.GetMatrixWithoutKeepOut(n.GetMatrix("x"));
 
                         // Blank names are added when a model has no row headers so the header list
                         // still has one entry per training row.
@@ -485,9 +485,8 @@ namespace ELROTIA.Plugins.Predict
                             }
                         }
 
-                        // Counts rows of the model's x including keep-outs, while nsamp counted
-                        // rows after keep-outs, so row ranges can disagree with the matrix when
-                        // models have kept-out samples.
+                        // Counts rows of the model's x after keep-outs, matching how nsamp
+                        // counted rows, so row ranges agree with the matrix.
                         long nsam = nm.GetSize(0);
                         mdm.CreateRowRange(n.GetName(), offset + "-" + Convert.ToString(offset + nsam - 1));
                         offset += nsam;
