@@ -39,6 +39,8 @@ namespace ELROTIA.Plugins.ResultViewer
         #endregion
         private Dictionary<string, string> dicConfig;
         List<IMatrix> sampleGroupingMatrices = new List<IMatrix>();
+        // Ranges that produced a group matrix. Entry k - 1 belongs to sampleGroupingMatrices[k].
+        List<SampleRangeInfo> sampleGroupingRanges = new List<SampleRangeInfo>();
 
         [DllImport("kernel32.dll")]
         internal static extern IntPtr LoadLibrary(string dllname);
@@ -239,9 +241,10 @@ namespace ELROTIA.Plugins.ResultViewer
                     string dllName = "corenumeric.dll";
                     this.library = LoadLibrary(dllName);
                     this.sampleGroupingMatrices.Clear();
+                    this.sampleGroupingRanges.Clear();
                     // Index 0 always holds the all-samples statistics. Group k is stored at index
-                    // k + 1, which is why the series, tooltip and grid code offset sampGroupRanges
-                    // by one.
+                    // k + 1, which is why the series, tooltip and grid code offset
+                    // sampleGroupingRanges by one.
                     this.sampleGroupingMatrices.Add(this.matrix);
                     foreach (SampleRangeInfo sampRange in this.sampGroupRanges)
                     {
@@ -274,6 +277,7 @@ namespace ELROTIA.Plugins.ResultViewer
                             , "Max", "Min", "Range", "Std Deviation", "Variance", "RMS", "Skewness", "Kurtosis", "Median", "Q1", "Q3" });
 
                                 this.sampleGroupingMatrices.Add(matStatistics);
+                                this.sampleGroupingRanges.Add(sampRange);
                             }
                         }
                     }
@@ -317,8 +321,8 @@ namespace ELROTIA.Plugins.ResultViewer
                             }
                             else
                             {
-                                targetSeries.FillStyle.Color1 = this.sampGroupRanges[p - 1].MarkColor;
-                                targetSeries.Label = this.sampGroupRanges[p - 1].RowRange.Name;
+                                targetSeries.FillStyle.Color1 = this.sampleGroupingRanges[p - 1].MarkColor;
+                                targetSeries.Label = this.sampleGroupingRanges[p - 1].RowRange.Name;
                             }
 
                             targetSeries.PlotFilter = 1;
@@ -661,8 +665,8 @@ namespace ELROTIA.Plugins.ResultViewer
                             }
                             else
                             {
-                                custHeaders[0] = this.sampGroupRanges[i - 1].RowRange.Name;
-                                custHeaders[1] = this.sampGroupRanges[i - 1].RowRange.Name;
+                                custHeaders[0] = this.sampleGroupingRanges[i - 1].RowRange.Name;
+                                custHeaders[1] = this.sampleGroupingRanges[i - 1].RowRange.Name;
                             }
 
                             trans.SetCustomHeaders(1, custHeaders);
@@ -773,7 +777,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         if (seriesIndex == 0)
                             groupName = "All Samples";
                         else
-                            groupName = this.sampGroupRanges[seriesIndex - 1].RowRange.Name;
+                            groupName = this.sampleGroupingRanges[seriesIndex - 1].RowRange.Name;
 
                         string strGroup = " Group             : {0}\n Number           : {1}\n Name               : {2}\n Mean               : {3}\n SDev               : {4}";
 

@@ -23,10 +23,14 @@ namespace ELROTIA.Plugins.ResultViewer
         /// </summary>
         private IMatrix matrix;
         /// <summary>
-        /// Index 0 is the all-samples matrix and index k is the statistics for sampGroupRanges[k -
-        /// 1]. Colours, names and custom headers depend on this offset of one.
+        /// Index 0 is the all-samples matrix and index k is the statistics for
+        /// sampleGroupingRanges[k - 1]. Colours, names and custom headers depend on this offset of one.
         /// </summary>
         private List<IMatrix> sampleGroupingMatrices;
+        /// <summary>
+        /// Ranges that produced a group matrix. Entry k - 1 belongs to sampleGroupingMatrices[k].
+        /// </summary>
+        private List<SampleRangeInfo> sampleGroupingRanges = new List<SampleRangeInfo>();
         /// <summary>
         /// Set once SetQuantiles has run, so that UndoSampleGroup knows to redraw the quantile
         /// boxes.
@@ -86,6 +90,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     library = LoadLibrary(dllName);
 
                     sampleGroupingMatrices.Clear();
+                    sampleGroupingRanges.Clear();
                     // The all-samples statistics always go first, so series 0 and box slot 0 are
                     // all samples.
                     sampleGroupingMatrices.Add(matrix);
@@ -141,6 +146,7 @@ namespace ELROTIA.Plugins.ResultViewer
                                 mat.SetHeaders(0, 0, statisticsNames);
 
                                 sampleGroupingMatrices.Add(mat);
+                                sampleGroupingRanges.Add(sampRange);
 
                                 virtMat.AddMatrix(new MatrixTransWrapper(mat, "3-4,11-13"));
                             }
@@ -264,8 +270,8 @@ namespace ELROTIA.Plugins.ResultViewer
                                 }
                                 else
                                 {
-                                    medianMarkColor = new SolidBrush(sampGroupRanges[j - 1].MarkColor);
-                                    groupName = sampGroupRanges[j - 1].RowRange.Name;
+                                    medianMarkColor = new SolidBrush(sampleGroupingRanges[j - 1].MarkColor);
+                                    groupName = sampleGroupingRanges[j - 1].RowRange.Name;
                                 }
 
 
