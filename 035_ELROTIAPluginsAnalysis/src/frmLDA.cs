@@ -691,7 +691,8 @@ namespace ELROTIA.Plugins.Analysis
             //Assign the keepouts to the result matrices
             this.selectedX.AddKeepOut(xKeepOut, Dimensions.Rows, false);
             this.selectedX.AddKeepOut(yKeepOut, Dimensions.Columns, false);
-            string xKeepOutRows = originalY.GetKeepOut(Dimensions.Rows);
+            string responseRowRange = (unscDataSelectorY.SelectedRowRange == null) ? string.Format("1-{0}", originalY.GetSize(Dimensions.Rows)) : unscDataSelectorY.SelectedRowRange.Range;
+            string xKeepOutRows = RangeParserControl.GetMappedKeepOutRange(responseRowRange, originalY.GetKeepOut(Dimensions.Rows));
             selectedY.AddKeepOut(xKeepOutRows, Dimensions.Rows, false);
             this.selectedY.AddKeepOut(responseKeepOut, Dimensions.Columns, false);
         }
