@@ -294,6 +294,32 @@ namespace ELROTIA.Tests
                 Assert.Equal(Enumerable.Range(0, 4).Select(j => Convert.ToDouble(discr.GetElement(0, j, 1))), Enumerable.Range(0, 4).Select(j => d[j]));
                 d = line(6).Y;
                 Assert.Equal(Enumerable.Range(0, 4).Select(j => Convert.ToDouble(power.GetElement(0, j))), Enumerable.Range(0, 4).Select(j => d[j]));
+
+                // A class model built with its first sample kept out: the training distances hold its 11 used
+                // samples, with one row header a row.
+                IMatrix xko = Put(app, Data("ClassKeptOut", make(0, 12)));
+                xko.AddKeepOut("1-1", 0, false);
+                App.OnDialog("PCADialog", f =>
+                {
+                    App.Find<UnscDataSelector>(f, "dataSelector").SetMatrix(xko);
+                    App.Find<RadioButton>(f, "rbtnLeverageCorrection").Checked = true;
+                    Ok(f, "btnOK");
+                });
+                ViewPlots("No");
+                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.PCA");
+                App.OnDialog("frmClassify", f =>
+                {
+                    App.Find<UnscDataSelector>(f, "dataSelector").SetMatrix(xnew);
+                    ComboBox models = App.Find<ComboBox>(f, "cmbModels");
+                    models.SelectedIndex = models.Items.Count - 1;
+                    App.Find<Button>(f, "btnAdd").PerformClick();
+                    Ok(f);
+                });
+                ViewPlots("No");
+                App.RunPlugin(app, "ELROTIA.Plugins.Predict.SIMCAClassify");
+                IMatrix trainKo = LastResult(app).GetMatrix("TrainDist");
+                Assert.Equal(11, trainKo.GetSize(0));
+                Assert.Equal(11, trainKo.GetHeaders(0, 0).Length);
             }
             finally
             {

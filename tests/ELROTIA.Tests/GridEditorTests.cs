@@ -341,6 +341,20 @@ namespace ELROTIA.Tests
                 var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
                 TreeNode node = nav.GetSelectedNode();
                 Assert.Same(range, (node.Tag as TabNodeAssociation).Item);
+                // Define Range again: the set picked, Reset, a new name and rows, OK: a second set is added.
+                typeof(ucGridEditor).GetMethod("gridEditor_Enter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(editor, new object[] { Grid(editor), EventArgs.Empty });   // back in the grid, as a click into it
+                SelectRowsOrColumns(app, "emnuSelectRow", "4");
+                App.OnDialog("frmRangeEditor", f =>
+                {
+                    App.Find<ComboBox>(f, "cmbRow").SelectedIndex = 0;
+                    App.Find<Button>(f, "btnReset").PerformClick();
+                    App.Find<ComboBox>(f, "cmbRow").Text = "Late";
+                    App.Find<RangeParserControl>(f, "rngRowRange").Text = "4-4";
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                Click(app, "emnuDefineRange");
+                Assert.Equal(new[] { "2-3", "4-4" }, mat.GetRowRanges().Select(s => s.Range));
                 // Viewing it: the node selected (as the arrow keys select it) opens it in a grid editor.
                 nav.tvwNavigator.SelectedNode = null;
                 nav.tvwNavigator.SelectedNode = node;

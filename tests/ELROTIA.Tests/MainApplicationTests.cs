@@ -241,6 +241,7 @@ namespace ELROTIA.Tests
                     App.Find<ComboBox>(App.Find<Control>(f, "dataSelectorX"), "cmbMatrices").SelectedItem = a;
                     App.Find<CheckBox>(f, "chkBinary").Checked = true;
                     App.Find<ComboBox>(App.Find<Control>(f, "dataSelectorY"), "cmbMatrices").SelectedItem = b;
+                    Assert.True(App.Find<GroupBox>(f, "grpReshape").Enabled);   // X is valid: Reshape stays usable
                     App.Find<Button>(f, "btnXY").PerformClick();
                     App.Find<Button>(f, "btnClose").PerformClick();
                 });
@@ -265,6 +266,7 @@ namespace ELROTIA.Tests
             try
             {
                 IMatrix a = Made(app, "A", 4, 2, (i, j) => 10 * i + j);
+                a.SetMetadata("resultmatrix", "y");   // as an analysis marks the matrices of its result
                 App.OnDialog("frmDuplicateMatrix", f => App.Find<Button>(f, "btnOK").PerformClick());
                 App.Menu(app, "mnuDuplicate").PerformClick();
 
@@ -274,6 +276,7 @@ namespace ELROTIA.Tests
                 Assert.Equal(31.0, Convert.ToDouble(copy.GetElement(3, 1)));
                 copy.SetElement(-1.0, 0, 0);
                 Assert.Equal(0.0, Convert.ToDouble(a.GetElement(0, 0)));
+                Assert.Equal("y", a.GetMetadata("resultmatrix"));   // the source keeps its marks
             }
             finally
             {
@@ -353,6 +356,11 @@ namespace ELROTIA.Tests
                 Assert.Equal(TabLayout.Four, workspace.GetTabLayout(tab));
                 App.Menu(app, "mnuSetView1").PerformClick();
                 Assert.Equal(TabLayout.One, workspace.GetTabLayout(tab));
+                // Saved while the selected view belongs to no node: the project file is written.
+                string file = TempFile("layout.unsb");
+                App.ChooseFile(file);
+                App.Menu(app, "mnuSave").PerformClick();
+                Assert.True(System.IO.File.Exists(file));
 
                 Made(app, "A", 2, 2, (i, j) => i);
                 Made(app, "B", 3, 3, (i, j) => j);

@@ -193,7 +193,8 @@ namespace ELROTIA.Tests
             try
             {
                 IMatrix g1 = AddColumn(app, "G1", Group1), g2 = AddColumn(app, "G2", Group2);
-                bool okEnabled = true, okForUnpaired = false;
+                IMatrix g3 = AddColumn(app, "G3", Group1.Take(10).ToArray());
+                bool okEnabled = true, okForUnpaired = false, okAfterX = false;
                 App.OnDialog("frmUnivariateTests", f =>
                 {
                     App.Find<ComboBox>(f, "cmbTest").SelectedIndex = 3;
@@ -203,11 +204,16 @@ namespace ELROTIA.Tests
                     // The same groups are accepted by the two-sample t test.
                     App.Find<ComboBox>(f, "cmbTest").SelectedIndex = 1;
                     okForUnpaired = App.Find<Button>(f, "btnOK").Enabled;
+                    // Back to the paired test, then X changed to 10 samples: accepted.
+                    App.Find<ComboBox>(f, "cmbTest").SelectedIndex = 3;
+                    App.Find<UnscDataSelector>(f, "unscDataSelectorX").SetMatrix(g3);
+                    okAfterX = App.Find<Button>(f, "btnOK").Enabled;
                     App.Find<Button>(f, "btnCancel").PerformClick();
                 });
                 App.RunPlugin(app, "ELROTIA.Plugins.Analysis.UnivariateTests");
                 Assert.False(okEnabled, "paired test with 12 and 10 samples");
                 Assert.True(okForUnpaired, "two-sample t test with 12 and 10 samples");
+                Assert.True(okAfterX, "paired test after X is changed to 10 samples");
                 Assert.Null(LastResult(app, "teststat"));
             }
             finally

@@ -433,6 +433,12 @@ namespace ELROTIA.Tests
                 {
                     Control w = Get<Control>(f, "weightControl");
                     App.Find<Button>(w, "btnAll").PerformClick();
+                    // Leaving Constant with "-" (the key filter lets it in), then A/(SDev+B) with B empty.
+                    App.Find<TextBox>(w, "txtConstant").Text = "-";
+                    App.Find<RadioButton>(w, "rbtPassify").Checked = true;
+                    App.Find<RadioButton>(w, "rbtSDev").Checked = true;
+                    App.Find<TextBox>(w, "txtDevB").Text = "";
+                    App.Find<RadioButton>(w, "rbtPassify").Checked = true;
                     App.Find<RadioButton>(w, "rbtSDev").Checked = true;
                     App.Find<TextBox>(w, "txtDevA").Text = "1";
                     App.Find<TextBox>(w, "txtDevB").Text = "0";
