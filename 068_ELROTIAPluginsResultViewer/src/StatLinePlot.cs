@@ -90,8 +90,8 @@ namespace ELROTIA.Plugins.ResultViewer
         /// </summary>
         public override bool SetMatrix(IMatrix matrix)
         {
-            // On rejection the old series and header are cleared, so no previous chart stays on
-            // screen.
+            // On rejection the old series, labels and header are cleared, so no previous chart
+            // stays on screen.
             if (matrix == null || matrix.GetDimensionCount() != 2 || matrix.GetSize(0) <= 0 || matrix.GetDataType() == DataType.COMPLEX || matrix.GetDataType() == DataType.STRING)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();

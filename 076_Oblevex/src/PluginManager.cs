@@ -640,7 +640,6 @@ namespace Oblevex
 
                 xtwPluginConfig.WriteEndDocument();
                 xtwPluginConfig.Flush();
-                fs.Close();
             }
             catch (Exception e)
             {

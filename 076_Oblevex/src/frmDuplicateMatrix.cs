@@ -129,12 +129,6 @@ namespace Oblevex
 			ELROTIA.Interfaces.IMatrix temp = unscDS.GetSelectedMatrix(false);
 			mat =  unscDS.GetMatrix();
 			//returns the parent matrix and uses it in duplication
-			if(mat != temp)
-			{
-				temp.AddKeepOut(mat.GetKeepOut(0), 0, false);
-				temp.AddKeepOut(mat.GetKeepOut(1), 1, false);
-				temp.RemoveMetadata("resultmatrix");
-			}
 			// Reference check: the selector hands back the parent itself when no row or column
 			// range narrows it, so that case is a whole-matrix copy.
 			if(mat == temp)
@@ -143,6 +137,9 @@ namespace Oblevex
 			}
 			else //duplicates the range of the selected matrix
 			{
+				temp.AddKeepOut(mat.GetKeepOut(0), 0, false);
+				temp.AddKeepOut(mat.GetKeepOut(1), 1, false);
+				temp.RemoveMetadata("resultmatrix");
 				DuplicateMatrix(temp, true);														
 			}
 			Close();

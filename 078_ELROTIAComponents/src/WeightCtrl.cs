@@ -1027,11 +1027,6 @@ namespace ELROTIA.Components
 					wgtCode[i] = 0;
 				}
 				lstPassify.Clear();
-				for (int i = 0; i < wgtCode.Length; i++)
-				{
-					if (wgtCode[i] == 2)
-						lstPassify.Add(i);
-				}
 			}
 		}
 		
