@@ -171,11 +171,6 @@ namespace ELROTIA.Plugins.ResultViewer
                 {
                     cmbColumnY.SelectedIndex = 0;
                 }
-                else
-                {
-                    // An empty Y combo is left with no selection.
-                    cmbColumnY.SelectedIndex = -1;
-                }
             }
 
             ResetToolbox();

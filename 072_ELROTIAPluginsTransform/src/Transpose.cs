@@ -20,21 +20,18 @@ namespace ELROTIA.Plugins.Transform
                     Cursor.Current = Cursors.WaitCursor;
                     IMatrix outputMatrix = Matrix.Transpose(matrix);
                     outputMatrix.SetName(matrix.GetName() + "_Transposed");
-                    outputMatrix.SetMetadata("source", matrix.GetInternalName());
-                    outputMatrix.SetMetadata("creator", this.GetType().FullName);
                     //copy over only non-internal metadata from inputs
                     Dictionary<String,String> metadata = matrix.GetAllMetadata();
-                    // The "source" and "creator" values set above are kept; the input's own
-                    // values for those keys are not copied.
                     foreach (String key in metadata.Keys)
                     {
-                        if (!key.Equals("internalname", StringComparison.CurrentCultureIgnoreCase)
-                            && !key.Equals("source", StringComparison.CurrentCultureIgnoreCase)
-                            && !key.Equals("creator", StringComparison.CurrentCultureIgnoreCase))
+                        if (!key.Equals("internalname", StringComparison.CurrentCultureIgnoreCase))
                         {
                             outputMatrix.SetMetadata(key, metadata[key]);
                         }
                     }
+                    // Set after the copy, so the input's own "source" and "creator" do not replace them.
+                    outputMatrix.SetMetadata("source", matrix.GetInternalName());
+                    outputMatrix.SetMetadata("creator", this.GetType().FullName);
                     // This must run after the copy loop so that the new "numpretreat" and
                     // pretreatment entries replace any values copied from the input.
                     SetPretreatmentParams(matrix, outputMatrix);

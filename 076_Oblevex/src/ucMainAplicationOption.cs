@@ -183,7 +183,7 @@ namespace Oblevex
             if (isChange)
             {
                 config.SetValue("openalertmessage", chkOpenAlertMessage.Checked.ToString());
-                config.SetValue("temppath", Xutility.IsValidPath(txtTempFolderPath.Text) ? txtTempFolderPath.Text : (tempPathToSave ?? config.GetValue("temppath")));
+                config.SetValue("temppath", tempPathToSave ?? config.GetValue("temppath"));
                 config.SetValue("antialias", chkAntiAlias.Checked.ToString());
                 config.SetValue("audittrail", chkAudit.Checked.ToString());
                 ActionLogger.SetLoggerStatus(this.chkAudit.Checked);

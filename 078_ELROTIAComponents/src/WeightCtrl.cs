@@ -503,6 +503,16 @@ namespace ELROTIA.Components
 			// The passify list is rebuilt from wgtCode so that repeats added in the loop above,
 			// and rows changed away from downweighting, are replaced by exactly the rows with code
 			// 2. IsAllDownweighted, GetDownWeightedCount and GetPassifyList depend on this.
+			RebuildPassifyList();
+			if (WeightsUpdated != null)
+				WeightsUpdated(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Makes the passify list exactly the rows whose code is 2 (downweighted).
+		/// </summary>
+		private void RebuildPassifyList()
+		{
 			lstPassify.Clear();
 			for (int i = 0; i < wgtCode.Length; i++)
 			{
@@ -511,8 +521,6 @@ namespace ELROTIA.Components
 					lstPassify.Add(i);
 				}
 			}
-			if (WeightsUpdated != null)
-				WeightsUpdated(this, EventArgs.Empty);
 		}
 		
 		/// <summary>
@@ -1060,12 +1068,7 @@ namespace ELROTIA.Components
 				if (i < lstWeights.Items.Count)
 					lstWeights.Items[i].SubItems[2].Text = GetDisplayString(wgtCode[i], values[i, 0], values[i, 1]);
 			}
-			lstPassify.Clear();
-			for (int i = 0; i < wgtCode.Length; i++)
-			{
-				if (wgtCode[i] == 2)
-					lstPassify.Add(i);
-			}
+			RebuildPassifyList();
 		}
 		
 		private void txtDevA_Leave(object sender, EventArgs e)
