@@ -137,9 +137,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                 // path too.
                 DoMerging();
                 IsMatrixChanged = true;
-                if (u != null)
+                if (AfterSelectionChaged != null)
                 {
-                    u();
+                    AfterSelectionChaged();
                 }
 
             }
@@ -227,11 +227,11 @@ namespace ELROTIA.Plugins.MatrixViewer
                 AddAudit(string.Format("{0} column(s) added on {1}", count, matrix.GetName()));
                 AddUndo(range);
             }
-            if (ae != null)
+            if (UpdateStatus != null)
             {
                 // The handler receives the data size without headers, for example 10 rows and 3
                 // columns on a grid with one fixed row and one fixed column.
-                ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
             }
             isMatrixChanged = true;
             return range;
@@ -269,9 +269,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                 AddAudit(string.Format("{0} row(s) added on {1}", count, matrix.GetName()));
             }
             RefreshRowHeader();
-            if (ae != null)
+            if (UpdateStatus != null)
             {
-                ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
             }
             isMatrixChanged = true;
             return range;
@@ -293,9 +293,9 @@ namespace ELROTIA.Plugins.MatrixViewer
             if (undo != null)
             {
                 AddUndo(undo);
-                if (ae != null)
+                if (UpdateStatus != null)
                 {
-                    ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                    UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
                 }
                 isMatrixChanged = true;
 
@@ -436,9 +436,9 @@ namespace ELROTIA.Plugins.MatrixViewer
 
             RefreshRowHeader();
             isMatrixChanged = true;
-            if (ae != null)
+            if (UpdateStatus != null)
             {
-                ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
             }
         }
 

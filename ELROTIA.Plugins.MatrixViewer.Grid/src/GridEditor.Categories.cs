@@ -114,7 +114,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 			public void EnableLevelEventRiser(bool flag)
 			{
-			    if (af != null) af.Invoke(flag);
+			    if (EnableLevel != null) EnableLevel.Invoke(flag);
 			}
 
 
@@ -329,7 +329,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			    ActiveIndices = temp;
 
 			    // Signals level display off once no category columns remain.
-			    if (af != null && ActiveIndices.Count == 0) af.Invoke(false);
+			    if (EnableLevel != null && ActiveIndices.Count == 0) EnableLevel.Invoke(false);
 			}
 
 			/// <summary>
@@ -344,7 +344,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			        ActiveIndices.Remove(columnIndex);
 			    }
 
-			    if (af != null && ActiveIndices.Count == 0) af.Invoke(false);
+			    if (EnableLevel != null && ActiveIndices.Count == 0) EnableLevel.Invoke(false);
 			}
 
 			/// <summary>
@@ -619,12 +619,12 @@ namespace ELROTIA.Plugins.MatrixViewer
 			        range.c1 = columnList[0];
 			        range.c2 = columnList[columnList.Count - 1];
 					selectionType = SelectionType.All;
-					if (z != null)
+					if (ActualValue != null)
 					{
 						// Reports the first data cell's value along with selection kind 2.
-						z.Invoke(this[Rows.Fixed, Cols.Fixed], 2);
+						ActualValue.Invoke(this[Rows.Fixed, Cols.Fixed], 2);
 					}
-			        if (ad != null) ad.Invoke();
+			        if (HeaderSizeChanged != null) HeaderSizeChanged.Invoke();
 			        this.Invalidate(false);
 			    }
 
@@ -739,7 +739,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			    }
 
 				IsMatrixChanged = true;
-				if(ae!=null) ae.Invoke(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+				if(UpdateStatus!=null) UpdateStatus.Invoke(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
 				AddUndo(fullUndo);
                 DoMerging();
 				// The selection is reset to the first data cell, because the selected rows or
@@ -749,9 +749,9 @@ namespace ELROTIA.Plugins.MatrixViewer
 				columnList.Clear();
 				columnList.Add(Cols.Fixed);
 				selectionType = SelectionType.Cell;
-			    if (u != null)
+			    if (AfterSelectionChaged != null)
 			    {
-			        u.Invoke();
+			        AfterSelectionChaged.Invoke();
 			    }
 				isMatrixChanged = true;
 			}
@@ -820,18 +820,18 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 			    // Any new action invalidates redo history.
 			    redoStack.Clear();
-			    if (o != null)
+			    if (OnUndo != null)
 			    {
-			        o.Invoke(undoStack.Count);
+			        OnUndo.Invoke(undoStack.Count);
 			    }
 
-			    if (q != null)
-			        q.Invoke(this.redoStack.Count);
+			    if (OnRedo != null)
+			        OnRedo.Invoke(this.redoStack.Count);
 
 			    //update the status bar
-			    if (ae != null && ae != null)
+			    if (UpdateStatus != null)
 			    {
-			        ae.Invoke(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+			        UpdateStatus.Invoke(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
 			    }
 
 			}

@@ -273,9 +273,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     RefreshColumnHeader();
                     RefreshRowHeader();
                     DoMerging();
-                    if (ae != null)
+                    if (UpdateStatus != null)
                     {
-                        ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                        UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
                     }
 
                     // The delete menu stays enabled while more than one data row or data column
@@ -299,15 +299,15 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             finally
             {
-                // This runs even after an exception, so o and q always receive the current stack
-                // counts.
-                if (o != null)
+                // This runs even after an exception, so OnUndo and OnRedo always receive the current
+                // stack counts.
+                if (OnUndo != null)
                 {
-                    o(undoStack.Count);
+                    OnUndo(undoStack.Count);
                 }
-                if (q != null)
+                if (OnRedo != null)
                 {
-                    q(redoStack.Count);
+                    OnRedo(redoStack.Count);
                 }
             }
         }
@@ -331,9 +331,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     RefreshColumnHeader();
                     RefreshRowHeader();
                     DoMerging();
-                    if (ae != null)
+                    if (UpdateStatus != null)
                     {
-                        ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                        UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
                     }
 
                     if (Cols.Count > Cols.Fixed + 1 || Rows.Count > Rows.Fixed + 1)
@@ -355,13 +355,13 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             finally
             {
-                if (o != null)
+                if (OnUndo != null)
                 {
-                    o(undoStack.Count);
+                    OnUndo(undoStack.Count);
                 }
-                if (q != null)
+                if (OnRedo != null)
                 {
-                    q(redoStack.Count);
+                    OnRedo(redoStack.Count);
                 }
             }
         }

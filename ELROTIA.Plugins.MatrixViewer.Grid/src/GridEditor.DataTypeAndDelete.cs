@@ -219,9 +219,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                             {
                                 AddAudit(String.Format("columns {0} changed to category on {1}", rangeString, matrix.GetName()));
 
-                                if (af != null)
+                                if (EnableLevel != null)
                                 {
-                                    af(HasCategoryColumn);
+                                    EnableLevel(HasCategoryColumn);
                                 }
                             }
                     }
@@ -295,9 +295,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                                     // removed, so HasCategoryColumn already reflects that removal.
                                     // Level display is switched off once no category column is
                                     // left.
-                                    if (af != null)
+                                    if (EnableLevel != null)
                                     {
-                                        af(HasCategoryColumn);
+                                        EnableLevel(HasCategoryColumn);
                                         if (!HasCategoryColumn)
                                         {
                                             isShowLevel = false;
@@ -386,9 +386,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                                     }
                                     dataTypeHandler.Add(handler);
 
-                                    if (af != null)
+                                    if (EnableLevel != null)
                                     {
-                                        af(HasCategoryColumn);
+                                        EnableLevel(HasCategoryColumn);
                                         if (!HasCategoryColumn)
                                         {
                                             isShowLevel = false;
@@ -464,9 +464,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                                     }
                                     dataTypeHandler.Add(handler);
 
-                                    if (af != null)
+                                    if (EnableLevel != null)
                                     {
-                                        af(HasCategoryColumn);
+                                        EnableLevel(HasCategoryColumn);
                                         if (!HasCategoryColumn)
                                         {
                                             isShowLevel = false;
@@ -663,10 +663,10 @@ namespace ELROTIA.Plugins.MatrixViewer
                 }
                 else if (selectionType == SelectionType.None)
                 {
-                    if (z != null)
+                    if (ActualValue != null)
                     {
                         // The second argument is 1 for this message.
-                        z("Invalid selection", 1);//error,be careful with the parameter here
+                        ActualValue("Invalid selection", 1);//error,be careful with the parameter here
                     }
                     return null;
                 }
@@ -713,10 +713,10 @@ namespace ELROTIA.Plugins.MatrixViewer
                     Redraw = true;
                 }
 
-                if (ae != null)
+                if (UpdateStatus != null)
                 {
                     // These are counts of data rows and columns, with the fixed ones excluded.
-                    ae(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
+                    UpdateStatus(Rows.Count - Rows.Fixed, Cols.Count - Cols.Fixed);
                 }
 
                 // Each item is pushed as its own undo entry.

@@ -17,11 +17,11 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
             if (this.AllowEditing && mode == GridMode.Editable)
             {
-                // File drops never touch cells here. Only the r callback runs, and only when it
-                // has been set.
+                // File drops never touch cells here. Only OnDropFiles is raised, and only when it
+                // has subscribers.
                 if (e.Data.GetDataPresent(DataFormats.FileDrop)) 
                 {
-                    if (r != null) r(); 
+                    if (OnDropFiles != null) OnDropFiles(); 
                 }
                 
                 else
@@ -552,10 +552,10 @@ namespace ELROTIA.Plugins.MatrixViewer
                     columnList.Add(j);
                 }
             }
-            // z is called only when both lists are non-empty, with the value at the first selected
-            // row and column.
-            if(z != null && rowList.Count > 0 && columnList.Count > 0)
-                z(this[rowList[0], columnList[0]], 2);
+            // ActualValue is raised only when both lists are non-empty, with the value at the first
+            // selected row and column.
+            if(ActualValue != null && rowList.Count > 0 && columnList.Count > 0)
+                ActualValue(this[rowList[0], columnList[0]], 2);
             #endregion
         }
 
@@ -675,8 +675,8 @@ namespace ELROTIA.Plugins.MatrixViewer
             #endregion
 
             #region POPULATE DUMMY COORDINATES
-            if (z != null && rowList.Count > 0 && columnList.Count > 0)
-                z(this[rowList[0], columnList[0]], 2); 
+            if (ActualValue != null && rowList.Count > 0 && columnList.Count > 0)
+                ActualValue(this[rowList[0], columnList[0]], 2); 
             #endregion
         }
 
@@ -795,8 +795,8 @@ namespace ELROTIA.Plugins.MatrixViewer
             #endregion 
 
             #region POPULATE DUMMY COORDINATES
-            if (z != null && rowList.Count > 0 && columnList.Count > 0)
-                z(this[rowList[0], columnList[0]], 2); 
+            if (ActualValue != null && rowList.Count > 0 && columnList.Count > 0)
+                ActualValue(this[rowList[0], columnList[0]], 2); 
             #endregion
         }
         

@@ -707,9 +707,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     this.AddAudit(string.Format("Deleted Column(s) {0} on {1}", columnref, this.matrix != null ? matrix.GetName() : string.Empty));
                 }
             }
-            if (this.selectionType == SelectionType.RowHeader && this.u != null)
+            if (this.selectionType == SelectionType.RowHeader && this.AfterSelectionChaged != null)
             {
-                this.u();
+                this.AfterSelectionChaged();
             }
             // colIndex is pointed at the last remaining column.
             this.colIndex = this.Cols.Count - 1;

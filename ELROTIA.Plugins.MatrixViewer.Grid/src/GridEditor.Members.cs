@@ -16,8 +16,8 @@ namespace ELROTIA.Plugins.MatrixViewer
     }
 
     /// <summary>
-    /// Members of the grid that its other parts use and no part holds: the matrix loader, the
-    /// short names its events are raised by, row deletion and clipboard parsing.
+    /// Members of the grid that its other parts use and no part holds: the matrix loader, two
+    /// event aliases, row deletion and clipboard parsing.
     /// </summary>
     public partial class GridEditor
     {
@@ -27,19 +27,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             public const GridMode GridEditor = GridMode.Editor;
         }
 
-        // The events under the short names the parts raise them by.
-        private UpdateStatusHandler ae { get { return UpdateStatus; } }
-        private EnableLevelHandler af { get { return EnableLevel; } }
-        private ActualValueRetriveHandler z { get { return ActualValue; } }
-        private UndoHandler o { get { return OnUndo; } }
-        private RedoHandler q { get { return OnRedo; } }
-        private DropFiles r { get { return OnDropFiles; } }
-        private HelpHandler t { get { return ShowHelp; } }
-        private SelectionChangeHandler u { get { return AfterSelectionChaged; } }
-        private DropEnterFiles v { get { return OnEnterFiles; } }
-        private SelectionTypeHandler w { get { return AfterSelectionTypeChaged; } }
-        private ChangeHeaderSizeHandler ad { get { return HeaderSizeChanged; } }
-        private ShowContextMenuHandler ah { get { return ShowContextMenu; } }
+        // Two events under the names that OnAfterSelChange and OnKeyDown raise them by.
         private SelectionChangeHandler SelectionChanged { get { return AfterSelectionChaged; } }
         private SelectionTypeHandler RightClickSelectionType { get { return AfterSelectionTypeChaged; } }
 
@@ -245,8 +233,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                 string what = selectionType == SelectionType.ColumnHeader ? "column header(s)" : "Row(s)";
                 this.AddAudit(string.Format("Deleted {0} {1} on {2}", what, RangeParserControl.GetRangeString(temp), this.matrix != null ? matrix.GetName() : string.Empty));
             }
-            if (this.selectionType == SelectionType.ColumnHeader && this.u != null)
-                this.u();
+            if (this.selectionType == SelectionType.ColumnHeader && this.AfterSelectionChaged != null)
+                this.AfterSelectionChaged();
             this.rowIndex = this.Rows.Count - 1;
             return list;
         }

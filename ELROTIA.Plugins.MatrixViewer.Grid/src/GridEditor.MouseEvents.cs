@@ -392,9 +392,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                                 if (MouseCol < this.Cols.Fixed - 1)
                                     selectionType = SelectionType.RowHeader;
                                 columnList.Add(MouseCol);
-                                // ae receives the new data size: rows and columns excluding fixed
-                                // ones.
-                                if (ae != null) ae.Invoke(this.Rows.Count - this.Rows.Fixed, this.Cols.Count - this.Cols.Fixed);
+                                // UpdateStatus receives the new data size: rows and columns
+                                // excluding fixed ones.
+                                if (UpdateStatus != null) UpdateStatus.Invoke(this.Rows.Count - this.Rows.Fixed, this.Cols.Count - this.Cols.Fixed);
                             }
                             else if (selectionType == SelectionType.Row)
                             {
@@ -439,7 +439,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                                 if (MouseRow < this.Rows.Fixed - 1)
                                     selectionType = SelectionType.ColumnHeader;
                                 rowList.Add(MouseRow);
-                                if (ae != null) ae.Invoke(this.Rows.Count - this.Rows.Fixed, this.Cols.Count - this.Cols.Fixed);
+                                if (UpdateStatus != null) UpdateStatus.Invoke(this.Rows.Count - this.Rows.Fixed, this.Cols.Count - this.Cols.Fixed);
                             }
                         }
                     }
@@ -686,10 +686,10 @@ namespace ELROTIA.Plugins.MatrixViewer
             if (this.AllowEditing == false && mode == GridMode.Spreadsheet)
             {
                 contextMenuPosition = new Point(e.X, e.Y);
-                if (w != null) w(selectionType);
+                if (AfterSelectionTypeChaged != null) AfterSelectionTypeChaged(selectionType);
                 if (e.Button == System.Windows.Forms.MouseButtons.Right)
                 {
-                    if (ah != null) ah(contextMenuPosition);
+                    if (ShowContextMenu != null) ShowContextMenu(contextMenuPosition);
                 }
             }
 
@@ -701,13 +701,13 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             else
             {
-                if (w != null && info.Column != -1 && info.Row != -1 && selectionType != ELROTIA.Plugins.MatrixViewer.SelectionType.None)
+                if (AfterSelectionTypeChaged != null && info.Column != -1 && info.Row != -1 && selectionType != ELROTIA.Plugins.MatrixViewer.SelectionType.None)
                 {
                     contextMenuPosition = new Point(e.X, e.Y);
-                    w(selectionType);
+                    AfterSelectionTypeChaged(selectionType);
                     if (e.Button == System.Windows.Forms.MouseButtons.Right)
                     {
-                        if (ah != null) ah(contextMenuPosition);
+                        if (ShowContextMenu != null) ShowContextMenu(contextMenuPosition);
                     }
                 }
             }
@@ -758,8 +758,8 @@ namespace ELROTIA.Plugins.MatrixViewer
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 isFileDrop = true;
-                // Only paths that exist as files are passed to v. v decides through its ref result
-                // whether the drop is allowed.
+                // Only paths that exist as files are passed to OnEnterFiles, which decides
+                // through its ref result whether the drop is allowed.
                 String[] data = (string[])e.Data.GetData(DataFormats.FileDrop);
                 List<string> fileNames = new List<string>();
                 for (int i = 0; i < data.Length; i++)
@@ -771,7 +771,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 if (fileNames.Count > 0)
                 {
                     bool result = false;
-                    if (v != null) v(fileNames, ref result);
+                    if (OnEnterFiles != null) OnEnterFiles(fileNames, ref result);
 
                     if (result == true)
                     {

@@ -191,7 +191,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             for (int i = 0; i < colarray.Count; i++)
             {
-                object[] obj = (object[])colarray[i];
+                object[] obj = colarray[i];
                 for (int j = 0; j < this.Cols.Count; j++)
                 {
                     this[i + Rows.Fixed, j] = obj[j];
@@ -258,9 +258,9 @@ namespace ELROTIA.Plugins.MatrixViewer
 
         public void ShowHelpDialog(string text)
         {
-            if (t != null)
+            if (ShowHelp != null)
             {
-                t(text);
+                ShowHelp(text);
             }
         }
 
@@ -861,8 +861,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 string newData;
                 if (gc.NewData != null)
                 {
-                    GridCell gci = lstUndoData[i];
-                    newData = gci.NewData.ToString();
+                    newData = gc.NewData.ToString();
                 }
                 else
                 {
@@ -873,8 +872,7 @@ namespace ELROTIA.Plugins.MatrixViewer
                 if (string.Compare(newData, "",false) == 0)
                 {
                     this[lstUndoData[i].RowIndex, lstUndoData[i].ColumnIndex] = null;
-                    GridCell gcr = lstUndoData[i];
-                    lstUndoData[i] = new GridCell(gcr.RowIndex, lstUndoData[i].ColumnIndex, lstUndoData[i].OldData, null);
+                    lstUndoData[i] = new GridCell(lstUndoData[i].RowIndex, lstUndoData[i].ColumnIndex, lstUndoData[i].OldData, null);
                 }
                 else if (!Cols[lstUndoData[i].ColumnIndex].ComboList.Contains("|"))
                 {
@@ -960,8 +958,7 @@ namespace ELROTIA.Plugins.MatrixViewer
             // one range.
             if (col < Cols.Fixed-1 && row < Rows.Fixed-1)
             {
-                CellRange c = GetCellRange(0, 0, Rows.Fixed-2, Cols.Fixed-2);
-                return c;
+                return GetCellRange(0, 0, Rows.Fixed-2, Cols.Fixed-2);
             }
             return GetCellRange(row, col);
         }

@@ -249,14 +249,14 @@ namespace ELROTIA.Plugins.MatrixViewer
 
         void gridEditor_AfterSelectionChaged()
         {
-            if (d != null)
+            if (UpdateRange != null)
             {
                 if (gridEditor.IsHighLight)
                 {
                     string[][] s = gridEditor.GetSelectedString();
                     // The callback receives the two arrays from GetSelectedString as separate
                     // arguments, and only while highlighting is on.
-                    d(s[0], s[1]);
+                    UpdateRange(s[0], s[1]);
                 }
             }
         }

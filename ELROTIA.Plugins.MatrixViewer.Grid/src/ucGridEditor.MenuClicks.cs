@@ -759,9 +759,9 @@ namespace ELROTIA.Plugins.MatrixViewer
             // The Synchronized attribute locks add and remove, so subscribers can be added or
             // removed from several threads without losing a handler.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            add { g += value; }
+            add { pointsSelected += value; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            remove { g -= value; }
+            remove { pointsSelected -= value; }
         }
         #endregion
         #region Method

@@ -43,23 +43,23 @@ namespace ELROTIA.Plugins.MatrixViewer
             // grid or a read-only mode.
             if (gridEditor.SelectedType == ELROTIA.Plugins.MatrixViewer.SelectionType.Cell)
             {
-                if (f != null)
-                    f(2);
+                if (SelectionChanged != null)
+                    SelectionChanged(2);
             }
             else if (gridEditor.SelectedType == ELROTIA.Plugins.MatrixViewer.SelectionType.Row)
             {
-                if (f != null)
-                    f(0);
+                if (SelectionChanged != null)
+                    SelectionChanged(0);
             }
             else if (gridEditor.SelectedType == ELROTIA.Plugins.MatrixViewer.SelectionType.Column)
             {
-                if (f != null)
-                    f(1);
+                if (SelectionChanged != null)
+                    SelectionChanged(1);
             }
             else
             {
-                if (f != null)
-                    f(-1);
+                if (SelectionChanged != null)
+                    SelectionChanged(-1);
             }
 
             // A grid holding only fixed rows or only fixed columns has no data cells, so every
@@ -589,8 +589,8 @@ namespace ELROTIA.Plugins.MatrixViewer
         /// </summary>
         private void gridEditor_RowColumnDelete(int type, int maxNumber)
         {
-            if (a != null)
-                a(type, maxNumber);
+            if (RowOrColumnDeleted != null)
+                RowOrColumnDeleted(type, maxNumber);
         }
 
         public void ShowSelectedRange(int index)

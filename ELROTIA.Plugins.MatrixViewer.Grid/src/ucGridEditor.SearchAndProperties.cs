@@ -295,9 +295,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                 {
                     gridEditor.ChangeRowHeader(value);
                 }
-                if (b != null)
+                if (SelectedMatrixDimensionChanged != null)
                 {
-                    b(0, 0);
+                    SelectedMatrixDimensionChanged(0, 0);
                 }
             }
         }
@@ -317,9 +317,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     gridEditor.ChangeColumnHeader(value);
                 }
 
-                if (b != null)
+                if (SelectedMatrixDimensionChanged != null)
                 {
-                    b(0, 0);
+                    SelectedMatrixDimensionChanged(0, 0);
                 }
             }
         }

@@ -21,7 +21,7 @@ namespace ELROTIA.Plugins.MatrixViewer
     public abstract class ChartBase : UserControl, IMatrixViewer, IPlugin
     {
         public enum LabelLayout { None, Full, First, Range, Last,
-            // Names used by the result plots (part 062)
+            // Names used by the result plots (ELROTIA.Plugins.ResultViewer)
             FromTop = First, FirstNChar = First, Truncated = First, FromEnd = Last, LastNChar = Last, TruncatedEnd = Last, FixedChar = Range }
         // showXAxisLabelOption and showPointValueOption: 0 hidden, 1 numbers, 2 names
         public enum ValueLabelOption { None, Default, All }
@@ -2284,7 +2284,8 @@ namespace ELROTIA.Plugins.MatrixViewer
         /// <summary>
         /// Fills a combo with one item per component of a prediction matrix (its planes, or its
         /// columns when it has only two dimensions), named by the prefix and the 1-based number.
-        /// Used by the result plots (part 062) to choose the number of components.
+        /// Used by the result plots (ELROTIA.Plugins.ResultViewer) to choose the number of
+        /// components.
         /// </summary>
         protected void FillComboPredVsMeasured(IMatrix mat, ToolStripComboBox cmb, string prefix = "PC-")
         {

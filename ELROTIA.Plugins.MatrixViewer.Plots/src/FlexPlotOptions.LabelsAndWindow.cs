@@ -190,10 +190,10 @@ namespace ELROTIA.Plugins.MatrixViewer
 					// menus are left alone.
 					if ((hMenu.ToInt32()) >> 16 != 0) 
 					{
-						int uEnable = 0x0000;						
+						int uEnable = MF_BYCOMMAND | MF_ENABLED;						
 						if(isMaximized)
 						{
-							uEnable = 0x0000 | 0x0002 | 0x0001;	
+							uEnable = MF_BYCOMMAND | MF_DISABLED | MF_GRAYED;	
 						}		
 						
 						EnableMenuItem(m.WParam, SC_MOVE, uEnable);	

@@ -74,7 +74,7 @@ namespace ELROTIA.Plugins.MatrixViewer
         public static Icon statTable { get { return Icon.FromHandle(Blank(16).GetHicon()); } }
         public static Bitmap text { get { return Blank(16); } }
         public static Bitmap trellis { get { return Blank(16); } }
-        // Images of the result plots (part 062)
+        // Images of the result plots (ELROTIA.Plugins.ResultViewer)
         public static Bitmap HotT2Ellipse { get { return Blank(24); } }
         public static Bitmap LabelON_24 { get { return Blank(24); } }
         public static Bitmap correlation_loadings_24 { get { return Blank(24); } }

@@ -344,13 +344,13 @@ namespace ELROTIA.Plugins.MatrixViewer
 			ShapeBase oldEle = null;
 			if (e.undoEle != null) 
 			{
-				oldEle = (ShapeBase)e.undoEle.Copy();
+				oldEle = e.undoEle.Copy();
 			}
-			ShapeBase newEle = (ShapeBase)e.Copy();
+			ShapeBase newEle = e.Copy();
 			buffEle buffE = new buffEle(e, newEle, oldEle, option);
 			undoB.add2Buff(buffE);
 			// Snapshot taken after the record is buffered, so it holds the state just recorded.
-			e.undoEle = (ShapeBase) e.Copy();
+			e.undoEle = e.Copy();
 		}
 
 		public void Undo() 
