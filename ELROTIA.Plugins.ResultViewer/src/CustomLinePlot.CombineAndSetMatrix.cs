@@ -180,8 +180,7 @@ namespace ELROTIA.Plugins.ResultViewer {
             if (this.customRange) {
                 strRange = this.cmbNavigate.Text;
             } else {
-                int num = (this.cmbNavigate.SelectedIndex + 1);
-                strRange = num.ToString();
+                strRange = (this.cmbNavigate.SelectedIndex + 1).ToString();
             }
             // "ALL" expands to every entry along dimension 2. For example, a size of 4 gives
             // "1-4".
@@ -198,7 +197,7 @@ namespace ELROTIA.Plugins.ResultViewer {
                     ((VirtualMatrix)m).AddMatrix(new MatrixTransWrapper(new MatrixTransWrapper(this.regCoEffMatrix, "2-" + this.regCoEffMatrix.GetSize(0), (this.cmbExtra.SelectedIndex + 1).ToString(), i)));
                 }
             } else {
-                m = new MatrixTransWrapper(new MatrixTransWrapper(this.regCoEffMatrix, "2-" + this.regCoEffMatrix.GetSize(0), (this.cmbExtra.SelectedIndex + 1).ToString(), (int)this.cmbNavigate.SelectedIndex));
+                m = new MatrixTransWrapper(new MatrixTransWrapper(this.regCoEffMatrix, "2-" + this.regCoEffMatrix.GetSize(0), (this.cmbExtra.SelectedIndex + 1).ToString(), this.cmbNavigate.SelectedIndex));
             }          
             SetMatrix(m);
             if (!customRange) {

@@ -61,7 +61,7 @@ namespace ELROTIA.Plugins.ResultViewer
             DOEMulComp,
             // Names the PCR and PLS viewers set before SetMatrixResidualsXY, which sets the type from its last argument
             ResidualsPerSample = VarResXY, SingleXResidual = VarResXY, XResVariables = SampResXY, SingleYResidual = SampResXY,
-            // and the DOE PLS viewer (part 020)
+            // and the DOE PLS viewer (ELROTIA.Plugins.ResultViewer.DOEPLS)
             VariableResiduals = VarResXY, SampleResiduals = SampResXY,
         }
 
@@ -461,7 +461,7 @@ namespace ELROTIA.Plugins.ResultViewer
             double criticalDist = 0;
             lstXValues = new List<double>();
             lstYValues = new List<double>();
-            int temp = 0;
+            int groupIndex = 0;
             lstHdrs.Clear();
             // The group matrix is levels (dim 0) by groups (dim 1). A 1 means level j belongs to
             // group i. Each membership becomes one point at x = group index, with y = that level's
@@ -474,7 +474,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     double rowValue = Convert.ToDouble(matrixData.GetElement(new long[] { j, i }));
                     if (rowValue == 1)
                     {
-                        lstXValues.Add(temp);
+                        lstXValues.Add(groupIndex);
                         double yValue =
                             Convert.ToDouble(effectAvg.GetElement(
                             new long[] { avgLevelIndex, j, cmbExtra.SelectedIndex }));
@@ -492,7 +492,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 // The group counter advances even for a group with no members, so x positions
                 // always equal group indices.
-                temp++;
+                groupIndex++;
             }
 
             flexChart.ChartGroups[0].ChartType = Chart2DTypeEnum.XYPlot;
@@ -798,10 +798,9 @@ namespace ELROTIA.Plugins.ResultViewer
 
         private void SetModelDistance()
         {
-            IMatrix temp = ModDistance;
             // The wrapper selects one row of the stored matrix. The row selector is the 1-based
             // position of the chosen model, e.g. the third model gives "3".
-            IMatrix mat = new MatrixTransWrapper(temp, (cmbVector1.SelectedIndex + 1).ToString(), null);
+            IMatrix mat = new MatrixTransWrapper(ModDistance, (cmbVector1.SelectedIndex + 1).ToString(), null);
             SetMatrix(mat);
 
             if (modType == 0)

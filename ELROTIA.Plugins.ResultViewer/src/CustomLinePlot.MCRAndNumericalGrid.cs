@@ -376,7 +376,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 newMat.SetHeaderCount(0, 1);
                 newMat.SetHeaderCount(1, 1);
                 newMat.SetHeader(0, 0, 0, matrixData.GetHeader(0, 0, ((ToolStripComboBox)cmbNavigate).SelectedIndex));
-                newMat.SetHeaders(1, 0, (object[])matrixData.GetHeaders(1,0));
+                newMat.SetHeaders(1, 0, matrixData.GetHeaders(1,0));
                 ((IMatrixViewer)grid).SetMatrix(newMat);
             }
             else if (plotType == PlotType.MLRSampleResiduals)
@@ -471,7 +471,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 ArrayList levels = v1.getLevels();
                 int x = 0;
 
-                for (int i = 0; i < (long)rowCount; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
                     for (int j = 0; j < colCount; j++)
                     {
@@ -551,7 +551,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 yres.SetHeaderCount(0, 1);
                 yres.SetHeaderCount(1, 1);
-                yres.SetHeaders(0, 0, (object[])matrixData.GetHeaders(0, 0));
+                yres.SetHeaders(0, 0, matrixData.GetHeaders(0, 0));
                 yres.SetHeader(1, 0, 0, "Experimental order");
                 yres.SetHeader(1, 0, 1, "Y-residual");
                 ((IMatrixViewer)grid).SetMatrix(yres);

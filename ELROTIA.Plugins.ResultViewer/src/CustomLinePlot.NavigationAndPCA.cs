@@ -24,7 +24,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (xResidual == null || xResidual.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -318,11 +318,10 @@ namespace ELROTIA.Plugins.ResultViewer
                         float min = max;
                         float temp;
 
-                        // Despite the name, this is the size of dimension 1. The scan walks
-                        // columns of row 0.
-                        long rows = matrixData.GetSize(1);
+                        // The scan walks the columns of row 0.
+                        long columnCount = matrixData.GetSize(1);
 
-                        for (int x = 1; x < rows; x++)
+                        for (int x = 1; x < columnCount; x++)
                         {
                             if (matrixData.IsNAN(0, x)==false)
                             {
@@ -366,7 +365,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (regCoEff == null || regCoEff.GetDimensionCount() != 3)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -384,7 +383,7 @@ namespace ELROTIA.Plugins.ResultViewer
             this.CreateMenuAndToolbars();
             this.AddLinePlotSpecifics();
             
-            (flexChart as C1Chart).Header.Visible = false;
+            flexChart.Header.Visible = false;
             this.cmbExtra = new ToolStripComboBox();
             this.cmbExtra.Size = new System.Drawing.Size(20, 20);
             this.cmbExtra.AutoCompleteMode = AutoCompleteMode.Suggest;
@@ -429,7 +428,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (xResidual == null || xResidual.GetDimensionCount() != 3)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -581,7 +580,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (yPred == null || yPred.GetDimensionCount() != 3 || yDev == null || yDev.GetDimensionCount()!=3)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -676,7 +675,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (resTot == null || resTot.GetDimensionCount() != 2 || expTot==null || expTot.GetDimensionCount()!=2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -707,7 +706,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (resTot == null || resTot.GetDimensionCount() != 2 || expTot == null || expTot.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -739,7 +738,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 expCal == null || expCal.GetDimensionCount() != 2 || expVal == null || expVal.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -779,7 +778,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 expCal == null || expCal.GetDimensionCount() != 2 || expVal == null || expVal.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -826,7 +825,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 expXCalMatrix == null || expXCalMatrix.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -869,7 +868,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (mat == null || mat.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -895,7 +894,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (mat == null || mat.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }
@@ -945,7 +944,7 @@ namespace ELROTIA.Plugins.ResultViewer
             if (mat == null || mat.GetDimensionCount() != 2)
             {
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
-                (flexChart as C1Chart).Header.Text = string.Empty;
+                flexChart.Header.Text = string.Empty;
                 this.plotProperties.header = string.Empty;
                 return;
             }

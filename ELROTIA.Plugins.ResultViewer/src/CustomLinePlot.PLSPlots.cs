@@ -481,8 +481,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 }
                 else
                 {
-                    int iRange = cmbNavigate.SelectedIndex + 1;
-                    range = iRange.ToString();
+                    range = (cmbNavigate.SelectedIndex + 1).ToString();
                 }
                 if (cmbNavigate.Text == "ALL")
                 {

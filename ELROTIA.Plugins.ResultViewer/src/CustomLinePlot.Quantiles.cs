@@ -12,9 +12,10 @@ using C1.Win.C1Chart;
 
 namespace ELROTIA.Plugins.ResultViewer
 {
-    // The box (quantile) plot of the statistics viewer (067), moved here from 067's own copy of
-    // CustomLinePlot (left out of 067's build): the fields, the native call, SetInputDataMatrix,
-    // SetQuantiles and the sample grouping of the quantile plot. Other plot types keep the base grouping.
+    // The box (quantile) plot of the statistics viewer (ELROTIA.Plugins.ResultViewer.Statistics),
+    // moved here from that assembly's own copy of CustomLinePlot (left out of its build): the
+    // fields, the native call, SetInputDataMatrix, SetQuantiles and the sample grouping of the
+    // quantile plot. Other plot types keep the base grouping.
     public partial class CustomLinePlot: FlexLinePlot
     {
         /// <summary>
@@ -256,8 +257,8 @@ namespace ELROTIA.Plugins.ResultViewer
                             int indMax = 2;
                             int indMinP = 11;
                             int indMaxP = 12;
-                            int indMean = 10;
-                            double valMin, valMax, valMaxP, valMinP, valMean;
+                            int indMedian = 10;
+                            double valMin, valMax, valMaxP, valMinP, valMedian;
 
                             for (int j = 0; j < numSeries; j++)
                             {
@@ -276,7 +277,7 @@ namespace ELROTIA.Plugins.ResultViewer
 
 
                                 valMin = Convert.ToDouble(mat.GetElement(indMin, i));
-                                valMean = Convert.ToDouble(mat.GetElement(indMean, i));
+                                valMedian = Convert.ToDouble(mat.GetElement(indMedian, i));
 
                                 valMax = Convert.ToDouble(mat.GetElement(indMax, i));
                                 if (valMax > maxVal)
@@ -309,7 +310,7 @@ namespace ELROTIA.Plugins.ResultViewer
                                 string samNameStr = string.Format("{0:0.#####}", colNames[i]);
                                 string maxStr = string.Format("{0:0.#####}", valMax);
                                 string val75Str = string.Format("{0:0.#####}", valMaxP);
-                                string val50Str = string.Format("{0:0.#####}", valMean);
+                                string val50Str = string.Format("{0:0.#####}", valMedian);
                                 string val25Str = string.Format("{0:0.#####}", valMinP);
                                 string minStr = string.Format("{0:0.#####}", valMin);
                                 StringBuilder toolTipString = new StringBuilder();
@@ -336,11 +337,11 @@ namespace ELROTIA.Plugins.ResultViewer
                                     Pen medianColor = Pens.Black;
                                     // The median line is white when it lies within Min to Max, so
                                     // it stays visible on the filled box. Otherwise it is black.
-                                    if (valMean >= valMin && valMean <= valMax)
+                                    if (valMedian >= valMin && valMedian <= valMax)
                                     {
                                         medianColor = Pens.White;
                                     }
-                                    shp.AddLine(ptBegin + toolTipOffset, (float)valMean, ptEnd - toolTipOffset, (float)valMean, medianColor, true);
+                                    shp.AddLine(ptBegin + toolTipOffset, (float)valMedian, ptEnd - toolTipOffset, (float)valMedian, medianColor, true);
 
                                     // These vertical lines share one x position. The first runs
                                     // through the box from Q1 to Q3, and the other two are the
@@ -434,7 +435,7 @@ namespace ELROTIA.Plugins.ResultViewer
             int indMax = 2;
             int indMinP = 11;
             int indMaxP = 12;
-            int indMean = 10;
+            int indMedian = 10;
 
 
             long colCount = matrix.GetSize(1);
@@ -487,7 +488,7 @@ namespace ELROTIA.Plugins.ResultViewer
             {
 
                 double valMin = Convert.ToDouble(matrix.GetElement(indMin, i));
-                double valP = Convert.ToDouble(matrix.GetElement(indMean, i));
+                double valP = Convert.ToDouble(matrix.GetElement(indMedian, i));
 
                 double valMax = Convert.ToDouble(matrix.GetElement(indMax, i));
                 if (valMax > maxVal)

@@ -801,7 +801,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         string ytext = "";
                         Font valueFont = this.pointValueLabelFont;
                         SolidBrush valueBrush = new SolidBrush(group.SymbolStyle.Color);
-                        SolidBrush yellowBrush = new SolidBrush(Color.White);
+                        SolidBrush whiteBrush = new SolidBrush(Color.White);
                         Pen drawPen = new Pen(group.SymbolStyle.Color);
                         StringFormat format = new StringFormat();
                         format.Alignment = StringAlignment.Center;

@@ -909,8 +909,8 @@ namespace ELROTIA.Plugins.ResultViewer
                     // column, because SI comes from a single matrix.
                     this.cmbColumnY.Text = this.cmbVector1.SelectedItem.ToString();
                     // X comes from the matList entry chosen by cmbVector1, and Y comes from si.
-                    this.CreateFirstSeries2DX2D((ELROTIA.Interfaces.IMatrix)this.matList[this.cmbVector1.SelectedIndex],
-                        (ELROTIA.Interfaces.IMatrix)this.si, this.dataSeries1, System.Drawing.Color.Blue);
+                    this.CreateFirstSeries2DX2D(this.matList[this.cmbVector1.SelectedIndex],
+                        this.si, this.dataSeries1, System.Drawing.Color.Blue);
                     SetValueLabels();
 
                     if (this.strpNumerical.Checked)
@@ -934,8 +934,8 @@ namespace ELROTIA.Plugins.ResultViewer
                     // matrix is passed as both the X and Y source.
                     for (int i = 0; i < matList.Count; i++)
                     {
-                        this.CreateFirstSeries2DX2D((ELROTIA.Interfaces.IMatrix)this.matList[i],
-                           (ELROTIA.Interfaces.IMatrix)this.matList[i], new C1.Win.C1Chart.ChartDataSeries(), cMap.GetColor(i));
+                        this.CreateFirstSeries2DX2D(this.matList[i],
+                           this.matList[i], new C1.Win.C1Chart.ChartDataSeries(), cMap.GetColor(i));
                     }
 
                     flexChart.ChartArea.AxisX.Text = this.cmbColumnX.SelectedItem.ToString();
@@ -1056,8 +1056,8 @@ namespace ELROTIA.Plugins.ResultViewer
                 this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
 
                 ChartDataSeriesCollection cSeriesCollection = flexChart.ChartGroups[0].ChartData.SeriesList;
-                ELROTIA.Interfaces.IMatrix xAx = (ELROTIA.Interfaces.IMatrix)this.matrixData;
-                ELROTIA.Interfaces.IMatrix yAx = (ELROTIA.Interfaces.IMatrix)this.matrixData;
+                ELROTIA.Interfaces.IMatrix xAx = this.matrixData;
+                ELROTIA.Interfaces.IMatrix yAx = this.matrixData;
                 this.CreateFirstSeries2DX2D(xAx, yAx, this.dataSeries1, System.Drawing.Color.Blue);
 
                 SetValueLabels();
@@ -1088,8 +1088,8 @@ namespace ELROTIA.Plugins.ResultViewer
                 flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
 
                 ChartDataSeriesCollection cSeriesCollection = flexChart.ChartGroups[0].ChartData.SeriesList;
-                ELROTIA.Interfaces.IMatrix xAx = (ELROTIA.Interfaces.IMatrix)this.matrixData;
-                ELROTIA.Interfaces.IMatrix yAx = (ELROTIA.Interfaces.IMatrix)this.matrixData;
+                ELROTIA.Interfaces.IMatrix xAx = this.matrixData;
+                ELROTIA.Interfaces.IMatrix yAx = this.matrixData;
                 this.CreateFirstSeries2DX2D(xAx, yAx, this.dataSeries1, System.Drawing.Color.Blue);
 
                 SetValueLabels();

@@ -23,7 +23,7 @@ namespace ELROTIA.Plugins.ResultViewer
         {
             PointStyle point = flexChart.ChartGroups[0].ChartData.PointStylesList.AddNewPointStyle();
             point.SymbolStyle.Color = Color.DarkGreen;
-            point.SymbolStyle.Shape = (SymbolShapeEnum)plotProperties.symbolPattern;
+            point.SymbolStyle.Shape = plotProperties.symbolPattern;
             point.SymbolStyle.Size = plotProperties.symbolSize;
             point.SymbolStyle.OutlineWidth = 1;
             point.LineStyle.Pattern = (ChartDashStyleEnum)plotProperties.linePattern;
@@ -100,7 +100,7 @@ namespace ELROTIA.Plugins.ResultViewer
             ret.SetHeaderCount(0, 1);
             ret.SetHeaderCount(1, 1);
 
-            ret.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+            ret.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
             ret.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
             ret.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
             ret.SetHeader(1, 0, 2, cmbColumnX.SelectedItem.ToString());
@@ -276,7 +276,7 @@ namespace ELROTIA.Plugins.ResultViewer
             dataSeries1 = cds.AddNewSeries();
             dataSeries1.LineStyle.Pattern = (ChartDashStyleEnum)plotProperties.linePattern;
             dataSeries1.LineStyle.Thickness = plotProperties.lineThickness;
-            dataSeries1.SymbolStyle.Shape = (SymbolShapeEnum)plotProperties.symbolPattern;
+            dataSeries1.SymbolStyle.Shape = plotProperties.symbolPattern;
             dataSeries1.SymbolStyle.Size = plotProperties.symbolSize;
             dataSeries1.SymbolStyle.OutlineColor = Color.Blue;
             dataSeries1.SymbolStyle.Color = Color.Blue;
@@ -332,7 +332,7 @@ namespace ELROTIA.Plugins.ResultViewer
             dataSeries1 = cds.AddNewSeries();
             dataSeries1.LineStyle.Pattern = (ChartDashStyleEnum)plotProperties.linePattern;
             dataSeries1.LineStyle.Thickness = plotProperties.lineThickness;
-            dataSeries1.SymbolStyle.Shape = (SymbolShapeEnum)plotProperties.symbolPattern;
+            dataSeries1.SymbolStyle.Shape = plotProperties.symbolPattern;
             dataSeries1.SymbolStyle.Size = plotProperties.symbolSize;
             dataSeries1.SymbolStyle.OutlineColor = Color.Red;
             dataSeries1.SymbolStyle.Color = Color.Red;
@@ -390,7 +390,7 @@ namespace ELROTIA.Plugins.ResultViewer
             dataSeries1 = cds.AddNewSeries();
             dataSeries1.LineStyle.Pattern = (ChartDashStyleEnum)plotProperties.linePattern;
             dataSeries1.LineStyle.Thickness = plotProperties.lineThickness;
-            dataSeries1.SymbolStyle.Shape = (SymbolShapeEnum)plotProperties.symbolPattern;
+            dataSeries1.SymbolStyle.Shape = plotProperties.symbolPattern;
             dataSeries1.SymbolStyle.Size = plotProperties.symbolSize;
             dataSeries1.SymbolStyle.OutlineColor = Color.Blue;
             dataSeries1.SymbolStyle.Color = Color.Blue;
@@ -443,7 +443,7 @@ namespace ELROTIA.Plugins.ResultViewer
             dataSeries2 = cds.AddNewSeries();
             dataSeries2.LineStyle.Pattern = (ChartDashStyleEnum)plotProperties.linePattern;
             dataSeries2.LineStyle.Thickness = plotProperties.lineThickness;
-            dataSeries2.SymbolStyle.Shape = (SymbolShapeEnum)plotProperties.symbolPattern;
+            dataSeries2.SymbolStyle.Shape = plotProperties.symbolPattern;
             dataSeries2.SymbolStyle.Size = plotProperties.symbolSize;
             dataSeries2.SymbolStyle.OutlineColor = Color.Red;
             dataSeries2.SymbolStyle.Color = Color.Red;

@@ -574,7 +574,7 @@ namespace ELROTIA.Plugins.ResultViewer
                 navigationToolbarCreated = true;
             }
             flexChart.Header.Visible = false;
-            showPointValueOption = 1;
+            showPointValueOption = (int)ShowPointValueOption.RowNumber;
             cmbNavigate.Items.Clear();
             FillComboRowHeaders(yScatterMatrix, cmbNavigate);
             // Selecting index 0 triggers the first plot through SelectedIndexChanged.

@@ -53,7 +53,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         strFormat.LineAlignment = StringAlignment.Center;
                         if (plotTypeLPLS)
                         {
-                            columnHeaders = GetHeadersList((object[])matList[i].GetHeaders(0, 0));
+                            columnHeaders = GetHeadersList(matList[i].GetHeaders(0, 0));
                         }
                         else if (plotTypeCoomans)
                         {
@@ -63,12 +63,12 @@ namespace ELROTIA.Plugins.ResultViewer
                             if (i == 2)
                             {
                                 if (si != null)
-                                    columnHeaders = GetHeadersList((object[])si.GetHeaders(0, 0));
+                                    columnHeaders = GetHeadersList(si.GetHeaders(0, 0));
                             }
                             else
                             {
                                 if (i < matList.Count)
-                                    columnHeaders = GetHeadersList((object[])matList[i].GetHeaders(0, 0));
+                                    columnHeaders = GetHeadersList(matList[i].GetHeaders(0, 0));
                             }
                         }
                         else
@@ -226,11 +226,11 @@ namespace ELROTIA.Plugins.ResultViewer
                                         // requested range; the empty catch then leaves the label
                                         // whole. For example, "AB" with FirstNChar 3 stays "AB".
                                         if (pointValueLabelLayout == LabelLayout.FirstNChar)
-                                            label = label.Substring(0, (int)pointValueLabelToChar);
+                                            label = label.Substring(0, pointValueLabelToChar);
                                         else if (pointValueLabelLayout == LabelLayout.LastNChar)
-                                            label = label.Substring(label.Length - (int)pointValueLabelToChar, (int)pointValueLabelToChar);
+                                            label = label.Substring(label.Length - pointValueLabelToChar, pointValueLabelToChar);
                                         else if (pointValueLabelLayout == LabelLayout.Range)
-                                            label = label.Substring((int)(pointValueLabelFromChar - 1), (int)pointValueLabelToChar);
+                                            label = label.Substring(pointValueLabelFromChar - 1, pointValueLabelToChar);
                                     }
                                     catch
                                     { }
@@ -278,11 +278,11 @@ namespace ELROTIA.Plugins.ResultViewer
                                 try
                                 {
                                     if (pointValueLabelLayout == LabelLayout.FirstNChar)
-                                        label = label.Substring(0, (int)pointValueLabelToChar);
+                                        label = label.Substring(0, pointValueLabelToChar);
                                     else if (pointValueLabelLayout == LabelLayout.LastNChar)
-                                        label = label.Substring(label.Length - (int)pointValueLabelToChar, (int)pointValueLabelToChar);
+                                        label = label.Substring(label.Length - pointValueLabelToChar, pointValueLabelToChar);
                                     else if (pointValueLabelLayout == LabelLayout.Range)
-                                        label = label.Substring((int)(pointValueLabelFromChar - 1), (int)pointValueLabelToChar);
+                                        label = label.Substring(pointValueLabelFromChar - 1, pointValueLabelToChar);
                                 }
                                 catch
                                 { }
@@ -336,11 +336,11 @@ namespace ELROTIA.Plugins.ResultViewer
                             try
                             {
                                 if (pointValueLabelLayout == LabelLayout.FirstNChar)
-                                    label = label.Substring(0, (int)pointValueLabelToChar);
+                                    label = label.Substring(0, pointValueLabelToChar);
                                 else if (pointValueLabelLayout == LabelLayout.LastNChar)
-                                    label = label.Substring(label.Length - (int)pointValueLabelToChar, (int)pointValueLabelToChar);
+                                    label = label.Substring(label.Length - pointValueLabelToChar, pointValueLabelToChar);
                                 else if (pointValueLabelLayout == LabelLayout.Range)
-                                    label = label.Substring((int)(pointValueLabelFromChar - 1), (int)pointValueLabelToChar);
+                                    label = label.Substring(pointValueLabelFromChar - 1, pointValueLabelToChar);
                             }
                             catch
                             { }

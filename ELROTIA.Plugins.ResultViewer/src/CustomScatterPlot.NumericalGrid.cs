@@ -324,7 +324,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(plotProperties.header, xMatrix.GetDataType(), new long[] { xSize, 2 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         // The second header has the form "Y(X)", for example "Residual(PC1)" when
                         // the two combo items read "Residual" and "PC1".
@@ -345,7 +345,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(plotProperties.header, xMatrix.GetDataType(), new long[] { xSize, 2 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString() + "(" + cmbColumnX.SelectedItem.ToString() + ")");
 
@@ -385,7 +385,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(".", xMatrix.GetDataType(), new long[] { maxSize, 4 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 2, cmbColumnX.SelectedItem.ToString());
@@ -423,7 +423,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(plotProperties.header, xMatrix.GetDataType(), new long[] { maxSize, 2 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
 
@@ -446,7 +446,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(plotProperties.header, xMatrix.GetDataType(), new long[] { maxSize, 2 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
 
@@ -487,7 +487,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(".", xMatrix.GetDataType(), new long[] { maxSize, 4 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 2, cmbColumnX.SelectedItem.ToString());
@@ -521,7 +521,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(plotProperties.header, xMatrix.GetDataType(), new long[] { maxSize, 2 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
 
@@ -543,7 +543,7 @@ namespace ELROTIA.Plugins.ResultViewer
                         tempMat = new Matrix(plotProperties.header, xMatrix.GetDataType(), new long[] { maxSize, 2 });
                         tempMat.SetHeaderCount(0, 1);
                         tempMat.SetHeaderCount(1, 1);
-                        tempMat.SetHeaders(0, 0, (object[])xMatrix.GetHeaders(0, 0));
+                        tempMat.SetHeaders(0, 0, xMatrix.GetHeaders(0, 0));
                         tempMat.SetHeader(1, 0, 0, cmbColumnX.SelectedItem.ToString());
                         tempMat.SetHeader(1, 0, 1, cmbColumnY.SelectedItem.ToString());
 

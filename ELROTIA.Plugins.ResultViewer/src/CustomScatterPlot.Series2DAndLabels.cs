@@ -336,10 +336,9 @@ namespace ELROTIA.Plugins.ResultViewer
             {
                 if(cmbColumnY.SelectedIndex != -1)
                 {
-                    IMatrix temp = GetDOEPredvsMeasuredMatrix();
                     // This calls the three-argument overload on this instance, not the base
                     // implementation.
-                    this.CalculateStatistics(temp, 0, 1);
+                    this.CalculateStatistics(GetDOEPredvsMeasuredMatrix(), 0, 1);
                 }
             }
             else 

@@ -213,13 +213,13 @@ namespace ELROTIA.Plugins.ResultViewer
                         new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset + RMSEOffset + RSqOffset, flexChart.ChartArea.PlotArea.Location.Y + 15), drawFormat); 
 
                     g.DrawString(strSlope[0], drawFont, Brushes.Red,
-                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * (float)descriptionSize.Height), drawFormat);
+                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * descriptionSize.Height), drawFormat);
                     g.DrawString(strOffset[0], drawFont, Brushes.Red,
-                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * (float)descriptionSize.Height), drawFormat);
+                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * descriptionSize.Height), drawFormat);
                     g.DrawString(strRMSE[0], drawFont, Brushes.Red,
-                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset + RMSEOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * (float)descriptionSize.Height), drawFormat);
+                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset + RMSEOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * descriptionSize.Height), drawFormat);
                     g.DrawString(strRSq[0], drawFont, Brushes.Red,
-                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset + RMSEOffset + RSqOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * (float)descriptionSize.Height), drawFormat);
+                        new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset + offsetOffset + RMSEOffset + RSqOffset, flexChart.ChartArea.PlotArea.Location.Y + 15 + 2 * descriptionSize.Height), drawFormat);
 
                     g.DrawString(strSlope[1], drawFont, Brushes.Blue,
                         new PointF(flexChart.ChartArea.PlotArea.Location.X + slopeOffset, flexChart.ChartArea.PlotArea.Location.Y + 30), drawFormat);
