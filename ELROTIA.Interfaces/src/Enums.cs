@@ -7,9 +7,9 @@ namespace ELROTIA.Interfaces
     {
         rows, columns,
         rowWise = rows,
-        // Names used by the result plots (part 062): rows stacks matrices below each other, columns side by side
+        // Names used by the result plots (ELROTIA.Plugins.ResultViewer): rows stacks matrices below each other, columns side by side
         Row = rows, Vertical = rows, OnRow = rows, Column = columns, Columns = columns, OnColumn = columns, Y_Axis_Vertical = columns, Combine = columns,
-        HORIZONTAL = rows, VirtualColumn = columns // 067: the quantile groups stacked; the mean column beside empty ones
+        HORIZONTAL = rows, VirtualColumn = columns // ResultViewer.Statistics: the quantile groups stacked; the mean column beside empty ones
     }
 
     public enum ViewerType

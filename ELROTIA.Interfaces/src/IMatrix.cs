@@ -45,13 +45,13 @@ namespace ELROTIA.Interfaces
         // Rows that hold no data; columns marked bad or kept out by the user (the latter two have
         // no automatic rule: user keep-outs are already dropped by GetMatrixWithoutKeepouts).
         Invalid = AllMissing, BadVariable = 0x80, User = 0x100,
-        // Names used by the regression dialogs (parts 037, 038)
+        // Names used by the regression dialogs (MLR, LPLS)
         AllMissingValuesForElement = AllMissing, Missing = AllMissing, Zeros = Constant,
         AutomaticallyRemovedConstant = Constant, Bad = BadVariable, Excluded = User,
-        // Names used by MCR (041): rows or columns with no data; and by SVM classification (070),
+        // Names used by MCR: rows or columns with no data; and by SVM classification (SVMClassify),
         // which passes Column as the column dimension of AddKeepOut
         Empty = AllMissing, Column = 1,
-        // Names used by descriptive statistics (073): raw data keeps rows with some missing values
+        // Names used by descriptive statistics: raw data keeps rows with some missing values
         // (they are counted) and drops only empty rows, and variables that are empty or not numbers
         Raw = AllMissing, RawVariables = AllMissing | Category | String | DateTime,
         NONE = 0

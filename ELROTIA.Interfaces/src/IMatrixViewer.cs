@@ -21,15 +21,15 @@ namespace ELROTIA.Interfaces
         RowSelection = Row,
         GeneralSelection = Range,
         SelectAll = All,
-        // Names used by the matrix plots (part 028): samples are rows, variables are columns
+        // Names used by the matrix plots (ELROTIA.Plugins.MatrixViewer.Plots): samples are rows, variables are columns
         Sample = Row, SampleSelection = Row, Rows = Row, ROW = Row, RowXcol = Row, Variable = Column, VARIABLE = Column, VariableSelection = Column, NONE = None,
-        // Names used by the grid editor (part 027): one cell, or a block of cells
+        // Names used by the grid editor (ELROTIA.Plugins.MatrixViewer.Grid): one cell, or a block of cells
         Element = Range, Multiple = MULTIPLE,
-        // Name used by the DOE grid (part 062)
+        // Name used by the DOE grid (ELROTIA.Plugins.ResultViewer)
         DisabledSelection = None,
-        // Names used by the PCR and PLS result viewers (parts 054, 056): lines and the sample axis pick samples
+        // Names used by the PCR and PLS result viewers: lines and the sample axis pick samples
         Line = Row, X_AXIS = Row, SelectOnlyY = Row, Both = Range,
-        // Name used by the DOE PLS result viewer (part 020) on its line plots
+        // Name used by the DOE PLS result viewer on its line plots
         MultipleSelection = MULTIPLE
     }
 

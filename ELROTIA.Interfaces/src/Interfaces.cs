@@ -83,26 +83,26 @@ namespace ELROTIA.Interfaces
         FLOAT = Double, STRING = String, numceric = Double, DATE = DateTime, MIXED = None, BOOL = 5,
         Numeric = Double, Mixed = None, Categorical = Category,
         SINGLE = Double, Data = Double, Information = String,
-        // Names used by the matrix plots (part 028)
+        // Names used by the matrix plots (ELROTIA.Plugins.MatrixViewer.Plots)
         DOUBLE = Double, CATEGORY = Category, INT = Double, INTEGER = Double, INTVALUE = None, Boolean = BOOL, Text = String, SymbolicText = String, DATE_TIME = DateTime, OBJECT = None, RAWDATA = Double, Complex = 6, COMPLEX = Complex, DATASET = 7, APPLYRES = 8, FLAGS = 9,
-        // Names used by the grid editor (part 027)
+        // Names used by the grid editor (ELROTIA.Plugins.MatrixViewer.Grid)
         Date = DateTime, Datetime = DateTime, DATETIME = DateTime, NUMERIC = Double, Number = Double, Int = Double,
         TEXT = String, Character = String, Warning = String, Logical = Category, Enum = Category, List = Category,
         Unassigned = None, Unknown = None, UNKNOWN = None,
-        // Names used by the ASCII and Matlab export (parts 004, 040)
+        // Names used by the ASCII and Matlab export
         StringType = String, CategoryType = Category, Time = DateTime,
-        // Names used by the MLR wrapper (part 037): real data, and the text of the segment list
+        // Names used by the MLR wrapper: real data, and the text of the segment list
         real = Double, discriminatory = String,
-        // Names used by the import plugins (parts 011, 025, 030, 045): numbers, text, spectra and their X/Y columns
+        // Names used by the import plugins (ASCII, Excel, GRAMS, NetCDF): numbers, text, spectra and their X/Y columns
         numeric = Double, text = String, Single = Double, General = Double, Class = String, Spectra = Double, SpectralX = Double, SpectralY = Double,
         Matrix = Double,
-        // Name used by the statistical tests (part 074): their result tables
+        // Name used by the statistical tests: their result tables
         DataTypeDouble = Double,
-        // Names used by the result plots (part 062)
+        // Names used by the result plots (ELROTIA.Plugins.ResultViewer)
         MPREAL = Double, Byte = Double, Bit = BOOL, BIT = BOOL, BOOLEAN = BOOL, Char = String, HYBRID = None,
-        // Names used by the LDA classification (part 036): a matrix of class scores with a class column
+        // Names used by the LDA classification (ELROTIA.Plugins.Predict.LDA): a matrix of class scores with a class column
         Classification = None, Regular = Double, Nominal = Category,
-        // Names used by the design plugin (part 017): the design table (columns of their own types), its level categories, run numbers and responses
+        // Names used by the design plugin: the design table (columns of their own types), its level categories, run numbers and responses
         DATATABLE = None, DOUBLECATEGORY = Category, INTVEC = Double
 	};
 

@@ -831,7 +831,7 @@ namespace ELROTIA.Interfaces
                 float* p = (float*)pData.ToPointer();
                 for (long i = 0; i < size; i++)
                 {
-                    WriteFLOAT((float)p[i]);
+                    WriteFLOAT(p[i]);
                 }
                 binfilew.Flush();
                 // After the data is on disk the in-memory copy is released, and the pressure is

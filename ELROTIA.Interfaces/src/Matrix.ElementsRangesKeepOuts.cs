@@ -1461,8 +1461,7 @@ namespace ELROTIA.Interfaces
                 //case missing
                 if ((keepOutType & KeepOutType.AllMissing) == KeepOutType.AllMissing)
                 {
-                    bool flag = IsAllMissing(dim, i);
-                    if (flag)
+                    if (IsAllMissing(dim, i))
                     {
                         if (!totalList.Contains(i))
                         {
@@ -1474,8 +1473,7 @@ namespace ELROTIA.Interfaces
                 //case Category
                 if ((keepOutType & KeepOutType.Category) == KeepOutType.Category)
                 {
-                    bool flag = dim == 1 && GetColumnDataType(i) == DataType.Category;
-                    if (flag)
+                    if (dim == 1 && GetColumnDataType(i) == DataType.Category)
                     {
                         if (!totalList.Contains(i))
                         {
@@ -1486,8 +1484,7 @@ namespace ELROTIA.Interfaces
 
                 if ((keepOutType & KeepOutType.Constant) == KeepOutType.Constant)
                 {
-                    bool flag = IsConstant(dim, i);
-                    if (flag)
+                    if (IsConstant(dim, i))
                     {
                         if (!totalList.Contains(i))
                         {
@@ -1499,8 +1496,7 @@ namespace ELROTIA.Interfaces
                 //case datetime
                 if ((keepOutType & KeepOutType.DateTime) == KeepOutType.DateTime)
                 {
-                    bool flag = dim == 1 && GetColumnDataType(i) == DataType.DateTime;
-                    if (flag)
+                    if (dim == 1 && GetColumnDataType(i) == DataType.DateTime)
                     {
                         if (!totalList.Contains(i))
                         {
@@ -1512,8 +1508,7 @@ namespace ELROTIA.Interfaces
                 //case hasmissing
                 if ((keepOutType & KeepOutType.HasMissing) == KeepOutType.HasMissing)
                 {
-                    bool flag = HasMissing(dim, i);
-                    if (flag)
+                    if (HasMissing(dim, i))
                     {
                         if (!totalList.Contains(i))
                         {
@@ -1525,8 +1520,7 @@ namespace ELROTIA.Interfaces
                 //case string
                 if ((keepOutType & KeepOutType.String) == KeepOutType.String)
                 {
-                    bool flag = dim == 1 && GetColumnDataType(i) == DataType.String;
-                    if (flag)
+                    if (dim == 1 && GetColumnDataType(i) == DataType.String)
                     {
                         if (!totalList.Contains(i))
                         {

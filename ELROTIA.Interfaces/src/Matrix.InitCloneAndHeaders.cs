@@ -337,7 +337,7 @@ namespace ELROTIA.Interfaces
                     {
                         // Otherwise the data is streamed from pos into a new file. The lock guards
                         // the seek and the reads on the shared stream.
-                        rest = (int)len * 4;
+                        rest = len * 4;
                         FileStream fs = new FileStream(fileData.name, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
                         fileData.binw = new BinaryWriter(fs);
                         fileData.binr = new BinaryReader(fs);

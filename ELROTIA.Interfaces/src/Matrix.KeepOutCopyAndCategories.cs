@@ -42,17 +42,17 @@ namespace ELROTIA.Interfaces
             // there are exactly three.
             if (keepindex.Length <= 3 && keepindex[0].Count > 0 && keepindex[1].Count > 0)
             {
-                string str1 = parentMatrix.GetKeepOut(0);
-                string str2 = parentMatrix.GetKeepOut(1);
-                string str3 = string.Empty;
+                string rowKeepOutRange = parentMatrix.GetKeepOut(0);
+                string columnKeepOutRange = parentMatrix.GetKeepOut(1);
+                string layerKeepOutRange = string.Empty;
                 if (dimcount == 3)
                 {
-                    str3 = parentMatrix.GetKeepOut(2);
+                    layerKeepOutRange = parentMatrix.GetKeepOut(2);
                 }
 
-                if (str1 != null && str1 != string.Empty)
+                if (rowKeepOutRange != null && rowKeepOutRange != string.Empty)
                 {
-                    List<int> range = RangeParserControl.GetList(str1);
+                    List<int> range = RangeParserControl.GetList(rowKeepOutRange);
                     // The parsed range is sorted and walked from its highest value down. Each
                     // value is checked against the first and last surviving index. Values outside
                     // the matrix are therefore ignored instead of being removed.
@@ -68,9 +68,9 @@ namespace ELROTIA.Interfaces
                         }
                     }
                 }
-                if (str2 != null && str2 != string.Empty)
+                if (columnKeepOutRange != null && columnKeepOutRange != string.Empty)
                 {
-                    List<int> range = RangeParserControl.GetList(str2);
+                    List<int> range = RangeParserControl.GetList(columnKeepOutRange);
                     range.Sort();
                     for (int i = range.Count - 1; i >= 0; --i)
                     {
@@ -80,9 +80,9 @@ namespace ELROTIA.Interfaces
                         }
                     }
                 }
-                if (str3 != null && str3 != string.Empty)
+                if (layerKeepOutRange != null && layerKeepOutRange != string.Empty)
                 {
-                    List<int> range = RangeParserControl.GetList(str3);
+                    List<int> range = RangeParserControl.GetList(layerKeepOutRange);
                     range.Sort();
                     for (int i = range.Count - 1; i >= 0; --i)
                     {
@@ -472,7 +472,7 @@ namespace ELROTIA.Interfaces
                             matrixData = System.IntPtr.Zero;
                             // The pressure removed here equals the pressure added when the buffer
                             // was allocated, which is count × 4 bytes. The two must stay in step.
-                            long ce = (long)GetElementCount();
+                            long ce = GetElementCount();
                             if (ce > 0)
                             {
                                 GC.RemoveMemoryPressure(ce * Marshal.SizeOf(typeof(float)));

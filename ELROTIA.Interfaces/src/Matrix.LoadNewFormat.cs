@@ -171,7 +171,7 @@ namespace ELROTIA.Interfaces
                                 int column = Convert.ToInt32(reader.Value);
                                 List<Category> list = new List<Category>();
 
-                                bool change = false;
+                                bool hasMissingCategory = false;
                                 //read all the cat lists
                                 while (reader.Read())
                                 {
@@ -196,7 +196,7 @@ namespace ELROTIA.Interfaces
 
                                         if (float.IsNaN(c.Value))
                                         {
-                                            change = true;
+                                            hasMissingCategory = true;
                                         }
                                         string label = reader.ReadString();
                                         c.Label = label;
@@ -204,7 +204,7 @@ namespace ELROTIA.Interfaces
                                         list.Add(c);
                                     }
                                 }
-                                if (!change)
+                                if (!hasMissingCategory)
                                 {
                                     Category c1 = new Category();
                                     c1.Value = Single.NaN;
@@ -521,7 +521,7 @@ namespace ELROTIA.Interfaces
                                 {
                                     #region File per Norm
                                     FileStream mapStreamRepSize = new FileStream(name, FileMode.Open, FileAccess.Read, FileShare.Read);
-                                    BinaryReader binRekader = new BinaryReader(mapStreamRepSize);
+                                    BinaryReader binReader = new BinaryReader(mapStreamRepSize);
 
 
                                     if (rowCol > 0) GC.AddMemoryPressure((long)rowCol * (long)Marshal.SizeOf(typeof(float)));
@@ -530,7 +530,7 @@ namespace ELROTIA.Interfaces
 
                                     float* ptr_row_r = (float*)(matrixData).ToPointer();
 
-                                    binRekader.BaseStream.Seek(position, SeekOrigin.Begin);
+                                    binReader.BaseStream.Seek(position, SeekOrigin.Begin);
 
                                     lock (this)
                                     {
@@ -539,20 +539,20 @@ namespace ELROTIA.Interfaces
                                             if (Xutility.DataType == 0)  // float
                                             {
 
-                                                ptr_row_r[j] = (float)binRekader.ReadSingle();
+                                                ptr_row_r[j] = binReader.ReadSingle();
                                             }
                                             else if (Xutility.DataType == 1) // double
                                             {
-                                                ptr_row_r[j] = (float)binRekader.ReadDouble();
+                                                ptr_row_r[j] = (float)binReader.ReadDouble();
                                             }
                                             else
                                             {
-                                                ptr_row_r[j] = (float)binRekader.ReadDouble();
+                                                ptr_row_r[j] = (float)binReader.ReadDouble();
                                             }
 
                                         }
                                     }
-                                    binRekader.Close();
+                                    binReader.Close();
                                     #endregion
 
                                     filemode = false;

@@ -1101,17 +1101,17 @@ namespace ELROTIA.Interfaces
 
             // Every category list must end up holding one NaN entry that stands for a missing
             // value. One is appended only when none is present.
-            bool bd = false;
+            bool hasMissingCategory = false;
             for (int i = 0; i < categoryList.Count; i++)
             {
                 if (categoryList[i].Value.CompareTo(Single.NaN) == 0)
                 {
-                    bd = true;
+                    hasMissingCategory = true;
                     break;
                 }
             }
 
-            if (!bd)
+            if (!hasMissingCategory)
             {
                 Category category = new Category();
                 category.Label = string.Empty;

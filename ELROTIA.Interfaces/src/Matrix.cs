@@ -177,7 +177,7 @@ namespace ELROTIA.Interfaces
             }
             else
             {
-                float* rowData = (float*)((IntPtr)matrixData).ToPointer();
+                float* rowData = (float*)matrixData.ToPointer();
                 for (int i = 0; i < matrixSize[1]; i++)
                 {
                     rowValue[i] = rowData[index * matrixSize[1] + i];
@@ -319,7 +319,7 @@ namespace ELROTIA.Interfaces
                                 reader.MoveToFirstAttribute();
                                 int index = Convert.ToInt32(reader.Value);
                                 List<Category> cats = new List<Category>();
-                                bool flag = false;
+                                bool hasMissingCategory = false;
                                 while (reader.Read())
                                 {
                                     if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "Column")
@@ -334,14 +334,14 @@ namespace ELROTIA.Interfaces
                                         cat.Value = (float)Convert.ToDouble(reader.Value);
                                         if (float.IsNaN(cat.Value))
                                         {
-                                            flag = true;
+                                            hasMissingCategory = true;
                                         }
                                         reader.MoveToNextAttribute();
                                         cat.Label = reader.Value;
                                         cats.Add(cat);
                                     }
                                 }
-                                if (!flag)
+                                if (!hasMissingCategory)
                                 {
                                     Category cat = new Category();
                                     cat.Value = float.NaN;
@@ -604,7 +604,7 @@ namespace ELROTIA.Interfaces
                                         GC.AddMemoryPressure(count * Marshal.SizeOf(typeof(float)));
                                     }
                                     matrixData = Marshal.AllocHGlobal(count * 4);
-                                    float* rowData = (float*)((IntPtr)matrixData).ToPointer();
+                                    float* rowData = (float*)matrixData.ToPointer();
                                     r.BaseStream.Seek(pos, System.IO.SeekOrigin.Begin);
                                     lock (this)
                                     {
@@ -612,7 +612,7 @@ namespace ELROTIA.Interfaces
                                         {
                                             if (Xutility.DataType == 0)
                                             {
-                                                rowData[i] = (float)r.ReadSingle();
+                                                rowData[i] = r.ReadSingle();
                                             }
                                             else if (Xutility.DataType == 1)
                                             {

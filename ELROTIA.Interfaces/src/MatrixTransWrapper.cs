@@ -108,7 +108,7 @@ namespace ELROTIA.Interfaces
 			}
 		}
 
-		// transposed wrapper of the selected rows (used by the result plots, part 062)
+		// transposed wrapper of the selected rows (used by the result plots in ELROTIA.Plugins.ResultViewer)
 		public MatrixTransWrapper(IMatrix mat, string rowSel) : this(mat, rowSel, null, true)
 		{
 		}

@@ -6,7 +6,7 @@ namespace ELROTIA.Interfaces
     /// </summary>
     public static class ReadOnlyOrInclusive
     {
-        /// <summary>Column selection, as for the single category column of the LDA dialog (035).</summary>
+        /// <summary>Column selection, as for the single category column of the LDA dialog.</summary>
         public const int ReadOnlyColumn = 3;
     }
 }

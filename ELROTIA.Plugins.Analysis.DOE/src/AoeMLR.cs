@@ -542,16 +542,16 @@ namespace ELROTIA.Plugins.Analysis
                 lstDfT.Add(dfType.ModelCheckQuadratic);
                 lstDfT.Add(dfType.Residual);
 
-                double dfValue = 0d;
+                double ssValue = 0d;
                 for (int i = 0; i < lstResName.Count; i++)
                 {
                 
                     for (int j = 1; j <= lstST.Count; j++)
                     {
-                        dfValue = anovaObj[i].getSS(lstST[j - 1]);
-                        modChkMatrix.SetElement(dfValue, new long[3] { j - 1, 0, i }); //ss value
+                        ssValue = anovaObj[i].getSS(lstST[j - 1]);
+                        modChkMatrix.SetElement(ssValue, new long[3] { j - 1, 0, i }); //ss value
 
-                        if (!double.IsNaN(dfValue))
+                        if (!double.IsNaN(ssValue))
                         {
                             modChkMatrix.SetElement(anovaObj[i].getDf(lstDfT[j - 1]), new long[3] { j - 1, 1, i });//df value
                             modChkMatrix.SetElement(anovaObj[i].getMS(lstST[j - 1]), new long[3] { j - 1, 2, i });//ms value
@@ -607,16 +607,16 @@ namespace ELROTIA.Plugins.Analysis
                 lstDfT.Add(dfType.PureError);
                 lstDfT.Add(dfType.Residual);
 
-                double dfValue = 0d;
+                double ssValue = 0d;
                 for (int i = 0; i < lstResName.Count; i++)
                 {
 
                     for (int j = 1; j <= lstST.Count; j++)
                     {
-                        dfValue = anovaObj[i].getSS(lstST[j - 1]);
-                        loffitMatrix.SetElement(dfValue, new long[3] { j - 1, 0, i }); //ss value
+                        ssValue = anovaObj[i].getSS(lstST[j - 1]);
+                        loffitMatrix.SetElement(ssValue, new long[3] { j - 1, 0, i }); //ss value
 
-                        if (!double.IsNaN(dfValue))
+                        if (!double.IsNaN(ssValue))
                         {
                             loffitMatrix.SetElement(anovaObj[i].getDf(lstDfT[j - 1]), new long[3] { j - 1, 1, i });//df value
                             loffitMatrix.SetElement(anovaObj[i].getMS(lstST[j - 1]), new long[3] { j - 1, 2, i });//ms value
@@ -930,7 +930,7 @@ namespace ELROTIA.Plugins.Analysis
 
         public IMatrix GetErrorMatrix(string matrixName, List<string> lstResName)
         {
-            int row = 6; int col = (int)(lstResName.Count);
+            int row = 6; int col = lstResName.Count;
             IMatrix errorMatrix = new Matrix(matrixName, DataType.Real, new long[2] { row, col });
             errorMatrix.SetEditable(false);
             errorMatrix.SetHeaderCount(0, 1);
@@ -1076,7 +1076,7 @@ namespace ELROTIA.Plugins.Analysis
                 // studentResiduals, cookDistance, sampleIds, ypred, Yord, yortp), so the stride is
                 // Count/c2 = 9; with 2 responses and 18 arrays the second block starts at offset
                 // 9.
-                numArrValue += (int)(lstDiagnostics.Count/c2);
+                numArrValue += lstDiagnostics.Count/c2;
             }
             
            
@@ -1124,7 +1124,7 @@ namespace ELROTIA.Plugins.Analysis
             lstDfT.Add(dfType.Residual);
             lstDfT.Add(dfType.Total);              
 
-            double dfValue = 0d;
+            double ssValue = 0d;
             for (int i = 0; i < lstResName.Count; i++)
             {
                 for (j = 0; j < c; j++)
@@ -1135,8 +1135,8 @@ namespace ELROTIA.Plugins.Analysis
 
                 for (int j1 = 0; j1 < lstST.Count; j1++)
                 {
-                    dfValue = anovaObj[i].getSS(lstST[j1]);
-                    anovaMat.SetElement(dfValue, new long[3] { j1 + 1, 0, i }); //ss value
+                    ssValue = anovaObj[i].getSS(lstST[j1]);
+                    anovaMat.SetElement(ssValue, new long[3] { j1 + 1, 0, i }); //ss value
                     // Rows with no SS or with df below one get NaN in df, MS, F and p so the table
                     // shows blanks instead of meaningless numbers.
                     if (double.IsNaN(anovaObj[i].getSS(lstST[j1])) || anovaObj[i].getDf(lstDfT[j1]) < 1d)

@@ -20,7 +20,7 @@ namespace ELROTIA.Plugins.Analysis
 
         /// <summary>
         /// Win32 values for the non-client left-button-down message and the help-button hit-test
-        /// code, the same values as the literals in WndProc.
+        /// code, read in WndProc.
         /// </summary>
         private const int HTHELP = 0x15;
         private const int WM_NCLBUTTONDOWN = 0XA1;
@@ -693,21 +693,21 @@ namespace ELROTIA.Plugins.Analysis
                     selectedY.Clone(),
                     predWgt,
                     yWgt,
-                    (ELROTIA.Interfaces.IMatrix)null,
-                    (ELROTIA.Interfaces.IMatrix)null,
+                    null,
+                    null,
                     1,
                     pc,
                     3,
                     1,
                     segments,
-                    (ELROTIA.Interfaces.IMatrix)null,
-                    (ELROTIA.Interfaces.IMatrix)null,
+                    null,
+                    null,
                     1,
                     -1,
-                    (ELROTIA.Interfaces.IMatrix)null,
-                    (string)null,
-                    (string)null,
-                    (string)null
+                    null,
+                    null,
+                    null,
+                    null
                 );
             // Summary and coefficient tables are added only when PLS returned a result.
             if (res != null)
@@ -980,24 +980,24 @@ namespace ELROTIA.Plugins.Analysis
 
                     string[] effects1 = (string[])colGrp[cmbModel.SelectedIndex, 1];
                     List<string> eff = new List<string>();
-                    Boolean flag = false;
+                    Boolean allLettersFound = false;
 
                     for (int index = 0; index < effects1.Length; index++)
                     {
                         string effect = effects1[index];
-                        for (int sINdex = 0; sINdex < effect.Length; sINdex++)
+                        for (int charIndex = 0; charIndex < effect.Length; charIndex++)
                         {
-                            if (effectcal.Contains(effect.Substring(sINdex, 1)))
+                            if (effectcal.Contains(effect.Substring(charIndex, 1)))
                             {
-                                flag = true;
+                                allLettersFound = true;
                             }
                             else
                             {
-                                flag = false;
+                                allLettersFound = false;
                                 break;
                             }
                         }
-                        if (flag)
+                        if (allLettersFound)
                         {
                             eff.Add(effects1[index]);
                         }
@@ -1091,7 +1091,7 @@ namespace ELROTIA.Plugins.Analysis
                 SizeF sizef = this.CreateGraphics().MeasureString(cmb.Items[index].ToString(), cmb.Font);
                 if (sizef.Width > maxWidth)
                 {
-                    maxWidth = (float)Convert.ToDouble(sizef.Width);
+                    maxWidth = sizef.Width;
                 }
             }
             return Convert.ToInt32(maxWidth);
@@ -1105,7 +1105,7 @@ namespace ELROTIA.Plugins.Analysis
             // A click on the caption help button arrives as a non-client left-button-down with
             // hit-test HTHELP. Handling it here without calling the base keeps the standard
             // help-pointer mode from starting.
-            if (m.Msg == 0xA1 && (int)m.WParam == 0x15)
+            if (m.Msg == WM_NCLBUTTONDOWN && (int)m.WParam == HTHELP)
             {
                 ShowHelp();
             }

@@ -249,7 +249,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     ycorrelation = new MatrixTransWrapper(yc);
                 
                 // Same jackknife score matrix that the first sub-option passes as jackscores.
-                IMatrix jkncoeffs = result.GetMatrix("jackrotscores");
+                IMatrix jackscores = result.GetMatrix("jackrotscores");
                 IMatrix jknloadings = result.GetMatrix("jackrotloadings");
                 IMatrix jknyloadings = result.GetMatrix("jackrotyloadings");
 
@@ -259,7 +259,7 @@ namespace ELROTIA.Plugins.ResultViewer
 					sScores1.Initialize(app);
 					sScores1.SetPlotID(xPlotID, yPlotID);
 					sScores1.SetScoresMatrix(result.GetMatrix("scores"));
-                    sScores1.SetMatrixPCAScores(scores, hotellingLimits, jkncoeffs);
+                    sScores1.SetMatrixPCAScores(scores, hotellingLimits, jackscores);
                     sScores1.SetPlotTitle("Scores");
 					AllowCreateRowRange(sScores1);
 					sScores1.SetHelpLocation("Partial Least Squares","plots.htm");
@@ -277,7 +277,7 @@ namespace ELROTIA.Plugins.ResultViewer
 					sScores2.Initialize(app);
 					sScores2.SetPlotID(xPlotID, yPlotID);
 					sScores2.SetScoresMatrix(result.GetMatrix("scores"));
-                    sScores2.SetMatrixPCAScores(scores, hotellingLimits, jkncoeffs);
+                    sScores2.SetMatrixPCAScores(scores, hotellingLimits, jackscores);
                     sScores2.SetPlotTitle("Scores");
 					// The second score and loadings plots start on a different pair of axis
 					// indices than the first, so the two views open on different components.

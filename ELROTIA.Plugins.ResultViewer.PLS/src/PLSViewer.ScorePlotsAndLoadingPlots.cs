@@ -21,10 +21,10 @@ namespace ELROTIA.Plugins.ResultViewer
             // Both matrices can be null. The 2D score options (2, 4 and 5) draw only when this
             // limit matrix is present. Options 1 and 3 do not read it.
             IMatrix conLimSam = result.GetMatrix("hotellingt2lim");
-            IMatrix samOutliersLists;
+            IMatrix jackScores;
             // This is passed unchanged to each scatter plot together with the limit matrix. The
             // plots get no null check on it here.
-            samOutliersLists = result.GetMatrix("jackrotscores");
+            jackScores = result.GetMatrix("jackrotscores");
 
             // Scores option choice
             if (subOption == 1)
@@ -69,7 +69,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot2.SetScoresMatrix(result.GetMatrix("scores"));
                     // The scores, the limit and the outlier matrix go in together. Outlier marking
                     // in the scatter plot draws on these three.
-                    plot2.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot2.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot2.SetPlotTitle("Scores");
 
                     // This lets the user create a row range (sample subset) from a selection in
@@ -116,7 +116,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot41.Initialize(app);
                     plot41.SetPlotID(xPlotID, yPlotID);
                     plot41.SetScoresMatrix(result.GetMatrix("scores"));
-                    plot41.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot41.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot41.SetPlotTitle("Scores");
                     AllowCreateRowRange(plot41);
                     plot41.SetHelpLocation("Partial Least Squares", "plots.htm");
@@ -129,7 +129,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot42.Initialize(app);
                     plot42.SetPlotID(xPlotID, yPlotID);
                     plot42.SetScoresMatrix(result.GetMatrix("scores"));
-                    plot42.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot42.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot42.SetPlotTitle("Scores");
                     // The first panel keeps the plot's default axes. The second panel shows
                     // components 2 and 3, so the two panels together cover the first components
@@ -163,7 +163,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot1.Initialize(app);
                     plot1.SetPlotID(xPlotID, yPlotID);
                     plot1.SetScoresMatrix(result.GetMatrix("scores"));
-                    plot1.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot1.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot1.SetPlotTitle("Scores");
                     AllowCreateRowRange(plot1);
                     plot1.SetHelpLocation("Partial Least Squares", "plots.htm");
@@ -176,7 +176,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot2.Initialize(app);
                     plot2.SetPlotID(xPlotID, yPlotID);
                     plot2.SetScoresMatrix(result.GetMatrix("scores"));
-                    plot2.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot2.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot2.SetPlotTitle("Scores");
                     // Each panel shows the next pair of components: defaults, then 2/3, then 4/5,
                     // then 6/7.
@@ -192,7 +192,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot3.Initialize(app);
                     plot3.SetPlotID(xPlotID, yPlotID);
                     plot3.SetScoresMatrix(result.GetMatrix("scores"));
-                    plot3.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot3.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot3.SetPlotTitle("Scores");
                     plot3.SetXAxisIndex(4);
                     plot3.SetYAxisIndex(5);
@@ -206,7 +206,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     plot4.Initialize(app);
                     plot4.SetPlotID(xPlotID, yPlotID);
                     plot4.SetScoresMatrix(result.GetMatrix("scores"));
-                    plot4.SetMatrixPCAScores(scores, conLimSam, samOutliersLists);
+                    plot4.SetMatrixPCAScores(scores, conLimSam, jackScores);
                     plot4.SetPlotTitle("Scores");
                     plot4.SetXAxisIndex(6);
                     plot4.SetYAxisIndex(7);

@@ -11,7 +11,7 @@ namespace ELROTIA.Plugins.ResultViewer
         {
             ELROTIA.Interfaces.IMatrix _loadingWeights = result.GetMatrix("loadingweights");
             // Loading weights and Y-loadings are transposed here for the scatter and 3D plots.
-            // Subtraction 1 wraps them again, so it gets back the untransposed layout.
+            // Sub-option 1 wraps them again, so it gets back the untransposed layout.
             _loadingWeights = new MatrixTransWrapper(_loadingWeights);
             ELROTIA.Interfaces.IMatrix _yLoading = result.GetMatrix("yloadings");
             _yLoading = new MatrixTransWrapper(_yLoading);

@@ -10,5 +10,5 @@ namespace ELROTIA.Plugins.ResultViewer
     }
 }
 
-// PLSViewer.8.cs imports this namespace; no type of it is used.
+// PLSViewer.MenuAndPluginInfo.cs imports this namespace; no type of it is used.
 namespace ELROTIA.Universal { }

@@ -499,8 +499,7 @@ namespace ELROTIA.Plugins.Transform
                 {
                     if (i == 0)
                     {
-                        int temp = par.fLstRange[i];
-                        ranges = temp.ToString();
+                        ranges = par.fLstRange[i].ToString();
                     }
                     else
                     {
@@ -528,7 +527,7 @@ namespace ELROTIA.Plugins.Transform
             IMatrix inputClone = par.fInputMatrix;
             inputClone.SetName(par.fullInputMatrix.GetName());
 
-            int badCoeffs_rc = -1;
+            int chCoeffs_rc = -1;
             int chWgtsCoeffs_rc = -1;
             int refSpectraCoeffs_rc = -1;
             int goodCoeffs_rc = -1;
@@ -544,7 +543,7 @@ namespace ELROTIA.Plugins.Transform
                 TbadSpectra =
                     Matrix.ConvertIMatrixToTMatrix(par.fBadSpectra);
                 wrapper.SetBadSpectra(TbadSpectra,
-                    (float)par.fBadWgt);
+                    par.fBadWgt);
                 TbadCoeffs =
                     Matrix.AllocateTMatrix(inputClone.GetSize(0), 1);
             }
@@ -554,7 +553,7 @@ namespace ELROTIA.Plugins.Transform
                 TgoodSpectra =
                     Matrix.ConvertIMatrixToTMatrix(par.fGoodSpectra);
                 wrapper.SetGoodSpectra(TgoodSpectra,
-                    (float)par.fGoodWgt);
+                    par.fGoodWgt);
                 TgoodSpecCoeffs =
                     Matrix.AllocateTMatrix(inputClone.GetSize(0), 1);
             }
@@ -652,7 +651,7 @@ namespace ELROTIA.Plugins.Transform
                  par.fRefSpectra != null ||
                  par.isEMSC)
             {
-                badCoeffs_rc = wrapper.GetChannelCoeffs(TchCoeffs);
+                chCoeffs_rc = wrapper.GetChannelCoeffs(TchCoeffs);
                 sqChCoeffs_rc = wrapper.GetSqChannelCoeffs(TsqChannelCoeffs);
                 sqSpectrumCoeffs_rc = wrapper.GetSqSpectrumCoeffs(TsqSpectrumCoeffs);
             }
@@ -768,7 +767,7 @@ namespace ELROTIA.Plugins.Transform
                 }
 
                 // Channel coeffs
-                if (badCoeffs_rc == 0)
+                if (chCoeffs_rc == 0)
                 {
                     chCoeffs =
                         Matrix.ConvertTMatrixToIMatrix(TchCoeffs);

@@ -74,8 +74,7 @@ namespace ELROTIA.Plugins.Transform
         /// </summary>
         public long Init()
         {
-            int result = EMSC_Init();
-            return result;
+            return EMSC_Init();
         }
 
         public void Terminate()
@@ -119,9 +118,7 @@ namespace ELROTIA.Plugins.Transform
         /// </summary>
         public long Emsc_Compute(TMatrix pMatrix, int modOffset, int modChannel, int modSqChannel, int modSqSpectrum, int modSlope)
         {
-            int result = Compute(pMatrix, modOffset, modChannel, modSqChannel, modSqSpectrum, modSlope);
-
-            return result;
+            return Compute(pMatrix, modOffset, modChannel, modSqChannel, modSqSpectrum, modSlope);
         }
 
         /// <summary>
