@@ -7,7 +7,7 @@ namespace ELROTIA.Interfaces
     /// Menu item that can be copied into another menu (a ToolStripItem has one owner). The copy
     /// keeps Name, Text, Tag, image and state, the Click handlers attached so far, and copies of
     /// its DropDownItems, so clicking it does what clicking the original does. Namespace
-    /// ELROTIA.Interfaces as its callers (058, 076, 027) expect.
+    /// ELROTIA.Interfaces as its callers (ProjectNavigator, Oblevex, ELROTIA.Plugins.MatrixViewer.Grid) expect.
     /// </summary>
     public class ClonableToolStripMenuItem : ToolStripMenuItem
     {

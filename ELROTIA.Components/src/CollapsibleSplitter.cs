@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace ELROTIA.Components
 {
     /// <summary>
-    /// Collapseed is the spelling the main window (076) uses for Collapsed.
+    /// Collapseed is the spelling the main window (Oblevex MainApplication) uses for Collapsed.
     /// </summary>
     public enum SplitterState
     {

@@ -53,7 +53,7 @@ namespace ELROTIA.Components
 
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == 0x0008) //WM_KILLFOCUS
+            if (m.Msg == WM_KILLFOCUS)
             {
                 if (deActivateHandler != null)
                 {

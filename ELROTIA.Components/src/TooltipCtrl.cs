@@ -93,7 +93,8 @@ namespace ELROTIA.Components
 namespace TooltipControl
 {
     /// <summary>
-    /// TooltipCtrl's former namespace, still imported by 027, 028 and 078 (`using TooltipControl;`); a
+    /// TooltipCtrl's former namespace, still imported by ELROTIA.Plugins.MatrixViewer.Grid,
+    /// ELROTIA.Plugins.MatrixViewer.Plots and WeightCtrl (`using TooltipControl;`); a
     /// namespace exists for other assemblies only through a type in it. The control is
     /// ELROTIA.Components.TooltipCtrl.
     /// </summary>

@@ -861,8 +861,7 @@ namespace ELROTIA.Components
 					// The displayed text is parsed, not values[i,0], so list text must stay in the
 					// current culture's number format.
 					float constVal = (float)Convert.ToDouble(lstWeights.Items[i].SubItems[2].Text,CultureInfo.CurrentCulture);
-					float val1 = (float)Convert.ToDouble(1, CultureInfo.CurrentCulture);
-					if (constVal != val1)
+					if (constVal != 1)
 					{
 						isAllConstant = 0;
 						break;

@@ -2463,7 +2463,7 @@ namespace Oblevex
                     int ret = DecompressFolder(filePath, fileTempFolder);
                     password = tmpPassword;
 
-                    if (ret == 2 || ret == 3)
+                    if (ret == (int)Xutility.DecompressFolderRet.error || ret == (int)Xutility.DecompressFolderRet.others)
                     {
                         return false;
                     }
@@ -4885,7 +4885,7 @@ namespace Oblevex
             if (fileOpenDlg.ShowDialog() == DialogResult.OK)
             {
                 // File opened successfully , re-organize the list if needed
-                if (OpenProject(fileOpenDlg.FileName) == 0)
+                if (OpenProject(fileOpenDlg.FileName) == (int)Xutility.OpenFolderRet.success)
                 {
                     AddMRUList(fileOpenDlg.FileName); // add the file in MRU
                 }
@@ -5270,9 +5270,7 @@ namespace Oblevex
 
             MethodInfo[] dummy = interpreter.GetMethods();
 
-            object[] args;
-            object[] temp = { this };
-            args = temp;
+            object[] args = { this };
 
             try
             {
@@ -5312,9 +5310,7 @@ namespace Oblevex
 
             MethodInfo[] dummy = reporter.GetMethods();
 
-            object[] args;
-            object[] temp = { this };
-            args = temp;
+            object[] args = { this };
 
             try
             {

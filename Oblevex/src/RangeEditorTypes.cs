@@ -1,6 +1,6 @@
 namespace Oblevex
 {
-    /// <summary>Values of the grid viewer's int SelectionMode property (027 GridEditor.EditorSelectionMode).</summary>
+    /// <summary>Values of the grid viewer's int SelectionMode property (GridEditor.EditorSelectionMode in ELROTIA.Plugins.MatrixViewer.Grid).</summary>
     public enum SelectionMode
     {
         BaseMean = 0, PCA = 1, Row = 2, Column = 3, All = 4

@@ -31,7 +31,7 @@ namespace Oblevex
         /// OnClick Event which is raised when a user click on 
         /// this control
         /// </summary>
-        private MouseEventHandler f;
+        private MouseEventHandler clickHandlers;
         /// <summary>
         /// This hides Control.Click. Only code that holds the reference as eglPictureBox subscribes
         /// here, while code that holds it as Control or Panel gets the base event.
@@ -43,12 +43,12 @@ namespace Oblevex
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                f += value;
+                clickHandlers += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                f -= value;
+                clickHandlers -= value;
             }
         }
 
@@ -182,8 +182,8 @@ namespace Oblevex
         {
             // For a 100 by 92 tile this gives x = (100 - 32) / 2 = 34 and y = (92 - 20 - 32) / 2 =
             // 20, which centres the 32 by 32 image horizontally.
-            int x = (Width - 32) / 2;
-            int y = (Height - 20 - 32) / 2;
+            int x = (Width - imgW) / 2;
+            int y = (Height - 20 - imgH) / 2;
 
             return new Point(x, y);
         }
@@ -213,9 +213,9 @@ namespace Oblevex
         {
             // Handlers added to the new Click event are called before the base click handling, and
             // they receive the mouse arguments of the click.
-            if (f != null)
+            if (clickHandlers != null)
             {
-                f(this, e);
+                clickHandlers(this, e);
             }
 
             // IsActive is set here but nothing in this class ever clears it, so the tile stays

@@ -714,10 +714,10 @@ namespace Oblevex
             this.cmbRType.SelectedIndexChanged -= new EventHandler(cmbRType_SelectedIndexChanged);
             // The type combos are forced to Sample without raising their handlers, and they are
             // disabled so the mode cannot be changed here.
-            if (cmbType.SelectedIndex != 0)
-                cmbType.SelectedIndex = 0;
-            if (cmbRType.SelectedIndex != 0)
-                cmbRType.SelectedIndex = 0;
+            if (cmbType.SelectedIndex != (int)RangeType.Sample)
+                cmbType.SelectedIndex = (int)RangeType.Sample;
+            if (cmbRType.SelectedIndex != (int)RangeType.Sample)
+                cmbRType.SelectedIndex = (int)RangeType.Sample;
             this.cmbType.SelectedIndexChanged += new EventHandler(cmbType_SelectedIndexChanged);
             this.cmbRType.SelectedIndexChanged += new EventHandler(cmbRType_SelectedIndexChanged);
 
@@ -739,10 +739,10 @@ namespace Oblevex
             this.cmbType.SelectedIndexChanged -= new EventHandler(cmbType_SelectedIndexChanged);
             this.cmbRType.SelectedIndexChanged -= new EventHandler(cmbRType_SelectedIndexChanged);
             // Forces Variable (index 1) for column mode, mirroring the row case.
-            if (cmbType.SelectedIndex != 1)
-                cmbType.SelectedIndex = 1;
-            if (cmbRType.SelectedIndex != 1)
-                cmbRType.SelectedIndex = 1;
+            if (cmbType.SelectedIndex != (int)RangeType.Variable)
+                cmbType.SelectedIndex = (int)RangeType.Variable;
+            if (cmbRType.SelectedIndex != (int)RangeType.Variable)
+                cmbRType.SelectedIndex = (int)RangeType.Variable;
             this.cmbType.SelectedIndexChanged += new EventHandler(cmbType_SelectedIndexChanged);
             this.cmbRType.SelectedIndexChanged += new EventHandler(cmbRType_SelectedIndexChanged);
             this.nupdnEvery.ValueChanged -= new EventHandler(nupdnEvery_ValueChanged);
@@ -756,7 +756,7 @@ namespace Oblevex
         {
             // Index 0 is Sample (rows) and index 1 is Variable (columns), following the order of
             // typeList.
-            if (this.cmbType.SelectedIndex == 0)
+            if (this.cmbType.SelectedIndex == (int)RangeType.Sample)
             {
                 this.nupdnEvery.Maximum = this.matrix.GetSize(0);
                 this.nupdnStartingFrom.Maximum = this.matrix.GetSize(0);

@@ -2548,8 +2548,7 @@ namespace XPeriment
 
 		public int getReferenceSampleCount()
 		{
-			int result = refSampleCount;
-			return result;
+			return refSampleCount;
 		}
 
 		public bool isFactorial()

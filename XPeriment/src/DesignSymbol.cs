@@ -186,7 +186,7 @@ namespace XPeriment {
 	        // defaults.
 	        int x = (offset + this.frameThickness)/2;
 	        int y = (offset + this.frameThickness)/2;
-	        g.DrawRectangle(framepen, (int)x, (int)y, fwidth-2*x, fheight-2*y);
+	        g.DrawRectangle(framepen, x, y, fwidth-2*x, fheight-2*y);
 
 	        int totalOffset = 2*offset;
 	        Brush brush = Brushes.Black;

@@ -1,6 +1,7 @@
 namespace XPeriment
 {
-	// Design-of-experiments enums used across the library and by its callers (017, 019, 021, 062).
+	// Design-of-experiments enums used across the library and by its callers (ELROTIA.Plugins.Design,
+	// ELROTIA.Plugins.Analysis.DOE, ELROTIA.Plugins.ResultViewer.DOE, ELROTIA.Plugins.ResultViewer).
 	// Upper/other-case names used by callers are aliases of the members with the same meaning.
 
 	public enum VariableType { design, response, unControllable, interaction,

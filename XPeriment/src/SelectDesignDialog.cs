@@ -273,7 +273,7 @@ public class SelectDesignDialog : System.Windows.Forms.Form
 						// Only reached for power-of-two run counts. error is log2(n /
 						// experimentCount), so 5 factors and 8 runs give log2(32/8) = 2. The
 						// tolerance absorbs rounding in the logarithms.
-						double error = Math.Log((double)(1.0*n/(1.0*experimentCount)))/Math.Log(2);
+						double error = Math.Log(1.0*n/(1.0*experimentCount))/Math.Log(2);
 						if(error >= 0 && Math.Abs(error - (int)error) < 0.0000001 && factorCount < experimentCount 
 							&& Math.Pow(2,factorCount) > experimentCount)
 						{
@@ -318,7 +318,7 @@ public class SelectDesignDialog : System.Windows.Forms.Form
 					switch(type)
 					{
 						case DesignType.fractional:
-							code.factorCount = (int)factorCount;
+							code.factorCount = factorCount;
 							code.fraction = fraction;
 							code.resolution = 0;
 							factorCode = "" + factorCount + "-" + fraction;
@@ -330,13 +330,13 @@ public class SelectDesignDialog : System.Windows.Forms.Form
 							break;
 
 						case DesignType.fullFactorial:
-							code.factorCount = (int)factorCount;
+							code.factorCount = factorCount;
 							factorCode = "" + factorCount;
 							color = System.Drawing.Color.FromArgb(127, 255, 127);
 							break;
 
 						case DesignType.plackettBurman:
-							code.factorCount = (int)factorCount;
+							code.factorCount = factorCount;
 							typeCode = "PB";
 							color = System.Drawing.Color.FromArgb(255, 127, 127);
 							break;

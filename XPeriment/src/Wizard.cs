@@ -310,11 +310,10 @@ namespace XPeriment {
 
 		private void changeTab(object sender, TabControlCancelEventArgs e) {
 			if(sender==wizardTabCtrl) {
-                TabControlCancelEventArgs t = (TabControlCancelEventArgs)e;
-                if(enabledTabs[t.TabPageIndex]){
-                    currentTabIndex = t.TabPageIndex ;
+                if(enabledTabs[e.TabPageIndex]){
+                    currentTabIndex = e.TabPageIndex ;
                 }else{
-                    t.Cancel = true ;
+                    e.Cancel = true ;
                     wizardTabCtrl.SelectTab(currentTabIndex) ;
                 }
 			}

@@ -263,8 +263,7 @@ namespace XPeriment.Analyzis {
 						string sEff = p.ToString();
 						Hashtable avgit = (Hashtable) averages[eff.Length];
 						double avg = (double) avgit[sEff];
-						double newval = Math.Pow(run[sEff], eff.Length);
-						val = newval;
+						val = Math.Pow(run[sEff], eff.Length);
 					} else {
 						val = run[eff];
 					}
@@ -1513,7 +1512,7 @@ namespace XPeriment.Analyzis {
 					default: rval = 1; break;
 				}
 				// Every df is clamped at zero.
-				rval = (int) Math.Max(rval, 0);
+				rval = Math.Max(rval, 0);
 			}
 			return rval;
 		}

@@ -826,8 +826,7 @@ namespace XPeriment.Analyzis
 
 			    design.setDisplayMode(DisplayMode.values);
 			
-			    Matrix	fm		=	makeMatrix(selectedBest);
-			    final			=	fm;
+			    final			=	makeMatrix(selectedBest);
 
 			    success			=	!cancelled;
 		    }

@@ -23,7 +23,7 @@ namespace ELROTIA.Components
 	{
         //FIELDS: ------------------------------------------------------
 
-        private TabCloseHandler h;
+        private TabCloseHandler tabCloseHandlers;
         /// <summary>
         /// The tab strip fills the whole workspace. Each page's first child is expected to be a
         /// MultiPaneContainer, and most methods below cast Controls[0] to that type.
@@ -45,9 +45,9 @@ namespace ELROTIA.Components
             // Synchronized locks on this instance, so adding and removing handlers from different
             // threads cannot lose an update to the delegate.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { h += value; }
+            add { tabCloseHandlers += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { h -= value; }
+            remove { tabCloseHandlers -= value; }
         }
 
         //CONSTRUCTOR(S): ----------------------------------------------
@@ -350,9 +350,9 @@ namespace ELROTIA.Components
 
                     // Subscribers are told before the page is removed, while tna and the page are
                     // still intact.
-                    if (h != null)
+                    if (tabCloseHandlers != null)
                     {
-                        h(tna);
+                        tabCloseHandlers(tna);
                     }
 
                     if (disposeControls)
@@ -491,9 +491,9 @@ namespace ELROTIA.Components
                     }
                 }
 
-                if (h != null)
+                if (tabCloseHandlers != null)
                 {
-                    h(tna);
+                    tabCloseHandlers(tna);
                 }
             }
 

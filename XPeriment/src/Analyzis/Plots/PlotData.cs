@@ -308,8 +308,7 @@ namespace XPeriment.Analyzis.Plots
                                         item[3] = px;
                                         item[4] = py;
                                         item[5] = value;
-                                        double[] array = item;
-                                        points.Add(array);
+                                        points.Add(item);
                                     }
                                 }
                             }

@@ -314,7 +314,7 @@ namespace ELROTIA.Plugins.Design
                 mat.SetHeader(0, 2, i, Convert.ToInt32(des.getRun(i).getRandomIndex() + 1));
             }
             bool isRandom = des.isRandomized();
-            object[] test = null;
+            object[] displayValues = null;
 
             if (isRandom)
             {
@@ -333,7 +333,7 @@ namespace ELROTIA.Plugins.Design
             // The flat array is laid out column by column, so the value for column c and run r is
             // at c * headerCount + r. The design effect columns come first, then responses, then
             // uncontrollables.
-            test = des.getFullMatrix();
+            displayValues = des.getFullMatrix();
             
             des.getMatrix();
 
@@ -366,7 +366,7 @@ namespace ELROTIA.Plugins.Design
                         // The index is shared with the uncontrollable loop below, so the responses
                         // must be read first. The uncontrollable values follow straight after them
                         // in the same array.
-                        mat2.SetElement(test[index], new long[] { j, i });
+                        mat2.SetElement(displayValues[index], new long[] { j, i });
                         index++;
                     }
                     mat2.SetHeader(1, 1, i, i + 1);
@@ -414,7 +414,7 @@ namespace ELROTIA.Plugins.Design
                 {
                     for (int j = 0; j < headerCount; j++)
                     {
-                        mat3.SetElement(test[index], new long[] { j, i });
+                        mat3.SetElement(displayValues[index], new long[] { j, i });
                         index++;
                     }
                 }
@@ -443,7 +443,7 @@ namespace ELROTIA.Plugins.Design
             }
 
             // A second read in ORIGINAL mode gives the numeric keys for the categories. The
-            // RANDOM-mode array 'test' still provides the display value at the same position.
+            // RANDOM-mode array displayValues still provides the display value at the same position.
             object[] arrValues = des.getFullMatrix();
 
             object[][] data = des.getMatrix();
@@ -479,7 +479,7 @@ namespace ELROTIA.Plugins.Design
                 // For each sample
                 for (int j = 0; j < headerCount; j++)
                 {
-                    object value = test[index];
+                    object value = displayValues[index];
                     double doubleValue = Convert.ToDouble(arrValues[index]);
                     // For design variables only
                     if (i < countDesVar)
@@ -601,14 +601,10 @@ namespace ELROTIA.Plugins.Design
                 mat.CreateColumnRange(lstEffects[i].ToString(), colRange);
 
             }
-            IMatrix mat4 = mat;
-
-            string strNameTemp = "All samples";
-            string strRangeTemp = "1-";
 
             // The range "1-N" covers every run, where N is the row count. For example, 8 runs
             // gives "1-8".
-            mat4.CreateRowRange(strNameTemp, strRangeTemp + mat4.GetSize(0).ToString());
+            mat.CreateRowRange("All samples", "1-" + mat.GetSize(0).ToString());
 
             string[] arrRowRangeNames = Enum.GetNames(typeof(XPeriment.RunType));
 
