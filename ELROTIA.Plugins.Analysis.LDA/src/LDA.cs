@@ -12,7 +12,7 @@ namespace ELROTIA.Plugins.Analysis
     /// category column Y, weights, method and priors; the model is the class means, the pooled
     /// covariance (n - g denominator) and its inverse, per class inverse covariances (the pooled one
     /// for the linear and Mahalanobis methods) with the squared diagonals of their Cholesky factors,
-    /// the priors and the class labels, under the names 036 LDAClassify loads ("modeltype" lda). The
+    /// the priors and the class labels, under the names LDAClassify loads ("modeltype" lda). The
     /// training samples are classified with the model (native LDA_*) for the confusion matrix.
     /// </summary>
     public class LDA : IAnalysis, IPlugin
@@ -196,7 +196,7 @@ namespace ELROTIA.Plugins.Analysis
                 weights.SetName("X Weights", "xweights");
                 foreach (IMatrix m in new IMatrix[] { mean, pooledCovInv, covInv, prior, rsq, labels, confusion, weights })
                 {
-                    // 036 LDAClassify reads each matrix by these names.
+                    // LDAClassify reads each matrix by these names.
                     if (m != weights)
                         m.SetName(m.GetName(), m.GetName());
                     m.SetEditable(false);
@@ -218,7 +218,7 @@ namespace ELROTIA.Plugins.Analysis
             }
         }
 
-        /// <summary>A model marked failed (036 offers none such) holding the reason as its warnings.</summary>
+        /// <summary>A model marked failed (LDAClassify offers none such) holding the reason as its warnings.</summary>
         private IResult Failure(string reason)
         {
             IResult result = new Result("LDA");

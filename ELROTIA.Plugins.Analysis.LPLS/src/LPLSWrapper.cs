@@ -495,8 +495,7 @@ namespace ELROTIA.Plugins.Analysis
         {
             TMatrix cmat = Matrix.ConvertIMatrixToTMatrix(mat, true);
             doublecenter(cmat);
-            IMatrix res = Matrix.ConvertTMatrixToIMatrix(cmat);
-            return res;
+            return Matrix.ConvertTMatrixToIMatrix(cmat);
         }
 
     }

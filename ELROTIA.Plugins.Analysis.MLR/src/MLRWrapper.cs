@@ -126,10 +126,10 @@ namespace ELROTIA.Plugins.Analysis
 
         /// <summary>
         /// Labels row headers of a coefficient-shaped matrix. Row 0 is the intercept row; rows 1..n
-        /// take the X column headers shifted by one. So value must hold at least numBs-1 entries
+        /// take the X column headers shifted by one. So xHeaders must hold at least numBs-1 entries
         /// whenever it is not null.
         /// </summary>
-        private void AddBRowHeaders(IMatrix B, object[] value, string value0)
+        private void AddBRowHeaders(IMatrix B, object[] xHeaders, string interceptLabel)
         {
             long numBs = B.GetSize(0);
             string[] b = new string[numBs];
@@ -137,15 +137,15 @@ namespace ELROTIA.Plugins.Analysis
             {
                 if (i == 0)
                 {
-                    // An empty value0 falls back to a generated label "B_0"; any other value0 is
+                    // An empty interceptLabel falls back to a generated label "B_0"; any other value is
                     // used as the label of row 0 as given.
-                    if (value0.CompareTo(string.Empty) == 0)
+                    if (interceptLabel.CompareTo(string.Empty) == 0)
                         b[i] = "B_" + Convert.ToString(i);
                     else
-                        b[i] = value0;
+                        b[i] = interceptLabel;
                 }
                 else
-                    b[i] = (value == null || value[i-1] == null) ? string.Empty : Convert.ToString(value[i - 1]);
+                    b[i] = (xHeaders == null || xHeaders[i-1] == null) ? string.Empty : Convert.ToString(xHeaders[i - 1]);
             }
             B.SetHeaders(0, 0, b);
         }

@@ -3,8 +3,8 @@ using ELROTIA.Interfaces;
 namespace ELROTIA.Plugins.Analysis
 {
     /// <summary>
-    /// Cross validation setup of PCADialog: the setup shared by the analysis dialogs (037
-    /// CVSetupDialog) on the selected samples.
+    /// Cross validation setup of PCADialog: the setup shared by the analysis dialogs
+    /// (CVSetupDialog of ELROTIA.Plugins.Analysis.MLR) on the selected samples.
     /// </summary>
     public class PCACVSetup : CVSetupDialog
     {

@@ -1198,12 +1198,12 @@ namespace ELROTIA.Plugins.Analysis
                         CreateSegmentMatrix();
                     if (segmentMatrix != null)
                     {
-                        limit = (long)Math.Min(variableCount, (sampleCount - center - segmentMatrix.GetSize(1)));
+                        limit = Math.Min(variableCount, (sampleCount - center - segmentMatrix.GetSize(1)));
                     }
                 }
                 else
                 {
-                    limit = (long)Math.Min(variableCount, (sampleCount - center));
+                    limit = Math.Min(variableCount, (sampleCount - center));
                 }
                 // A zero or negative bound only disables the control; its previous Minimum,
                 // Maximum and Value are left in place.

@@ -236,8 +236,7 @@ namespace ELROTIA.Plugins.Analysis
         /// </summary>
         public int SetWeights(IMatrix weightsMatrix)
         {
-            TMatrix tmp = Matrix.ConvertIMatrixToTMatrix(weightsMatrix);
-            return PCA_SetWeights(tmp);
+            return PCA_SetWeights(Matrix.ConvertIMatrixToTMatrix(weightsMatrix));
         }
 
         /// <summary>

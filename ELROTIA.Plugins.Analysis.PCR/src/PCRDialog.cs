@@ -1762,13 +1762,13 @@ namespace ELROTIA.Plugins.Analysis
             #endregion
 
             #region Validation
-            // This local int shadows the field: 0 is leverage, 1 cross validation, 2 test set. It
+            // The stored validation code: 0 is leverage, 1 cross validation, 2 test set. It
             // stays 0 when the key is absent or unparsable, which also skips the uncertainty
             // restore below.
-            int validationType = 0;
-			if (recalculateMetadata.ContainsKey("validation") && recalculateMetadata["validation"] != null && Int32.TryParse(recalculateMetadata["validation"], out validationType))
+            int storedValidation = 0;
+			if (recalculateMetadata.ContainsKey("validation") && recalculateMetadata["validation"] != null && Int32.TryParse(recalculateMetadata["validation"], out storedValidation))
             {
-                switch (validationType)
+                switch (storedValidation)
                 {
                     case 0:
                         rbtnLeverageCorrection.Checked = true;
@@ -1823,7 +1823,7 @@ namespace ELROTIA.Plugins.Analysis
             #endregion
 
             int uncertaintyPC = 0;
-            if (validationType == 1 && recalculateMetadata.ContainsKey("uncertaintytest") && recalculateMetadata["uncertaintytest"] != null)
+            if (storedValidation == 1 && recalculateMetadata.ContainsKey("uncertaintytest") && recalculateMetadata["uncertaintytest"] != null)
             {
                 
                 if (Int32.TryParse(recalculateMetadata["uncertaintytest"], out uncertaintyPC))
@@ -1857,12 +1857,12 @@ namespace ELROTIA.Plugins.Analysis
                 }
             }
             #region Algorithm
-            int algorithmType1 = 0;
+            int storedAlgorithm = 0;
 			if (recalculateMetadata.ContainsKey("algorithm") && recalculateMetadata["algorithm"] != null)
 			{
-				if (Int32.TryParse(recalculateMetadata["algorithm"], out algorithmType1))
+				if (Int32.TryParse(recalculateMetadata["algorithm"], out storedAlgorithm))
 				{
-					switch (algorithmType1)
+					switch (storedAlgorithm)
 					{
 						case 0:
 							rbtnPower.Checked = true;
@@ -1883,12 +1883,12 @@ namespace ELROTIA.Plugins.Analysis
 				rbtnNipals.Checked = true;
 			}
 
-			// algorithmType1 stays 0 unless the key parsed, so LAPACK is restored only for a
+			// storedAlgorithm stays 0 unless the key parsed, so LAPACK is restored only for a
 			// stored SVD.
-			if (algorithmType1 == 1)
+			if (storedAlgorithm == 1)
 			{
-				int useLapack1 = 0;
-				if (recalculateMetadata.ContainsKey("lapack") && recalculateMetadata["lapack"] != null && Int32.TryParse(recalculateMetadata["lapack"], out useLapack1) && useLapack1 == 1)
+				int storedLapack = 0;
+				if (recalculateMetadata.ContainsKey("lapack") && recalculateMetadata["lapack"] != null && Int32.TryParse(recalculateMetadata["lapack"], out storedLapack) && storedLapack == 1)
 				{
 					chkLapack.Checked = true;
 				}

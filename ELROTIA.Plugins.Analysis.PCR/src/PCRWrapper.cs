@@ -348,9 +348,9 @@ namespace ELROTIA.Plugins.Analysis
                     result.SetMetadata("maxpcs", Convert.ToString(maxpcs));
                     result.SetMetadata("alpha", Convert.ToString(alpha));
 
-                    // After a -1 from any method other than 3, only the metadata set above is
+                    // After a -1 from any method other than NIPALS, only the metadata set above is
                     // returned, with no raw data or results nodes.
-                    if (method != 3 && returncode1 == -1)
+                    if (method != (int)ALGORITHM.NIPALS && returncode1 == -1)
                     {
                         return result;
                     }
@@ -1128,7 +1128,7 @@ namespace ELROTIA.Plugins.Analysis
                             result.AddChildNode(Validation, expN);
 
                             //Create Extra Validation Statistics matrix for results
-                            TMatrix extraval = Matrix.AllocateTMatrix((long)maxpcs, 9, (long)Y.GetSize(1));
+                            TMatrix extraval = Matrix.AllocateTMatrix((long)maxpcs, 9, Y.GetSize(1));
                             PCR_GetExtraValidation(extraval);
                             IMatrix extraMatrix = Matrix.ConvertTMatrixToIMatrix1(extraval, true, true);
                             extraMatrix.SetName("Prediction diagnostics", "extraval");
@@ -1406,7 +1406,7 @@ namespace ELROTIA.Plugins.Analysis
                         result.SetMetadata("modeltype", (string)"");
                     }
 
-                    result.SetMetadata("created", (string)(DateTime.Now.ToString()));
+                    result.SetMetadata("created", DateTime.Now.ToString());
                     result.SetMetadata("optPC", Convert.ToString(optPC));
                     result.SetMetadata("validation", Convert.ToString(validationmethod));
                     result.SetMetadata("algorithm", Convert.ToString(method));

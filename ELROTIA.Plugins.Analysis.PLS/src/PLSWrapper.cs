@@ -296,8 +296,7 @@ namespace ELROTIA.Plugins.Analysis
             int add = (int)Math.Ceiling((float)(totalSample - (segment * sample)) / segment);
             TMatrix segments = Matrix.AllocateTMatrix(segment, sample + add);
             createsegment((uint)SegType, (uint)segment, (uint)sample, (uint)totalSample, segments);
-            IMatrix seg = Matrix.ConvertTMatrixToIMatrix(segments);
-            return seg;
+            return Matrix.ConvertTMatrixToIMatrix(segments);
         }
 
         /// <summary>
@@ -787,7 +786,7 @@ namespace ELROTIA.Plugins.Analysis
                         // depends on it.
                         int doval = 0;
                         TMatrix VTest, VTestY, Vtest, VrestestY;
-                        TMatrix resysamCal, YsamVal;
+                        TMatrix XsamVal, YsamVal;
                         // Test-set validation needs the extra buffers for test residuals; the
                         // other modes leave Vtest and VrestestY null, so only the test-set
                         // branches below may use them.
@@ -795,8 +794,8 @@ namespace ELROTIA.Plugins.Analysis
                         {
                             VTest = Matrix.ConvertIMatrixToTMatrix(XTest, false);
                             VTestY = Matrix.ConvertIMatrixToTMatrix(YTest, false);
-                            resysamCal = new TMatrix();
-                            resysamCal.id = MatrixDataId;
+                            XsamVal = new TMatrix();
+                            XsamVal.id = MatrixDataId;
                             YsamVal = new TMatrix();
                             YsamVal.id = MatrixDataId;
                             Vtest = new TMatrix();
@@ -808,8 +807,8 @@ namespace ELROTIA.Plugins.Analysis
                         else
                         {
                             TMatrix segs = Matrix.ConvertIMatrixToTMatrix(segments, false);
-                            resysamCal = new TMatrix();
-                            resysamCal.id = MatrixDataId;
+                            XsamVal = new TMatrix();
+                            XsamVal.id = MatrixDataId;
                             YsamVal = new TMatrix();
                             YsamVal.id = MatrixDataId;
                             Vtest = null;
@@ -880,7 +879,7 @@ namespace ELROTIA.Plugins.Analysis
                             residual1 = new Node(varResidualsVal);
                             result.AddChildNode(validationnode, residual1);
 
-                            PLS_GetSampleResiduals(CalSam, resysamCal);
+                            PLS_GetSampleResiduals(CalSam, XsamVal);
                             IMatrix tempCalSam = Matrix.ConvertTMatrixToIMatrix1(CalSam, false);
                             tempCalSam.SetName("X Sample Residuals", "resxcalsamp");
                             tempCalSam.SetEditable(false);
@@ -889,19 +888,19 @@ namespace ELROTIA.Plugins.Analysis
                             residual1 = new Node(tempCalSam);
                             result.AddChildNode(validationnode, residual1);
 
-                            IMatrix tempresysamCal = Matrix.ConvertTMatrixToIMatrix1(resysamCal, false);
-                            tempresysamCal.SetName("X Sample Validation Residuals", "resxvalsamp");
-                            tempresysamCal.SetEditable(false);
+                            IMatrix xSamValRes = Matrix.ConvertTMatrixToIMatrix1(XsamVal, false);
+                            xSamValRes.SetName("X Sample Validation Residuals", "resxvalsamp");
+                            xSamValRes.SetEditable(false);
                             if (validationmethod == 2)
                             {
-                                Matrix.CopyRowHeaders(XTest, tempresysamCal);
+                                Matrix.CopyRowHeaders(XTest, xSamValRes);
                             }
                             else
                             {
-                                Matrix.CopyRowHeaders(X, tempresysamCal);
+                                Matrix.CopyRowHeaders(X, xSamValRes);
                             }
-                            Matrix.AddColHeaders(tempresysamCal, true, "Factor-");
-                            residual1 = new Node(tempresysamCal);
+                            Matrix.AddColHeaders(xSamValRes, true, "Factor-");
+                            residual1 = new Node(xSamValRes);
                             result.AddChildNode(validationnode, residual1);
 
                             // Q-residuals
@@ -971,12 +970,12 @@ namespace ELROTIA.Plugins.Analysis
                             Node tempNode = new Node(tempYvarResCal);
                             result.AddChildNode(validationnode, tempNode);
 
-                            IMatrix tempsYvarResCal = Matrix.ConvertTMatrixToIMatrix1(YvarResVal, false);
-                            tempsYvarResCal.SetName("Y Variable Validation Residuals", "resyvalvar");
-                            tempsYvarResCal.SetEditable(false);
-                            Matrix.CopyColumnHeaders(Y, tempsYvarResCal);
-                            Matrix.AddRowHeaders(tempsYvarResCal, true, "Factor-");
-                            tempNode = new Node(tempsYvarResCal);
+                            IMatrix yVarValRes = Matrix.ConvertTMatrixToIMatrix1(YvarResVal, false);
+                            yVarValRes.SetName("Y Variable Validation Residuals", "resyvalvar");
+                            yVarValRes.SetEditable(false);
+                            Matrix.CopyColumnHeaders(Y, yVarValRes);
+                            Matrix.AddRowHeaders(yVarValRes, true, "Factor-");
+                            tempNode = new Node(yVarValRes);
                             result.AddChildNode(validationnode, tempNode);
 
                             PLS_GetYSampleResiduals(YsamCal, YsamVal);
@@ -988,19 +987,19 @@ namespace ELROTIA.Plugins.Analysis
                             tempNode = new Node(tempYsamCal);
                             result.AddChildNode(validationnode, tempNode);
 
-                            IMatrix tempYsamCal1 = Matrix.ConvertTMatrixToIMatrix1(YsamVal, false);
-                            tempYsamCal1.SetName("Y Sample Validation Residuals", "resyvalsamp");
-                            tempYsamCal1.SetEditable(false);
+                            IMatrix ySamValRes = Matrix.ConvertTMatrixToIMatrix1(YsamVal, false);
+                            ySamValRes.SetName("Y Sample Validation Residuals", "resyvalsamp");
+                            ySamValRes.SetEditable(false);
                             if (validationmethod == 2)
                             {
-                                Matrix.CopyRowHeaders(XTest, tempYsamCal1);
+                                Matrix.CopyRowHeaders(XTest, ySamValRes);
                             }
                             else
                             {
-                                Matrix.CopyRowHeaders(X, tempYsamCal1);
+                                Matrix.CopyRowHeaders(X, ySamValRes);
                             }
-                            Matrix.AddColHeaders(tempYsamCal1, true, "Factor-");
-                            tempNode = new Node(tempYsamCal1);
+                            Matrix.AddColHeaders(ySamValRes, true, "Factor-");
+                            tempNode = new Node(ySamValRes);
                             result.AddChildNode(validationnode, tempNode);
 
                             TMatrix Ypred = new TMatrix();
@@ -1127,10 +1126,10 @@ namespace ELROTIA.Plugins.Analysis
                             tempExpNode = new Node(tempExpSam);
                             result.AddChildNode(validationnode, tempExpNode);
 
-                            tempExpTotal = ResToExplSam(tempresysamCal);
+                            tempExpTotal = ResToExplSam(xSamValRes);
                             tempExpTotal.SetName("Explained X Sample Validation Variance", "expxvalsamp");
                             tempExpTotal.FileNode = true;
-                            tempresysamCal.FileNode = true;
+                            xSamValRes.FileNode = true;
                             tempExpNode = new Node(tempExpTotal);
                             result.AddChildNode(validationnode, tempExpNode);
 
@@ -1148,10 +1147,10 @@ namespace ELROTIA.Plugins.Analysis
                             tempExpNode = new Node(tempExpTotal);
                             result.AddChildNode(validationnode, tempExpNode);
 
-                            tempExpTotal = ResToExplVar(tempsYvarResCal);
+                            tempExpTotal = ResToExplVar(yVarValRes);
                             tempExpTotal.SetName("Explained Y Variable Validation Variance", "expyvalvar");
                             tempExpTotal.FileNode = true;
-                            tempsYvarResCal.FileNode = true;
+                            yVarValRes.FileNode = true;
                             tempExpNode = new Node(tempExpTotal);
                             result.AddChildNode(validationnode, tempExpNode);
 
@@ -1162,10 +1161,10 @@ namespace ELROTIA.Plugins.Analysis
                             tempExpNode = new Node(tempExpTotal);
                             result.AddChildNode(validationnode, tempExpNode);
 
-                            tempExpTotal = ResToExplSam(tempYsamCal1);
+                            tempExpTotal = ResToExplSam(ySamValRes);
                             tempExpTotal.SetName("Explained Y Sample Validation Variance", "expyvalsamp");
                             tempExpTotal.FileNode = true;
-                            tempYsamCal1.FileNode = true;
+                            ySamValRes.FileNode = true;
                             tempExpNode = new Node(tempExpTotal);
                             result.AddChildNode(validationnode, tempExpNode);
 

@@ -90,7 +90,7 @@ namespace ELROTIA.Plugins.Analysis
 						DateTime d = DateTime.Now;							
 						// Timing only covers the native call, not the conversion or the tree
 						// building around it.
-						returnValue = STAT_KSTest(X, Z, tail, (float)f.alpha, ref critical, ref criticallc, ref pvalue, ref kstat);
+						returnValue = STAT_KSTest(X, Z, tail, f.alpha, ref critical, ref criticallc, ref pvalue, ref kstat);
 						DateTime d2 = DateTime.Now;
 
 						// Test statistic valid
@@ -285,11 +285,11 @@ namespace ELROTIA.Plugins.Analysis
 						DateTime d = DateTime.Now;
 						if (f.test == 3)
 						{
-							returnValueT = STAT_PairedTTest(X, Y, ref tableT, ref pval, (float)f.alpha, mytail);
+							returnValueT = STAT_PairedTTest(X, Y, ref tableT, ref pval, f.alpha, mytail);
 						}
 						else
 						{
-							returnValueT = STAT_TTest(X, Y, ref tableT, ref pval, (float)f.alpha, mytail, mystestOrDiff);
+							returnValueT = STAT_TTest(X, Y, ref tableT, ref pval, f.alpha, mytail, mystestOrDiff);
 						}
 						DateTime d2 = DateTime.Now;
 
@@ -429,7 +429,7 @@ namespace ELROTIA.Plugins.Analysis
 						analysis.SetMetadata("test", "levene");
 
 						DateTime d = DateTime.Now;
-						returnValueF = STAT_LevenesTest(DMX, DMY, (float)f.alpha, ref tableF, ref pval);
+						returnValueF = STAT_LevenesTest(DMX, DMY, f.alpha, ref tableF, ref pval);
 						DateTime d2 = DateTime.Now;
 
 						// For Levene and Bartlett the statistics matrix is built before the
@@ -531,7 +531,7 @@ namespace ELROTIA.Plugins.Analysis
 						analysis.SetMetadata("test", "bartlett");
 
 						DateTime d = DateTime.Now;
-						returnValueChi = STAT_BartlettsTest(DMX, DMY, (float)f.alpha, ref tableChi, ref pval);
+						returnValueChi = STAT_BartlettsTest(DMX, DMY, f.alpha, ref tableChi, ref pval);
 						DateTime d2 = DateTime.Now;
 
 						IMatrix DM = new Matrix("Bartlett's test", DataType.DataTypeDouble, 4, 1);
@@ -623,7 +623,7 @@ namespace ELROTIA.Plugins.Analysis
 						analysis.SetMetadata("test", "F");
 
 						DateTime d = DateTime.Now;
-						returnValueF = STAT_FTest(DMX, DMY, (float)f.alpha, ref tableF, ref pval);
+						returnValueF = STAT_FTest(DMX, DMY, f.alpha, ref tableF, ref pval);
 						DateTime d2 = DateTime.Now;
 
 						//if our F is real, set parameters on the analysis
@@ -713,7 +713,7 @@ namespace ELROTIA.Plugins.Analysis
 						TMatrix Results = Matrix.AllocateTMatrix(11, 1);
 
 						DateTime d = DateTime.Now;
-						STAT_Mardia(X, (float)f.alpha, Results);
+						STAT_Mardia(X, f.alpha, Results);
 						DateTime d2 = DateTime.Now;
 
 						IMatrix res = Matrix.ConvertTMatrixToIMatrix(Results);

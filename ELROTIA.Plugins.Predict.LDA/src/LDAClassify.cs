@@ -173,8 +173,8 @@ namespace ELROTIA.Plugins.Predict
                     index[i] = classList.FindIndex(delegate(Category t) { return (t.Value == Convert.ToSingle(IY.GetElement(i, headers.Length))); });
                 }
 
-                IY.SetColumnDataType((int) headers.Length, DataType.Nominal);
-                IY.SetCategory((int) headers.Length, classList, index);
+                IY.SetColumnDataType(headers.Length, DataType.Nominal);
+                IY.SetCategory(headers.Length, classList, index);
 
                 // Sample headers are copied from the original selection, not from the pretreated
                 // or ranged matrix.

@@ -246,7 +246,7 @@ namespace ELROTIA.Plugins.Predict {
 				//Added for application of keepouts when ranges are same
 				if (isPretreat) {
 					//Changes to support range selection in Unscrambler
-					this.allRangesSame = Result.AreAllRangesSame(this.selectedModel as IResult);
+					this.allRangesSame = Result.AreAllRangesSame(this.selectedModel);
 					metadata = this.selectedModel.GetMetadata("originalrange");
 				}
 				else

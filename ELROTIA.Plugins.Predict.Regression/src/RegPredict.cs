@@ -308,7 +308,7 @@ namespace ELROTIA.Plugins.Predict
                         res = regpredict(dialog.Model,
                             dialog.Beta,
                             dialog.Means,
-                            (IMatrix)dialog.Target.Clone(),
+                            dialog.Target.Clone(),
                             dialog.YMatrix,
                             dialog.Loads,
                             dialog.Scores,
@@ -321,7 +321,7 @@ namespace ELROTIA.Plugins.Predict
                     else
                     {
                         res = regpredict(dialog.Model,
-                            (IMatrix)dialog.Target.Clone(),
+                            dialog.Target.Clone(),
                             dialog.YMatrix,
                             dialog.WarningLimits,
                             dialog.NumComps,
@@ -426,7 +426,7 @@ namespace ELROTIA.Plugins.Predict
                     // Assuming no leading delimiter which can't be sure of
                     columnRange.Range = xRange;
                     columnRange.Matrix = X;
-                    X = (IMatrix)columnRange.GetAsMatrix(true);
+                    X = columnRange.GetAsMatrix(true);
                 }
 
                 // Y is optional, with no reference values, so every Y step is guarded by a null
@@ -439,7 +439,7 @@ namespace ELROTIA.Plugins.Predict
                     // Assuming no leading delimiter which can't be sure of
                     columnRange.Range = yRange;
                     columnRange.Matrix = Y;
-                    Y = (IMatrix)columnRange.GetAsMatrix(true);
+                    Y = columnRange.GetAsMatrix(true);
                 }
             }
             else
@@ -462,7 +462,7 @@ namespace ELROTIA.Plugins.Predict
             int retcode = 0;
             // X is converted only after all column selection, so the native matrix has the model's
             // variable count.
-            TMatrix n1 = Matrix.ConvertIMatrixToTMatrix(X);
+            TMatrix tX = Matrix.ConvertIMatrixToTMatrix(X);
             // This applies only to models read from an "unsfile" source. Their stored matrices
             // still contain the variables and samples the model kept out, so each is trimmed to
             // match. Beta rows are offset by one from variable indices. For example, variable
@@ -527,7 +527,7 @@ namespace ELROTIA.Plugins.Predict
             DateTime starttime = DateTime.Now;
             if (retcode == 0)
             {
-                retcode = PRED_BPredict(n1, B, Means, YPred, tLoads, tScores, HotT2, (uint)center, (uint)numpc);
+                retcode = PRED_BPredict(tX, B, Means, YPred, tLoads, tScores, HotT2, (uint)center, (uint)numpc);
             }
             else
             {
@@ -610,7 +610,7 @@ namespace ELROTIA.Plugins.Predict
                     modx.AddKeepOut(this.modelkeepout, 1, false);
                     modx = modx.GetMatrixWithoutKeepouts();
                     TMatrix modeltsq = Matrix.ConvertIMatrixToTMatrix(modx);
-                    PRED_GetLeverage(modeltsq, n1, lev);
+                    PRED_GetLeverage(modeltsq, tX, lev);
                     IMatrix iB = Matrix.ConvertTMatrixToIMatrix(lev);
                     iB.SetName("Sample Leverage", "sampleleverage");
                     iB.SetEditable(false);
@@ -783,7 +783,7 @@ namespace ELROTIA.Plugins.Predict
                     // Assuming no leading delimiter which can't be sure of
                     columnRange.Range = xRange;
                     columnRange.Matrix = X;
-                    X = (IMatrix)columnRange.GetAsMatrix(true);
+                    X = columnRange.GetAsMatrix(true);
                 }
 
                 if (Y != null && yKeepOut != string.Empty)
@@ -794,7 +794,7 @@ namespace ELROTIA.Plugins.Predict
                     // Assuming no leading delimiter which can't be sure of
                     columnRange.Range = yRange;
                     columnRange.Matrix = Y;
-                    Y = (IMatrix)columnRange.GetAsMatrix(true);
+                    Y = columnRange.GetAsMatrix(true);
                 }
 
             }
@@ -803,12 +803,12 @@ namespace ELROTIA.Plugins.Predict
                 if (xKeepOut != string.Empty)
                 {
                     X.AddKeepOut(xKeepOut, 1,false);
-                    X = (IMatrix)Matrix.GetMatrixWithoutKeepOut(X);
+                    X = Matrix.GetMatrixWithoutKeepOut(X);
                 }
                 if (Y != null && yKeepOut != string.Empty)
                 {
                     Y.AddKeepOut(yKeepOut, 1,false);
-                    Y = (IMatrix)Matrix.GetMatrixWithoutKeepOut(Y);
+                    Y = Matrix.GetMatrixWithoutKeepOut(Y);
                 }
 
             }

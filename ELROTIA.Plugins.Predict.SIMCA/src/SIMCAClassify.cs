@@ -336,7 +336,7 @@ namespace ELROTIA.Plugins.Predict
                                         (uint)numpc,
                                         (uint)val,
                                         (uint)center,
-                                        (uint)mod);
+                                        mod);
 
                         // The total counts training rows, not test rows, even for method 2,
                         // because the distance matrix holds training samples.

@@ -211,12 +211,11 @@ namespace ELROTIA.Plugins.Predict
         /// </summary>
         private int GetRank(IResult res)
         {
-            IResult r = res as IResult;
-            if (r != null)
+            if (res != null)
             {
                 numComponents.Minimum = 1;
-                IMatrix X = r.GetMatrix("x");
-                int isCentered = Convert.ToInt32(r.GetMetadata("center"));
+                IMatrix X = res.GetMatrix("x");
+                int isCentered = Convert.ToInt32(res.GetMetadata("center"));
                 long rank = 0;
                 // The rank is the smaller dimension of x. One is taken off the row count for
                 // centered models. For example, 10x50 centered gives 9, and 100x20 gives 20.

@@ -79,7 +79,7 @@ namespace ELROTIA.Plugins.Predict
                     // removed outright.
                     if (xKeepOut != string.Empty)
                     {
-                        selectedX.AddKeepOut(xKeepOut, (int)KeepOutType.Column, false);
+                        selectedX.AddKeepOut(xKeepOut, (int)Dimension.COLUMN, false);
                     }
 
                     if (xRange != string.Empty)
@@ -94,7 +94,7 @@ namespace ELROTIA.Plugins.Predict
                 {
                     if (xKeepOut != string.Empty)
                     {
-                        selectedX.AddKeepOut(xKeepOut, (int)KeepOutType.Column, false);
+                        selectedX.AddKeepOut(xKeepOut, (int)Dimension.COLUMN, false);
                         // The dialog clears XKeepOut when the selection already has the reduced
                         // column count, so columns are not dropped twice.
                         selectedX = Matrix.GetMatrixWithoutKeepOut(selectedX);
@@ -146,7 +146,7 @@ namespace ELROTIA.Plugins.Predict
                      
                      // The prediction is converted to int before comparing, so 2.0 matches code 2.
                      // A value that matches no code gives index -1.
-                     return ((float)t.Value == Convert.ToInt32(predClassifyY.GetElement(rowIndex, 0))) ? true : false;
+                     return (t.Value == Convert.ToInt32(predClassifyY.GetElement(rowIndex, 0))) ? true : false;
                     
                 };
 

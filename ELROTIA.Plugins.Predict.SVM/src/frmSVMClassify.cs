@@ -141,7 +141,7 @@ namespace ELROTIA.Plugins.Predict
                 {
                     isPretreat = false;
                 }
-                Dictionary<string, string> param = new Dictionary<string, string>();
+                Dictionary<string, string> modelInfo = new Dictionary<string, string>();
                 this.metadata = string.Empty;
                 // Pretreated models describe their columns with "originalrange", others with
                 // "mappedrange".
@@ -161,15 +161,15 @@ namespace ELROTIA.Plugins.Predict
                 // reports insufficient information.
                 if ((this.metadata != null) && (this.metadata != string.Empty))
                 {
-                    param = Result.GetModelInfo(this.metadata);
+                    modelInfo = Result.GetModelInfo(this.metadata);
 
                     if (allRangesSame)
                     {
-                        SetModelInfoWhenAllRangeSame(param);
+                        SetModelInfoWhenAllRangeSame(modelInfo);
                     }
                     else
                     {
-                        SetModelInfo(param);
+                        SetModelInfo(modelInfo);
                     }
                 }
             }
@@ -392,7 +392,7 @@ namespace ELROTIA.Plugins.Predict
         protected override void WndProc(ref Message m)
         {
             // The help click is not passed on, so only the plug-in help opens.
-            if ((m.Msg == WM_NCLBUTTONDOWN) && ((int)((IntPtr)m.WParam) == HTHELP))
+            if ((m.Msg == WM_NCLBUTTONDOWN) && ((int)m.WParam == HTHELP))
             {
                 ShowHelp();
             }

@@ -684,8 +684,7 @@ namespace ELROTIA.Plugins.ResultViewer
                             // the stored level object so IndexOf can find it in lstCatLevs.
                             this.dicCatPair.TryGetValue(oLev.ToString(), out oLev);
                             int lev = lstCatLevs[j].IndexOf(oLev);
-                            double value = lstCatValues[j][lev];
-                            values[i] = value;
+                            values[i] = lstCatValues[j][lev];
                         }
                         else if (this.flexGrid[lstDesIndices[k], 3].ToString() != "" &&
                             this.flexGrid[lstDesIndices[k], 3].ToString() != string.Empty && this.flexGrid[lstDesIndices[k], 3] != null)

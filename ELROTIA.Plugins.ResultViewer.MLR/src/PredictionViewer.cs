@@ -5,7 +5,7 @@ using ELROTIA.Interfaces;
 namespace ELROTIA.Plugins.ResultViewer
 {
     /// <summary>
-    /// Viewer for the results of Predict > Regression (060, modeltype "prediction", viewer nickname
+    /// Viewer for the results of Predict > Regression (modeltype "prediction", viewer nickname
     /// "predictionviewer", which no class in the tree carried): the predicted Y of each sample with its
     /// deviation, and the RMSEP bar when reference Y was given, per Y-variable and model size.
     /// </summary>

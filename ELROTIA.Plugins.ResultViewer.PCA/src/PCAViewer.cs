@@ -293,7 +293,7 @@ if(unsfile!=null && unsfile.ToString()=="true"){
 				IMatrix xweights = result.GetMatrix("xweights");
 				if(xweights != null)
 				{
-					passify = xweights.GetMetadata("passify") as string;
+					passify = xweights.GetMetadata("passify");
 					
 					// A passify string made only of whitespace is ignored, so passifyList stays
 					// null.

@@ -185,14 +185,14 @@ namespace ELROTIA.Plugins.ResultViewer
          double start, end;
          int i;
 
-         start = Convert.ToDouble((object)mat.GetElement(new long[] { 0, index }));
+         start = Convert.ToDouble(mat.GetElement(new long[] { 0, index }));
          end = start;
 
          for (i = 1; i < rows; i++)
          {
             try
             {
-               end = Convert.ToDouble((object)mat.GetElement(new long[] { i, index }));
+               end = Convert.ToDouble(mat.GetElement(new long[] { i, index }));
             }
             catch
             {

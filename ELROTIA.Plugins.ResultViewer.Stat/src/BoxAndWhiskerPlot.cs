@@ -47,7 +47,7 @@ namespace ELROTIA.Plugins.ResultViewer
             SetXAxisMinMax(-1, vars);
             // Half-width of each box and whisker cap in x-axis units, 0.2, so a box spans i - 0.2
             // to i + 0.2.
-            double pixelwidth = (double)0.04 * 5;
+            double pixelwidth = 0.04 * 5;
             // Row indices into the summary matrix: each column is one variable and each row one
             // statistic.
             int Mean_Row = 1;

@@ -73,16 +73,16 @@ namespace Oblevex
         /// <returns>An IMatrix with the variable weights applied</returns>
         IMatrix ApplyWeights(IMatrix x, IMatrix wght)
         {
-            IMatrix xx = x.Clone();
+            IMatrix weightedX = x.Clone();
             // The weight for column j is read from row 0, so the weights matrix must have at least
             // as many columns as X. Each product is narrowed to float, e.g. 2.5 × 0.4 stores 1.0f.
             for (int i = 0; i < x.GetSize(0); i++)
                 for (int j = 0; j < x.GetSize(1); j++)
-                    xx.SetElement(
+                    weightedX.SetElement(
                         (float)Convert.ToDouble(x.GetElement(new long[] { i, j })) *
                         (float)Convert.ToDouble(wght.GetElement(new long[] { 0, j })),
                         new long[] { i, j });
-            return xx;
+            return weightedX;
         }
 
 

@@ -1,6 +1,6 @@
 namespace ELROTIA.Plugins.Analysis.Properties {
     /// <summary>
-    ///   The part's resources (Resources.resx): the menu icon UnivariateTests.GetIcon shows.
+    ///   The plug-in's resources (Resources.resx): the menu icon UnivariateTests.GetIcon shows.
     /// </summary>
     internal class Resources {
 

@@ -4,7 +4,7 @@ using System.Resources;
 
 namespace ELROTIA.Plugins.Predict.Properties
 {
-    /// <summary>The part's resources: its menu icon (Resources.resx).</summary>
+    /// <summary>The plug-in's resources: its menu icon (Resources.resx).</summary>
     internal static class Resources
     {
         private static ResourceManager resourceMan;
