@@ -142,14 +142,13 @@ namespace ELROTIA.Plugins.Input
 						matrixDatatype= DataType.Matrix;
 					}
 					string name=this.matrix.GetName();
-					DataType datatype=matrixDatatype;
 				
 					Matrix matrixNew;  
 			
 			// Both sizes drop the header counts. A 10 x 20 source with 2 column headers and 1 row
 			// header gives 8 x 19. Dimension 0 follows the column-header spinner and dimension 1
 			// follows the row-header spinner.
-			IMatrix tempMatrix = new Matrix(name,datatype,new long[2]{this.matrix.GetSize(0) - (int)nupdnColumnHeader.Value,this.matrix.GetSize(1) - (int)nupdnRowHeader.Value});
+			IMatrix tempMatrix = new Matrix(name,matrixDatatype,new long[2]{this.matrix.GetSize(0) - (int)nupdnColumnHeader.Value,this.matrix.GetSize(1) - (int)nupdnRowHeader.Value});
 			tempMatrix.SetHeaderCount(0,(int)nupdnRowHeader.Value);
 			tempMatrix.SetHeaderCount(1,(int)nupdnColumnHeader.Value);
 			matrixNew=tempMatrix as Matrix;
@@ -346,8 +345,7 @@ namespace ELROTIA.Plugins.Input
 			this.grdControl.GetType().GetProperty("IsRedraw").SetValue(grdControl,false,null);
 			this.grdControl.SetMatrix(matrix);
 			this.grdControl.GetType().GetProperty("IsRedraw").SetValue(grdControl,true,null);
-			object obj=this.grdControl.GetType().GetProperty("IsWarningMatrix").GetValue(grdControl,null);
-			bool isWarning=Convert.ToBoolean(obj);
+			bool isWarning=Convert.ToBoolean(this.grdControl.GetType().GetProperty("IsWarningMatrix").GetValue(grdControl,null));
 			
 			bool hasdata;
 
@@ -607,10 +605,10 @@ namespace ELROTIA.Plugins.Input
 				statusBarText.Text = string.Format("{0} X {1}",rowCount,columnCount);
 				return;
 			}
-			int rowHeader = Convert.ToInt32(this.grdControl.GetType().GetProperty("TotalRowCount").GetValue(this.grdControl,null));
-			int columnHeader = Convert.ToInt32(this.grdControl.GetType().GetProperty("TotalColumnCount").GetValue(this.grdControl,null));
+			int totalRows = Convert.ToInt32(this.grdControl.GetType().GetProperty("TotalRowCount").GetValue(this.grdControl,null));
+			int totalColumns = Convert.ToInt32(this.grdControl.GetType().GetProperty("TotalColumnCount").GetValue(this.grdControl,null));
 			
-			statusBarText.Text = string.Format("{0} X {1}",rowHeader,columnHeader); 
+			statusBarText.Text = string.Format("{0} X {1}",totalRows,totalColumns); 
 		}
 
 		

@@ -97,11 +97,9 @@ namespace ELROTIA.Plugins.Input
                         gramsWrapper.GetNumberOfYCols(0, out nNumYCols);
 
                         string matrixName = Path.GetFileNameWithoutExtension(filename);
-                        string sMatrixName = matrixName;
-                        DataType dt = DataType.Spectra;
                         // Spectral values fill the first nNumXCols columns and the response
                         // columns follow them, matching CreateRange.
-                        resultMatrix = new ELROTIA.Interfaces.Matrix(sMatrixName, dt, nNumRows, nNumXCols+nNumYCols);
+                        resultMatrix = new ELROTIA.Interfaces.Matrix(matrixName, DataType.Spectra, nNumRows, nNumXCols+nNumYCols);
 
                         // create data buffer with row count * number of X cols
                         int nDataSize = nNumRows * nNumXCols;
@@ -250,7 +248,7 @@ namespace ELROTIA.Plugins.Input
         {
             if (System.IO.File.Exists(UDIPath))
             {
-                string file1;
+                string fileName;
 
                 if (parameter.ContainsKey("showdialog") && parameter["showdialog"] == "true")
                 {
@@ -284,10 +282,10 @@ namespace ELROTIA.Plugins.Input
                 {
                     if (parameter.ContainsKey("filename") && parameter["filename"] != null)
                     {
-                        file1 = parameter["filename"];
-                        if (System.IO.File.Exists(file1))
+                        fileName = parameter["filename"];
+                        if (System.IO.File.Exists(fileName))
                         {
-                            IMatrix mat = ImportData(file1);
+                            IMatrix mat = ImportData(fileName);
                             if (mat != null && parameter.ContainsKey("nameas"))
                             {
                                 mat.SetName(parameter["nameas"]);

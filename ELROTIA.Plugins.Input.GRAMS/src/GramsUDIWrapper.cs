@@ -203,10 +203,10 @@ namespace ELROTIA.Plugins.Input
                 {
                     //transform handles in rowptr to strings
 
-                    IntPtr lng1 = (IntPtr)Marshal.PtrToStructure(preValues, typeof(IntPtr));
+                    IntPtr nativeArray = (IntPtr)Marshal.PtrToStructure(preValues, typeof(IntPtr));
                     IntPtr[] rowPtr = new IntPtr[length];
 
-                    Marshal.Copy(lng1, rowPtr, 0, length);
+                    Marshal.Copy(nativeArray, rowPtr, 0, length);
 
                     for (int count = 0; count < length; count++)
                     {
@@ -231,10 +231,10 @@ namespace ELROTIA.Plugins.Input
                 if (nRetVal == 0)
                 {
                     //transform handles in charptr to strings
-                    IntPtr lng1 = (IntPtr)Marshal.PtrToStructure(preValues, typeof(IntPtr));
+                    IntPtr nativeArray = (IntPtr)Marshal.PtrToStructure(preValues, typeof(IntPtr));
                     IntPtr[] colPtr = new IntPtr[length];
 
-                    Marshal.Copy(lng1, colPtr, 0, length);
+                    Marshal.Copy(nativeArray, colPtr, 0, length);
 
                     for (int count = 0; count < length; count++)
                     {
@@ -260,10 +260,10 @@ namespace ELROTIA.Plugins.Input
                 if (nRetVal == 0)
                 {
                     //transform handles in charptr to strings
-                    IntPtr lng1 = (IntPtr)Marshal.PtrToStructure(preValues, typeof(IntPtr));
+                    IntPtr nativeArray = (IntPtr)Marshal.PtrToStructure(preValues, typeof(IntPtr));
                     IntPtr[] colPtr = new IntPtr[length];
 
-                    Marshal.Copy(lng1, colPtr, 0, length);
+                    Marshal.Copy(nativeArray, colPtr, 0, length);
 
                     for (int count = 0; count < length; count++)
                     {

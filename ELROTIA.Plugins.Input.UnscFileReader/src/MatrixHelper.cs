@@ -528,8 +528,8 @@ namespace ELROTIA.Plugins.Input
         {
             IMatrix mat1 = matrixList[first];
             IMatrix mat2 = matrixList[second];
-            Int32 numSamples = (Int32)Convert.ToInt32(mat1.GetSize(0));
-            Int32 numColumns = (Int32)Convert.ToInt32(mat1.GetSize(1) + mat2.GetSize(1));
+            Int32 numSamples = Convert.ToInt32(mat1.GetSize(0));
+            Int32 numColumns = Convert.ToInt32(mat1.GetSize(1) + mat2.GetSize(1));
             IMatrix myVEMatrix = new Matrix(matName, DataType.NUMERIC, numSamples, numColumns);
             myVEMatrix.SetEditable(false);
             myVEMatrix.SetName(matName, internalName);
@@ -540,7 +540,7 @@ namespace ELROTIA.Plugins.Input
             // Set the row headers
             for (int i = 0; i < numSamples; i++)
             {
-                myVEMatrix.SetHeader(0, 0, (Int32)i, mat1.GetHeader(0, 0, (Int32)i));
+                myVEMatrix.SetHeader(0, 0, i, mat1.GetHeader(0, 0, i));
             }
 
             // Set the column headers
@@ -550,7 +550,7 @@ namespace ELROTIA.Plugins.Input
             }
             for (int i = 0; i < mat2.GetHeaderCount(1); i++)
             {
-                Int32 newHeaderIndex = (Int32)i + mat1.GetHeaderCount(1);
+                Int32 newHeaderIndex = i + mat1.GetHeaderCount(1);
                 myVEMatrix.SetHeader(1, 0, newHeaderIndex, mat2.GetHeader(1, 0, i));
             }
 
@@ -607,7 +607,7 @@ namespace ELROTIA.Plugins.Input
                     varianceAnalysisMat = matrixList[i];
             }
 
-            Int32 numColumns = (Int32)Convert.ToInt32(varianceAnalysisMat.GetSize(1));
+            Int32 numColumns = Convert.ToInt32(varianceAnalysisMat.GetSize(1));
             IMatrix statMat = new Matrix(matName, DataType.NUMERIC, 13, numColumns);
             statMat.SetEditable(false);
             statMat.SetInternalName(matName);
@@ -677,11 +677,11 @@ namespace ELROTIA.Plugins.Input
             
             if (mat1 != null && mat2 != null)
             {
-                Int32 matBRows = (Int32)Convert.ToInt32(mat1.GetSize(0));
-                Int32 matB0Rows = (Int32)Convert.ToInt32(mat2.GetSize(0));
-                Int32 numYVariables = (Int32)Convert.ToInt32(mat1.GetSize(1));
+                Int32 matBRows = Convert.ToInt32(mat1.GetSize(0));
+                Int32 matB0Rows = Convert.ToInt32(mat2.GetSize(0));
+                Int32 numYVariables = Convert.ToInt32(mat1.GetSize(1));
                 // A size of 0 on axis 2 marks a 2D source; it is read as one plane.
-                Int32 numPlanes = (Int32)Convert.ToInt32(mat2.GetSize(2));
+                Int32 numPlanes = Convert.ToInt32(mat2.GetSize(2));
                 Int32 numRows = numYVariables + (Int32)mat2.GetSize(1);
                 // The output columns come from mat2's row count, and both sources are read as (j,
                 // i), so each source is read transposed.
@@ -737,27 +737,27 @@ namespace ELROTIA.Plugins.Input
                                 if (is3DMatrix)
                                 {
                                     if (mat2.GetSize(2) > 0)
-                                        newMat.SetElement(mat2.GetElement((Int32)j, i - 1, p), i, (Int32)j, p);
+                                        newMat.SetElement(mat2.GetElement(j, i - 1, p), i, j, p);
                                     else
-                                        newMat.SetElement(mat2.GetElement((Int32)j, i - 1), i, (Int32)j);
+                                        newMat.SetElement(mat2.GetElement(j, i - 1), i, j);
                                 }
                                 else
                                 {
                                     if (mat2.GetSize(2) > 0)
-                                        newMat.SetElement(mat2.GetElement((Int32)j, i - 1, p), i, (Int32)j);
+                                        newMat.SetElement(mat2.GetElement(j, i - 1, p), i, j);
                                     else
-                                        newMat.SetElement(mat2.GetElement((Int32)j, i - 1), i, (Int32)j);
+                                        newMat.SetElement(mat2.GetElement(j, i - 1), i, j);
                                 }
                             }
                         }
 
                         if (i == 0)
                         {
-                            newMat.SetHeader(0, 0, (Int32)i, mat1.GetHeader(1, 0, (Int32)i));  // set row header
+                            newMat.SetHeader(0, 0, i, mat1.GetHeader(1, 0, i));  // set row header
                         }
                         else
                         {
-                            newMat.SetHeader(0, 0, (Int32)i, mat2.GetHeader(1, 0, (Int32)i - 1));  // set row header
+                            newMat.SetHeader(0, 0, i, mat2.GetHeader(1, 0, i - 1));  // set row header
                         }
                     }
                 }
@@ -806,11 +806,11 @@ namespace ELROTIA.Plugins.Input
 
             if (anova1 != null && anova2 != null)
             {
-                Int32 anova1Planes = (Int32)Convert.ToInt32(anova1.GetSize(0));
-                Int32 anova2Planes = (Int32)Convert.ToInt32(anova2.GetSize(0));
-                Int32 numRows = (Int32)Convert.ToInt32(anova1.GetSize(1));
+                Int32 anova1Planes = Convert.ToInt32(anova1.GetSize(0));
+                Int32 anova2Planes = Convert.ToInt32(anova2.GetSize(0));
+                Int32 numRows = Convert.ToInt32(anova1.GetSize(1));
                 Int32 numCols = anova1Planes + anova2Planes;
-                Int32 numPlanes = (Int32)Convert.ToInt32(anova1.GetSize(2));
+                Int32 numPlanes = Convert.ToInt32(anova1.GetSize(2));
                                 
                 //Create a new matrix with the cobined size
                 newAnova = new Matrix("ANOVA", DataType.NUMERIC, numCols, numRows, numPlanes);             
@@ -831,7 +831,7 @@ namespace ELROTIA.Plugins.Input
                                 newAnova.SetElement(anova1.GetElement(i, j, p), i, j, p);
                                 if (j == 0)
                                 {
-                                    newAnova.SetHeader(0, 0, (Int32)i, anova1.GetHeader(0, 0, (Int32)i));  // set row header
+                                    newAnova.SetHeader(0, 0, i, anova1.GetHeader(0, 0, i));  // set row header
                                 }
                             }
                             else
@@ -839,7 +839,7 @@ namespace ELROTIA.Plugins.Input
                                 newAnova.SetElement(anova2.GetElement((i - 1), j, p), i, j, p);
                                 if (j == 0)
                                 {
-                                    newAnova.SetHeader(0, 0, (Int32)i, anova2.GetHeader(0, 0, (Int32)i - 1));  // set row header
+                                    newAnova.SetHeader(0, 0, i, anova2.GetHeader(0, 0, i - 1));  // set row header
                                 }
                             }
                         }
@@ -925,9 +925,9 @@ namespace ELROTIA.Plugins.Input
         private List<IMatrix> Get2DlistFrom3D(IMatrix matThree)
         {
             List<IMatrix> matList = new List<IMatrix>();
-            Int32 numRows = (Int32)Convert.ToInt32(matThree.GetSize(0));
-            Int32 numCols = (Int32)Convert.ToInt32(matThree.GetSize(1));
-            Int32 planes = (Int32)Convert.ToInt32(matThree.GetSize(2));            
+            Int32 numRows = Convert.ToInt32(matThree.GetSize(0));
+            Int32 numCols = Convert.ToInt32(matThree.GetSize(1));
+            Int32 planes = Convert.ToInt32(matThree.GetSize(2));            
 
             IMatrix newMatrx = null;
 
@@ -991,9 +991,9 @@ namespace ELROTIA.Plugins.Input
         }
         public IMatrix Transpose3D(IMatrix mat)
         {
-            Int32 rows = (Int32)Convert.ToInt32(mat.GetSize(1));
-            Int32 cols = (Int32)Convert.ToInt32(mat.GetSize(0));
-            Int32 planes = (Int32)Convert.ToInt32(mat.GetSize(2));
+            Int32 rows = Convert.ToInt32(mat.GetSize(1));
+            Int32 cols = Convert.ToInt32(mat.GetSize(0));
+            Int32 planes = Convert.ToInt32(mat.GetSize(2));
             IMatrix newMat = new Matrix(mat.GetName(), mat.GetDataType(), rows, cols, planes);
             newMat.SetInternalName(mat.GetInternalName());
             newMat.SetHeaderCount(0, mat.GetHeaderCount(1));

@@ -10,7 +10,7 @@ namespace ELROTIA.Plugins.Output
 		private string fileName;
 		private string delimeter;
 
-		private bool valList = false;
+		private bool varList = false;
 		private bool samList = false;
 		private string nameQuote;
 		private string numQuote;
@@ -25,7 +25,7 @@ namespace ELROTIA.Plugins.Output
 
 			this.nameQuote = namequote;
 			this.numQuote = numquote;
-			this.valList = varlist;
+			this.varList = varlist;
 			this.samList = samlist;
 			this.missVal = missvaltext;
 		}
@@ -47,7 +47,7 @@ namespace ELROTIA.Plugins.Output
 			string delim = string.Empty;
 			
 
-			if (this.valList == true)
+			if (this.varList == true)
 			{
 				for (long hd = 0; hd < headerCount; hd++)
 				{

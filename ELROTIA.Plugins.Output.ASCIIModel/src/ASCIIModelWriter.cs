@@ -423,7 +423,7 @@ namespace ELROTIA.Plugins.Output
                 AddStringToBuffer("NUMTRANS=",false);
                 string pre_treat = result.GetMetadata("numpretreat") == null ? "0" : result.GetMetadata("numpretreat");
                 string transforms = string.Empty;
-                int samsCount = 0,
+                int transCount = 0,
                     pre_treatL;
                 string dataProcesses = string.Empty;
                 // A count that does not parse gives 0, and the loop then writes no entries.
@@ -443,7 +443,7 @@ namespace ELROTIA.Plugins.Output
                     dataProcesses = AddPretreatTypeWithParams(param);
                     if (dataProcesses != null)
                     {
-                        samsCount++;
+                        transCount++;
                         // The row range is written twice, as SAMS and SAMSINT, and the column
                         // range twice, as XVARS and XVARINT.
                         string samsInt = GetParameterValue("ROWRANGE",param);
@@ -482,7 +482,7 @@ namespace ELROTIA.Plugins.Output
                 }
                 // NUMTRANS counts only the recognised steps, not the number of steps in the
                 // metadata.
-                str = samsCount.ToString();
+                str = transCount.ToString();
                 AddStringToBuffer(str,true);
                 if (transforms != string.Empty)
                 {

@@ -314,10 +314,9 @@ namespace ELROTIA.Plugins.Output
 
         protected override void WndProc(ref Message m)
         {
-            // 0xa1 is WM_NCLBUTTONDOWN and 0x15 is HTHELP: a click on the title-bar help button
-            // shows the help topic, and the message is not passed on, so default handling of that
-            // click never runs.
-            if ((m.Msg == 0xa1) && (((int) m.WParam) == 0x15))
+            // A click on the title-bar help button shows the help topic, and the message is not
+            // passed on, so default handling of that click never runs.
+            if ((m.Msg == WM_NCLBUTTONDOWN) && (((int) m.WParam) == HTHELP))
             {
                 this.ShowHelp();
             }

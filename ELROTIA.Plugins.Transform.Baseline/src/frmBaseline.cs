@@ -574,7 +574,7 @@ namespace ELROTIA.Plugins.Transform
         /// </summary>
         private string GetUserLogString()
         {
-            if (inputMatrix == (IMatrix)null)
+            if (inputMatrix == null)
             {
                 return string.Empty;
             }
@@ -615,12 +615,12 @@ namespace ELROTIA.Plugins.Transform
             {
                 if (selectedMatrix == null)
                 {
-                    hHnd = (Control)control;
+                    hHnd = control;
                     errorText = "There are not enough samples/variables to perform Baseline transformation";
                 }
                 else if (!Matrix.IsDouble(selectedMatrix))
                 {
-                    hHnd = (Control)control;
+                    hHnd = control;
                     errorText = "The selection has non-numeric data.\nBaseline transformation cannot be\napplied on this data.";
                 }
                 else
@@ -655,7 +655,7 @@ namespace ELROTIA.Plugins.Transform
                         }
                         else
                         {
-                            hHnd = (Control)control;
+                            hHnd = control;
                         }
                         errorText = "First and last variables have to be different \nto do a linear baseline correction.";
                     }
@@ -672,7 +672,7 @@ namespace ELROTIA.Plugins.Transform
             if (hHnd != null)
             {
                 btnOK.Enabled = false;
-                this.unscToolTipControl.Show((Control)hHnd, 1, errorText, "Error", ToolTipIcon.Error);
+                this.unscToolTipControl.Show(hHnd, 1, errorText, "Error", ToolTipIcon.Error);
             }
             else
             {

@@ -81,22 +81,22 @@ namespace ELROTIA.Plugins.Transform
                 string rows = parameters["ROWRANGE"];
                 string cols = parameters["COLRANGE"];
 
-                List<int> ranges = RangeParserControl.GetList(rows);
-                List<int> keepMap = RangeParserControl.GetList(cols);
+                List<int> rowList = RangeParserControl.GetList(rows);
+                List<int> colList = RangeParserControl.GetList(cols);
 
                 // An empty or unparsable row or column range yields a null result rather than a
                 // warning matrix.
-                if (ranges != null && keepMap != null && ranges.Count > 0 && keepMap.Count > 0)
+                if (rowList != null && colList != null && rowList.Count > 0 && colList.Count > 0)
                 {
                     CenterAndScaleWrapper wrapper = new CenterAndScaleWrapper();
-                    MatrixRange range = new MatrixRange("range", new List<int>[] {ranges, keepMap}, matrix);
+                    MatrixRange range = new MatrixRange("range", new List<int>[] {rowList, colList}, matrix);
                     IMatrix originalResult = wrapper.CenterAndScale(range.GetAsMatrix(false), spheringValue, centerValue, scalingValue);
                     if (originalResult != null)
                     {
                         // The centered and scaled block is written back into a copy of the full
                         // matrix at the selected rows and columns, so the output keeps the input's
                         // dimensions, matching IsDimensionChanged returning false.
-                        outputMatrix = matrix.CopySubsetMatrix(originalResult, ranges, keepMap);
+                        outputMatrix = matrix.CopySubsetMatrix(originalResult, rowList, colList);
                         outputMatrix.SetName(matrix.GetName() + "_CenterAndScale");
                         // Metadata records the source and the three method codes so the processing
                         // details travel with the result.

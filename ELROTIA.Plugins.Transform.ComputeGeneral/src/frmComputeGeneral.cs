@@ -249,10 +249,10 @@ namespace ELROTIA.Plugins.Transform
                 // to "," second, whatever the variable names say. For a culture using "," for
                 // decimals and ";" for lists, "S1*1,5;2" becomes "S1*1.5,2". If the order were
                 // swapped, the commas produced from ";" would then be turned into dots.
-                string thousandSeperator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-                string decimalSeperator = Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator;
-                text = text.Replace(thousandSeperator, ".");
-                text = text.Replace(decimalSeperator, ",");
+                string decimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                string listSeparator = Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator;
+                text = text.Replace(decimalSeparator, ".");
+                text = text.Replace(listSeparator, ",");
 
 
                 bool isExpressionValid = true;

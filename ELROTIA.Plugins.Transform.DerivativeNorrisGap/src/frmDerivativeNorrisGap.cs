@@ -642,7 +642,7 @@ namespace ELROTIA.Plugins.Transform
                 uiItemWithMouseFocus=uiItemWithMouseFocus >> 16;
                 if(uiItemWithMouseFocus != 0)//if not the system menu
                 {
-                    int uiEnableMenuItem = 0;
+                    int uiEnableMenuItem = MF_ENABLED;
                     if(isMaximized == true)
                     { 
                         uiEnableMenuItem = MF_DISABLED | MF_GRAYED;

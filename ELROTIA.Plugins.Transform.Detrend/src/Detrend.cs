@@ -101,9 +101,9 @@ namespace ELROTIA.Plugins.Transform
                         // Null or empty parsed ranges give a warning and skip the native call.
                         if (rowRange != null && colRange != null && rowRange.Count > 0 && colRange.Count > 0)
                         {
-                            DetrendWrapper smoother = new DetrendWrapper();
+                            DetrendWrapper wrapper = new DetrendWrapper();
                             MatrixRange mRange = new MatrixRange("range", new List<int>[] { rowRange, colRange }, matrix);
-                            IMatrix tempOutputMatrix = smoother.Detrend(mRange.GetAsMatrix(false), polynomialOrder);
+                            IMatrix tempOutputMatrix = wrapper.Detrend(mRange.GetAsMatrix(false), polynomialOrder);
                             if (tempOutputMatrix != null)
                             {
                                 // tempOutputMatrix is a submatrix of the original one (partial in both row and columns). 

@@ -680,7 +680,7 @@ namespace ELROTIA.Plugins.Transform
                 // there while the dialog is in its own maximized state.
                 if (m.LParam.ToInt32() >> 16 != 0)
                 {
-                    int value = 0;
+                    int value = MF_ENABLED;
                     if (isMaximized)
                         value = MF_GRAYED | MF_DISABLED;
                     EnableMenuItem(m.WParam, SC_MOVE, value);

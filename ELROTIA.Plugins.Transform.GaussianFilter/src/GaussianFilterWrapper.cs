@@ -12,8 +12,7 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix GaussianFilter(IMatrix inputMatrix, int segmentSize)
         {
             TMatrix tMatrix = Matrix.ConvertIMatrixToTMatrix(inputMatrix);
-            int size = segmentSize;
-            gaussianfilter(tMatrix, size);
+            gaussianfilter(tMatrix, segmentSize);
             // The output is read back from tMatrix, not from gaussianfilter's int result, so the
             // native call must write into it.
             IMatrix oMatrix = Matrix.ConvertTMatrixToIMatrix(tMatrix);

@@ -128,10 +128,10 @@ namespace ELROTIA.Plugins.Transform
 
             // Dimension 1 is the variable count, the same size the validation checks. The maximum
             // is the largest odd value not above it, so 10 variables give 9.
-            long rowCount = this.selectedMatrix != null ? this.selectedMatrix.GetSize(1) : 0;
-            if (rowCount >= 3)
+            long columnCount = this.selectedMatrix != null ? this.selectedMatrix.GetSize(1) : 0;
+            if (columnCount >= 3)
             {
-                int max = (int)rowCount;
+                int max = (int)columnCount;
                 if (max % 2 == 0)
                 {
                     max--;
@@ -237,10 +237,10 @@ namespace ELROTIA.Plugins.Transform
             // the variable count.
             if ((this.selectedMatrix != null) && (selectedRange is MatrixColumnRange))
             {
-                long rowCount = this.selectedMatrix.GetSize(1);
-                if (rowCount >= 3)
+                long columnCount = this.selectedMatrix.GetSize(1);
+                if (columnCount >= 3)
                 {
-                    int max = (int)rowCount;
+                    int max = (int)columnCount;
                     if (max % 2 == 0)
                     {
                         max--;

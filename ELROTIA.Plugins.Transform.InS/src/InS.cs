@@ -72,14 +72,14 @@ namespace ELROTIA.Plugins.Transform
                             // rewritten as the input headers followed by the term headers.
                             outputMatrix.SetHeaderCount(0, 1);
                             outputMatrix.SetHeaderCount(1, 1);
-                            int rowcount = (int)matrix.GetSize(1);
-                            for (int i = 0; i < rowcount; i++)
+                            int columnCount = (int)matrix.GetSize(1);
+                            for (int i = 0; i < columnCount; i++)
                             {
                                 outputMatrix.SetHeader(1, 0, i, headers[i]);
                             }
                             for (int i = 0; i < termsMatrix.GetSize(0); i++)
                             {
-                                outputMatrix.SetHeader(1, 0, i + rowcount, colHeaders[i]);
+                                outputMatrix.SetHeader(1, 0, i + columnCount, colHeaders[i]);
                             }
                             Matrix.CopyRowHeaders(matrix, outputMatrix);
                             outputMatrix.SetMetadata("source", matrix.GetInternalName());

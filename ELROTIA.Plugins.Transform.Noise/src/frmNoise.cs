@@ -737,7 +737,7 @@ namespace ELROTIA.Plugins.Transform
                 bool fSystemMenu = ((lParam >> 16) != 0);
                 if (fSystemMenu)
                 {
-                    int iEnabledFlags = 0;
+                    int iEnabledFlags = MF_ENABLED;
                     if (isMaximized)
                     {
                         iEnabledFlags = MF_GRAYED | MF_DISABLED;

@@ -779,7 +779,7 @@ namespace ELROTIA.Plugins.Transform
             }
             else if (m.Msg == WM_INITMENUPOPUP)
             {
-                IntPtr uPos = (IntPtr)m.LParam;
+                IntPtr uPos = m.LParam;
                 // For WM_INITMENUPOPUP the high word of lParam is nonzero only for the window
                 // (system) menu. Only that menu has its Move item greyed out while the form fills
                 // the screen.

@@ -69,14 +69,14 @@ namespace ELROTIA.Plugins.Transform
 
             string transname = this.GetType().FullName;
             string transver = this.GetVersion();
-            int numsamples = 0;
+            int variableCount = 0;
 
             if (matrix != null)
             {
-                numsamples = (int)matrix.GetSize(1);
+                variableCount = (int)matrix.GetSize(1);
                 if (DictionaryContains("showdialog", parameter) && parameter["showdialog"] == "true")
                 {
-                    using (frmOSC osc = new frmOSC(app, numsamples, transname, transver))
+                    using (frmOSC osc = new frmOSC(app, variableCount, transname, transver))
                     {
                         if (osc.ShowDialog() == DialogResult.OK)
                         {

@@ -89,7 +89,7 @@ namespace ELROTIA.Plugins.Transform
         private IMatrix ApplyAutoPretreatment(IMatrix matrix, Dictionary<String, String> parameters)
         {
             IMatrix retMatrix = null;
-            long numVariables = matrix.GetSize(1);
+            long numVariables = matrix.GetSize(RC.COL);
             int direction = 0; //0 is vertical
             // A missing or unparsable DIRECTION goes to the warning branch, so the 0 default is
             // never used on its own.
@@ -99,9 +99,9 @@ namespace ELROTIA.Plugins.Transform
                 {
                     long totalLines = 0;
                     if (direction == (int)ReduceDirection.ALONG_COLUMNS)
-                        totalLines = matrix.GetSize(1);
+                        totalLines = matrix.GetSize(RC.COL);
                     else
-                        totalLines = matrix.GetSize(0);
+                        totalLines = matrix.GetSize(RC.ROW);
                     long factor = 0;
                     // FACTOR must lie between 2 and the full matrix's count along the reduced
                     // axis. That count is taken before the row and column ranges are applied.

@@ -20,7 +20,7 @@ namespace ELROTIA.Plugins.Transform
             TMatrix tMatrix = Matrix.ConvertIMatrixToTMatrix(matrix);
             TMatrix tMatrixReduced;
             //calculate size of reduced matrix
-            if (direction == 0)
+            if (direction == (int)ReduceDirection.ALONG_COLUMNS)
             {
                 //vertical
                 long nNewCols = (matrix.GetSize(RC.COL) - 1) / reductionfactor + 1;

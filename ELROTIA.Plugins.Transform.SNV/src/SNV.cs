@@ -14,8 +14,8 @@ namespace ELROTIA.Plugins.Transform
 			IResult result = null;
 			IMatrix outMatrix = null;
 
-			string internalName = GetType().FullName;
-			string menuText = GetVersion();
+			string typeName = GetType().FullName;
+			string version = GetVersion();
 
 			if (matrix != null)
 			{
@@ -25,7 +25,7 @@ namespace ELROTIA.Plugins.Transform
 					parameter["showdialog"] == "true")
 				{
 					// OutputMatrix is read inside the using block, before the form is disposed.
-					using (frmSNV snv = new frmSNV(app, internalName, menuText))
+					using (frmSNV snv = new frmSNV(app, typeName, version))
 					{
 						if (snv.ShowDialog() == DialogResult.OK)
 						{

@@ -4,7 +4,7 @@ using ELROTIA.Interfaces;
 namespace ELROTIA.Plugins.Transform
 {
     /// <summary>
-    /// Savitzky-Golay smoothing through the native derivsgolay routine (the one 016's
+    /// Savitzky-Golay smoothing through the native derivsgolay routine (the one
     /// DerivativeSGolayWrapper calls); derivative order 0 smooths.
     /// </summary>
     public class SmoothingSGolayWrapper

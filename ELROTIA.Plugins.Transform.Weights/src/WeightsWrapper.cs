@@ -3,7 +3,7 @@ using ELROTIA.Interfaces;
 namespace ELROTIA.Plugins.Transform
 {
     /// <summary>
-    /// Applies per-variable weights (078 WeightWrapper computes them): in place, every value of
+    /// Applies per-variable weights (WeightWrapper in ELROTIA.Components computes them): in place, every value of
     /// column j of data is multiplied by weight j of the 1 x columns weights matrix. Missing
     /// values stay missing.
     /// </summary>

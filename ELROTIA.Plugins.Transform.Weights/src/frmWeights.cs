@@ -310,30 +310,30 @@ namespace ELROTIA.Plugins.Transform
                 return string.Empty;
             }
 
-            string empty = string.Empty;
+            string logString = string.Empty;
             // Example: Applied Weights transformation on "Data";Row range : 1-10;Column range :
             // 1-5;Weights : ...
-            empty += ("Applied " + this.transformation + " transformation on \"" + this.inputMatrix.GetName() + "\"");
+            logString += ("Applied " + this.transformation + " transformation on \"" + this.inputMatrix.GetName() + "\"");
             if (this.unscDataSelector.SelectedRowRange != null)
             {
-                empty += ";Row range : " + this.unscDataSelector.SelectedRowRange.Range;
+                logString += ";Row range : " + this.unscDataSelector.SelectedRowRange.Range;
             }
             else
             {
-                empty += ";Row range : " + "1-" + this.inputMatrix.GetSize(0);
+                logString += ";Row range : " + "1-" + this.inputMatrix.GetSize(0);
             }
             if (this.unscDataSelector.SelectedColumnRange != null)
             {
-                empty += ";Column range : " + this.unscDataSelector.SelectedColumnRange.Range;
+                logString += ";Column range : " + this.unscDataSelector.SelectedColumnRange.Range;
             }
             else
             {
-                empty += ";Column range : " + "1-" + this.inputMatrix.GetSize(1);
+                logString += ";Column range : " + "1-" + this.inputMatrix.GetSize(1);
             }
 
-            empty += ";Weights : " + this.weightControl.GetWeightsInfo();
+            logString += ";Weights : " + this.weightControl.GetWeightsInfo();
 
-            return empty;
+            return logString;
         }
 
         private void ValidateUserInput(Control control)
