@@ -1,5 +1,5 @@
 // Stands in for the commercial ComponentOne C1.C1Excel library (C1XLBook, XLSheet, XLCell and their collections):
-// only what 025 ExcelReader/frmExcelPreview call to read a workbook, handing on to ExcelDataReader (.xlsx and .xls).
+// only what ExcelReader/frmExcelPreview (ELROTIA.Plugins.Input.Excel) call to read a workbook, handing on to ExcelDataReader (.xlsx and .xls).
 using System;
 using System.Collections.Generic;
 using System.IO;

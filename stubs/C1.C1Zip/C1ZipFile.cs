@@ -1,5 +1,5 @@
 // Stands in for the commercial ComponentOne C1.C1Zip library (C1ZipFile, C1ZipEntryCollection, ZipFileException):
-// only what 076 MainApplication calls to save and open projects, handing on to SharpZipLib.
+// only what Oblevex's MainApplication calls to save and open projects, handing on to SharpZipLib.
 using System;
 using System.Collections.Generic;
 using System.IO;

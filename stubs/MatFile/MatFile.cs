@@ -1,4 +1,4 @@
-// Stand-in for the MAT-file library 040 MatlabWriter writes .mat files with (MatFileWriter, MLArray, MLChar,
+// Stand-in for the MAT-file library that MatlabWriter (ELROTIA.Plugins.Output.Matlab) writes .mat files with (MatFileWriter, MLArray, MLChar,
 // MLDouble; no registry serves it). Only the members MatlabWriter calls, written from its calls. It writes
 // real MAT-file level 5 files (MathWorks, "MAT-File Format"): a 128-byte header, then one miMATRIX element
 // per array (array flags, dimensions, name, real part), each element padded to 8 bytes, little-endian;

@@ -1,5 +1,5 @@
 // Stands in for the script interpreter Scripting.dll that MainApplication.MenuItemOnClick_Script loads by reflection
-// (no part holds it): only the two members the menu calls. Its window says scripting is not available and runs nothing.
+// (none of the program's projects holds it): only the two members the menu calls. Its window says scripting is not available and runs nothing.
 using System.Drawing;
 using System.Windows.Forms;
 using ELROTIA.Interfaces;

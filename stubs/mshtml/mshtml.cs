@@ -1,5 +1,5 @@
 // Stands in for the Windows-only COM interop assembly Microsoft.mshtml (Internet Explorer's document model):
-// only the interfaces the help window (031 HelpSearch) casts the WebBrowser's DOM objects to.
+// only the interfaces the help window (Oblevex's HelpSearch) casts the WebBrowser's DOM objects to.
 // Mono's WebBrowser objects do not implement them, so those casts fail and the help window skips the highlighting.
 namespace mshtml
 {

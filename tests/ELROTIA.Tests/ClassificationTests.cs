@@ -219,7 +219,7 @@ namespace ELROTIA.Tests
                     }
                     Ok(f);
                 });
-                // Its viewer (007, "classificationviewer") is asked for; the result is added whether or not it is there.
+                // Its viewer ("classificationviewer") is asked for; the result is added whether or not it is there.
                 ViewPlots("Yes");
                 App.RunPlugin(app, "ELROTIA.Plugins.Predict.SIMCAClassify");
                 IResult simca = LastResult(app);
@@ -231,7 +231,7 @@ namespace ELROTIA.Tests
                     for (int k = 0; k < 3; k++)
                         Assert.Equal(i / 2 == k ? 1f : 0f, Convert.ToSingle(member.GetElement(i, k, 0)));
 
-                // Its viewer (007) opens: each view chosen from the result's Plots node, as a click does.
+                // Its viewer opens: each view chosen from the result's Plots node, as a click does.
                 var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
                 TreeNode plots = nav.tvwNavigator.Nodes[0].Nodes.Cast<TreeNode>().Last().Nodes["Plots"];
                 Assert.Equal(new[] { "Classification Table", "Coomans", "Si vs. Hi", "Si/S0 vs. Hi", "Model Distance", "Discrimination Power", "Modeling Power" },

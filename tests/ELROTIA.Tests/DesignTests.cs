@@ -9,7 +9,7 @@ using static ELROTIA.Tests.App;
 
 namespace ELROTIA.Tests
 {
-    /// <summary>Design of experiments (017 DesignXPeriment with the XPeriment wizard, 019 DOE) from the main window.</summary>
+    /// <summary>Design of experiments (DesignXPeriment with the XPeriment wizard, DOE) from the main window.</summary>
     public class DesignTests
     {
         /// <summary>Adds a variable on the wizard's variables page as a user does: Add, name (and type), OK.</summary>
@@ -102,7 +102,7 @@ namespace ELROTIA.Tests
         }
 
         /// <summary>
-        /// Job 1's other design types: a 2^(4-1) fractional factorial (D = ABC), a central composite design of three
+        /// Insert | Create Design's other design types: a 2^(4-1) fractional factorial (D = ABC), a central composite design of three
         /// variables (cube, axial points at alpha = 8^(1/4), center) and an axial mixture design of three components;
         /// each with the wizard's three center samples.
         /// </summary>
@@ -161,7 +161,7 @@ namespace ELROTIA.Tests
         }
 
         /// <summary>
-        /// Job 2: Tools | Modify Design on the full factorial: Flour's levels become 100 and 200 (the wizard then
+        /// Tools | Modify Design on the full factorial: Flour's levels become 100 and 200 (the wizard then
         /// suggests another design type, so full factorial is chosen again) and the center samples go from 3 to 5.
         /// The new design table has 8 + 5 runs whose values follow their run codes.
         /// </summary>
@@ -223,7 +223,7 @@ namespace ELROTIA.Tests
         }
 
         /// <summary>
-        /// Job 4: the full factorial with made-up responses analysed by PLS-ANOVA (019 over 055's PLS). The doeplsviewer
+        /// The full factorial with made-up responses analysed by PLS-ANOVA (DOE over PLSWrapper). The doeplsviewer
         /// shows the PLS-ANOVA summary table, and its Response Surface view, after the dialog (first two X variables,
         /// the optimal factor), a surface over the ranges of those two variables that follows the model: the B
         /// coefficients of that factor, which also give the model's fitted values of the samples.

@@ -10,7 +10,7 @@ using static ELROTIA.Tests.App;
 namespace ELROTIA.Tests
 {
     /// <summary>
-    /// File > Export jobs (issue 23): each export runs from its menu item on data put into the
+    /// File > Export jobs: each export runs from its menu item on data put into the
     /// project, and the written file is read back.
     /// </summary>
     public class ExportTests

@@ -10,7 +10,7 @@ using static ELROTIA.Tests.App;
 namespace ELROTIA.Tests
 {
     /// <summary>
-    /// The grid editor ("grideditor", part 027) as the main window shows it: a matrix added as a
+    /// The grid editor ("grideditor", ELROTIA.Plugins.MatrixViewer.Grid) as the main window shows it: a matrix added as a
     /// result opens in a tab of the workspace, and the editor's own menus and dialogs act on it.
     /// </summary>
     public class GridEditorTests

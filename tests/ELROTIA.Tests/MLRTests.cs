@@ -9,7 +9,7 @@ using static ELROTIA.Tests.App;
 namespace ELROTIA.Tests
 {
     /// <summary>
-    /// MLR (037), regression prediction (060) and L-PLS (038) run from the main window on made data.
+    /// MLR, regression prediction and L-PLS run from the main window on made data.
     /// </summary>
     public class MLRTests
     {

@@ -11,7 +11,7 @@ using static ELROTIA.Tests.App;
 namespace ELROTIA.Tests
 {
     /// <summary>
-    /// PCA (050) with its viewer (051), and projection of new samples (052) with its viewer (057), run from
+    /// PCA with its viewer, and projection of new samples with its viewer, run from
     /// the main window on made data: 6 variables driven by two strong latent directions, two weak ones and
     /// a little noise.
     /// </summary>

@@ -11,8 +11,8 @@ using static ELROTIA.Tests.App;
 namespace ELROTIA.Tests
 {
     /// <summary>
-    /// PLS (055) and PCR (053) from the main window on data made from two latent variables, checked against
-    /// NIPALS PLS and PCA computed here; their viewers (056 plsviewer, 054 pcrviewer) open on the results.
+    /// PLS and PCR from the main window on data made from two latent variables, checked against
+    /// NIPALS PLS and PCA computed here; their viewers (plsviewer, pcrviewer) open on the results.
     /// </summary>
     public class PLSTests
     {

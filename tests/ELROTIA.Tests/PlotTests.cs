@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ELROTIA.Tests
 {
-    /// <summary>The matrix plots (part 028), run from the Plot menu on a matrix added as an input plugin adds it.</summary>
+    /// <summary>The matrix plots (ELROTIA.Plugins.MatrixViewer.Plots), run from the Plot menu on a matrix added as an input plugin adds it.</summary>
     public class PlotTests
     {
         // 4 samples x 3 variables: element (i, j) = 10 * i + j + 1, so sample 3 is 21 22 23 and variable 2 is 2 12 22 32
@@ -170,7 +170,7 @@ namespace ELROTIA.Tests
                 // the grid editor the main window opened on the matrix, and a scatter plot of its variables 1 and 2
                 ucGridEditor grid = All<ucGridEditor>(app).First();
                 FlexScatterPlot plot = (FlexScatterPlot)Plot(app, "FlexScatterPlot");
-                // joined by the main window's plot linker, as the result viewers (020, 042, 051...) join their viewers
+                // joined by the main window's plot linker, as the result viewers (DOEPLS, MLR, PCA...) join their viewers
                 IPlotLinker linker = app.GetPlotLinker();
                 linker.AddControl(plot);
                 linker.AddControl(grid);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ELROTIA.Tests
 {
-    /// <summary>Tools | Report (061, ReportMaker.dll) on a project holding a matrix and a PCA result.</summary>
+    /// <summary>Tools | Report (ReportMaker.dll) on a project holding a matrix and a PCA result.</summary>
     public class ReportTests
     {
         [Fact]

@@ -9,7 +9,7 @@ using static ELROTIA.Tests.App;
 namespace ELROTIA.Tests
 {
     /// <summary>
-    /// Descriptive statistics (073) and statistical tests (074) run from the main window on made columns.
+    /// Descriptive statistics and statistical tests run from the main window on made columns.
     /// Expected values: numpy/scipy on the same numbers rounded to float (mean, std(ddof=1), median,
     /// percentile 25/75, skew/kurtosis with bias=False, pairwise-complete corrcoef, ttest_ind, F = s1²/s2²).
     /// </summary>
@@ -105,7 +105,7 @@ namespace ELROTIA.Tests
                     ", kurtosis " + string.Join(" ", Enumerable.Range(0, 4).Select(j => Get(r, "Statistics", 9, j))) +
                     ", r(0,3) " + Get(r, "correlation", 0, 3));
 
-                // "View Plots?" Yes opens "statisticsviewer" (067) at its Compressed view: the quantile plot's series
+                // "View Plots?" Yes opens "statisticsviewer" at its Compressed view: the quantile plot's series
                 // are the rows Max, Min, Median, Q1, Q3, one point per column.
                 var plot = (ELROTIA.Plugins.MatrixViewer.FlexLinePlot)Descendants(app).FirstOrDefault(c => c.GetType().Name == "CustomLinePlot");
                 Assert.True(plot != null && plot.Visible, "the quantile plot is not shown");
@@ -223,7 +223,7 @@ namespace ELROTIA.Tests
         }
 
         /// <summary>
-        /// "View Plots?" answered Yes opens the result's "statviewer" (068) with the test's plot. Expected (numpy/scipy):
+        /// "View Plots?" answered Yes opens the result's "statviewer" with the test's plot. Expected (numpy/scipy):
         /// KS: the sorted z scores of G1 from -1.715048 to 1.656911 and the normal cdf there; t: per group the mean and
         /// mean ± t(n-1, 2.5 %)·s/√n; F: per group s with bounds sqrt((n-1)s²/χ²(n-1)) at 2.5 % and 97.5 %.
         /// </summary>

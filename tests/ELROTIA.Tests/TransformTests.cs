@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ELROTIA.Tests
 {
-    /// <summary>The transforms of the Transform menu (parts 005-077), each run from the main window on a made matrix.</summary>
+    /// <summary>The transforms of the Transform menu, each run from the main window on a made matrix.</summary>
     public class TransformTests
     {
         /// <summary>Puts a matrix into the project as Insert > Matrix does: a result holding it as root.</summary>

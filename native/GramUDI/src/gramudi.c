@@ -1,4 +1,4 @@
-/* GramUDI: reads Thermo Galactic GRAMS *.SPC spectra files for part 030 (GramsUDIWrapper, GRAMS, frmGrams).
+/* GramUDI: reads Thermo Galactic GRAMS *.SPC spectra files for ELROTIA.Plugins.Input.GRAMS (GramsUDIWrapper, GRAMS, frmGrams).
  *
  * Format read (the published SPC file layout, new little-endian form, fversn 0x4B): a 512-byte main header,
  * then an X array of fnpts float32 when TXVALS is set, then fnsub subfiles, each a 32-byte subheader followed by

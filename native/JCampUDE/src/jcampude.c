@@ -1,5 +1,5 @@
 /* JCampUDE: writes spectra as JCAMP-DX 5.01 text (IUPAC/JCAMP-DX: McDonald & Wilks 1988, Lampen et al. 1999),
- * called from 034 JCampWrapper as [DllImport("JCampUDE.dll")].
+ * called from JCampWrapper as [DllImport("JCampUDE.dll")].
  *
  * Use: openude() clears the writer; the set* calls fill the header fields; setxvarname is called once per X
  * column (its name is that column's abscissa value, e.g. a wavenumber), setyvarname once per Y column and

@@ -1,4 +1,4 @@
-/* NetCDFUDI reading side, for part 045 (NetCDFWrapper, NetCDF, frmNetCDF), over libnetcdf.
+/* NetCDFUDI reading side, for ELROTIA.Plugins.Input.NetCDF (NetCDFWrapper, NetCDF, frmNetCDF), over libnetcdf.
  *
  * getmatinfo opens a file and lists its variables as matrices (TMatInfo): a numeric variable with dimensions
  * (d0, d1, ...) is d0 rows by d1*d2*... columns (a scalar is 1x1); a text variable (NC_CHAR, last dimension the
@@ -15,7 +15,7 @@
 #define EXPORT __attribute__((visibility("default")))
 
 typedef struct { int nRows, nCols, iType; char *pszMatName; } TMatInfo;     /* NetCDFWrapper.cs */
-typedef struct { int nRows, nCols; char *pszMatName; void *Values; } TMat;  /* TNumMat / TTextMat in NetCDF.2.cs */
+typedef struct { int nRows, nCols; char *pszMatName; void *Values; } TMat;  /* TNumMat / TTextMat in ELROTIA.Plugins.Input.NetCDF */
 
 static int ncid = -1;
 static int nvars;

@@ -1,4 +1,4 @@
-/* NetCDFUDI writing side, for part 046 (NetCDFExportWrapper, NetCDFWriter), over libnetcdf.
+/* NetCDFUDI writing side, for ELROTIA.Plugins.Output.NetCDF (NetCDFExportWrapper, NetCDFWriter), over libnetcdf.
  *
  * exportmatrix writes one matrix to a new classic-format NetCDF file (an existing file is replaced):
  *   dimensions  samples = nRows, variables = nCols (and the name lengths when names are given)

@@ -1,4 +1,4 @@
-/* UnscReader: reads the legacy data files (*.00D ...) and model files (*.10M ...) for part 075
+/* UnscReader: reads the legacy data files (*.00D ...) and model files (*.10M ...) for ELROTIA.Plugins.Input.UnscFileReader
  * (UnscFileReaderWrapper, UnscFileReader).
  *
  * Layout read (plain text, one item a line, fields separated by tabs):
@@ -32,7 +32,7 @@
 #define MAXM 256
 #define MAXS 64
 
-typedef struct { int id, NumRows, NumColumns, NumPlanes; float *aData; } TMatrix;        /* 033 TMatrix */
+typedef struct { int id, NumRows, NumColumns, NumPlanes; float *aData; } TMatrix;        /* ELROTIA.Interfaces TMatrix */
 typedef struct { int32_t l[5]; float wa, wb; int32_t v[14]; } TVarProps;                    /* UnscFileReader.cs */
 typedef struct { int32_t l[5]; float wa, wb; int32_t s[5]; char wLevelName[40]; } TSampleProps;
 typedef struct { char SetName[40]; int32_t lSetType, lSetDataType; char Interval[5000]; int32_t lInter, lReserved[8]; } TSet;

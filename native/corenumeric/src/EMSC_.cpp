@@ -192,8 +192,7 @@ CN_EXPORT int EMSC_GetRefSpectra(TMatrix* out) {
 
 CN_EXPORT int EMSC_GetMSCMean(TMatrix* out) {
     if (!st.computed || empty(out)) return -1;
-    std::vector<double> v = finite_values(st.m);
-    Mat r = Mat::Constant(1, 1, mean_of(v));  // mean level of the reference spectrum
+    Mat r = Mat::Constant(1, 1, mean_of(finite_values(st.m)));  // mean level of the reference spectrum
     return write(out, r) ? 0 : -1;
 }
 

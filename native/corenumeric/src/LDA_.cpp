@@ -1,5 +1,5 @@
-// LDA_*: classification of new samples with a discriminant analysis model (036 LDAClassify; the
-// model is built by 035 LDA). Order: LDA_Init, LDA_SetPooledCovInv, LDA_LoadModel, LDA_PredictEx,
+// LDA_*: classification of new samples with a discriminant analysis model (LDAClassify; the
+// model is built by ELROTIA.Plugins.Analysis.LDA). Order: LDA_Init, LDA_SetPooledCovInv, LDA_LoadModel, LDA_PredictEx,
 // LDA_Terminate.
 //
 // With mu_k the class means, d2_k(x) = (x - mu_k)' Sinv (x - mu_k) and method

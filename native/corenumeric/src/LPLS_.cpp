@@ -1,4 +1,4 @@
-// LPLS_ family: L-shaped PLS regression of three blocks for 038 LPLSWrapper. X (N x K) and Y
+// LPLS_ family: L-shaped PLS regression of three blocks for LPLSWrapper. X (N x K) and Y
 // (N x J) share their samples; Z, passed transposed as Zt (J x L), shares Y's variables. With
 // centring, X and Zt are column-centred and Y is double-centred (doublecenter). Each component
 // takes the first singular vectors w (K) and v (L) of X_a' Y Zt_a; the scores are t = X_a w and
@@ -60,7 +60,7 @@ double corr(const Vec& a, const Vec& b) {
     return d > 0 ? da.dot(db) / d : 0.0;
 }
 
-// Correlation of each column of M with each column of S (M.cols() x S.cols()).
+// Correlation of each column of M with each column of Sc (M.cols() x Sc.cols()).
 Mat corr_cols(const Mat& M, const Mat& Sc) {
     Mat C(M.cols(), Sc.cols());
     for (Eigen::Index j = 0; j < M.cols(); ++j)

@@ -1,4 +1,4 @@
-// MAT_*: the operations of the matrix calculator (076 frmMatrixCalculator). Every output is
+// MAT_*: the operations of the matrix calculator (frmMatrixCalculator). Every output is
 // pre-sized by the caller; 0 = success, -1 = sizes that do not fit the operation.
 #include "tmatrix.h"
 

@@ -1,4 +1,4 @@
-// MLR_ family: multiple linear regression by least squares for 037 MLRWrapper.regress. One
+// MLR_ family: multiple linear regression by least squares for MLRWrapper.regress. One
 // session holds the model of Y (n x ny) on X (n x p), with or without an intercept: the
 // coefficients B ((p + 1) x ny, row 0 the intercept, 0 when the model goes through the origin),
 // their standard errors, confidence intervals, t, F and p values, the ANOVA tables, leverages,

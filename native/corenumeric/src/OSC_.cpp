@@ -1,4 +1,4 @@
-// Orthogonal signal correction of 049 OSC (OSCWrapper): osc builds a model from X and Y and
+// Orthogonal signal correction of the OSC transform (OSCWrapper): osc builds a model from X and Y and
 // corrects X; oscapply corrects new X with a stored model. X and Y are used as given (center
 // them first if wanted: the model stores no means).
 //

@@ -1,8 +1,8 @@
-// PCA_*: principal component analysis for 050 PCAWrapper.princomp. One model at a time:
+// PCA_*: principal component analysis for PCAWrapper.princomp. One model at a time:
 // PCA_Init, optional PCA_SetWeights, PCA_BuildModel, the getters, PCA_DoValidation or
 // PCA_DoTestValidation, the validation getters, warnings, PCA_Terminate.
 //
-// The model is fitted to Xc = (X - mean) .* weights. Algorithms (the PCA_Algorithm codes of 050):
+// The model is fitted to Xc = (X - mean) .* weights. Algorithms (the PCA_Algorithm codes):
 // 0 power iteration on Xc'Xc, 1 and 2 SVD (Eigen), 3 NIPALS (the only one that takes missing
 // values). Rotations (PCA_Rotation): 0 none, 1 varimax, 2 quartimax, 3 equimax, 4 parsimax, of
 // the loadings with Kaiser normalization (each variable's loadings scaled to unit length while the

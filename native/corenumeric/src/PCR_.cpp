@@ -1,4 +1,4 @@
-// PCR_ family (053 PCRWrapper): principal component regression, the PCA of the preprocessed X
+// PCR_ family (PCRWrapper): principal component regression, the PCA of the preprocessed X
 // (SVD for methods 0-2 on complete data, NIPALS with missing values for method 3 or incomplete
 // data) followed by least squares of Y on the scores. Session, validation and getters are shared
 // with PLS_ (latentreg.h); the loading weights of a PCR model are its loadings.

@@ -1,4 +1,4 @@
-// PLS_ family (055 PLSWrapper, 019 PLS-ANOVA): PLS1/PLS2 regression by the kernel algorithm
+// PLS_ family (PLSWrapper, the DOE plugin's PLS-ANOVA): PLS1/PLS2 regression by the kernel algorithm
 // (method 0), the wide kernel algorithm (1), orthogonal scores (2, classical NIPALS) or NIPALS
 // with missing values (3). The session, validation and getters are shared with PCR_
 // (latentreg.h); only the fitting of the loading weights W and loadings P lives here. All four

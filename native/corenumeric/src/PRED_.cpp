@@ -1,4 +1,4 @@
-// PRED_ family: predicting Y for new samples from a regression model, for 060 RegPredict.
+// PRED_ family: predicting Y for new samples from a regression model, for RegPredict.
 // Two paths:
 //  - from the coefficients (PRED_BPredict): Y = [1 X] B with B's row 0 the intercept, as
 //    stored by MLR, PCR and PLS ("beta", one plane per model size); MLR adds the leverage of the

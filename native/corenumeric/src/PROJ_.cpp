@@ -1,4 +1,4 @@
-// PROJ_*: projection of new samples onto a PCA or PLS model (052 ProjectionWrapper). Order:
+// PROJ_*: projection of new samples onto a PCA or PLS model (ProjectionWrapper). Order:
 // PROJ_Init, PROJ_SetLoadings, PROJ_Project, PROJ_ComputeResiduals, the getters, PROJ_Terminate.
 //
 // New samples are preprocessed like the calibration data, Xc = (X - mean) .* weights (no mean

@@ -1,5 +1,5 @@
 // SIMCA_*: Soft Independent Modelling of Class Analogy with one PCA (or PLS) model per class
-// (063 SIMCAClassify). Order: SIMCA_Init, SIMCA_AddModel once per class model, SIMCA_Build,
+// (SIMCAClassify). Order: SIMCA_Init, SIMCA_AddModel once per class model, SIMCA_Build,
 // SIMCA_Predict, the getters, SIMCA_Terminate.
 //
 // Each class model is rebuilt from its calibration data: Xc = (X - mean) .* weights (no mean when

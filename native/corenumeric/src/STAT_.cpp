@@ -1,4 +1,4 @@
-// STAT_*: distributions and hypothesis tests for 074 UnivariateTests and the 028/068 plots.
+// STAT_*: distributions and hypothesis tests for UnivariateTests and the MatrixViewer.Plots/ResultViewer.Stat plots.
 // Critical values are upper-tail: STAT_TDist(15, 0.025) = 2.131. The test functions return the
 // statistic (or 0 for the int ones) and -1 when the test cannot be computed; p-values are
 // probabilities, not statistics.
@@ -53,7 +53,7 @@ double lilliefors_p(double D, double n) {
 
 }  // namespace
 
-// Normal density at val for mean a and variance b (028 FlexHistogramPlot passes the variance).
+// Normal density at val for mean a and variance b (FlexHistogramPlot passes the variance).
 CN_EXPORT double STAT_NormPDF(double val, double a, double b) {
     if (!(b > 0)) return cn::NaN;
     const double d = val - a;

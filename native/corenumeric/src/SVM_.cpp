@@ -1,5 +1,5 @@
-// SVM_*: support vector machine classification through Debian's libsvm (069 SVMWrapper builds,
-// 070 SVMClassify classifies). Build: SVM_Init, SVM_BuildModel, SVM_GetModel, SVM_PredictCompare,
+// SVM_*: support vector machine classification through Debian's libsvm (SVMWrapper builds,
+// SVMClassify classifies). Build: SVM_Init, SVM_BuildModel, SVM_GetModel, SVM_PredictCompare,
 // SVM_GetConfusion, SVM_Terminate. Classify: SVM_Init, SVM_SetModel, SVM_Predict, SVM_Terminate.
 //
 // The arguments are the dialog's command line: -s type (0 C-SVC, 1 nu-SVC), -t kernel (0 linear,

@@ -1,4 +1,4 @@
-// Pieces shared by the bilinear model families (PCA_, PROJ_, and later PCR_, PLS_): centering and
+// Pieces shared by the bilinear model families (PCA_, PROJ_, PCR_, PLS_): centering and
 // weighting, component-wise projection that tolerates missing values (NaN), residual summaries,
 // Hotelling's T², leverages, correlation loadings, Q-residual limits, the jack-knife uncertainty
 // test and the outlier warnings.

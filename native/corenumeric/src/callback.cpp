@@ -1,4 +1,4 @@
-// init_callback: 076 StatusMessageListener registers a delegate and a 256-byte ANSI buffer; the
+// init_callback: Oblevex's StatusMessageListener registers a delegate and a 256-byte ANSI buffer; the
 // library reports progress (> 0), status text (0) and warnings (-1) through it.
 #include "tmatrix.h"
 
@@ -38,7 +38,7 @@ void report(float progress, const char* fmt, ...) {
     va_start(args, fmt);
     std::vsnprintf(g_text, kTextSize, fmt, args);
     va_end(args);
-    // Callers give a percentage; the listener takes a fraction (076 SetStatusProgress shows value x 100).
+    // Callers give a percentage; the listener takes a fraction (MainApplication.SetStatusProgress shows value x 100).
     MessageInfo info{progress > 0 ? progress / 100 : progress, g_text};
     g_callback(info);
 }

@@ -178,8 +178,7 @@ void Session::reset() {
 int set_weights(Session& s, const TMatrix* w, bool y) {
     const Mat W = read(w);
     if (W.size() == 0) return -1;
-    Vec v = Eigen::Map<const Vec>(W.data(), W.size());
-    (y ? s.wy : s.wx) = v;
+    (y ? s.wy : s.wx) = Eigen::Map<const Vec>(W.data(), W.size());
     return 0;
 }
 

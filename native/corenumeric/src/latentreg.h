@@ -1,7 +1,7 @@
 // Latent-variable regression shared by the PLS_ and PCR_ families: a session holding one
 // calibrated model (X and Y centering and weights, loading weights W, loadings P, Y loadings Q),
 // its validation (leverage correction, cross validation with the jack-knife uncertainty test,
-// test set) and the getters the C# wrappers call (055 PLSWrapper, 053 PCRWrapper).
+// test set) and the getters the C# wrappers call (PLSWrapper, PCRWrapper).
 //
 // Conventions (see also bilinear.h): Xc = (X - xmean) .* wx, Yc = (Y - ymean) .* wy; W, P are
 // components x X variables, Q is components x Y variables, scores T are samples x components,

@@ -1,4 +1,4 @@
-// Shared contract between the C# TMatrix (033 ELROTIA.Interfaces/TMatrix.cs) and the native core.
+// Shared contract between the C# TMatrix (ELROTIA.Interfaces/src/TMatrix.cs) and the native core.
 //
 // A TMatrix is float32, row-major with the plane index fastest: element (i, j, k) sits at
 // (i * NumColumns + j) * NumPlanes + k. Inputs are read; outputs are either pre-sized by C#
@@ -81,7 +81,7 @@ double var_of(const std::vector<double>& v);  // n-1 denominator; NaN when n < 2
 
 }  // namespace cn
 
-// Progress/text/warning callback registered by 076 StatusMessageListener (see callback.cpp).
+// Progress/text/warning callback registered by Oblevex's StatusMessageListener (see callback.cpp).
 namespace cn {
 // progress > 0: progress percentage plus text; 0: status text only; -1: warning.
 void report(float progress, const char* fmt, ...);

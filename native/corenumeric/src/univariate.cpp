@@ -1,5 +1,5 @@
-// univariatestat: descriptive statistics per column (073 UnivariateStatisticsWrapper and the
-// 028/062/067/068 plots) plus the variable correlation matrix.
+// univariatestat: descriptive statistics per column (UnivariateStatisticsWrapper and the
+// MatrixViewer.Plots, ResultViewer, ResultViewer.Statistics and ResultViewer.Stat plots) plus the variable correlation matrix.
 #include "tmatrix.h"
 
 #include <algorithm>

@@ -1,5 +1,5 @@
 // compute_r2 and computeexvalidation: prediction diagnostics rebuilt for models read from
-// legacy model files (075 UnscFileReaderWrapper). Prediction matrices are samples x responses
+// legacy model files (UnscFileReaderWrapper). Prediction matrices are samples x responses
 // with one plane per model size; when a matrix has nPCs + 1 planes, plane 0 is the
 // zero-component model and plane a + 1 holds a components, otherwise plane a - 1 does.
 #include "tmatrix.h"

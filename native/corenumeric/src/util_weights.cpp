@@ -1,11 +1,11 @@
-// Column/row spread utilities: computeweight (078 WeightCtrl), stddev (003 ASCIIModelWriter),
-// doublecenter (LPLS) and StandardSelect (027 frmSampleSelection).
+// Column/row spread utilities: computeweight (WeightCtrl), stddev (ASCIIModelWriter),
+// doublecenter (LPLS) and StandardSelect (frmSampleSelection).
 #include "tmatrix.h"
 
 #include <limits>
 
 namespace {
-// Weight codes of 078 WeightCtrl.
+// Weight codes of WeightCtrl.
 enum WeightCode { Constant = 0, InverseSDev = 1, Downweight = 2 };
 // A downweighted variable keeps a tiny share of its standardised variance, so it follows the
 // model (loadings can still be shown) without influencing it.

@@ -1,4 +1,4 @@
-// Row-wise normalizations of 048 Normalize (NormalizeWrapper), in place: each sample (row) of each
+// Row-wise normalizations of the Normalize transform (NormalizeWrapper), in place: each sample (row) of each
 // plane is divided by one number computed from its own values, missing values (NaN) skipped and
 // left missing. A row whose divisor is 0 or missing becomes missing.
 #include "tmatrix.h"

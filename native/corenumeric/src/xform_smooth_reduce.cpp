@@ -1,5 +1,5 @@
-// movingavg (043 MovingAverageWrapper), reduceaverage (059 ReduceAverageWrapper) and
-// generateIntSqu (032 InSWrapper). Missing values (NaN) are left out of every average.
+// movingavg (MovingAverageWrapper), reduceaverage (ReduceAverageWrapper) and
+// generateIntSqu (InSWrapper). Missing values (NaN) are left out of every average.
 #include "tmatrix.h"
 
 #include <algorithm>

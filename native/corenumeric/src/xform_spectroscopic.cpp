@@ -1,4 +1,4 @@
-// Spectroscopic unit conversions of 066 Spectroscopic (SpectroscopicWrapper), in place, cell by
+// Spectroscopic unit conversions of the Spectroscopic transform (SpectroscopicWrapper), in place, cell by
 // cell. Reflectance is a fraction (0..1]; values a conversion is not defined for become missing.
 //   spectraabstoref: R = 10^(-A)
 //   spectrareftoabs: A = log10(1/R)           (R <= 0 -> missing)

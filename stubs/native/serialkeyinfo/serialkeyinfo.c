@@ -1,5 +1,5 @@
-/* Stand-in for SerialKeyInfo, the commercial licence library that 001 ActivationHelper calls (the same eight
- * functions are declared again in 002's copy). It cannot be had, so this stand-in REFUSES EVERY CALL: each
+/* Stand-in for SerialKeyInfo, the commercial licence library that Activation's ActivationHelper calls (the same eight
+ * functions are declared again in ActivationMain's copy). It cannot be had, so this stand-in REFUSES EVERY CALL: each
  * function returns 1 (non-zero = failure in the callers' convention, 0 = success) and writes nothing to its
  * buffers or out-parameters. No serial, hardware key, product, version, expiry date or user count is ever
  * reported as valid, so the licence check stays in force and the program does not get past activation. */

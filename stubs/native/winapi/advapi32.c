@@ -1,5 +1,5 @@
 /* Stand-in for advapi32.dll (Windows) under Mono on Linux, built as libadvapi32.so.
- * Only the functions the program declares (001 Authorizer, Windows logon check):
+ * Only the functions the program declares (Activation's Authorizer, Windows logon check):
  *   RevertToSelf    nothing is impersonated, so there is nothing to revert: success
  *   LogonUserA      no Windows accounts here: the logon is refused, no token
  *   DuplicateToken  no token to duplicate: failure */

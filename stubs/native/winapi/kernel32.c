@@ -1,9 +1,11 @@
 /* Stand-in for kernel32.dll (Windows) under Mono on Linux, built as libkernel32.so.
  * Only the functions the program declares:
- *   LoadLibrary, FreeLibrary   030 034 045 075 ("kernel32"), 062 067 069 073 ("kernel32.dll"): dlopen/dlclose
- *   GlobalAlloc, GlobalLock, GlobalUnlock                       028 ClipBoardHelper: plain zeroed memory
- *   RtlMoveMemory (declared as CopyMemory)                      033 Matrix: memmove
- *   CloseHandle                                                 001 Authorizer: no handles exist here
+ *   LoadLibrary, FreeLibrary   ELROTIA.Plugins.Input.{GRAMS, NetCDF, UnscFileReader} and ELROTIA.Plugins.Output.JCamp
+ *                              ("kernel32"), ELROTIA.Plugins.ResultViewer, ELROTIA.Plugins.ResultViewer.Statistics and
+ *                              ELROTIA.Plugins.Analysis.{SVM, UnivariateStatistics} ("kernel32.dll"): dlopen/dlclose
+ *   GlobalAlloc, GlobalLock, GlobalUnlock                       ClipBoardHelper (ELROTIA.Plugins.MatrixViewer.Plots): plain zeroed memory
+ *   RtlMoveMemory (declared as CopyMemory)                      Matrix (ELROTIA.Interfaces): memmove
+ *   CloseHandle                                                 Authorizer (Activation): no handles exist here
  * LoadLibrary takes a Windows DLL name or path; as Mono does for DllImport, "dir/X.dll" is also tried as
  * "dir/libX.so", and a name without a folder is looked for in the folder of this library (the application
  * folder, where Windows looks first). The handle is a small number, since some callers keep it in an int. */

@@ -1,12 +1,14 @@
 /* Stand-in for user32.dll (Windows) under Mono on Linux, built as libuser32.so and libUser32.so.
  * Only the functions the program declares; each does the plain "nothing done" thing so the caller goes on.
- *   EnableMenuItem      005 006 010 011 013 015 018 025 026 027 028 029 047 048 049 064 (system-menu Move item)
- *   SendMessage         001 frmActivation, 031 HelpSearch, 033 Xutility
- *   SendMessageTimeout  002 frmMainActivation, 033 Xutility
- *   PostMessage, RegisterWindowMessage, FindWindow, EnumChildWindows, SetForegroundWindow   033 Xutility
- *   OpenClipboard, EmptyClipboard, SetClipboardData, CloseClipboard                           028 ClipBoardHelper
- *   SetClipboardViewer  027 ucGridEditor
- *   GetClientRect, GetDC, ReleaseDC, DrawFocusRect                                             071 MessageTool
+ *   EnableMenuItem      ELROTIA.Plugins.Transform.{Baseline, CenterAndScale, COW, Deresolve, DerivativeNorrisGap,
+ *                       Detrend, FillMissing, GaussianFilter, Noise, Normalize, OSC, SmoothingSGolay},
+ *                       ELROTIA.Plugins.Input.{ASCII, Excel}, ELROTIA.Plugins.MatrixViewer.{Grid, Plots} (system-menu Move item)
+ *   SendMessage         frmActivation (Activation), HelpSearch (Oblevex), Xutility (ELROTIA.Interfaces)
+ *   SendMessageTimeout  frmMainActivation (ActivationMain), Xutility (ELROTIA.Interfaces)
+ *   PostMessage, RegisterWindowMessage, FindWindow, EnumChildWindows, SetForegroundWindow   Xutility (ELROTIA.Interfaces)
+ *   OpenClipboard, EmptyClipboard, SetClipboardData, CloseClipboard                           ClipBoardHelper (ELROTIA.Plugins.MatrixViewer.Plots)
+ *   SetClipboardViewer  ucGridEditor (ELROTIA.Plugins.MatrixViewer.Grid)
+ *   GetClientRect, GetDC, ReleaseDC, DrawFocusRect                                             MessageTool (ELROTIA.Components)
  * There are no Win32 windows or clipboard here: messages are not delivered, nothing is found, the clipboard
  * is never opened (Windows Forms' own Clipboard class is what works under Mono). */
 #include <stdint.h>
