@@ -48,9 +48,8 @@ namespace ELROTIA.Interfaces
         // Names used by the regression dialogs (MLR, LPLS)
         AllMissingValuesForElement = AllMissing, Missing = AllMissing, Zeros = Constant,
         AutomaticallyRemovedConstant = Constant, Bad = BadVariable, Excluded = User,
-        // Names used by MCR: rows or columns with no data; and by SVM classification (SVMClassify),
-        // which passes Column as the column dimension of AddKeepOut
-        Empty = AllMissing, Column = 1,
+        // Names used by MCR: rows or columns with no data
+        Empty = AllMissing,
         // Names used by descriptive statistics: raw data keeps rows with some missing values
         // (they are counted) and drops only empty rows, and variables that are empty or not numbers
         Raw = AllMissing, RawVariables = AllMissing | Category | String | DateTime,
