@@ -391,10 +391,10 @@ namespace ELROTIA.Plugins.Analysis
                 this.dataSelectorYTest.ShouldCreateMatrixRange = false;
 
                 this.originalX = this.dataSelectorX.GetMatrix();
-                this.selectedX = (IMatrix)this.dataSelectorX.GetSelectedMatrix();
+                this.selectedX = this.dataSelectorX.GetSelectedMatrix();
 
                 this.originalY = this.dataSelectorY.GetMatrix();
-                this.selectedY = (IMatrix)dataSelectorY.GetSelectedMatrix();
+                this.selectedY = dataSelectorY.GetSelectedMatrix();
 
                 this.testXMatrix = this.dataSelectorXTest.GetSelectedMatrix();
                 this.testYMatrix = this.dataSelectorYTest.GetSelectedMatrix();
@@ -503,10 +503,10 @@ namespace ELROTIA.Plugins.Analysis
             else
             {
                 this.originalX = this.dataSelectorX.GetMatrix();
-                this.selectedX = (IMatrix)this.dataSelectorX.GetSelectedMatrix();
+                this.selectedX = this.dataSelectorX.GetSelectedMatrix();
 
                 this.originalY = this.dataSelectorY.GetMatrix();
-                this.selectedY = (IMatrix)this.dataSelectorY.GetSelectedMatrix();
+                this.selectedY = this.dataSelectorY.GetSelectedMatrix();
                 // Rows are screened and removed first, then variables are screened on the rows
                 // that remain. A variable is therefore judged only on the samples left. A null
                 // result ends the chain, and ValidateUserInput reports it as not enough samples or
@@ -514,21 +514,21 @@ namespace ELROTIA.Plugins.Analysis
                 if (this.selectedX != null)
                 {
                     this.selectedX.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-                    this.selectedX = (IMatrix)this.selectedX.GetMatrixWithoutKeepouts();
+                    this.selectedX = this.selectedX.GetMatrixWithoutKeepouts();
                     if (this.selectedX != null)
                     {
                         this.selectedX.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-                        this.selectedX = (IMatrix)this.selectedX.GetMatrixWithoutKeepouts();
+                        this.selectedX = this.selectedX.GetMatrixWithoutKeepouts();
                     }
                 }
                 if (this.selectedY != null)
                 {
                     this.selectedY.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-                    this.selectedY = (IMatrix)this.selectedY.GetMatrixWithoutKeepouts();
+                    this.selectedY = this.selectedY.GetMatrixWithoutKeepouts();
                     if (this.selectedY != null)
                     {
                         this.selectedY.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-                        this.selectedY = (IMatrix)this.selectedY.GetMatrixWithoutKeepouts();
+                        this.selectedY = this.selectedY.GetMatrixWithoutKeepouts();
                     }
                 }
                 this.dataSelectorX.ShowInfo();
@@ -554,15 +554,15 @@ namespace ELROTIA.Plugins.Analysis
 		private void dataSelectorX_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
 		{
 			originalX = dataSelectorX.GetMatrix();
-			selectedX = (IMatrix)dataSelectorX.GetSelectedMatrix();
+			selectedX = dataSelectorX.GetSelectedMatrix();
 			if (selectedX != null)
 			{
 				selectedX.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-				selectedX = (IMatrix)selectedX.GetMatrixWithoutKeepouts();
+				selectedX = selectedX.GetMatrixWithoutKeepouts();
 				if (selectedX != null)
 				{
 					selectedX.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-					selectedX = (IMatrix)selectedX.GetMatrixWithoutKeepouts();
+					selectedX = selectedX.GetMatrixWithoutKeepouts();
 				}
 			}
 			dataSelectorX.ShowInfo();
@@ -590,16 +590,16 @@ namespace ELROTIA.Plugins.Analysis
             {
                 dataSelectorY.RangeSelectionChanged -= new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorY_RangeSelectionChanged);
                 dataSelectorY.SelectedRowRange = dataSelectorX.SelectedRowRange;
-                selectedY = (IMatrix)dataSelectorY.GetSelectedMatrix();
+                selectedY = dataSelectorY.GetSelectedMatrix();
                 if (selectedY != null)
                 {
                     selectedY.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-                    selectedY = (IMatrix)selectedY.GetMatrixWithoutKeepouts();
+                    selectedY = selectedY.GetMatrixWithoutKeepouts();
 
                     if (selectedY != null)
                     {
                         selectedY.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-                        selectedY = (IMatrix)selectedY.GetMatrixWithoutKeepouts();
+                        selectedY = selectedY.GetMatrixWithoutKeepouts();
                     }
                 }
                  dataSelectorY.RangeSelectionChanged += new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorY_RangeSelectionChanged);
@@ -614,15 +614,15 @@ namespace ELROTIA.Plugins.Analysis
 				{
 					dataSelectorXTest.RangeSelectionChanged -= new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorXTest_RangeSelectionChanged);
 					dataSelectorXTest.SelectedColumnRange = dataSelectorX.SelectedColumnRange;
-					testXMatrix = (IMatrix)dataSelectorXTest.GetSelectedMatrix();
+					testXMatrix = dataSelectorXTest.GetSelectedMatrix();
 					if (testXMatrix != null)
 					{
 						testXMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-						testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+						testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 						if (testXMatrix != null)
 						{
 							testXMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-							testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+							testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 						}
 					}
 					dataSelectorXTest.RangeSelectionChanged += new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorXTest_RangeSelectionChanged);
@@ -666,15 +666,15 @@ namespace ELROTIA.Plugins.Analysis
 		private void dataSelectorY_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
 		{
 			originalY = dataSelectorY.GetMatrix();
-			selectedY = (IMatrix)dataSelectorY.GetSelectedMatrix();
+			selectedY = dataSelectorY.GetSelectedMatrix();
 			if (selectedY != null)
 			{
 				selectedY.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-				selectedY = (IMatrix)selectedY.GetMatrixWithoutKeepouts();
+				selectedY = selectedY.GetMatrixWithoutKeepouts();
 				if (selectedY != null)
 				{
 					selectedY.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-					selectedY = (IMatrix)selectedY.GetMatrixWithoutKeepouts();
+					selectedY = selectedY.GetMatrixWithoutKeepouts();
 				}
 			}
              
@@ -705,15 +705,15 @@ namespace ELROTIA.Plugins.Analysis
 			{
 				dataSelectorX.RangeSelectionChanged -= new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorX_RangeSelectionChanged);
 				dataSelectorX.SelectedRowRange = dataSelectorY.SelectedRowRange;
-				selectedX = (IMatrix)dataSelectorX.GetSelectedMatrix();
+				selectedX = dataSelectorX.GetSelectedMatrix();
 				if (selectedX != null)
 				{
                     selectedX.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-                    selectedX = (IMatrix)selectedX.GetMatrixWithoutKeepouts();
+                    selectedX = selectedX.GetMatrixWithoutKeepouts();
                     if (selectedX != null)
                     {
                         selectedX.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-                        selectedX = (IMatrix)selectedX.GetMatrixWithoutKeepouts();
+                        selectedX = selectedX.GetMatrixWithoutKeepouts();
                     }
                     UpdatePCValue(true);
                 }
@@ -734,15 +734,15 @@ namespace ELROTIA.Plugins.Analysis
 				{
 					dataSelectorYTest.RangeSelectionChanged -= new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorYTest_RangeSelectionChanged);
 					dataSelectorYTest.SelectedColumnRange = dataSelectorY.SelectedColumnRange;
-					testYMatrix = (IMatrix)dataSelectorYTest.GetSelectedMatrix();
+					testYMatrix = dataSelectorYTest.GetSelectedMatrix();
 					if (testYMatrix != null)
 					{
 						testYMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-						testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+						testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 						if (testYMatrix != null)
 						{
 							testYMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-							testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+							testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 						}
 					}
 					dataSelectorYTest.RangeSelectionChanged += new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorYTest_RangeSelectionChanged);
@@ -768,15 +768,15 @@ namespace ELROTIA.Plugins.Analysis
 
 		private void dataSelectorXTest_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
 		{
-			testXMatrix = (IMatrix)dataSelectorXTest.GetSelectedMatrix();
+			testXMatrix = dataSelectorXTest.GetSelectedMatrix();
 			if (testXMatrix != null)
 			{
 				testXMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-				testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+				testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 				if (testXMatrix != null)
 				{
 					testXMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-					testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+					testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 				}
 			}
 			dataSelectorXTest.ShowInfo();
@@ -800,15 +800,15 @@ namespace ELROTIA.Plugins.Analysis
 			{
 				dataSelectorYTest.RangeSelectionChanged -= new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorYTest_RangeSelectionChanged);
 				dataSelectorYTest.SelectedRowRange = dataSelectorXTest.SelectedRowRange;
-				testYMatrix = (IMatrix)dataSelectorYTest.GetSelectedMatrix();
+				testYMatrix = dataSelectorYTest.GetSelectedMatrix();
 				if (testYMatrix != null)
 				{
 					testYMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-					testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+					testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 					if (testYMatrix != null)
 					{
 						testYMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-						testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+						testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 					}
 				}
 				dataSelectorYTest.RangeSelectionChanged += new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorYTest_RangeSelectionChanged);
@@ -830,15 +830,15 @@ namespace ELROTIA.Plugins.Analysis
 
 		private void dataSelectorYTest_RangeSelectionChanged(MatrixRangeAbstract selectedRange)
 		{
-			testYMatrix = (IMatrix)dataSelectorYTest.GetSelectedMatrix();
+			testYMatrix = dataSelectorYTest.GetSelectedMatrix();
 			if (testYMatrix != null)
 			{
 				testYMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-				testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+				testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 				if (testYMatrix != null)
 				{
 					testYMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-					testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+					testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 				}
 			}
 			dataSelectorYTest.ShowInfo();
@@ -861,15 +861,15 @@ namespace ELROTIA.Plugins.Analysis
 			{
 				dataSelectorXTest.RangeSelectionChanged -= new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorXTest_RangeSelectionChanged);
 				dataSelectorXTest.SelectedRowRange = dataSelectorYTest.SelectedRowRange;
-				testXMatrix = (IMatrix)dataSelectorXTest.GetSelectedMatrix();
+				testXMatrix = dataSelectorXTest.GetSelectedMatrix();
 				if (testXMatrix != null)
 				{
 					testXMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
-					testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+					testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 					if (testXMatrix != null)
 					{
 						testXMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-						testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+						testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 					}
 				}
 				dataSelectorXTest.RangeSelectionChanged += new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorXTest_RangeSelectionChanged);
@@ -994,7 +994,7 @@ namespace ELROTIA.Plugins.Analysis
 					{
 						testXMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
 						testXMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-						testXMatrix = (IMatrix)testXMatrix.GetMatrixWithoutKeepouts();
+						testXMatrix = testXMatrix.GetMatrixWithoutKeepouts();
 					}
 
 					this.dataSelectorYTest.SetMatrix(this.dataSelectorY.GetMatrix());
@@ -1007,7 +1007,7 @@ namespace ELROTIA.Plugins.Analysis
 					{
 						testYMatrix.SetAutomaticKeepOut(0, MatrixConstants.MissingDataSet);
 						testYMatrix.SetAutomaticKeepOut(1, MatrixConstants.InvalidVariableSet);
-						testYMatrix = (IMatrix)testYMatrix.GetMatrixWithoutKeepouts();
+						testYMatrix = testYMatrix.GetMatrixWithoutKeepouts();
 					}
 				}
 				dataSelectorXTest.RangeSelectionChanged += new UnscDataSelector.RangeSelectionChangedHandler(dataSelectorXTest_RangeSelectionChanged);
