@@ -246,7 +246,7 @@ namespace ELROTIA.Plugins.Transform
             try
             {
                 // The culture's decimal separator is rewritten to "." first and its list separator
-                // to "," second, whatever the variable names say. For a culture using "," for
+                // to "," second. For a culture using "," for
                 // decimals and ";" for lists, "S1*1,5;2" becomes "S1*1.5,2". If the order were
                 // swapped, the commas produced from ";" would then be turned into dots.
                 string decimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
