@@ -299,13 +299,13 @@ namespace ELROTIA.Plugins.MatrixViewer
                     MoveDown();
                     break;
                 case Keys.Apps:
-                    if (this.RightClickSelectionType != null)
+                    if (this.AfterSelectionTypeChaged != null)
                     {
                         // The menu is placed at the bottom-right corner of the current cell. The
                         // position is offset by the grid's location, so it is in the parent's
                         // coordinates.
                         this.contextMenuPosition = new Point(this.Cols[colIndex].Right + this.Left, this.Rows[rowIndex].Bottom + this.Top);
-                        this.RightClickSelectionType(selectionType);
+                        this.AfterSelectionTypeChaged(selectionType);
                         if (this.ShowContextMenu != null)
                             this.ShowContextMenu(contextMenuPosition);
                     }
@@ -376,8 +376,8 @@ namespace ELROTIA.Plugins.MatrixViewer
                         // Shift+F10 opens the same menu as the Apps key, but anchored to the
                         // selection cursor instead of the tracked indices.
                         this.contextMenuPosition = new Point(this.Cols[this.ColSel].Right + this.Left, this.Rows[this.RowSel].Bottom + this.Top);
-                        if (this.RightClickSelectionType != null)
-                            this.RightClickSelectionType(selectionType);
+                        if (this.AfterSelectionTypeChaged != null)
+                            this.AfterSelectionTypeChaged(selectionType);
                         if (this.ShowContextMenu != null)
                             this.ShowContextMenu(contextMenuPosition);
                         colIndex = this.ColSel;
@@ -962,9 +962,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                         {
                             columnList.Add(i);
                         }
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
                     }
                     break;
@@ -979,9 +979,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                             rowList.Add(i);
                         }
                         columnList.Add(e.NewRange.c2);
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
                     }
                     break;
@@ -991,9 +991,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     if (this.selectionType == SelectionType.Cell || this.selectionType == SelectionType.Row)
                     {
                         RowSelection();
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
                     }
                     break;
@@ -1001,9 +1001,9 @@ namespace ELROTIA.Plugins.MatrixViewer
                     if (this.selectionType == SelectionType.Cell || this.selectionType == SelectionType.Column)
                     {
                         ColumnSelection();
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
                     }
                     break;
@@ -1012,26 +1012,26 @@ namespace ELROTIA.Plugins.MatrixViewer
                     if (this.selectionType == SelectionType.Cell)
                     {
                         ContentCellSelection(e.NewRange);
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
                     }
                     else if (this.selectionType == SelectionType.Column)
                     {
                         ColumnSelection();
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
 
                     }
                     else if (this.selectionType == SelectionType.Row)
                     {
                         RowSelection();
-                        if (this.SelectionChanged != null)
+                        if (this.AfterSelectionChaged != null)
                         {
-                            this.SelectionChanged();
+                            this.AfterSelectionChaged();
                         }
                     }
                     break;

@@ -16,8 +16,8 @@ namespace ELROTIA.Plugins.MatrixViewer
     }
 
     /// <summary>
-    /// Members of the grid that its other parts use and no part holds: the matrix loader, two
-    /// event aliases, row deletion and clipboard parsing.
+    /// Members of the grid that its other parts use and no part holds: the matrix loader,
+    /// row deletion and clipboard parsing.
     /// </summary>
     public partial class GridEditor
     {
@@ -26,10 +26,6 @@ namespace ELROTIA.Plugins.MatrixViewer
         {
             public const GridMode GridEditor = GridMode.Editor;
         }
-
-        // Two events under the names that OnAfterSelChange and OnKeyDown raise them by.
-        private SelectionChangeHandler SelectionChanged { get { return AfterSelectionChaged; } }
-        private SelectionTypeHandler RightClickSelectionType { get { return AfterSelectionTypeChaged; } }
 
         private void InitializeComponent()
         {
