@@ -91,7 +91,10 @@ namespace ELROTIA.Interfaces
                 GC.RemoveMemoryPressure(count * Marshal.SizeOf(typeof(float)));
             }
 
-            if (matfileinfo != null && matfileinfo.name != string.Empty)
+            // The data file of a result is shared by all its matrices through the result's file
+            // info, so it is left open for the others.
+            if (matfileinfo != null && matfileinfo.name != string.Empty
+                && (parent == null || parent.GetFileInfo() == null || parent.GetFileInfo().binr != matfileinfo.binr))
             {
                 if (matfileinfo.binr != null)
                     matfileinfo.binr.Close();

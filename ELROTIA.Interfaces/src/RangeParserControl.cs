@@ -710,14 +710,14 @@ namespace ELROTIA.Interfaces
         /// <summary>
         /// Maps keep-out positions, which count within the child selection, back to parent indexes.
         /// For example, selection "5-9" with keep-out "2" gives "6". If there are more keep-outs
-        /// than selected items, it returns "".
+        /// than selected items, or a keep-out lies past the last selected item, it returns "".
         /// </summary>
         public static string GetParentKeepOut(string childMatSelection, string childMatKeepOutRange)
         {
             List<int> selection = GetList(childMatSelection);
             List<int> examples = GetList(childMatKeepOutRange);
 
-            if (examples.Count > selection.Count)// the user is trying to keep out more samples than the ones selected
+            if (examples.Count > selection.Count || (examples.Count > 0 && examples[examples.Count - 1] >= selection.Count))// the user is trying to keep out more samples than the ones selected, or one past them
             {
                 return string.Empty;
             }

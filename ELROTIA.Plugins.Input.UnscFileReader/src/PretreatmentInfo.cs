@@ -223,8 +223,9 @@ namespace ELROTIA.Plugins.Input
             string SampleKO = RangeParserControl.GetRangeString(lstSampleKO);
 
             // Widens the column span to cover every stored pretreatment's COLRANGE and the second
-            // set's interval. Column indexes are 0-based, so 1 is added to each.
-            if (transInfo != null && transInfo.Length >= 1)
+            // set's interval; without a second set there is nothing to widen. Column indexes are
+            // 0-based, so 1 is added to each.
+            if (transInfo != null && transInfo.Length >= 1 && yVarSet != null)
             {
                 int min = 1;
                 int max = 1;
@@ -305,9 +306,9 @@ namespace ELROTIA.Plugins.Input
             sbOri.Append(";ROWKO=" + SampleKO);
             sbOri.Append(";X=" + strCol);
             // The X range here is built from the second set's interval after the kept-out X
-            // columns are removed. XKO is then cleared, so XKO and the column keep-out on matX are
-            // empty.
-            sbOri.Append(";XRANGE=" + RangeParserControl.RemoveIndexedRanges(yVarSet[0].Interval, XKO));
+            // columns are removed; without that set it is empty, as XRange is. XKO is then
+            // cleared, so XKO and the column keep-out on matX are empty.
+            sbOri.Append(";XRANGE=" + (yVarSet != null ? RangeParserControl.RemoveIndexedRanges(yVarSet[0].Interval, XKO) : XRange));
             XKO = string.Empty;
 
             sbOri.Append(";XKO=" + XKO);
@@ -332,9 +333,9 @@ namespace ELROTIA.Plugins.Input
             sbMap.Append("ROWS=" + numOfRows.ToString());
             sbMap.Append(";ROWRANGE=" + strRow);
             sbMap.Append(";ROWKO=" + SampleKO);
-            // The mapped X count is the second set's size minus the kept-out X variables. This
-            // requires that set to be present.
-            sbMap.Append(";X=" + (lstyvarset.Count - lstVarKO.Count).ToString());
+            // The mapped X count is the second set's size (0 without that set) minus the kept-out
+            // X variables.
+            sbMap.Append(";X=" + (count - lstVarKO.Count).ToString());
 
             string xKO = string.Empty;
 

@@ -548,13 +548,13 @@ namespace ELROTIA.Plugins.MatrixViewer
         }
 
         /// <summary>
-        /// This property returns the response metadata value, not the design value.
+        /// This property returns the matrix's "isdesign" metadata value.
         /// </summary>
         public string IsDesign
         {
             get
             {
-                return isResponse;
+                return isDesign;
             }
         }
 

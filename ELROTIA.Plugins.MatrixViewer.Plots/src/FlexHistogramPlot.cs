@@ -123,7 +123,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			int eleCount = (int)matrixData.GetSize(0);
 			for (int eleIndex = 0; eleIndex < eleCount; eleIndex++)
 			{
-				sampleValues.Add((double)Convert.ToDouble(matrixData.GetElement(eleIndex, this.cmbColumnX.SelectedIndex)));
+				sampleValues.Add((double)Convert.ToDouble(matrixData.GetElement(eleIndex, GetMatrixColumn(this.cmbColumnX.SelectedIndex))));
 			}
 			sampleValues.Sort();
 			double min = sampleValues[0];
@@ -164,6 +164,23 @@ namespace ELROTIA.Plugins.MatrixViewer
 			return (int)numOfBars;
 		}
 		
+		/// <summary>
+		/// The matrix column of a column combo item: string columns of an integer-value matrix
+		/// are not listed, so the items after them are shifted.
+		/// </summary>
+		private int GetMatrixColumn(int comboIndex)
+		{
+			if (matrixData.GetDataType() != DataType.INTVALUE)
+				return comboIndex;
+			int count = -1;
+			for (int c = 0; c < matrixData.GetSize(1); c++)
+			{
+				if (matrixData.GetColumnDataType(c) != DataType.STRING && ++count == comboIndex)
+					return c;
+			}
+			return comboIndex;
+		}
+		
 		public override void ChangePlotColumns() 
 		{
 			// Both combos need a selection, and the bar index must be below the row count. This
@@ -176,8 +193,8 @@ namespace ELROTIA.Plugins.MatrixViewer
 
 			// A non-flag column in which every value is missing leaves nothing to plot. The chart
 			// and all statistics are reset before returning.
-			if (matrixData.GetColumnDataType(cmbColumnX.SelectedIndex) != DataType.FLAGS 
-			    && matrixData.IsAllMissing(1, cmbColumnX.SelectedIndex))
+			if (matrixData.GetColumnDataType(GetMatrixColumn(cmbColumnX.SelectedIndex)) != DataType.FLAGS 
+			    && matrixData.IsAllMissing(1, GetMatrixColumn(cmbColumnX.SelectedIndex)))
 			{
 				this.flexChart.ChartGroups[0].ChartData.SeriesList.Clear();
 				
@@ -208,11 +225,11 @@ namespace ELROTIA.Plugins.MatrixViewer
 				int missingCount = 0;
 				
 				
-				if (matrixData.GetColumnDataType(cmbColumnX.SelectedIndex) == DataType.FLAGS)
+				if (matrixData.GetColumnDataType(GetMatrixColumn(cmbColumnX.SelectedIndex)) == DataType.FLAGS)
 				{
 					for (int eleIndex = 0; eleIndex < eleCount; eleIndex++)
 					{
-						float val = (float)Convert.ToDouble(matrixData.GetElement(eleIndex, cmbColumnX.SelectedIndex));
+						float val = (float)Convert.ToDouble(matrixData.GetElement(eleIndex, GetMatrixColumn(cmbColumnX.SelectedIndex)));
 						// float.CompareTo treats NaN as equal to NaN, whereas == with NaN is
 						// always false. This test is how missing flag values are detected.
 						if (val.CompareTo(float.NaN) == 0)
@@ -231,7 +248,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 					for (int rowIndex = 0; rowIndex < eleCount; rowIndex++)
 					{
 						// Cells reported as missing are counted and left out of the sample set.
-						if (matrixData.IsNAN(rowIndex, cmbColumnX.SelectedIndex))
+						if (matrixData.IsNAN(rowIndex, GetMatrixColumn(cmbColumnX.SelectedIndex)))
 						{
 							missingCount++;
 							continue;
@@ -241,7 +258,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 							float val = float.NaN;
 							try
 							{
-								val = (float)Convert.ToDouble(matrixData.GetElement(rowIndex, cmbColumnX.SelectedIndex));
+								val = (float)Convert.ToDouble(matrixData.GetElement(rowIndex, GetMatrixColumn(cmbColumnX.SelectedIndex)));
 								samples.Add(val);
 							}
 							catch
@@ -335,8 +352,8 @@ namespace ELROTIA.Plugins.MatrixViewer
 				MatrixColumnRange rangeForCalc = new MatrixColumnRange();
 				rangeForCalc.Matrix = matrixData;
 				rangeForCalc.Name = matrixData.GetName();
-				// Column ranges here are 1-based text, so combo index 0 becomes "1".
-				rangeForCalc.Range = (cmbColumnX.SelectedIndex + 1).ToString();
+				// Column ranges here are 1-based text, so matrix column 0 becomes "1".
+				rangeForCalc.Range = (GetMatrixColumn(cmbColumnX.SelectedIndex) + 1).ToString();
 				IMatrix mat = rangeForCalc.GetAsMatrix();
 				TMatrix ti1 = Matrix.ConvertIMatrixToTMatrix(mat);
 				TMatrix tStatOut1 = new TMatrix();
@@ -1053,7 +1070,7 @@ namespace ELROTIA.Plugins.MatrixViewer
 			if (cmbColumnX.Items.Count > 0 && this.grid != null)
 			{
 				// The grid shows only the plotted column.
-				IMatrix m = new MatrixTransWrapper(this.matrixData, null, (cmbColumnX.SelectedIndex + 1).ToString());
+				IMatrix m = new MatrixTransWrapper(this.matrixData, null, (GetMatrixColumn(cmbColumnX.SelectedIndex) + 1).ToString());
 				((IMatrixViewer)this.grid).SetMatrix(m);
 			}
 		}

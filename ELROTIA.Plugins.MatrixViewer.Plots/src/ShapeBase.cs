@@ -70,8 +70,10 @@ namespace ELROTIA.Plugins.MatrixViewer
 		}
 		public virtual void StartMove()
 		{
-			StartX = X;
-			StartY = Y;
+			// StartX and StartY hold the move offset, so a move ended without Move leaves the
+			// shape in place.
+			StartX = 0;
+			StartY = 0;
 			moving = true;
 		}
 		public virtual void Move(int dx, int dy)
@@ -81,6 +83,8 @@ namespace ELROTIA.Plugins.MatrixViewer
 		{
 			X += StartX;
 			Y += StartY;
+			X1 += StartX;
+			Y1 += StartY;
 			moving = false;
 		}
 		public virtual void Resize(int x, int y, string side)
@@ -143,6 +147,18 @@ namespace ELROTIA.Plugins.MatrixViewer
 			// EndMove adds them to X and Y.
 			StartX = dx;
 			StartY = dy;
+		}
+		public override void EndMove()
+		{
+			base.EndMove();
+			// Draw recomputes the corners from the stored floats, so the moved corners are stored
+			// back: in data coordinates through the helper, else as pixels.
+			PointF p1 = shapeHelper != null ? shapeHelper.CoordToDataCoord(new Point(X, Y)) : new PointF(_X + StartX, _Y + StartY);
+			PointF p2 = shapeHelper != null ? shapeHelper.CoordToDataCoord(new Point(X1, Y1)) : new PointF(_X1 + StartX, _Y1 + StartY);
+			_X = p1.X;
+			_Y = p1.Y;
+			_X1 = p2.X;
+			_Y1 = p2.Y;
 		}
 		public override void Draw(Graphics g)
 		{

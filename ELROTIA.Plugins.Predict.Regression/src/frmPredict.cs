@@ -296,9 +296,11 @@ namespace ELROTIA.Plugins.Predict
                     dataSelector.ShouldCreateMatrixRange = false;
                     this.warningLimits = model.GetMatrix("warninglimits"); // To set the warning limits values when we do recalculate. 
                     // The passed dictionary is replaced by the model's own metadata after its
-                    // sample and variable keepouts have been applied. From here on, "yvars" below
-                    // and the keys read by AddModels and SetPreviousSettings ("usedmodel",
-                    // "method", "components", "inlier", "mahaldist") come from the model.
+                    // sample and X variable keepouts have been applied; its "samples" and "yvars"
+                    // are kept in passedMetadata for the Y matrix below. From here on, the keys read by
+                    // AddModels and SetPreviousSettings ("usedmodel", "method", "components",
+                    // "inlier", "mahaldist") come from the model.
+                    Dictionary<string, string> passedMetadata = recalculateMetadata;
                     recalculateMetadata = model.GetAllMetadata();
                     // selectedX must be set before AddModels. Selecting an index there raises
                     // OnModelSelectionChanged, while loadingTime is still true, so no validation
@@ -314,8 +316,10 @@ namespace ELROTIA.Plugins.Predict
                          IMatrix ymatrixToRecalcPrediction = modelY.Clone();
                          ymatrixToRecalcPrediction.ClearColumnRange();
                          ymatrixToRecalcPrediction.ClearRowRange();
-                         if (recalculateMetadata.ContainsKey("yvars") && recalculateMetadata["yvars"] != null && recalculateMetadata["yvars"] != string.Empty)
-                              ymatrixToRecalcPrediction.AddKeepOut(recalculateMetadata["yvars"], 1, true);
+                         if (passedMetadata.ContainsKey("samples") && passedMetadata["samples"] != null && passedMetadata["samples"] != string.Empty)
+                              ymatrixToRecalcPrediction.AddKeepOut(passedMetadata["samples"], 0, true);
+                         if (passedMetadata.ContainsKey("yvars") && passedMetadata["yvars"] != null && passedMetadata["yvars"] != string.Empty)
+                              ymatrixToRecalcPrediction.AddKeepOut(passedMetadata["yvars"], 1, true);
                          this.dataSelectorY.SetMatrix(ymatrixToRecalcPrediction);
                          dataSelectorY.EnableMatrix = false;
                          dataSelectorY.ShouldCreateMatrixRange = false;

@@ -782,7 +782,7 @@ namespace ELROTIA.Plugins.ResultViewer
                     }
                     else
                     {
-                        m = GetMixtureResponseMatrix(z);
+                        m = GetResponseMatrix(z);
                     }
                     this.plotSurface.SetInteractionEnabled(false);
                     this.plotSurface.SetMatrix(m);

@@ -1121,14 +1121,14 @@ namespace ELROTIA.Plugins.ResultViewer
                 else if (xStrip.Checked && !yStrip.Checked)
                 {
                     this.flexChart.SendToBack();
-                    exPlot.SetMatrixInfluence(hiMatrix, expYCalSamp, resYCalSamp, this, xStrip.Checked, yStrip.Checked);
+                    exPlot.SetMatrixInfluence(hiMatrix, expXCalSamp, resXCalSamp, this, xStrip.Checked, yStrip.Checked);
                     exPlot.Visible = true;
                 }
                 // Explained y only
                 else if (!xStrip.Checked && yStrip.Checked)
                 {
                     this.flexChart.SendToBack();
-                    exPlot.SetMatrixInfluence(hiMatrix, expXCalSamp, resXCalSamp, this, xStrip.Checked, yStrip.Checked);
+                    exPlot.SetMatrixInfluence(hiMatrix, expYCalSamp, resYCalSamp, this, xStrip.Checked, yStrip.Checked);
                     exPlot.SetPlotTitle("Influence");
                     exPlot.Visible = true;
                 }
@@ -1484,12 +1484,12 @@ namespace ELROTIA.Plugins.ResultViewer
         }
 
         /// <summary>
-        /// When only X or only Y is selected, the embedded 2D plot is the one on screen, so the
-        /// copy is taken from it.
+        /// When only X or only Y is selected in the influence view, the embedded 2D plot is the one
+        /// on screen, so the copy is taken from it.
         /// </summary>
         public override void Copy(System.Drawing.Graphics g)
         {
-            if (this.xStrip.Checked && this.yStrip.Checked)
+            if ((this.xStrip.Checked && this.yStrip.Checked) || !this.plotTypeXYInfluence)
             {
                 base.Copy(g);
             }

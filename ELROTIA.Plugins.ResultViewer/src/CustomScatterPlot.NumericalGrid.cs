@@ -452,12 +452,12 @@ namespace ELROTIA.Plugins.ResultViewer
 
                         if (residualStrip.Checked && !explStrip.Checked || !residualStrip.Checked && explStrip.Checked)
                         {
-                            for (int idx = 0; idx < calSize; idx++)
+                            for (int idx = 0; idx < valSize; idx++)
                             {
                                 tempMat.SetElement(xArr2[idx], new long[] { idx, 0 });
                             }
 
-                            for (int idx = 0; idx < calSize; idx++)
+                            for (int idx = 0; idx < valSize; idx++)
                             {
                                 tempMat.SetElement(yArr2[idx], new long[] { idx, 1 });
                             }
@@ -549,12 +549,12 @@ namespace ELROTIA.Plugins.ResultViewer
 
                         if (residualStrip.Checked && !explStrip.Checked || !residualStrip.Checked && explStrip.Checked)
                         {
-                            for (int idx = 0; idx < calSize; idx++)
+                            for (int idx = 0; idx < valSize; idx++)
                             {
                                 tempMat.SetElement(xArr2[idx], new long[] { idx, 0 });
                             }
 
-                            for (int idx = 0; idx < calSize; idx++)
+                            for (int idx = 0; idx < valSize; idx++)
                             {
                                 tempMat.SetElement(yArr2[idx], new long[] { idx, 1 });
                             }

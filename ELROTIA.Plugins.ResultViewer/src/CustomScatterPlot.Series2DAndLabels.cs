@@ -151,88 +151,88 @@ namespace ELROTIA.Plugins.ResultViewer
                     if(calStrip.Checked && valStrip.Checked)
                     {
                         headerValues = xMatrix.GetHeaders(0, 0);
-                        AddHeaderList(rowHeaderList, headerValues);
+                        AddHeaderList(rowHeaderList, headerValues, xMatrix);
 
                         headerValues = x1Matrix.GetHeaders(0, 0);
-                        AddHeaderList(rowHeaderList1, headerValues);
+                        AddHeaderList(rowHeaderList1, headerValues, x1Matrix);
                     }
                     else if(calStrip.Checked && !valStrip.Checked)
                     {
                         headerValues = xMatrix.GetHeaders(0, 0);
-                        AddHeaderList(rowHeaderList, headerValues);
+                        AddHeaderList(rowHeaderList, headerValues, xMatrix);
                     }
                     else if(!calStrip.Checked && valStrip.Checked)
                     {
                         headerValues = x1Matrix.GetHeaders(0, 0);
-                        AddHeaderList(rowHeaderList, headerValues);
+                        AddHeaderList(rowHeaderList, headerValues, x1Matrix);
                     }
                 }
                 else
                 {
                     headerValues = xMatrix.GetHeaders(0, 0);
-                    AddHeaderList(rowHeaderList, headerValues);
+                    AddHeaderList(rowHeaderList, headerValues, xMatrix);
                     // The two flags are tested again inside the first branch, where only the types
                     // listed above can reach.
                     if(plotTypeXYLoadings || plotTypeBi)
                     {
                         headerValues = yMatrix.GetHeaders(0, 0);
-                        AddHeaderList(rowHeaderList1, headerValues);
+                        AddHeaderList(rowHeaderList1, headerValues, yMatrix);
                     }
                 }
             }
             else if(plotTypeXYInfluence || plotTypeXYInfluence || plotTypeSIvsHI)
             {
                 headerValues = xMatrix.GetHeaders(0, 0);
-                AddHeaderList(rowHeaderList, headerValues);
+                AddHeaderList(rowHeaderList, headerValues, xMatrix);
             }
             else if(plotTypeXYLoadings)
             {
                 if(xStrip.Checked && yStrip.Checked)
                 {
                     headerValues = xMatrix.GetHeaders(0, 0);
-                    AddHeaderList(rowHeaderList, headerValues);
+                    AddHeaderList(rowHeaderList, headerValues, xMatrix);
 
                     headerValues = yMatrix.GetHeaders(0, 0);
-                    AddHeaderList(rowHeaderList1, headerValues);
+                    AddHeaderList(rowHeaderList1, headerValues, yMatrix);
                 }
                 else if(xStrip.Checked && !yStrip.Checked)
                 {
                     headerValues = xMatrix.GetHeaders(0, 0);
-                    AddHeaderList(rowHeaderList, headerValues);
+                    AddHeaderList(rowHeaderList, headerValues, xMatrix);
                 }
                 else
                 {
                     headerValues = yMatrix.GetHeaders(0, 0);
-                    AddHeaderList(rowHeaderList, headerValues);
+                    AddHeaderList(rowHeaderList, headerValues, yMatrix);
                 }
             }
             else if(plotTypeBi || plotTypeyResvsyPred)
             {
                 headerValues = xMatrix.GetHeaders(0, 0);
-                AddHeaderList(rowHeaderList, headerValues);
+                AddHeaderList(rowHeaderList, headerValues, xMatrix);
                 headerValues = yMatrix.GetHeaders(0, 0);
-                AddHeaderList(rowHeaderList1, headerValues);
+                AddHeaderList(rowHeaderList1, headerValues, yMatrix);
             }
             else if(plotTypeScatterEffects)
             {
                 headerValues = yMatrix.GetHeaders(0, 0);
-                AddHeaderList(rowHeaderList, headerValues);
+                AddHeaderList(rowHeaderList, headerValues, yMatrix);
             }
             else
                 base.GetRowHeaders();
         }
 
-        private void AddHeaderList(List<string> headerList, object[] headerValues)
+        private void AddHeaderList(List<string> headerList, object[] headerValues, IMatrix matrix)
         {
             // The list is always rebuilt from scratch, so calling this twice does not duplicate
             // entries.
             headerList.Clear();
 
-            // Without headers, the fallback names are numbered 1..n using the column count of
-            // xMatrix, whatever matrix the headers came from.
+            // Without headers, the fallback names are numbered 1..n using the row count of the
+            // matrix the headers came from.
             if(headerValues == null || headerValues.GetLength(0) == 0)
             {
-                for(int i = 1; i <= (int)xMatrix.GetSize(1); i++)
+                for(int i = 1; i <= (int)matrix.GetSize(0); i++)
                 {
                     headerList.Add(i.ToString());
                 }

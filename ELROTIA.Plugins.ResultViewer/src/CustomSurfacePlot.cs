@@ -109,7 +109,8 @@ namespace ELROTIA.Plugins.ResultViewer
 
         /// <summary>
         /// Places the plotted matrix on the given ranges: row i at x1Low + i * step, column j at
-        /// x2Low + j * step (with reversed, column j is read from the end, as SetMatrix does).
+        /// x2Low + j * step (with reversed, row i is read from the end, as Design.getRSMatrix puts
+        /// the first factor's high end in row 0).
         /// </summary>
         private void SetGridRange(double x1Low, double x1High, double x2Low, double x2High, bool reversed)
         {
@@ -119,7 +120,7 @@ namespace ELROTIA.Plugins.ResultViewer
             {
                 for (int j = 0; j < cols; j++)
                 {
-                    z[i, j] = Convert.ToDouble(matrixData.GetElement(i, reversed ? cols - 1 - j : j));
+                    z[i, j] = Convert.ToDouble(matrixData.GetElement(reversed ? rows - 1 - i : i, j));
                 }
             }
             flexChart.ChartGroups[0].ChartData.SetGrid = new Chart3DDataSetGrid(x1Low, x2Low,

@@ -29,14 +29,19 @@ namespace ELROTIA.Plugins.Transform
         /// <param name="derivativeOrder">The order of the derivative (1-4)</param>
         /// <param name="gapSize">The size of the gap</param>
         /// <param name="segmentSize">The size of the segment</param>
-        /// <returns>The derived matrix</returns>
+        /// <returns>The derived matrix, or null when the native routine refuses the settings</returns>
         public IMatrix DerivativeGapSegment(IMatrix inputMatrix, int derivativeOrder, int gapSize, int segmentSize)
         {
             // convert input matrix to TMatrix
             TMatrix tmatrix = Matrix.ConvertIMatrixToTMatrix(inputMatrix);
 
-            // call the core function
-            derivnorrisgapsegment(tmatrix, (uint)derivativeOrder, (uint)gapSize, (uint)segmentSize);
+            // call the core function; a refused computation (e.g. a span wider than the data) gives null,
+            // as in the Norris gap wrapper
+            if (derivnorrisgapsegment(tmatrix, (uint)derivativeOrder, (uint)gapSize, (uint)segmentSize) != 0)
+            {
+                Matrix.FreeTMatrix(tmatrix);
+                return null;
+            }
 
             // create output matrix
             IMatrix outputMatrix = Matrix.ConvertTMatrixToIMatrix(tmatrix);

@@ -21,9 +21,12 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix Detrend(IMatrix inputMatrix, int polynomialOrder)
         {
             TMatrix tmatrix = Matrix.ConvertIMatrixToTMatrix(inputMatrix);
-            // The native call returns an int that is not read here; the output comes only from the
-            // converted tmatrix.
-            detrend(tmatrix, polynomialOrder);
+            // A refused computation (an order that the selected columns cannot fit) gives null.
+            if (detrend(tmatrix, polynomialOrder) != 0)
+            {
+                Matrix.FreeTMatrix(tmatrix);
+                return null;
+            }
             IMatrix outmatrix = Matrix.ConvertTMatrixToIMatrix(tmatrix);
             return outmatrix;
         }

@@ -80,10 +80,10 @@ namespace ELROTIA.Plugins.Transform
                             if (par.fInputMatrix != null)
                             {
                                 returnResult = Compute(par, true);
-                            }
 
-                            SetAllMetadata(par);
-                            app.Audit(GetUserLogString(par));
+                                SetAllMetadata(par);
+                                app.Audit(GetUserLogString(par));
+                            }
                         }
                         else
                         {

@@ -160,13 +160,12 @@ namespace ELROTIA.Plugins.Transform
                                 }
                                 break;
                             case 6: // Peak
-                                // PEAK is 1-based and checked against dimension 1 of the full
-                                // matrix, not the selected block. It is passed 0-based, so PEAK
-                                // "3" becomes index 2.
+                                // PEAK is 1-based and counts the selected columns, as the dialog
+                                // records it. It is passed 0-based, so PEAK "3" becomes index 2.
                                 string peakstr = DictionaryContains("PEAK", parameters) ? parameters["PEAK"] : null;
                                 long peak = 0;
                                 if (peakstr != null && long.TryParse(peakstr, out peak) &&
-                                    peak >= 1 && peak <= matrix.GetSize(1))
+                                    peak >= 1 && peak <= colindice.Count)
                                 {
                                     normalized_submatrix = wrapper.NormalizePeak(range.GetAsMatrix(false), peak - 1);
                                     if (normalized_submatrix != null)

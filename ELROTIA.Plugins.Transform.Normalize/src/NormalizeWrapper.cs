@@ -37,9 +37,13 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix NormalizeMean(IMatrix matrix)
         {
             TMatrix data = Matrix.ConvertIMatrixToTMatrix(matrix);
-            // The int status returned by the native call is ignored, so a failure inside the
-            // routine does not stop the conversion back.
-            normalizemean(data);
+            // A refused computation (e.g. empty data or a peak outside the columns) gives null, as in
+            // the reduce-average wrapper.
+            if (normalizemean(data) != 0)
+            {
+                Matrix.FreeTMatrix(data);
+                return null;
+            }
             IMatrix result = Matrix.ConvertTMatrixToIMatrix(data);
             return result;
         }
@@ -47,7 +51,11 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix NormalizeMax(IMatrix matrix)
         {
             TMatrix data = Matrix.ConvertIMatrixToTMatrix(matrix);
-            normalizemax(data);
+            if (normalizemax(data) != 0)
+            {
+                Matrix.FreeTMatrix(data);
+                return null;
+            }
             IMatrix result = Matrix.ConvertTMatrixToIMatrix(data);
             return result;
         }
@@ -55,7 +63,11 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix NormalizeRange(IMatrix matrix)
         {
             TMatrix data = Matrix.ConvertIMatrixToTMatrix(matrix);
-            normalizerange(data);
+            if (normalizerange(data) != 0)
+            {
+                Matrix.FreeTMatrix(data);
+                return null;
+            }
             IMatrix result = Matrix.ConvertTMatrixToIMatrix(data);
             return result;
         }
@@ -63,7 +75,11 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix NormalizeArea(IMatrix matrix)
         {
             TMatrix data = Matrix.ConvertIMatrixToTMatrix(matrix);
-            normalizearea(data);
+            if (normalizearea(data) != 0)
+            {
+                Matrix.FreeTMatrix(data);
+                return null;
+            }
             IMatrix result = Matrix.ConvertTMatrixToIMatrix(data);
             return result;
         }
@@ -71,9 +87,13 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix NormalizePeak(IMatrix matrix, long peak)
         {
             TMatrix data = Matrix.ConvertIMatrixToTMatrix(matrix);
-            // Peak must already be 0-based. ApplyAutoPretreatment checks it against the full
-            // matrix width before calling this.
-            normalizepeak(data, peak);
+            // Peak must already be 0-based. ApplyAutoPretreatment checks it against the selected
+            // columns before calling this.
+            if (normalizepeak(data, peak) != 0)
+            {
+                Matrix.FreeTMatrix(data);
+                return null;
+            }
             IMatrix result = Matrix.ConvertTMatrixToIMatrix(data);
             return result;
         }
@@ -81,7 +101,11 @@ namespace ELROTIA.Plugins.Transform
         public IMatrix NormalizeUnit(IMatrix matrix)
         {
             TMatrix data = Matrix.ConvertIMatrixToTMatrix(matrix);
-            normalizeunit(data);
+            if (normalizeunit(data) != 0)
+            {
+                Matrix.FreeTMatrix(data);
+                return null;
+            }
             IMatrix result = Matrix.ConvertTMatrixToIMatrix(data);
             return result;
         }

@@ -57,9 +57,9 @@ namespace XPeriment {
         /// <param name="original"> the constraint to copy.</param>
         public Constraint(Design design, Constraint original) {
             this.design = design;
-            // The copy shares the original's coefficient array, so setCoefficient on either
-            // instance changes both.
-            double[] c = original.getCoefficients();
+            // The copy gets its own coefficient array, so setCoefficient on either instance
+            // leaves the other unchanged.
+            double[] c = (double[])original.getCoefficients().Clone();
             bool[] used = new bool[c.Length];
             for (int i = 0; i < c.Length; i++) {
                 used[i] = (Math.Abs(c[i]) > 1e-06);

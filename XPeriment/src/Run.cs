@@ -703,7 +703,9 @@ namespace XPeriment
 					int cpIndex = (int)(index - cpAndrefsCount - design.getReferenceSampleCount());
 					rc = "cp" + cpIndex.ToString ().PadLeft (2, '0');
 				} else if (internalType () == RunType.reference) {
-					int refIndex = (int)(index - cpAndrefsCount - design.getCenterPointCount());
+					// References are kept apart from the runs getRunCount counts, and the generator
+					// indexes them from getRunCount() on, so the first one is ref01.
+					int refIndex = (int)(index - design.getRunCount() + 1);
 					rc = "ref" + refIndex.ToString ().PadLeft (2, '0');
 				} else {
 				

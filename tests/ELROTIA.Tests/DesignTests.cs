@@ -385,5 +385,162 @@ namespace ELROTIA.Tests
                 app.Close();
             }
         }
+
+        /// <summary>
+        /// Insert | Create Design's central composite design of Flour and Sugar with made-up responses, analysed by classical
+        /// ANOVA/MLR: the doeviewer's Response surface hands the plot the grid of Design.getRSMatrix over the two axis factors
+        /// as it is laid out, rows following Flour (from high to low) and columns Sugar (low to high), with the model's values.
+        /// </summary>
+        [Fact]
+        public void ResponseSurfaceOfCentralCompositeDesignFollowsItsAxes()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                CreateDesign(app, "Bread", new[] { "Flour", "Sugar" }, false, "responseSurfaceRbn");
+                IMatrix design = app.GetProject().GetMatrix("Bread_Design"), resp = app.GetProject().GetMatrix("Bread_Response");
+                for (int r = 0; r < design.GetSize(0); r++)
+                {
+                    double a = Num(design.GetElement(r, 0)), b = Num(design.GetElement(r, 1));
+                    resp.SetElement((float)(10 + 2 * a - b + 0.5 * a * b - a * a - 2 * b * b + 0.01 * r), r, 0);
+                }
+                App.OnDialog("frmDOE", f =>
+                {
+                    App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
+                    App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
+                    App.Find<RadioButton>(f, "rbtDoe").Checked = true;
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                App.Answer("Yes");                                                   // "View Plots?"
+                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
+                IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+                ShowPlot(app, res, "Response surface");
+                IMatrix coeffs = Named(res, "B Coefficients");                      // B0, A, B, AB, AA, BB
+                Func<int, double> bk = k => Num(coeffs.GetElement(k, 0));
+                Func<double, double, double> model = (a, b) => bk(0) + bk(1) * a + bk(2) * b + bk(3) * a * b + bk(4) * a * a + bk(5) * b * b;
+                var plots = Descendants(app).OfType<ELROTIA.Plugins.MatrixViewer.FlexSurfacePlot>().Where(p => p.GetType().Name == "CustomSurfacePlot").ToList();
+                Assert.NotEmpty(plots);
+                foreach (var plot in plots)
+                {
+                    IMatrix z = plot.GetMatrix();
+                    int n = (int)z.GetSize(0);
+                    Assert.Equal(n, z.GetSize(1));
+                    Func<int, double> at = i => -1 + 2.0 * i / (n - 1);            // the factors' range, -1 to 1
+                    // the drawn grid: value [i, j] at Flour's i-th and Sugar's j-th step from low to high
+                    object grid = plot.flexChart.ChartGroups[0].ChartData.SetGrid;
+                    double[,] drawn = (double[,])grid.GetType().GetField("Values", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(grid);
+                    foreach (int i in new[] { 0, n / 3, n - 1 })
+                        foreach (int j in new[] { 0, n / 2, n - 1 })
+                        {
+                            Assert.Equal(model(-at(i), at(j)), Num(z.GetElement(i, j)), 3);
+                            Assert.Equal(model(at(i), at(j)), drawn[i, j], 3);
+                        }
+                }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, args.Select(a => a.GetType()).ToArray()).Invoke(target, args);
+        }
+
+        /// <summary>The design table's XPeriment design, read back from its XML as Tools | Modify Design and the DOE dialog do.</summary>
+        static object DesignOf(Oblevex.MainApplication app, string table)
+        {
+            Type designType = AppDomain.CurrentDomain.GetAssemblies().Single(a => a.GetName().Name == "XPeriment").GetType("XPeriment.Design");
+            return Activator.CreateInstance(designType, app.GetProject().GetMatrix(table).GetDesignXML(), app.UserName);
+        }
+
+        /// <summary>
+        /// XPeriment's own objects behind the tables of Insert | Create Design: a full factorial with three center and two reference samples
+        /// numbers its run codes cp01-cp03 and ref01-ref02 also when a code is rebuilt (a reference sample renamed to nothing);
+        /// a copied constraint keeps its own coefficients; and the stationary point of a central composite design's fitted
+        /// quadratic model is where its gradient vanishes.
+        /// </summary>
+        [Fact]
+        public void RunCodesConstraintCopiesAndStationaryPoint()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                object des = null;
+                App.OnDialog("Wizard", f =>
+                {
+                    App.Find<TextBox>(f.Controls.Find("startPanel", true).First(), "nameTxb").Text = "Cake";
+                    TabControl tabs = App.Find<TabControl>(f, "wizardTabCtrl");
+                    tabs.SelectedIndex = 1;
+                    Control vars = f.Controls.Find("variablesPanel", true).First();
+                    foreach (string v in new[] { "Flour", "Sugar", "Eggs" }) AddVariable(vars, v, false);
+                    AddVariable(vars, "Taste", true);
+                    tabs.SelectedIndex = 2;
+                    App.Find<RadioButton>(f, "fullFactorialRbn").PerformClick();
+                    tabs.SelectedIndex = 4;
+                    App.Find<NumericUpDown>(f, "countReferenceSamplesUpDown").Value = 2;
+                    App.Find<Button>(f, "finishBtn").PerformClick();
+                    des = Call(f, "getDesign");                                     // the design the plugin makes its tables of
+                });
+                App.RunPlugin(app, "ELROTIA.Plugins.Design.DesignXPeriment");
+                Assert.Equal(2, Call(des, "getReferenceSampleCount"));
+                for (int k = 0; k < 2; k++)
+                {
+                    object refRun = Call(des, "getRefRun", k);
+                    Call(refRun, "setCode", "", true);                               // what the wizard stores for an emptied name
+                    Assert.Equal("ref0" + (k + 1), Call(refRun, "code"));
+                }
+                int cps = 0;
+                for (int i = 0; i < (int)Call(des, "getRunCount"); i++)
+                {
+                    object run = Call(des, "getRun", i);
+                    if (!Call(run, "getType").Equals(Enum.Parse(des.GetType().Assembly.GetType("XPeriment.RunType"), "center"))) continue;
+                    string code = (string)Call(run, "code");
+                    Call(run, "unlockCode");
+                    Assert.Equal(code, Call(run, "code"));
+                    cps++;
+                }
+                Assert.Equal(3, cps);
+
+                Type operatorType = des.GetType().Assembly.GetType("XPeriment.Operator"), constraintType = des.GetType().Assembly.GetType("XPeriment.Constraint");
+                object original = Activator.CreateInstance(constraintType, des, new double[] { 1, 2, 0 }, Enum.Parse(operatorType, "lessOrEqual"), 10.0);
+                object copy = Activator.CreateInstance(constraintType, des, original);
+                Call(copy, "setCoefficient", 0, 5.0, true);
+                Assert.Equal(5.0, Call(copy, "getCoefficient", 0));
+                Assert.Equal(1.0, Call(original, "getCoefficient", 0));
+            }
+            finally
+            {
+                app.Close();
+            }
+
+            app = App.Start();
+            try
+            {
+                CreateDesign(app, "Bread", new[] { "Flour", "Sugar" }, false, "responseSurfaceRbn");
+                object des = DesignOf(app, "Bread_Design");
+                for (int i = 0; i < (int)Call(des, "getRunCount"); i++)
+                {
+                    object run = Call(des, "getRun", i);
+                    double[] x = (double[])Call(run, "getCombination");             // the last variable first
+                    double a = x[1], b = x[0];
+                    Call(run, "setResponse", 0, 10 + 2 * a - b + 0.5 * a * b - a * a - 2 * b * b + 0.01 * i);
+                }
+                System.Reflection.Assembly xp = des.GetType().Assembly;
+                object anova = Activator.CreateInstance(xp.GetType("XPeriment.Analyzis.Anova"), des, 0);
+                Call(anova, "run");
+                double[] m = (double[])Call(anova, "getModel");                   // b0, A, B, AB, AA, BB
+                // Zero gradient: 2 AA a + AB b = -A and AB a + 2 BB b = -B.
+                double det = 4 * m[4] * m[5] - m[3] * m[3];
+                double[] expected = { (-m[1] * 2 * m[5] + m[2] * m[3]) / det, (-m[2] * 2 * m[4] + m[1] * m[3]) / det };
+                object point = xp.GetType("XPeriment.Analyzis.Plots.PlotData").GetMethod("stationaryPoint").Invoke(null, new[] { des, anova });
+                Assert.Equal(expected, (double[])point, new Close(1e-9));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
     }
 }

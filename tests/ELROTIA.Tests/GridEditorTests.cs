@@ -130,6 +130,34 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void DeleteKeyKeepsTheRunsOfADesignTable()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IMatrix mat;
+                ucGridEditor editor = Show(app, out mat);
+                mat.SetMetadata("isdesign", "true");    // as a designed experiment's table has
+                GridEditor grid = Grid(editor);
+                int r = grid.Rows.Fixed + 1, c = grid.Cols.Fixed + 2;
+                grid.Select(r, c);
+                grid.StartEditing(r, c);
+                grid.Focus();
+                Application.DoEvents();
+                Assert.Equal(r, grid.RowIndex);
+                // Delete on a run of the design clears nothing
+                typeof(GridEditor).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+                editor.UpdateMatrix();
+                Assert.Equal(12f, Convert.ToSingle(mat.GetElement(1, 2)));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
         public void InsertDeleteRowsColumnsAndCopyPasteBlock()
         {
             Oblevex.MainApplication app = App.Start();

@@ -267,6 +267,38 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void LegacyRangeMetadataFromOnlyASampleSet()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                // The legacy reader's PretreatmentInfo given the sets of a file with a sample set of 3 rows and no
+                // variable set, once without and once with a pretreatment read from the file.
+                var asm = System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ELROTIA.Plugins.Input.UnscFileReader.dll"));
+                Type tset = asm.GetType("ELROTIA.Plugins.Input.TSet"), tvar = asm.GetType("ELROTIA.Plugins.Input.TVarProps");
+                object set = Activator.CreateInstance(tset);
+                tset.GetField("Interval").SetValue(set, "1-3");
+                Array sets = Array.CreateInstance(tset, 1);
+                sets.SetValue(set, 0);
+                var lstTSet = (System.Collections.IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(tset.MakeArrayType()));
+                lstTSet.Add(sets);
+                object lstVarProps = Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(tvar.MakeArrayType()));
+                foreach (bool pretreated in new[] { false, true })
+                {
+                    Result result = new Result("Model");
+                    object info = Activator.CreateInstance(asm.GetType("ELROTIA.Plugins.Input.PretreatmentInfo"), 1011L, result, app);
+                    if (pretreated)
+                        info.GetType().GetMethod("SetPretreatmentInfo").Invoke(info, new object[] { new[] { "<transformation><action>SNV</action>" +
+                            string.Concat(new[] { "", "", "", "3", "1-3", "", "4", "1-4" }.Select(v => "<param>" + v + "</param>")) + "</transformation>" } });
+                    info.GetType().GetMethod("SetRangeMetaDataInfo").Invoke(info, new object[] { lstTSet, lstVarProps, null, null, null });
+                    Assert.Equal("ROWS=3;ROWRANGE=1-3;ROWKO=;X=0;XRANGE=;XKO=;Y=;YRANGE=;YKO=;", result.GetMetadata("originalrange"));
+                    Assert.Equal("ROWS=3;ROWRANGE=1-3;ROWKO=;X=0;XRANGE=;XKO=;Y=;YRANGE=;YKO=;", result.GetMetadata("mappedrange"));
+                }
+            }
+            finally { app.Close(); }
+        }
+
+        [Fact]
         public void WrongKindFilesAreNotImported()
         {
             Oblevex.MainApplication app = App.Start();

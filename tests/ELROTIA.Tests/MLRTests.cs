@@ -270,6 +270,116 @@ namespace ELROTIA.Tests
             }
         }
 
+        static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                if (f != null) return f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        /// <summary>Clicks the item of the viewer's Plot menu at this path and returns the visible controls of type T in the workspace's panes.</summary>
+        static T[] PlotMenu<T>(Oblevex.MainApplication app, params string[] path) where T : Control
+        {
+            // Entering the viewer's pane, as a click into it does, puts the viewer's items into the Plot menu.
+            MultiPaneContainer pane = Descendants(app).OfType<MultiPaneContainer>().Single(c => c.Visible);
+            typeof(Control).GetMethod("OnEnter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pane, new object[] { EventArgs.Empty });
+            ToolStripMenuItem item = (ToolStripMenuItem)App.Menu(app, "mnuPlot");
+            foreach (string text in path)
+                item = item.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+            item.PerformClick();
+            Application.DoEvents();
+            return Descendants(app).OfType<MultiPaneContainer>().SelectMany(Descendants).OfType<T>().Where(c => c.Visible).ToArray();
+        }
+
+        /// <summary>Leaves only validation checked in a residual plot, as a click on its Calibration button does, and returns the table of its numerical view.</summary>
+        static IMatrix ValidationOnlyTable(ELROTIA.Plugins.MatrixViewer.FlexScatterPlot plot)
+        {
+            ((ToolStripButton)Field(plot, "calStrip")).PerformClick();
+            plot.SwitchToNumericalMode();
+            object grid = Field(plot, "grid");
+            return (IMatrix)grid.GetType().GetMethod("GetMatrix", Type.EmptyTypes).Invoke(grid, null);
+        }
+
+        /// <summary>The table holds the plotted validation points, all of them.</summary>
+        static void TableShowsSeries(IMatrix table, ELROTIA.Plugins.MatrixViewer.FlexScatterPlot plot, int n, string what)
+        {
+            var s = plot.flexChart.ChartGroups[0].ChartData.SeriesList[0];
+            Assert.Equal(n, s.X.Length);
+            for (int i = 0; i < n; i++)
+            {
+                Near(Convert.ToDouble(s.X[i]), Convert.ToDouble(table.GetElement(i, 0)), 1e-6, what + " predicted y " + i);
+                Near(Convert.ToDouble(s.Y[i]), Convert.ToDouble(table.GetElement(i, 1)), 1e-6, what + " residual " + i);
+            }
+        }
+
+        // 15 calibration samples and a test set of 5: the residual plots of MLR and PLS with only validation
+        // checked list the 5 test samples in their table; PLS's influence plot with explained variance shows
+        // the explained variance of the source left checked.
+        [Fact]
+        public void ResidualAndInfluencePlotsWithATestSet()
+        {
+            Oblevex.MainApplication app = App.Start();
+            // The dialogs keep the settings they are closed with: the test set validation is not left to later runs.
+            var saved = new[] { "MLRDialog", "PLSDialog" }.ToDictionary(d => "ELROTIA.Plugins.Analysis." + d, d => app.GetConfiguration("ELROTIA.Plugins.Analysis." + d));
+            try
+            {
+                double[,] x = MakeX(15, 0), xt = MakeX(5, 15);
+                IMatrix mx = AddMatrix(app, "X", x), my = AddMatrix(app, "Y", MakeY(x, 0)), mxt = AddMatrix(app, "Xtest", xt), myt = AddMatrix(app, "Ytest", MakeY(xt, 15));
+                Action<Form> fill = f =>
+                {
+                    Select(f, "dataSelectorX", mx);
+                    Select(f, "dataSelectorY", my);
+                    App.Find<RadioButton>(f, "rbtnTestset").Checked = true;
+                    Select(f, "dataSelectorXTest", mxt);
+                    Select(f, "dataSelectorYTest", myt);
+                };
+                Run(app, "ELROTIA.Plugins.Analysis.MLR", "MLRDialog", fill, "Yes");
+                IResult mlr = LastResult(app, "mlr");
+                Assert.NotNull(mlr);
+                var mlrRes = ShowView<ELROTIA.Plugins.MatrixViewer.FlexScatterPlot>(app, mlr, "MLR Overview").Single(p => p.GetType().Name == "CustomScatterPlot" && (bool)Field(p, "plotTypeMLRyResvsyPred"));
+                TableShowsSeries(ValidationOnlyTable(mlrRes), mlrRes, 5, "MLR");
+
+                Run(app, "ELROTIA.Plugins.Analysis.PLS", "PLSDialog", fill, "Yes");
+                IResult pls = LastResult(app, "pls");
+                Assert.NotNull(pls);
+                ShowView<Control>(app, pls, "Regression Overview");
+                var plsRes = PlotMenu<ELROTIA.Plugins.MatrixViewer.FlexScatterPlot>(app, "Residuals", "General", "Y- residuals vs. Predicted Y").Single(p => p.GetType().Name == "CustomScatterPlot" && (bool)Field(p, "plotTypeyResvsyPred"));
+                TableShowsSeries(ValidationOnlyTable(plsRes), plsRes, 5, "PLS");
+
+                var influence = PlotMenu<ELROTIA.Plugins.MatrixViewer.Flex3dScatterPlot>(app, "Residuals", "General", "Influence Plot").Single(p => p.GetType().Name == "Custom3DScatterPlot");
+                var inner = (ELROTIA.Plugins.MatrixViewer.FlexScatterPlot)Field(influence, "exPlot");
+                ((ToolStripButton)Field(influence, "explStrip")).PerformClick();
+                // Y off leaves X, then X off leaves Y: the 2D plot draws leverage against that source's explained variance.
+                foreach (string source in new[] { "x", "y" })
+                {
+                    ((ToolStripButton)Field(influence, source == "x" ? "yStrip" : "xStrip")).PerformClick();
+                    // The plot leaves out column 1 (no components) of the result's matrix.
+                    IMatrix expected = pls.GetMatrix("exp" + source + "calsamp");
+                    int pc = inner.cmbColumnY.SelectedIndex + 1;
+                    var s = inner.flexChart.ChartGroups[0].ChartData.SeriesList[0];
+                    Assert.Equal(15, s.Y.Length);
+                    for (int i = 0; i < 15; i++)
+                        Near(Convert.ToDouble(expected.GetElement(i, pc)), Convert.ToDouble(s.Y[i]), 1e-6, "explained " + source + " variance of sample " + i);
+                }
+
+                // The 3D X- and Y-loadings with Y off show the X-loadings in the 3D chart itself: a copy takes that chart.
+                var loadings = PlotMenu<ELROTIA.Plugins.MatrixViewer.Flex3dScatterPlot>(app, "Loadings", "3D Scatter").Single(p => p.GetType().Name == "Custom3DScatterPlot");
+                ((ToolStripButton)Field(loadings, "yStrip")).PerformClick();
+                using (var image = new System.Drawing.Bitmap(1000, 800))
+                using (var g = System.Drawing.Graphics.FromImage(image))
+                    loadings.Copy(g);
+            }
+            finally
+            {
+                foreach (var d in saved.Where(d => d.Value != null))
+                    app.SaveConfiguration(d.Key, d.Value);
+                app.Close();
+            }
+        }
+
         static double Corr(double[] a, double[] b)
         {
             double ma = a.Average(), mb = b.Average(), sab = 0, saa = 0, sbb = 0;

@@ -353,6 +353,50 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void PredictionRecalculationKeepsOutPassedYVariables()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                double[,] x, y, xn, yn;
+                Make(30, 51, out x, out y);
+                Make(10, 52, out xn, out yn);
+                IMatrix mx = AddMatrix(app, "X", x), my = AddMatrix(app, "Y", y), mxn = AddMatrix(app, "Xnew", xn), myn = AddMatrix(app, "Ynew", yn);
+                Run(app, "ELROTIA.Plugins.Analysis.PLS", "PLSDialog", "No", f => { Select(f, "dataSelectorX", mx); Select(f, "dataSelectorY", my); });
+                IResult pls = LastResult(app, "pls");
+                Run(app, "ELROTIA.Plugins.Predict.RegPredict", "frmPredict", "No", f =>
+                {
+                    ComboBox models = App.Find<ComboBox>(f, "cmbModels");
+                    models.SelectedIndex = models.Items.IndexOf(pls.GetName());
+                    Select(f, "dataSelector", mxn);
+                    App.Find<CheckBox>(f, "chkIncludeY").Checked = true;
+                    Select(f, "dataSelectorY", myn);
+                });
+                IResult pred = LastResult(app, "prediction");
+                Assert.NotNull(pred);
+
+                // Recalculated as the navigator does with Y variable 1 marked: the unmarked Y variable 2 comes as "yvars".
+                // Sample 1 marked too comes as "samples": Y loses the row that X loses.
+                long yColumns = -1, yRows = -1;
+                App.OnDialog("frmPredict", f =>
+                {
+                    IMatrix ym = (IMatrix)f.GetType().GetProperty("YMatrix").GetValue(f);
+                    yColumns = ym.GetSize(1);
+                    yRows = ym.GetSize(0);
+                    App.Find<Button>(f, "btnCancel").PerformClick();
+                });
+                IPredict predict = (IPredict)app.GetPluginManager().GetPluginByName(pred.GetMetadata("creator"));
+                predict.Predict(new Dictionary<string, string> { { "internalname", pred.GetMetadata("internalname") }, { "creator", pred.GetMetadata("creator") }, { "yvars", "2" }, { "samples", "1" } });
+                Assert.Equal(1, yColumns);
+                Assert.Equal(9, yRows);
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
         public void PlsRefusesYWithOtherRowCount()
         {
             Oblevex.MainApplication app = App.Start();

@@ -138,6 +138,73 @@ namespace ELROTIA.Tests
         }
 
         [Fact]
+        public void HistogramOfAMixedMatrixPlotsTheChosenColumn()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                // a text column before two numeric ones: the column combo lists only C2 and C3
+                Matrix m = new Matrix("Mixed", DataType.None, 4, 3);
+                m.SetColumnDataType(0, DataType.String);
+                for (int i = 0; i < 4; i++)
+                {
+                    m.SetElement("s" + i, i, 0);
+                    for (int j = 1; j < 3; j++)
+                        m.SetElement((double)(10 * i + j + 1), i, j);
+                }
+                Result r = new Result("Mixed");
+                r.AddRootNode(new Node(m));
+                app.AddResult(r);
+                Application.DoEvents();
+                Control plot = Plot(app, "FlexHistogramPlot", true);
+                Assert.Equal(new double[] { 2, 12, 22, 32 }, Values(Series(plot)[0].Y));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
+        public void RectangleMovedOnAPlotStaysMoved()
+        {
+            Oblevex.MainApplication app = StartWithMatrix();
+            try
+            {
+                FlexScatterPlot plot = (FlexScatterPlot)Plot(app, "FlexScatterPlot");
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                Shapes shapes = (Shapes)typeof(ChartBase).GetField("shp", flags).GetValue(plot);
+                IShapeHelper helper = (IShapeHelper)typeof(FlexScatterPlot).GetField("flexShapeHelper", flags).GetValue(plot);
+                // what the Draw Rectangle tool adds for a drag from (100, 100) to (160, 140)
+                ShapeBase rect = helper.AddShape(shapes, 3, new System.Drawing.Point(100, 100), new System.Drawing.Point(160, 140));
+                using (var image = new System.Drawing.Bitmap(plot.flexChart.Width, plot.flexChart.Height))
+                using (var g = System.Drawing.Graphics.FromImage(image))
+                {
+                    shapes.Draw(g);
+                    int x = rect.X, y = rect.Y, x1 = rect.X1;
+                    Assert.True(shapes.Select(130, 120));
+                    // pressed and released without a drag: it stays
+                    shapes.StartMove();
+                    shapes.EndMove();
+                    shapes.Draw(g);
+                    Assert.Equal(new[] { x, y, x1 }, new[] { rect.X, rect.Y, rect.X1 });
+                    // dragged 30 pixels right: both corners move, and a repaint keeps them there
+                    shapes.StartMove();
+                    rect.Move(30, 0);
+                    shapes.EndMove();
+                    shapes.Draw(g);
+                    Assert.InRange(rect.X, x + 29, x + 31);
+                    Assert.InRange(rect.X1, x1 + 29, x1 + 31);
+                    Assert.InRange(rect.Y, y - 1, y + 1);
+                }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        [Fact]
         public void PlotOptionsAreApplied()
         {
             Oblevex.MainApplication app = StartWithMatrix();

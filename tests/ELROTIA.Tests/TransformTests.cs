@@ -492,6 +492,41 @@ namespace ELROTIA.Tests
             finally { app.Close(); }
         }
 
+        /// <summary>The transform's automatic path (a stored pretreatment applied again), as the program calls it.</summary>
+        static IResult Auto(Oblevex.MainApplication app, string plugin, IMatrix x, string parameters)
+        {
+            var p = parameters.Split(';').Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => kv[1]);
+            return ((ITransform)app.GetPluginManager().GetPluginByName("ELROTIA.Plugins.Transform." + plugin)).ApplyTransform(x, p);
+        }
+
+        // Settings checked against the whole table but applied to fewer selected columns: nothing comes back as
+        // if transformed.
+        [Fact]
+        public void AutoPretreatmentOnFewerColumnsThanTheSettingsNeed()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                double[,] q = new double[2, 14];
+                for (int j = 0; j < 14; j++) { q[0, j] = 3 + 0.5 * j - 0.25 * j * j; q[1, j] = 4 - j; }
+                IMatrix x = AddMatrix(app, "Quadratic", q);
+                // gap 3 + segment 3 fits 14 / 2 variables, but the first derivative spans 9 of the 6 selected
+                Assert.Null(Auto(app, "DerivativeGapSegment", x, "ROWRANGE=1-2;COLRANGE=1-6;DERIVORDER=1;GAPSIZE=3;SEGSIZE=3"));
+                // an order 4 fit needs 5 variables: 14 in the table, 3 selected
+                Assert.Null(Auto(app, "Detrend", x, "ROWRANGE=1-2;COLRANGE=1-3;POLORDER=4"));
+                // peak 5 of a 3-column selection, on a 7-column table
+                IMatrix s = AddMatrix(app, "Spectra", Spectra);
+                IResult r = Auto(app, "Normalize", s, "ROWRANGE=1-3;COLRANGE=1-3;TYPE=6;PEAK=5");
+                Assert.Equal("warnings", r.GetMatrix(0).GetMetadata("type"));
+                // peak 2 of the selection 3-6 is the table's 4th variable
+                IMatrix y = Auto(app, "Normalize", s, "ROWRANGE=1-3;COLRANGE=3-6;TYPE=6;PEAK=2").GetMatrix(0);
+                for (int i = 0; i < 3; i++)
+                    for (int j = 0; j < 7; j++)
+                        Near(j >= 2 && j <= 5 ? Spectra[i, j] / Spectra[i, 3] : Spectra[i, j], At(y, i, j), 1e-5, "[" + i + "," + j + "]");
+            }
+            finally { app.Close(); }
+        }
+
         // A Gaussian peak at variable 17 (0-based; row 1, the reference) and the same peak moved 3 points
         // right and 2 points left: warped onto row 1 (segments of 5, slack 2), each row's peak segment,
         // variables 15-20, comes back equal to the reference's. The flanks, monotone within each

@@ -512,7 +512,7 @@ namespace XPeriment.Analyzis.Plots
         /// <summary>
         /// Builds the linear-term vector b and the second-order matrix B from the model. Computes
         /// xs = -0.5 * B^-1 * b, classifies xs by the eigenvalues of B, and predicts y at xs.
-        /// Results are written to the console.
+        /// Results are written to the console, and xs is returned.
         /// </summary>
         public static double[] stationaryPoint(Design design, Anova analysis)
         {
@@ -563,8 +563,8 @@ namespace XPeriment.Analyzis.Plots
                         string other = (string)list[k];
                         if (coefficients.ContainsKey(item + other))
                         {
-                            hessian[j, k] = coefficients[item + other];
-                            hessian[k, j] = coefficients[item + other];
+                            hessian[j, k] = coefficients[item + other] / 2.0;
+                            hessian[k, j] = coefficients[item + other] / 2.0;
                             // When the key in list order is found, the reverse-order key is not
                             // looked up.
                             continue;
@@ -581,6 +581,7 @@ namespace XPeriment.Analyzis.Plots
             Console.WriteLine("--------------------------");
             Console.WriteLine(hessian);
             Matrix point = (hessian.inv() * gradient) * (-0.5);
+            result = point.getColumn(0);
             Console.WriteLine("--------------------------");
             Console.WriteLine(point);
             double[] eigenValues = hessian.eigenValues();
