@@ -267,6 +267,23 @@ namespace ELROTIA.Plugins.MatrixViewer
                 return g.MeasureString(text, font);
         }
 
+        /// <summary>
+        /// The matrix column of a column combo item: string columns of a mixed matrix are not
+        /// listed, so the items after them are shifted.
+        /// </summary>
+        protected int GetMatrixColumn(int comboIndex)
+        {
+            if (matrixData.GetDataType() != DataType.Mixed)
+                return comboIndex;
+            int count = -1;
+            for (int c = 0; c < matrixData.GetSize(1); c++)
+            {
+                if (matrixData.GetColumnDataType(c) != DataType.String && ++count == comboIndex)
+                    return c;
+            }
+            return comboIndex;
+        }
+
         public ChartBase()
         {
             this.BackColor = SystemColors.Window;

@@ -1720,23 +1720,6 @@ namespace ELROTIA.Plugins.MatrixViewer
             InvalidateFlexChart();
         }
 
-        private long GetMatrixColumn(int comboIndex)
-        {
-            if (matrixData.GetDataType() != DataType.Mixed)
-                return comboIndex;
-            int count = -1;
-            for (int c = 0; c < matrixData.GetSize(1); c++)
-            {
-                if (matrixData.GetColumnDataType(c) != DataType.String)
-                {
-                    count++;
-                    if (count == comboIndex)
-                        return c;
-                }
-            }
-            return comboIndex;
-        }
-
         private void SetValueLabels()
         {
 

@@ -164,23 +164,6 @@ namespace ELROTIA.Plugins.MatrixViewer
 			return (int)numOfBars;
 		}
 		
-		/// <summary>
-		/// The matrix column of a column combo item: string columns of an integer-value matrix
-		/// are not listed, so the items after them are shifted.
-		/// </summary>
-		private int GetMatrixColumn(int comboIndex)
-		{
-			if (matrixData.GetDataType() != DataType.INTVALUE)
-				return comboIndex;
-			int count = -1;
-			for (int c = 0; c < matrixData.GetSize(1); c++)
-			{
-				if (matrixData.GetColumnDataType(c) != DataType.STRING && ++count == comboIndex)
-					return c;
-			}
-			return comboIndex;
-		}
-		
 		public override void ChangePlotColumns() 
 		{
 			// Both combos need a selection, and the bar index must be below the row count. This
