@@ -286,7 +286,8 @@ namespace ELROTIA.Components
                         }
 
                         // Only pane 0 makes the added viewer active and focused. Pane 1 leaves
-                        // activeControl unchanged, and any other index is ignored.
+                        // activeControl unchanged unless it replaces the active viewer, and any
+                        // other index is ignored.
                         activeControl.Select();
 
                         break;
@@ -306,6 +307,13 @@ namespace ELROTIA.Components
                         {
                             panel2.Controls.Add(control);
                             control.MouseDown += new MouseEventHandler(panel2_MouseDown);
+                        }
+
+                        // A viewer put in place of the active one, cleared above or removed just
+                        // before, becomes the active one.
+                        if (activeControl != null && GetPanelIndexOf(activeControl) == -1)
+                        {
+                            activeControl = control;
                         }
 
                         break;

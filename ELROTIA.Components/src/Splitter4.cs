@@ -596,7 +596,7 @@ namespace ELROTIA.Components
 
 
 						// Only index 0 updates and selects activeControl. The other indices leave
-						// the active view unchanged.
+						// the active view unchanged unless they replace it.
 						this.activeControl.Select();
 						break;
 					case 1:
@@ -652,6 +652,13 @@ namespace ELROTIA.Components
 						}
 
 						break;
+				}
+
+				// A view put in place of the active one, cleared above or removed just before,
+				// becomes the active one.
+				if(this.activeControl!=null && GetPanelIndexOf(this.activeControl)==-1 && GetPanelIndexOf(control)!=-1)
+				{
+					this.activeControl = control;
 				}
 			}
 		}

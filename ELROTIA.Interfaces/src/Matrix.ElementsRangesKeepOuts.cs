@@ -118,17 +118,19 @@ namespace ELROTIA.Interfaces
                 }
                 else if (!isCategory && indices.Length == 2)
                 {
-                    // Dates are stored as their Ticks, cast to float. A float keeps only about 7
-                    // significant digits, so the stored time is rounded heavily. Null or
-                    // unconvertible values become NaN, meaning missing.
+                    // Dates keep their exact round-trip text in matStrData; the numeric slot holds
+                    // their Ticks cast to float, which keeps only about 7 significant digits. Null
+                    // or unconvertible values become NaN, meaning missing.
                     if (dataType == DataType.DateTime || columnDataType[indices[dimension - 2]] == DataType.DateTime)
                     {
+                        matStrData.Remove(offset);
                         try
                         {
                             if (value != null)
                             {
                                 temp = Convert.ToDateTime(value);
                                 value = (float)temp.Ticks;
+                                matStrData.Add(offset, temp.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
                             }
                             else
                             {
@@ -231,6 +233,11 @@ namespace ELROTIA.Interfaces
                 {
                     if (dataType == DataType.DateTime || columnDataType[indices[dimension - 2]] == DataType.DateTime)
                     {
+                        DateTime exact;
+                        if (matStrData.ContainsKey(offset) && DateTime.TryParse(matStrData[offset], System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind, out exact))
+                        {
+                            return exact;
+                        }
                         data = float.NaN;
                         if (filemode)
                         {
@@ -251,8 +258,8 @@ namespace ELROTIA.Interfaces
                             }
                         }
 
-                        // NaN marks a missing date and is returned as null. Any other value is
-                        // read back as Ticks, subject to float rounding.
+                        // NaN marks a missing date and is returned as null. Any other value
+                        // without exact text is read back as Ticks, subject to float rounding.
                         if (data.CompareTo(float.NaN) != 0)
                         {
                             return new DateTime((long)data);
@@ -857,9 +864,7 @@ namespace ELROTIA.Interfaces
         }
 
         /// <summary>
-        /// The first and last entries from the parser are compared with the column count using
-        /// &lt;=, so the value equal to the count is accepted. This fits a parser that returns
-        /// zero-based values, but the check lets in one value past the end.
+        /// The first and last zero-based entries from the parser must lie below the column count.
         /// </summary>
         public bool IsValidColumnRange(string colrange)
         {
@@ -869,7 +874,7 @@ namespace ELROTIA.Interfaces
                 int first = columns[0];//start value of parser
                 int last = columns[columns.Count - 1];
                 int cols = Convert.ToInt32(GetSize(1));
-                if (first >= 0 && first <= cols && last >= 0 && last <= cols)//the range is within the matrix
+                if (first >= 0 && first < cols && last >= 0 && last < cols)//the range is within the matrix
                 {
                     return true;
                 }
@@ -886,7 +891,7 @@ namespace ELROTIA.Interfaces
                 int first = rows[0];//start value of parser
                 int last = rows[rows.Count - 1];
                 int rowscount = Convert.ToInt32(GetSize(0));
-                if (first >= 0 && first <= rowscount && last >= 0 && last <= rowscount)//the range is within the matrix
+                if (first >= 0 && first < rowscount && last >= 0 && last < rowscount)//the range is within the matrix
                 {
                     return true;
                 }

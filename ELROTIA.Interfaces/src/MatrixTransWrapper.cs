@@ -408,10 +408,8 @@ namespace ELROTIA.Interfaces
 					{
 						if (this.matrix.GetDimensionCount() == 3)
 						{
-							IMatrix mat = this.matrix.Clone();
-							// This copies only the chosen layer, transposed into a 2-D result with
-							// swapped sizes.
-							mat.Reshape(matrix.GetSize(1), matrix.GetSize(0));
+							// This copies only the chosen layer, as shown, into a 2-D result.
+							IMatrix mat = new ELROTIA.Interfaces.Matrix(matrix.GetName(), matrix.GetDataType(), matrix.GetSize(0), matrix.GetSize(1));
 
 							long cols = mat.GetSize(1);
 							for (int i = 0; i < cols; i++)
@@ -432,11 +430,11 @@ namespace ELROTIA.Interfaces
 							{
 								for (int j = 0; j < this.matrix.GetSize(1); j++)
 								{
-									mat.SetElement(matrix.GetElement(i, j, layerIndex), j, i);
+									mat.SetElement(matrix.GetElement(i, j, layerIndex), i, j);
 								}
 							}
-							ELROTIA.Interfaces.Matrix.CopyRowtoColHeaders(matrix, mat);
-							ELROTIA.Interfaces.Matrix.CopyColtoRowHeaders(matrix, mat);
+							ELROTIA.Interfaces.Matrix.CopyRowHeaders(matrix, mat);
+							ELROTIA.Interfaces.Matrix.CopyColumnHeaders(matrix, mat);
 							// The display name carries the layer index, while the internal name
 							// carries "_Transpose".
 							mat.SetName(matrix.GetName() + "_" + layerIndex, matrix.GetInternalName() + "_Transpose");
@@ -923,7 +921,14 @@ namespace ELROTIA.Interfaces
 		{
 			if (mType == MatType.Full)
 			{
-				matrix.SetElement(value, indexes);
+				if (is3DMatrix)
+				{
+					matrix.SetElement(value, indexes[0], indexes[1], layerIndex);
+				}
+				else
+				{
+					matrix.SetElement(value, indexes);
+				}
 			}
 		}
 		/// <summary>

@@ -1206,7 +1206,10 @@ namespace ELROTIA.Plugins.MatrixViewer
             }
             catch (Exception ex)
             {
-
+                // A grouping that fails part way is undone, so the full series shows again instead
+                // of the groups built so far, and the button no longer shows grouping as on.
+                strpSampleGroup.Checked = false;
+                this.UndoSampleGroup();
             }
         }
 

@@ -1141,6 +1141,12 @@ namespace ELROTIA.Plugins.ResultViewer
                 pts0 = null;
 
             string props = cmbNavigate.SelectedItem.ToString();
+            // The labels of the previous combination or response are removed. Label 0, the hover
+            // tooltip made in the constructor, is kept.
+            while (this.flexChart.ChartLabels.LabelsCollection.Count > 1)
+            {
+                this.flexChart.ChartLabels.LabelsCollection.RemoveAt(this.flexChart.ChartLabels.LabelsCollection.Count - 1);
+            }
             rowCount = Convert.ToInt32(data.GetUpperBound(0)) + 1;
             pts0 = (Chart3DPoint[])Array.CreateInstance(typeof(Chart3DPoint), rowCount);
             for (int i = 0; i < rowCount; i++)
@@ -1162,25 +1168,25 @@ namespace ELROTIA.Plugins.ResultViewer
                 // the number of factors: index 4 for two factors and index 6 for three. The other
                 // columns are described at the value-label loop below.
                 double response = Convert.ToDouble(data[i, data.GetUpperBound(1)]);
-                // One label is added per row, so label index i and point index i stay aligned. The
-                // label is attached to point i of series 0 through DataIndex.
+                // One label is added per row after the tooltip, so label index i + 1 and point index
+                // i stay aligned. The label is attached to point i of series 0 through DataIndex.
                 this.flexChart.ChartLabels.AddNewLabel();
                 // double.CompareTo treats NaN as equal to NaN, so this returns 0 only for a NaN
                 // response. That point still gets a label slot from AddNewLabel, but its label
                 // keeps the default settings and gets no text.
                 if (response.CompareTo(double.NaN) != 0)
                 {
-                    this.flexChart.ChartLabels[i].AttachMethod = AttachMethodEnum.DataIndex;
-                    this.flexChart.ChartLabels[i].Connected = false;
-                    this.flexChart.ChartLabels[i].Offset = 13;
-                    this.flexChart.ChartLabels[i].LabelCompass = LabelCompassEnum.C;
-                    this.flexChart.ChartLabels[i].Visible = true;
-                    this.flexChart.ChartLabels[i].Style.HorizontalAlignment = AlignHorzEnum.Center;
-                    this.flexChart.ChartLabels[i].Style.Border.BorderStyle = BorderStyleEnum.None;
-                    this.flexChart.ChartLabels[i].Style.BackColor = Color.AliceBlue;
-                    this.flexChart.ChartLabels[i].AttachMethodData.PointIndex = i;
-                    this.flexChart.ChartLabels[i].AttachMethodData.SeriesIndex = 0;
-                    this.flexChart.ChartLabels[i].Text = String.Format("{0:F4}", response);
+                    this.flexChart.ChartLabels[i + 1].AttachMethod = AttachMethodEnum.DataIndex;
+                    this.flexChart.ChartLabels[i + 1].Connected = false;
+                    this.flexChart.ChartLabels[i + 1].Offset = 13;
+                    this.flexChart.ChartLabels[i + 1].LabelCompass = LabelCompassEnum.C;
+                    this.flexChart.ChartLabels[i + 1].Visible = true;
+                    this.flexChart.ChartLabels[i + 1].Style.HorizontalAlignment = AlignHorzEnum.Center;
+                    this.flexChart.ChartLabels[i + 1].Style.Border.BorderStyle = BorderStyleEnum.None;
+                    this.flexChart.ChartLabels[i + 1].Style.BackColor = Color.AliceBlue;
+                    this.flexChart.ChartLabels[i + 1].AttachMethodData.PointIndex = i;
+                    this.flexChart.ChartLabels[i + 1].AttachMethodData.SeriesIndex = 0;
+                    this.flexChart.ChartLabels[i + 1].Text = String.Format("{0:F4}", response);
                 }
             }
 

@@ -656,10 +656,8 @@ namespace ELROTIA.Plugins.ResultViewer
                     CreateNumericalGrid();
                 if (cmbColumnX.Items.Count > 0 && cmbColumnY.Items.Count > 0 && grid != null)
                 {
-                    // The index from cmbColumnY is passed here as it is, with no one-based
-                    // adjustment.
-                    MatrixTransWrapper tempXMat = new MatrixTransWrapper(xMatrix, null, cmbColumnY.SelectedIndex.ToString());
-                    MatrixTransWrapper tempYMat = new MatrixTransWrapper(yMatrix, null, cmbColumnY.SelectedIndex.ToString(), cmbColumnX.SelectedIndex);
+                    MatrixTransWrapper tempXMat = new MatrixTransWrapper(xMatrix, null, (cmbColumnY.SelectedIndex + 1).ToString());
+                    MatrixTransWrapper tempYMat = new MatrixTransWrapper(yMatrix, null, (cmbColumnY.SelectedIndex + 1).ToString(), cmbColumnX.SelectedIndex);
 
                     VirtualMatrix vMat = new VirtualMatrix(MatrixAttachType.Y_Axis_Vertical);
                     vMat.AddMatrix(tempXMat);

@@ -656,17 +656,38 @@ namespace Oblevex
         
      
         /// <summary>
-        /// Only plugins already in the collection are added, so this adds a second menu item for an
-        /// existing entry.
+        /// Only plugins not yet in the collection are added, recorded as LoadPlugins records them,
+        /// enabled.
         /// </summary>
         public void AddPlugin(IPlugin plugin)
         {
             //Get pluginInfo
             PluginInfo pInfo = GetPluginInfo(plugin.GetType().FullName);
 
-            if (pInfo != null)
+            if (pInfo == null && plugin.Initialize(app))
             {
-                AddPluginInfo(pInfo);
+                for (int j = 0; j < Constants.PLUGINTYPES.GetLength(1); j++)
+                {
+                    if (plugin.GetType().GetInterface(Constants.PLUGINTYPES[0, j]) != null)
+                    {
+                        pInfo = new PluginInfo();
+                        pInfo.path = plugin.GetType().Assembly.Location;
+                        pInfo.name = plugin.GetType().FullName;
+                        pInfo.shortname = plugin.GetShortName();
+                        pInfo.menutext = plugin.GetMenuText();
+                        pInfo.description = plugin.GetDescription();
+                        pInfo.tooltiptext = plugin.GetHintText();
+                        pInfo.order = pluginOrder++;
+                        pInfo.pluginType = Constants.PLUGINTYPES[0, j];
+                        pInfo.version = plugin.GetVersion();
+                        pInfo.icon = plugin.GetIcon();
+                        // Viewers keep only their Type, as in LoadPlugins.
+                        if (plugin is IMatrixViewer || plugin is IResultViewer) { pInfo.type = plugin.GetType(); }
+                        else { pInfo.plugin = plugin; }
+                        pInfo.enabled = true;
+                        AddPluginInfo(pInfo, (pInfo.menutext == null) || (pInfo.menutext.Trim().Length == 0));
+                    }
+                }
             }
         }
 

@@ -23,6 +23,7 @@ namespace Oblevex
         int resultCount;
         int matrixCount;
         Dictionary<string, string> metaData=null;
+        DateTime lastNameTime = DateTime.MinValue;
 
 
 
@@ -88,12 +89,12 @@ namespace Oblevex
                         }
                         if (result.GetMetadata("internalname") == null)
                         {
-                            // The name joins the date and time parts without padding, so it is
-                            // only as unique as the millisecond it is made in. For example
-                            // 2024-03-05 07:08:09.045 gives "2024357894", and two results added in
-                            // the same millisecond get the same name.
-                            string intName = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString()
-                                + DateTime.Now.Second.ToString() + DateTime.Now.Millisecond.ToString();
+                            // The name is the padded time of one clock read, at least a
+                            // millisecond after the last name given, so no two names are alike.
+                            // For example 2024-03-05 07:08:09.045 gives "20240305070809045".
+                            DateTime now = DateTime.Now;
+                            lastNameTime = now < lastNameTime.AddMilliseconds(1) ? lastNameTime.AddMilliseconds(1) : now;
+                            string intName = lastNameTime.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
                             result.SetMetadata("internalname", intName);
                         }
                         // Runs after the internal name is assigned so that child matrices are
@@ -175,10 +176,11 @@ namespace Oblevex
         {
             if (matrix.GetMetadata("internalname") == null)
             {
-                // Uses the same unpadded timestamp format as result names, so a matrix and a
-                // result created in the same millisecond can share a name.
-                string intName = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString()
-                    + DateTime.Now.Second.ToString() + DateTime.Now.Millisecond.ToString();
+                // Uses the same padded timestamp format as result names, and shares their last
+                // time, so no matrix gets the name of another matrix or result given here.
+                DateTime now = DateTime.Now;
+                lastNameTime = now < lastNameTime.AddMilliseconds(1) ? lastNameTime.AddMilliseconds(1) : now;
+                string intName = lastNameTime.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
                 matrix.SetMetadata("internalname", intName);
             }
         }

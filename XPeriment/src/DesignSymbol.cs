@@ -173,6 +173,9 @@ namespace XPeriment {
 	        int size = Math.Max(this.width, this.height);
         	
 	        if (frame != DesignSymbolFrame.none) {
+		        // The frame square is centred on the text: on the target's centre when the text is
+		        // centred, otherwise on the text that starts at 0.
+		        g.TranslateTransform((Math.Max(targetWidth, totalWidth) - size)/2, (Math.Max(targetHeight, totalHeight) - size)/2);
 		        drawFrame(g, frame, offset, size);
 	        }
         }

@@ -18,6 +18,9 @@ namespace ELROTIA.Tests
             string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "elrotia-tests");
             System.IO.Directory.CreateDirectory(folder);
             Environment.CurrentDirectory = folder;
+            // As at a first start: no dialog settings that an earlier test saved, such as its choice of validation.
+            string saved = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Oblevex.Configuration.APPNAME);
+            if (System.IO.Directory.Exists(saved)) System.IO.Directory.Delete(saved, true);
             MainApplication app = new MainApplication();
             app.UserName = "tester";
             // An exception in a window event is reported on the console instead of a blocking error dialog.

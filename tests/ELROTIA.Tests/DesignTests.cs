@@ -432,8 +432,8 @@ namespace ELROTIA.Tests
                     foreach (int i in new[] { 0, n / 3, n - 1 })
                         foreach (int j in new[] { 0, n / 2, n - 1 })
                         {
-                            Assert.Equal(model(-at(i), at(j)), Num(z.GetElement(i, j)), 3);
-                            Assert.Equal(model(at(i), at(j)), drawn[i, j], 3);
+                            Assert.Equal(model(-at(i), at(j)), Num(z.GetElement(i, j)), 1e-3);
+                            Assert.Equal(model(at(i), at(j)), drawn[i, j], 1e-3);
                         }
                 }
             }
@@ -536,6 +536,105 @@ namespace ELROTIA.Tests
                 double[] expected = { (-m[1] * 2 * m[5] + m[2] * m[3]) / det, (-m[2] * 2 * m[4] + m[1] * m[3]) / det };
                 object point = xp.GetType("XPeriment.Analyzis.Plots.PlotData").GetMethod("stationaryPoint").Invoke(null, new[] { des, anova });
                 Assert.Equal(expected, (double[])point, new Close(1e-9));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        /// <summary>
+        /// A full factorial of four variables analysed by classical ANOVA/MLR: the doeviewer's Cube plot labels each point
+        /// (corner or center) with its mean response once, after the hover tooltip, also when another factor combination is chosen.
+        /// </summary>
+        [Fact]
+        public void CubePlotLabelsEachPointOnceAfterChangingCombination()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                CreateDesign(app, "Cake", new[] { "Flour", "Sugar", "Eggs", "Milk" }, false, "fullFactorialRbn");
+                IMatrix design = app.GetProject().GetMatrix("Cake_Design"), resp = app.GetProject().GetMatrix("Cake_Response");
+                // Made-up responses 10 + 2A - B + 0.5C + 0.25D: the mean over the factor left out drops its term.
+                double[] coef = { 2, -1, 0.5, 0.25 };
+                for (int r = 0; r < design.GetSize(0); r++)
+                    resp.SetElement((float)(10 + Enumerable.Range(0, 4).Sum(c => coef[c] * Num(design.GetElement(r, c)))), r, 0);
+                App.OnDialog("frmDOE", f =>
+                {
+                    App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
+                    App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
+                    App.Find<RadioButton>(f, "rbtDoe").Checked = true;
+                    App.Find<Button>(f, "btnOK").PerformClick();
+                });
+                App.Answer("Yes");                                                   // "View Plots?"
+                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
+                IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+
+                ShowPlot(app, res, "Cube plot");
+                var cube = Descendants(app).OfType<ELROTIA.Plugins.MatrixViewer.Flex3dScatterPlot>().Single(p => p.GetType().Name == "Custom3DScatterPlot");
+                var combinations = (ToolStripComboBox)cube.GetType().GetField("cmbNavigate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cube);
+                Assert.Equal(new object[] { "ABC", "ABD", "ACD", "BCD" }, combinations.Items.Cast<object>().ToArray());
+                foreach (int combination in new[] { 1, 3 })
+                {
+                    combinations.SelectedIndex = combination;
+                    string effects = combinations.Text;
+                    var labels = cube.flexChart.ChartLabels;
+                    // The 8 corners and the center, each with one label after the tooltip.
+                    Assert.Equal(1 + 9, labels.LabelsCollection.Count);
+                    Assert.Equal("Selected\nData Point", labels[0].Text);
+                    for (int i = 0; i < 9; i++)
+                    {
+                        var point = cube.flexChart.ChartGroups[0].ChartData.SetPoint[0, i];
+                        double[] at = { point.X, point.Y, point.Z };
+                        double mean = 10 + Enumerable.Range(0, 3).Sum(k => coef[effects[k] - 'A'] * at[k]);
+                        Assert.Equal(i, labels[i + 1].AttachMethodData.PointIndex);
+                        Assert.Equal(string.Format("{0:F4}", mean), labels[i + 1].Text);
+                    }
+                }
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
+
+        /// <summary>
+        /// Insert | Create Design, a 2^(4-1) fractional factorial: the design details page shows the design's symbol in a
+        /// frame centred on the centred symbol, so the frame lines are as far from the picture's left edge as from its right,
+        /// and from its top as from its bottom.
+        /// </summary>
+        [Fact]
+        public void FractionalDesignSymbolSitsInTheMiddleOfItsFrame()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                System.Drawing.Bitmap symbol = null;
+                App.OnDialog("Wizard", f =>
+                {
+                    App.Find<TextBox>(f.Controls.Find("startPanel", true).First(), "nameTxb").Text = "Bread";
+                    TabControl tabs = App.Find<TabControl>(f, "wizardTabCtrl");
+                    tabs.SelectedIndex = 1;
+                    Control vars = f.Controls.Find("variablesPanel", true).First();
+                    foreach (string v in new[] { "Flour", "Sugar", "Eggs", "Salt" })
+                        AddVariable(vars, v, false);
+                    AddVariable(vars, "Taste", true);
+                    tabs.SelectedIndex = 2;
+                    App.Find<RadioButton>(f, "fractionalRbn").PerformClick();
+                    tabs.SelectedIndex = 3;
+                    symbol = new System.Drawing.Bitmap(App.Find<PictureBox>(f, "designPbx").Image);
+                    App.Find<Button>(f, "finishBtn").PerformClick();
+                });
+                App.RunPlugin(app, "ELROTIA.Plugins.Design.DesignXPeriment");
+                // The frame lines are the columns (rows) drawn over more than half the picture's height (width).
+                Func<bool, int[]> lines = rows => Enumerable.Range(0, rows ? symbol.Height : symbol.Width)
+                    .Where(i => Enumerable.Range(0, rows ? symbol.Width : symbol.Height)
+                        .Count(j => (rows ? symbol.GetPixel(j, i) : symbol.GetPixel(i, j)).A > 128) > (rows ? symbol.Width : symbol.Height) / 2).ToArray();
+                int[] columns = lines(false), rowLines = lines(true);
+                Assert.NotEmpty(columns);
+                Assert.NotEmpty(rowLines);
+                Assert.InRange(columns.First() - (symbol.Width - 1 - columns.Last()), -1, 1);
+                Assert.InRange(rowLines.First() - (symbol.Height - 1 - rowLines.Last()), -1, 1);
             }
             finally
             {

@@ -451,6 +451,29 @@ namespace ELROTIA.Tests
             }
         }
 
+        [Fact]
+        public void MatricesOfOneResultAreFoundByTheirOwnInternalNames()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                IResult result = new Result("Model");
+                IMatrix a = new Matrix("A", DataType.Double, 2, 2), b = new Matrix("B", DataType.Double, 2, 2);
+                result.AddChildNode(result.GetRootNode(), new Node(a));
+                result.AddChildNode(result.GetRootNode(), new Node(b));
+                app.AddResult(result);   // both are named within the same millisecond
+                foreach (IMatrix m in new[] { a, b })
+                {
+                    string id = m.GetInternalName();
+                    Assert.Same(m, result.GetMatrix(id.Substring(id.LastIndexOf('_') + 1)));
+                }
+            }
+            finally
+            {
+                Close(app);
+            }
+        }
+
         /// <summary>Inserts a matrix by Insert | Data Matrix and fills it from value(i, j).</summary>
         static IMatrix Made(Oblevex.MainApplication app, string name, int rows, int columns, Func<int, int, double> value)
         {

@@ -85,5 +85,46 @@ namespace ELROTIA.Tests
             Assert.Equal("7", m.GetKeepOut(0));
             Assert.Equal(string.Empty, parent.GetKeepOut(0));
         }
+
+        [Fact]
+        public void CloneOfOneLayerCopiesTheLayerAsShown()
+        {
+            Matrix cube = new Matrix("cube", DataType.Double, 2, 3, 2);
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < 3; j++)
+                    for (int l = 0; l < 2; l++)
+                        cube.SetElement((float)(100 * l + 10 * i + j), i, j, l);
+            IMatrix layer = new MatrixTransWrapper(cube, null, null, 1L);
+
+            IMatrix copy = layer.Clone();
+
+            Assert.Equal(2, copy.GetSize(0));
+            Assert.Equal(3, copy.GetSize(1));
+            Assert.Equal(Convert.ToDouble(layer.GetElement(1, 2)), Convert.ToDouble(copy.GetElement(1, 2)));
+
+            layer.SetElement(7f, 0, 1);
+            Assert.Equal(7.0, Convert.ToDouble(cube.GetElement(0, 1, 1)));
+        }
+
+        [Fact]
+        public void RangePastTheLastColumnOrRowIsNotValid()
+        {
+            Matrix m = new Matrix("m", DataType.Double, 2, 3);
+
+            Assert.True(m.IsValidColumnRange("1-3"));
+            Assert.False(m.IsValidColumnRange("1-4"));
+            Assert.False(m.IsValidRowRange("3"));
+        }
+
+        [Fact]
+        public void DateTimeCellReadsBackTheStoredTime()
+        {
+            Matrix m = new Matrix("dates", DataType.DateTime, 1, 1);
+            DateTime when = new DateTime(2024, 5, 17, 13, 45, 30);
+
+            m.SetElement(when, 0, 0);
+
+            Assert.Equal(when, m.GetElement(0, 0));
+        }
     }
 }

@@ -422,5 +422,54 @@ namespace ELROTIA.Tests
                 app.Close();
             }
         }
+
+        /// <summary>Clicks an item of the viewer's "PLS" menu in this plot's context menu.</summary>
+        static void ChooseView(ChartBase plot, string menu, string item)
+        {
+            ToolStripMenuItem pls = (ToolStripMenuItem)plot.GetContextMenu().Items[0];
+            ToolStripMenuItem sub = menu == null ? pls : pls.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == menu);
+            sub.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == item).PerformClick();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void ViewerPutInTheActivePaneBecomesTheActiveOne()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                double[,] x, y;
+                Make(30, 61, out x, out y);
+                IMatrix mx = AddMatrix(app, "X", x), my = AddMatrix(app, "Y", Cols(y, 1));
+                Run(app, "ELROTIA.Plugins.Analysis.PLS", "PLSDialog", "Yes", f => { Select(f, "dataSelectorX", mx); Select(f, "dataSelectorY", my); });
+                IWorkspace ws = app.GetWorkspace();
+                ChooseView(OpenOverview(app, LastResult(app, "pls"), "Predicted vs. Reference"), null, "Important Variables");
+                Splitter2 panes = Descendants(app).OfType<Splitter2>().Single();
+                Control first = panes.GetControlAt(0);
+
+                // The second pane's plot is clicked, then the navigator, and another viewer put into that pane: it is
+                // the active one, and the single view chosen next takes its place.
+                TreeView tree = ((ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator()).tvwNavigator;
+                panes.GetControlAt(1).Select();
+                tree.Select();
+                ws.AddControl(ws.GetActiveTabIndex(), 1, new UserControl());
+                Assert.Equal(1, ws.GetActivePanelIndex());
+                ChooseView((ChartBase)first, "X-Y Relation Outliers", "Single");
+                Assert.Same(first, panes.GetControlAt(0));
+                Assert.Equal("X-Y Relation Outliers", ((ChartBase)panes.GetControlAt(1)).GetPlotTitle());
+
+                // The same in the four-pane view, in its third pane.
+                ChooseView((ChartBase)first, "X-Y Relation Outliers", "Quadruple");
+                Splitter4 grid = Descendants(app).OfType<Splitter4>().Single();
+                grid.GetControlAt(2).Select();
+                tree.Select();
+                ws.AddControl(ws.GetActiveTabIndex(), 2, new UserControl());
+                Assert.Equal(2, ws.GetActivePanelIndex());
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
     }
 }

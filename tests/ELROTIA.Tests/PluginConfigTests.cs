@@ -27,5 +27,28 @@ namespace ELROTIA.Tests
                 app.Close();
             }
         }
+
+        [Fact]
+        public void PluginRemovedAndAddedAgainHasOneMenuItem()
+        {
+            Oblevex.MainApplication app = App.Start();
+            try
+            {
+                const string name = "ELROTIA.Plugins.Transform.Detrend";
+                ELROTIA.Interfaces.IPluginManager plugins = app.GetPluginManager();
+                ELROTIA.Interfaces.IPlugin detrend = plugins.GetPluginByName(name);
+                plugins.AddPlugin(detrend);   // already loaded: nothing is added
+                Assert.Single(app.GetMenu().GetMenuItemFromName(name));
+
+                Assert.True(plugins.RemovePlugin(detrend));
+                plugins.AddPlugin(detrend);
+                Assert.Same(detrend, plugins.GetPluginByName(name));
+                Assert.Single(app.GetMenu().GetMenuItemFromName(name));
+            }
+            finally
+            {
+                app.Close();
+            }
+        }
     }
 }
