@@ -89,13 +89,7 @@ namespace Oblevex
                         }
                         if (result.GetMetadata("internalname") == null)
                         {
-                            // The name is the padded time of one clock read, at least a
-                            // millisecond after the last name given, so no two names are alike.
-                            // For example 2024-03-05 07:08:09.045 gives "20240305070809045".
-                            DateTime now = DateTime.Now;
-                            lastNameTime = now < lastNameTime.AddMilliseconds(1) ? lastNameTime.AddMilliseconds(1) : now;
-                            string intName = lastNameTime.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
-                            result.SetMetadata("internalname", intName);
+                            result.SetMetadata("internalname", NextInternalName());
                         }
                         // Runs after the internal name is assigned so that child matrices are
                         // stamped with their parent's name. Note that it reads the child result's
@@ -176,13 +170,20 @@ namespace Oblevex
         {
             if (matrix.GetMetadata("internalname") == null)
             {
-                // Uses the same padded timestamp format as result names, and shares their last
-                // time, so no matrix gets the name of another matrix or result given here.
-                DateTime now = DateTime.Now;
-                lastNameTime = now < lastNameTime.AddMilliseconds(1) ? lastNameTime.AddMilliseconds(1) : now;
-                string intName = lastNameTime.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
-                matrix.SetMetadata("internalname", intName);
+                matrix.SetMetadata("internalname", NextInternalName());
             }
+        }
+
+        /// <summary>
+        /// The internal name of a result or matrix: the padded time of one clock read, at least a
+        /// millisecond after the last name given, so no two names are alike. For example
+        /// 2024-03-05 07:08:09.045 gives "20240305070809045".
+        /// </summary>
+        string NextInternalName()
+        {
+            DateTime now = DateTime.Now;
+            lastNameTime = now < lastNameTime.AddMilliseconds(1) ? lastNameTime.AddMilliseconds(1) : now;
+            return lastNameTime.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
         }
 
 

@@ -295,6 +295,21 @@ namespace ELROTIA.Tests
         }
 
         /// <summary>Selects the result's plot node of this name in the navigator, as a click on it does.</summary>
+        /// <summary>Runs the design analysis by classical ANOVA/MLR, answering "View Plots?" with Yes; returns the result.</summary>
+        static IResult AnalyseClassically(Oblevex.MainApplication app, IMatrix design, IMatrix resp)
+        {
+            App.OnDialog("frmDOE", f =>
+            {
+                App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
+                App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
+                App.Find<RadioButton>(f, "rbtDoe").Checked = true;
+                App.Find<Button>(f, "btnOK").PerformClick();
+            });
+            App.Answer("Yes");                                                   // "View Plots?"
+            App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
+            return app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+        }
+
         static void ShowPlot(Oblevex.MainApplication app, IResult res, string name)
         {
             var nav = (ELROTIA.Components.ProjectNavigator)app.GetProjectNavigator();
@@ -330,16 +345,7 @@ namespace ELROTIA.Tests
                         : 10 + 2 * x[r, 0] - x[r, 1] + 0.5 * x[r, 2] + 0.75 * x[r, 0] * x[r, 1] + 0.3 * x[r, 0] * x[r, 1] * x[r, 2];
                     resp.SetElement((float)y[r], r, 0);
                 }
-                App.OnDialog("frmDOE", f =>
-                {
-                    App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
-                    App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
-                    App.Find<RadioButton>(f, "rbtDoe").Checked = true;       // classical ANOVA/MLR, main effects model
-                    App.Find<Button>(f, "btnOK").PerformClick();
-                });
-                App.Answer("Yes");                                                   // "View Plots?"
-                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
-                IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+                IResult res = AnalyseClassically(app, design, resp);
 
                 // Hand calculation: the columns are orthogonal, so b0 = mean(y), bj = sum(xj y) / sum(xj^2); the residual
                 // has 11 - 4 = 7 degrees of freedom and t = bj / sqrt(MSE / sum(xj^2)).
@@ -404,16 +410,7 @@ namespace ELROTIA.Tests
                     double a = Num(design.GetElement(r, 0)), b = Num(design.GetElement(r, 1));
                     resp.SetElement((float)(10 + 2 * a - b + 0.5 * a * b - a * a - 2 * b * b + 0.01 * r), r, 0);
                 }
-                App.OnDialog("frmDOE", f =>
-                {
-                    App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
-                    App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
-                    App.Find<RadioButton>(f, "rbtDoe").Checked = true;
-                    App.Find<Button>(f, "btnOK").PerformClick();
-                });
-                App.Answer("Yes");                                                   // "View Plots?"
-                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
-                IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+                IResult res = AnalyseClassically(app, design, resp);
                 ShowPlot(app, res, "Response surface");
                 IMatrix coeffs = Named(res, "B Coefficients");                      // B0, A, B, AB, AA, BB
                 Func<int, double> bk = k => Num(coeffs.GetElement(k, 0));
@@ -559,16 +556,7 @@ namespace ELROTIA.Tests
                 double[] coef = { 2, -1, 0.5, 0.25 };
                 for (int r = 0; r < design.GetSize(0); r++)
                     resp.SetElement((float)(10 + Enumerable.Range(0, 4).Sum(c => coef[c] * Num(design.GetElement(r, c)))), r, 0);
-                App.OnDialog("frmDOE", f =>
-                {
-                    App.Find<UnscDataSelector>(f, "dataSelectorX").SetMatrix(design);
-                    App.Find<UnscDataSelector>(f, "dataSelectorY").SetMatrix(resp);
-                    App.Find<RadioButton>(f, "rbtDoe").Checked = true;
-                    App.Find<Button>(f, "btnOK").PerformClick();
-                });
-                App.Answer("Yes");                                                   // "View Plots?"
-                App.RunPlugin(app, "ELROTIA.Plugins.Analysis.DOE");
-                IResult res = app.GetProject().GetResult(app.GetProject().GetResultCount() - 1);
+                IResult res = AnalyseClassically(app, design, resp);
 
                 ShowPlot(app, res, "Cube plot");
                 var cube = Descendants(app).OfType<ELROTIA.Plugins.MatrixViewer.Flex3dScatterPlot>().Single(p => p.GetType().Name == "Custom3DScatterPlot");
